@@ -1,0 +1,42 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+using CyvoLix;
+
+namespace EP
+{
+	public class ImageListMan
+	{
+		public ImageList ImgList = null;
+		protected ArrayList Map = new ArrayList();
+		public ImageListMan()
+		{
+		}
+		/// <summary>
+		/// One image index per StaticTypeName; ImgList must be set before an unseen type arrives.
+		/// </summary>
+		public int GetImageIndex(IPerformer p)
+		{
+			ImageIndexMap map;
+
+			Int32 n = Map.Count;
+			for(int i=0; i<n; ++i)
+			{
+				map = Map[i] as ImageIndexMap;
+				if(map == null)
+					continue;
+				if (map.PerformerType == ((Iepid)p).StaticTypeName)
+				{//alreay exists
+					return map.ImageIndex;
+				}
+			}
+
+			// White pixels of the icon become transparent.
+			Int32 nNewIndex = ImgList.Images.Add(((Iepid)p).ImageIcon, System.Drawing.Color.White);
+
+			map = new ImageIndexMap(((Iepid)p).StaticTypeName, nNewIndex);
+			Map.Add(map);
+			return nNewIndex;
+		}
+	}
+}

@@ -1,0 +1,222 @@
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Windows.Forms;
+
+
+namespace CyvoLix
+{
+	/// <summary>
+	/// Describes a property that can be edited in the property window
+	/// </summary>
+	public class clsPropertyDesc
+	{
+		public string sDispString;//no-need for this to be virtual
+		public clsProperty objProperty;
+
+		public bool bReadOnly = false;
+
+		public int m_nCellImageSize = 12;
+
+		public int Index = 0;
+
+		/// <summary>
+		/// Both bits are set by default. The setters below replace the whole field, so setting one
+		/// flag clears the other; for example, NameSelectable = true gives 2 and clears the exposed
+		/// bit.
+		/// </summary>
+		public int nAttributes = 3;//b0 is name exposed, b1 is name selectable
+		public bool NameExposed 
+		{
+			get { return (nAttributes&1)!=0;}
+			set { nAttributes = (value?1:0);}
+		}
+		public bool NameSelectable
+		{
+			get {return (nAttributes&2)!=0;}
+			set { nAttributes = (value?1:0)*2;}
+		}
+
+        public clsPropertyDesc()
+        {
+             
+        }
+        /// <summary>
+        /// Shallow copy: objProperty is shared with the source, and m_nCellImageSize keeps its
+        /// default instead of being copied.
+        /// </summary>
+        public clsPropertyDesc(clsPropertyDesc desc)
+        {
+            sDispString = desc.sDispString;
+            objProperty = desc.objProperty;
+            bReadOnly = desc.bReadOnly;
+            Index = desc.Index;
+            nAttributes = desc.nAttributes;
+        }
+
+		public virtual int SelectIndex()
+		{
+			if (objProperty!=null)
+				return objProperty.SelectIndex();
+			// 0 is returned when there is no property, so the first list entry gets selected.
+			return 0;//error
+		}
+
+		public virtual string ToDispString()
+		{
+			return sDispString;
+		}
+		public virtual void FromDispString(string s)
+		{
+			sDispString = s;
+		}
+		public virtual void UpdateDisp()
+		{
+			if (objProperty!=null)
+				objProperty.setProperty(objProperty.getValue());
+		}
+        public string getRTPI()
+        {
+            if (objProperty != null)
+                return objProperty.getRTPI();
+            return null;
+        }
+		public virtual void setReadOnly(bool b)
+		{
+			bReadOnly = b;
+		}
+		public virtual bool getReadOnly()
+		{
+			return bReadOnly;
+		}
+		/// <summary>
+		/// By default in-place editing simply follows read-only; subclasses may override it to
+		/// force a button or list.
+		/// </summary>
+		public virtual bool allowInPlaceEditing()
+		{
+			return !bReadOnly;
+		}
+
+		/// <summary>
+		/// Returning a non-null list turns the row into a drop-down; the window uses each item's
+		/// Value when it is chosen.
+		/// </summary>
+		public virtual stPropertySelection[] GetSelectionList()
+		{
+			return null;
+		}
+
+		public virtual bool useSelectionDialog()
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// Returns the icon width in pixels; the window moves the value text right by that amount.
+		/// </summary>
+		public virtual int drawCellIcon(Graphics g, Rectangle r)
+		{
+			return 0;
+		}
+
+		public virtual Bitmap getCellButtonImage()
+		{
+			return null;
+		}
+
+
+		/// <summary>
+		/// Return true only when newVal has been changed and should be applied.
+		/// </summary>
+		public virtual bool showSelectionDialog(IWin32Window owner, ref object newVal)
+		{
+			return false;
+		}
+	}
+
+	public class stPropertySelection
+	{
+		public string DisplayText = "";
+		public string Value = "";
+	}
+	/// <summary>
+	/// Describes a row in the 'add property' wizard
+	/// </summary>
+	public class clsPropAddDesc
+	{
+		public string sKey = null;//Name of Property prefix (such as 'EPGraph')
+		public string sDispName = null;//Pretty name of property prefix (None, 'Live Data','Frozen Lata','EPMath' (for example) )
+		public clsPropertyDesc[] props = null;//list of properties in group
+		/// <summary>
+		/// Meant to always be set when the group is added to the property window.
+		/// </summary>
+		public bool bDefault = false;//should always be set when added into property window
+		public bool isWizard = false;
+		/// <summary>
+		/// should we add this property by default into the property window
+		/// </summary>
+		public bool defaultCheck = false;
+        public bool bSystemOnly = false;
+	}
+
+#region Helper classes enum, arg class for editing property types, etc.
+
+	public class PropertyChangeArgs : EventArgs
+	{
+		public int m_nIndex;
+		public IPerformer m_Sender;
+		// Changed return type from bool to object to support PropertyDesc swapping
+		// in certain drivers that check the type of selected object.
+		public object m_NewVal;
+		public bool m_bReload;
+	}
+
+	/// <summary>
+	/// Used to define what tool should be shown when the user clicks on the cell
+	/// </summary>
+	public enum enumEditType
+	{
+		NORMAL,
+		EDIT,
+		DIALOG,
+		LIST
+	}
+
+	#endregion
+
+	#region Holds arguments for naming changing event objects
+	/// <summary>
+	/// Event arguments that are send into property-change events
+	/// </summary>
+	public class NameEventArgs : System.EventArgs
+	{
+		public enumPerformerType type;
+		
+		/// <summary>
+		/// The form which originated the event
+		/// </summary>
+		public EPForm page = null;
+		
+		/// <summary>
+		/// The control which originated the event
+		/// </summary>
+		public IPerformer ctrl = null;
+		
+		/// <summary>
+		/// In some circumstances, other components on the control
+		/// may also possible need to be notified...  This variable
+		/// is set in those circumstances to point to a performer
+		/// to notify.
+		/// </summary>
+		public IPerformer other = null;
+		
+		public string sNewName = "";
+		
+		/// <summary>
+		/// Allows the event handler to cancel the event completely
+		/// </summary>
+		public bool bCancel = false;
+	}
+	#endregion
+}

@@ -1,0 +1,20 @@
+namespace EPLogic
+{
+
+    /// <summary>
+    /// Comparison operators a condition may use between two values.
+    /// </summary>
+    public enum enumLogicOperator
+    {
+
+        Great,
+        GreatEq,
+        Eq,
+        Less,
+        LessQe,
+        NotEq
+    }
+
+
+
+}
