@@ -131,8 +131,7 @@ namespace CyvoLix
 		#endregion
 
 		/// <summary>
-		/// Preselects the entry that Equals the runtime type of dts. dts is only read inside the
-		/// loop, so it is not touched when types is empty.
+		/// Preselects the entry that Equals the runtime type of dts; with no dts none is matched.
 		/// </summary>
 		public void LoadData(DataSourceTypeList types, IEPDataSource dts)
 		{
@@ -140,7 +139,7 @@ namespace CyvoLix
 			for (int i = 0; i < types.Count; ++ i)
 			{
 				listBox1.Items.Add(types[i]);
-				if (types[i].Equals(dts.GetType()))
+				if (dts != null && types[i].Equals(dts.GetType()))
 					listBox1.SelectedIndex = i;
 			}
 

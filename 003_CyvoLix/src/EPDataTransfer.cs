@@ -112,8 +112,9 @@ namespace CyvoLix
 			if (dtType == enumDTType.Both || dtType == enumDTType.Sender)
 			{
 				IEPDataSource dts = PropDataSource.ToEPDTS(propDescs[ID_DataSource].objProperty.getCoreValue());
-				// A source with no fields skips everything, including the timestamp load and save.
-				if (dts.SourceFields != null && dts.SourceFields.Count > 0)
+				// No source, or a source with no fields, skips everything, including the timestamp
+				// load and save.
+				if (dts != null && dts.SourceFields != null && dts.SourceFields.Count > 0)
 				{
 					ClientDate lastTime = propDescs[ID_Timestamp].objProperty.getCoreValue() as ClientDate;
 					// The stored time is reloaded and handed to the source before it is read.
@@ -484,6 +485,11 @@ namespace CyvoLix
 			if (index >= 0 && index < EventDescs.Length)
 				return (clsAppGlobals.objUIText.GetText(objUIEventDesc, (ushort)index));
 			return null;
+		}
+
+		public string DistributionFiles()
+		{
+			return "";
 		}
 		#endregion
 

@@ -1012,6 +1012,23 @@ namespace CyvoLix
 				}
 			}
 		}
+		protected override void OnMouseDown( MouseEventArgs e )
+		{
+			eMouseCurrent = e ;
+			base.OnMouseDown (e);
+			// a drag (AllowDrag) starts when the mouse leaves this box with the button down
+			Size dragSize = SystemInformation.DragSize ;
+			this.dragBoxFromMouseDown = new Rectangle( new Point( e.X - dragSize.Width / 2, e.Y - dragSize.Height / 2 ), dragSize ) ;
+			eMouseDown.epMouseHandler( this, e) ;
+			if ( this.lstUIAreas != null )
+			{
+				UIArea obj = this.lstUIAreas.GetUIAreaByPoint( e.X, e.Y ) ;
+				if ( obj != null && obj.onMouseDown != null )
+				{
+					obj.onMouseDown( e ) ;
+				}
+			}
+		}
 		//
 		protected override void OnMouseMove( MouseEventArgs e )
 		{

@@ -301,19 +301,6 @@ namespace CyvoLix
 	}
 	#endregion
 
-	#region enumEditType
-	/// <summary>
-	/// No access modifier, so this enum is internal and cannot appear in the public members or
-	/// delegates of this assembly.
-	/// </summary>
-	enum enumEditType
-	{
-		NORMAL,
-		EDIT,
-		LIST,
-		DIALOG
-	}
-	#endregion
 
 	#region enumAddFileResult
 	/// <summary>

@@ -15,6 +15,26 @@ namespace CyvoLix
 		public clsProperty objProperty;
 
 		public bool bReadOnly = false;
+		/// <summary>
+		/// Read-only when the page runs: a SetProperty action cannot change it.
+		/// </summary>
+		public bool bRuntimeReadOnly = false;
+		/// <summary>
+		/// Read-only for now, set and cleared by the page (its Security property).
+		/// </summary>
+		public bool bDynamicReadOnly = false;
+		/// <summary>
+		/// A property that a multi-selection of performers shows as common.
+		/// </summary>
+		public bool CommonProperty = false;
+
+		public enum Attributes { visible = 0, read_only = 1, hidden = 2, blocked = 3 }
+		public const int FLAG_PERFORMER_EDITABLE = 1;
+		public const int FLAG_PROP_EDITABLE = 2;
+		public const int FLAG_TEXTONLY = 1;
+		public const int FLAG_BROWSABLE = 2;
+		public const int ATT_InformationOnly = 1;
+		public const int ATT_NeedValue = 2;
 
 		public int m_nCellImageSize = 12;
 
@@ -45,6 +65,41 @@ namespace CyvoLix
         /// Shallow copy: objProperty is shared with the source, and m_nCellImageSize keeps its
         /// default instead of being copied.
         /// </summary>
+        /// <summary>
+        /// A descriptor for property index idx whose value starts as sample; clsInit makes the
+        /// value object of the descriptor's type.
+        /// </summary>
+        public clsPropertyDesc(int idx, bool common, object sample)
+        {
+            Index = idx;
+            CommonProperty = common;
+            clsInit();
+            if (sample != null)
+                objProperty.setTypeAndValue(sample);
+        }
+        protected virtual void clsInit()
+        {
+            objProperty = new clsProperty();
+        }
+        public virtual void SetOwner(IPerformer p)
+        {
+            if (objProperty != null)
+                objProperty.owner = p;
+        }
+        public virtual bool RunTimeReadOnly()
+        {
+            return bRuntimeReadOnly;
+        }
+        /// <summary>
+        /// A copy with its own value object.
+        /// </summary>
+        public virtual clsPropertyDesc Clone2()
+        {
+            clsPropertyDesc d = (clsPropertyDesc)MemberwiseClone();
+            if (objProperty != null)
+                d.objProperty = objProperty.Clone2();
+            return d;
+        }
         public clsPropertyDesc(clsPropertyDesc desc)
         {
             sDispString = desc.sDispString;
@@ -62,8 +117,13 @@ namespace CyvoLix
 			return 0;//error
 		}
 
+		/// <summary>
+		/// sDispString when it is set, else the display text of the value.
+		/// </summary>
 		public virtual string ToDispString()
 		{
+			if (sDispString == null && objProperty != null)
+				return objProperty.ToDispString();
 			return sDispString;
 		}
 		public virtual void FromDispString(string s)
@@ -133,12 +193,23 @@ namespace CyvoLix
 		{
 			return false;
 		}
+		public virtual bool showSelectionDialog(Form owner, ref object newVal)
+		{
+			return showSelectionDialog((IWin32Window)owner, ref newVal);
+		}
 	}
 
 	public class stPropertySelection
 	{
 		public string DisplayText = "";
 		public string Value = "";
+		/// <summary>
+		/// The text a drop-down list shows for the item.
+		/// </summary>
+		public override string ToString()
+		{
+			return DisplayText;
+		}
 	}
 	/// <summary>
 	/// Describes a row in the 'add property' wizard

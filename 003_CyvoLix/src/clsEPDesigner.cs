@@ -131,16 +131,13 @@ namespace CyvoLix
             // n is a designer index when bIsControl is true, and otherwise an index into the owner
             // page's Children.
             int n=createNewPerformer(objData.AssemblyIndex, objData.ControlType, pt,out bIsControl);
+            if (n < 0)
+                return null;
             if (bIsControl)
             {
                 this.ctrlDesigners[n].SetSelection();
                 this.ctrlDesigners[n].ForLibrary = this.ForLibrary;
 
-                int ll=this.ctrlDesigners[n].performer.Count;
-				for(int j=1;j<ll;j++)
-                {
-                    clsProperty p=this.ctrlDesigners[n].performer[j];
-                }
 				performer = this.ctrlDesigners[n].performer;
 			}
             else 
@@ -195,11 +192,6 @@ namespace CyvoLix
                 {
                     if (this.Ctrl is IEPUIDesigner)
                     {
-                        int ll = newobj.Count;
-                        for (int j = 0; j < ll; j++)
-                        {
-                            clsProperty p = newobj[j];
-                        }
                         ((IEPUIDesigner)this.Ctrl).OnAddItem(newobj);
                     }
 
@@ -212,8 +204,7 @@ namespace CyvoLix
             {
                 clsAppGlobals.NotifyException(this, e);
             }
-            // -1 means creation failed after the exception was reported. The caller still uses
-            // this value as an index.
+            // -1 means creation failed after the exception was reported.
             return -1;
         }
 
@@ -229,7 +220,7 @@ namespace CyvoLix
 
 
             // The parent ID is always the owner page, even when the container is a nested control.
-            newObj.ParentID = OwnerPage.ID;
+            newObj.ParentID = ((Iepid)OwnerPage).ID;
             Control newctrl =newObj as Control;
 			if(newctrl!=null)
 			{
@@ -1500,10 +1491,6 @@ namespace CyvoLix
         public void FinishMove(enumMoveType moveType)
         {
             int i;
-            for (i = 1; i < 5; i++)
-            {
-                IPropertyAP p = this.performer[i];
-            }
 
             IEPUIDesigner ui = performer as IEPUIDesigner;
 
@@ -1564,10 +1551,6 @@ namespace CyvoLix
         public void FinishSizing(enumMoveType moveType)
         {
             int i;
-            for (i = 1; i < 5; i++)
-            {
-                IPropertyAP p = this.performer[i];
-            }
 
             IEPUIDesigner ui = performer as IEPUIDesigner;
 

@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Data;
-using EPTools;
-using evo;
 
 namespace CyvoLix 
 {

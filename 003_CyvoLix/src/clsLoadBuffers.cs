@@ -1,5 +1,4 @@
 using System;
-using FentaDor.Controls;
 
 namespace CyvoLix
 {

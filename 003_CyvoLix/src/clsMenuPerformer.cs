@@ -40,9 +40,9 @@ namespace CyvoLix
 
         private bool bDirty = false;
 
-        private static FentaDor.clsUIMessages objUIType = null;
-        private static FentaDor.clsUIMessages objUIProperty = null;
-        private static FentaDor.clsUIMessages objUIPropertyDesc = null;
+        private static clsUIMessages objUIType = null;
+        private static clsUIMessages objUIProperty = null;
+        private static clsUIMessages objUIPropertyDesc = null;
 
 
         private static string[] PROPNames = new string[PropertyCount];
@@ -106,7 +106,7 @@ namespace CyvoLix
             propDescs[ID_Menu] = new clsPropMenuDesc(ID_Menu, true, (object)"");
 
             // tell properties this object is the owner
-            FentaDor.clsProperty.AssignOwner(this);
+            clsProperty.AssignOwner(this);
 
         }
         #endregion
@@ -248,7 +248,7 @@ namespace CyvoLix
 
             // Runs even after a failed read, so the property objects are always linked to this
             // instance.
-            FentaDor.clsProperty.AssignOwner(this);
+            clsProperty.AssignOwner(this);
 
         }
         #endregion

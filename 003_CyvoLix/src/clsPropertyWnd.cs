@@ -215,7 +215,7 @@ namespace CyvoLix
                             {
                                 clsEPDesigner d = null;
                                 clsControlDesigner c = null;
-                                if (page.designer.FindControlDesigner(this.objPerformer, out d, out c))
+                                if (page.designer.FindControlDesigner(this.objPerformer, ref d, ref c))
                                 {
                                     designCtrl = d.Ctrl as IEPUIDesigner;
                                     if (designCtrl != null)
@@ -760,7 +760,7 @@ namespace CyvoLix
                                 {
                                     clsEPDesigner d = null;
                                     clsControlDesigner c = null;
-                                    if (page.designer.FindControlDesigner(this.objPerformer, out d, out c))
+                                    if (page.designer.FindControlDesigner(this.objPerformer, ref d, ref c))
                                     {
                                         designCtrl = d.Ctrl as IEPUIDesigner;
                                         if (designCtrl != null)
@@ -972,7 +972,7 @@ namespace CyvoLix
                         {
                             clsEPDesigner d = null;
                             clsControlDesigner c = null;
-                            if (page.designer.FindControlDesigner(this.objPerformer, out d, out c))
+                            if (page.designer.FindControlDesigner(this.objPerformer, ref d, ref c))
                             {
                                 designCtrl = d.Ctrl as IEPUIDesigner;
                                 if (designCtrl != null)

@@ -20,6 +20,17 @@ namespace ValroRel
 		/// </summary>
 		private StreamReader sr = null;
 
+		static TextFileReader()
+		{
+			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(FRMRES));
+			DefImg = (System.Drawing.Image)(resources.GetObject("picReader.Image"));
+			EventNames = new string[eventCount];
+			EventDescs = new string[eventCount];
+			initPropertyNames();
+			initMethodEventNames();
+			InitUIRes();
+		}
+
 		public TextFileReader()
 		{
 			Init();
@@ -391,6 +402,7 @@ namespace ValroRel
 							{
 								sr.Close();
 								sr = null;
+								propDescs[ID_Opened].objProperty.setProperty(false);
 							} catch (System.Exception ex)
 							{
 								propDescs[ID_Error].objProperty.setProperty(true);
@@ -722,6 +734,7 @@ namespace ValroRel
 								{
 									sr.Close();
 									sr = null;
+									propDescs[ID_Opened].objProperty.setProperty(false);
 								} catch (System.Exception ex)
 								{
 									propDescs[ID_Error].objProperty.setProperty(true);
@@ -921,6 +934,7 @@ namespace ValroRel
 						// Opening clears EndOfFile; without this, a reader reopened after end of
 						// file would be skipped by the check below.
 						propDescs[ID_EOF].objProperty.setProperty(false);
+						propDescs[ID_Opened].objProperty.setProperty(true);
 						eOpen.epHandler(this, new System.EventArgs());
 					} catch (System.Exception ex)
 					{
@@ -954,6 +968,7 @@ namespace ValroRel
 							// Clearing the reader means the next ReadLine reopens the file from
 							// the start, as the EndOfFile event description says.
 							sr = null;
+							propDescs[ID_Opened].objProperty.setProperty(false);
 						} catch (System.Exception clEx)
 						{
 							propDescs[ID_Error].objProperty.setProperty(true);
@@ -994,11 +1009,10 @@ namespace ValroRel
 					filename = clsPropFile.GetFilePath(filename);
 					try 
 					{
-						// Unlike readLine, this opens with the system ANSI code page
-						// (Encoding.Default). readLine uses the StreamReader default of UTF-8 with
-						// byte order mark detection, so the same file can decode differently.
-						sr = new StreamReader(filename, Encoding.Default);
+						// Decodes as readLine does: UTF-8 with byte order mark detection.
+						sr = new StreamReader(filename);
 						propDescs[ID_EOF].objProperty.setProperty(false);
+						propDescs[ID_Opened].objProperty.setProperty(true);
 						eOpen.epHandler(this, new System.EventArgs());
 					} catch (System.Exception ex)
 					{
@@ -1030,6 +1044,7 @@ namespace ValroRel
 					{
 						sr.Close();
 						sr = null;
+						propDescs[ID_Opened].objProperty.setProperty(false);
 					} catch (System.Exception clEx)
 					{
 						propDescs[ID_Error].objProperty.setProperty(true);

@@ -89,6 +89,22 @@ namespace ValroRel
 		bool bDirty = false;
 		clsPropertyDesc[] propDescs = new clsPropertyDesc[PropertyCount];
 
+		static TextFileWriter()
+		{
+			ResourceManager resources = new ResourceManager(typeof(FRMRES));
+			DefImg = (Image)(resources.GetObject("picWriter.Image"));
+			TYPENAME = "Text File Writer";
+			sDesc = "A utility object to write text file.";
+			EventNames = new string[eventCount];
+			EventDescs = new string[eventCount];
+			objMethods = new clsMethod[MethodCount];
+			PROPNames = new string[PropertyCount];
+			PROPDescs = new string[PropertyCount];
+			initPropertyNames();
+			initMethodEventNames();
+			InitUIRes();
+		}
+
 		public TextFileWriter()
 		{
 			Init();
@@ -707,6 +723,7 @@ namespace ValroRel
 				// The stream is dropped even when Close threw, so the next WriteLine opens a fresh
 				// one.
 				sw = null;
+				propDescs[ID_Opened].objProperty.setProperty(false);
 			}
 		}
 

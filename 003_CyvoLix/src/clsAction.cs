@@ -1,0 +1,68 @@
+using System;
+
+namespace CyvoLix
+{
+	/// <summary>
+	/// One call of a performer's method: which performer (page and performer IDs), which method,
+	/// and the values of its parameters.
+	/// </summary>
+	[Serializable]
+	public class clsAction
+	{
+		public int nID = 0;
+		public string sName = "";
+		public int nPageID = 0;
+		public int nPerformerID = 0;
+		public int nMethodID = 0;
+		public clsProperty[] methodParams = new clsProperty[0];
+
+		public override string ToString()
+		{
+			return sName;
+		}
+	}
+
+	/// <summary>
+	/// A named list of actions run in order, as the handler of an event.
+	/// </summary>
+	[Serializable]
+	public class clsTask
+	{
+		public int nTaskID = 0;
+		public string sTaskName = "";
+		public clsAction[] objActions = new clsAction[0];
+		public clsTask ParentTask = null;
+
+		/// <summary>
+		/// How a fired event runs its task; the host may put its own runner here.
+		/// </summary>
+		public static fnExecuteTask OnExecuteTask = new fnExecuteTask(ExecuteTask);
+
+		/// <summary>
+		/// Runs each action on the performer it names, found through RequestFindPerformer.
+		/// </summary>
+		public static void ExecuteTask(clsTask task, object sender, EPSTDEventArgs e, int nEventID)
+		{
+			if (task == null || task.objActions == null || clsAppGlobals.RequestFindPerformer == null)
+				return;
+			foreach (clsAction act in task.objActions)
+			{
+				if (act == null)
+					continue;
+				IPerformer p = clsAppGlobals.RequestFindPerformer(act.nPageID, act.nPerformerID, true, false);
+				if (p != null)
+					p.DO(act, sender, e);
+			}
+		}
+	}
+
+	/// <summary>
+	/// A reference to a task, or with bIsTask false to a single action, by its ID.
+	/// </summary>
+	[Serializable]
+	public class clsPerformerActions
+	{
+		public bool bIsTask = true;
+		public int ActionID = 0;
+	}
+}

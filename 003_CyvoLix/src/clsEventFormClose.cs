@@ -1,0 +1,91 @@
+using System;
+using System.ComponentModel;
+
+namespace CyvoLix
+{
+	/// <summary>
+	/// Arguments of the page Closing event: one parameter, Cancel, which an action (SetEventData)
+	/// may set to true to keep the page open.
+	/// </summary>
+	public class EPFormCloseEventArgs : EPSTDEventArgs, ICloneable
+	{
+		public EPFormCloseEventArgs()
+		{
+			Params = new clsProperty[] { new clsProperty(false) };
+		}
+		object ICloneable.Clone()
+		{
+			return Clone2();
+		}
+		public override int getParameterCount()
+		{
+			return 1;
+		}
+		public override string GetParameterName(int index)
+		{
+			return index == 0 ? "Cancel" : "";
+		}
+		public override string GetParameterDesc(int index)
+		{
+			return index == 0 ? "Set it to True to stop closing the page" : "";
+		}
+	}
+
+	/// <summary>
+	/// The Closing event of a page. The task runs with a Cancel parameter that starts as the
+	/// framework's value; whatever the task leaves in it is copied back to CancelEventArgs.Cancel.
+	/// </summary>
+	public class clsEventFormClose : IEvent, ICloneable
+	{
+		private clsEPBaseEvent objEvent;
+		private EPFormCloseEventArgs args = new EPFormCloseEventArgs();
+
+		public clsEventFormClose(int ID0)
+		{
+			objEvent = new clsEPBaseEvent(ID0);
+		}
+		object ICloneable.Clone()
+		{
+			clsEventFormClose ev = new clsEventFormClose(0);
+			ev.objEvent = (clsEPBaseEvent)((ICloneable)objEvent).Clone();
+			ev.args = (EPFormCloseEventArgs)args.Clone2();
+			return ev;
+		}
+		public void epHandler(object sender, CancelEventArgs e)
+		{
+			EPFormCloseEventArgs ea = new EPFormCloseEventArgs();
+			ea.setParameter(0, e != null && e.Cancel);
+			ea.e = e;
+			if (objEvent.EPEvent != null)
+				objEvent.EPEvent(sender, ea);
+			if (clsAppGlobals.RunMode)
+				objEvent.FireEvent(sender, ea);
+			if (e != null)
+				e.Cancel = clsProperty.ToBool(ea[0].getCoreValue());
+		}
+		public int ID
+		{
+			get { return objEvent.ID; }
+		}
+		public clsEPBaseEvent getBaseEvent()
+		{
+			return objEvent;
+		}
+		public EPSTDEventArgs getArgs()
+		{
+			return args;
+		}
+		public bool hasHandler()
+		{
+			return objEvent.hasHandler();
+		}
+		public string handlerName()
+		{
+			return objEvent.EventHandlerName;
+		}
+		public void ClearHandler()
+		{
+			objEvent.setTask(null);
+		}
+	}
+}

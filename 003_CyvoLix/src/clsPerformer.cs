@@ -1,0 +1,289 @@
+using System;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+
+namespace CyvoLix
+{
+	/// <summary>
+	/// A performer named by its page ID and its ID on the page.
+	/// </summary>
+	[Serializable]
+	public class clsPerformer
+	{
+		public int PageID = 0;
+		public int ControlID = 0;
+		/// <summary>
+		/// The performer named, found through the host; null when it is not found.
+		/// </summary>
+		public IPerformer Owner
+		{
+			get { return clsAppGlobals.RequestFindPerformer == null ? null : clsAppGlobals.RequestFindPerformer(PageID, ControlID, true, false); }
+		}
+	}
+
+	/// <summary>
+	/// A property of a performer: page, performer and property index, and the key of a
+	/// multi-valued property.
+	/// </summary>
+	[Serializable]
+	public class clsPerformerProp
+	{
+		public int PageID = 0;
+		public int PerformerID = 0;
+		public int PropertyID = 0;
+		public object AdditionalID = null;
+	}
+
+	/// <summary>
+	/// An event of a performer.
+	/// </summary>
+	[Serializable]
+	public class clsEventID
+	{
+		public int EventID = 0;
+		public clsPerformer EventOwner = null;
+	}
+
+	[Serializable]
+	public class clsPropPerformer : clsProperty
+	{
+		public clsPropPerformer() : base(new clsPerformer()) { }
+		protected clsPropPerformer(SerializationInfo info, StreamingContext context) : base(info, context) { }
+		/// <summary>
+		/// The performer the value names, found through the host.
+		/// </summary>
+		public IPerformer Performer
+		{
+			get
+			{
+				clsPerformer p = oValue as clsPerformer;
+				if (p == null || clsAppGlobals.RequestFindPerformer == null)
+					return null;
+				return clsAppGlobals.RequestFindPerformer(p.PageID, p.ControlID, true, false);
+			}
+		}
+	}
+	public class clsPropPerformerDesc : clsPropertyDesc
+	{
+		/// <summary>
+		/// The type of performer that may be chosen; null allows any.
+		/// </summary>
+		public Type tpPerformer = null;
+		public clsPropPerformerDesc() { clsInit(); }
+		public clsPropPerformerDesc(int idx, bool common, object sample) : base(idx, common, sample) { }
+		protected override void clsInit()
+		{
+			objProperty = new clsPropPerformer();
+		}
+	}
+
+	[Serializable]
+	public class clsPropPerformerProp : clsProperty
+	{
+		[NonSerialized]
+		public IPerformer Owner = null;
+		public clsPropPerformerProp() : base(new clsPerformerProp()) { }
+		protected clsPropPerformerProp(SerializationInfo info, StreamingContext context) : base(info, context) { }
+	}
+	public class clsPropPerformerPropDesc : clsPropertyDesc
+	{
+		/// <summary>
+		/// Only the properties of the owner may be chosen.
+		/// </summary>
+		public bool bRestrictToOwner = false;
+		public bool bAllowInPlaceEdit = true;
+		public clsPropPerformerPropDesc() { clsInit(); }
+		public clsPropPerformerPropDesc(int idx, bool common, object sample) : base(idx, common, sample) { }
+		protected override void clsInit()
+		{
+			objProperty = new clsPropPerformerProp();
+		}
+		public override bool allowInPlaceEditing()
+		{
+			return bAllowInPlaceEdit && base.allowInPlaceEditing();
+		}
+	}
+
+	[Serializable]
+	public class clsPropEvent : clsProperty
+	{
+		public clsPropEvent() : base(new clsEventID()) { }
+		protected clsPropEvent(SerializationInfo info, StreamingContext context) : base(info, context) { }
+	}
+	public class clsPropEventDesc : clsPropertyDesc
+	{
+		/// <summary>
+		/// The event may be changed in the action editor.
+		/// </summary>
+		public bool bWritableEvent = true;
+		public clsPropEventDesc() { clsInit(); }
+		public clsPropEventDesc(int idx, bool common, object sample) : base(idx, common, sample) { }
+		protected override void clsInit()
+		{
+			objProperty = new clsPropEvent();
+		}
+	}
+
+	[Serializable]
+	public class clsPropActions : clsProperty
+	{
+		/// <summary>
+		/// The performer whose actions may be chosen.
+		/// </summary>
+		[NonSerialized]
+		public IPerformer objOwner = null;
+		public clsPropActions() : base(new clsPerformerActions()) { }
+		protected clsPropActions(SerializationInfo info, StreamingContext context) : base(info, context) { }
+	}
+	public class clsPropActionsDesc : clsPropertyDesc
+	{
+		public clsPropActionsDesc() { clsInit(); }
+		public clsPropActionsDesc(int idx, bool common, object sample) : base(idx, common, sample) { }
+		protected override void clsInit()
+		{
+			objProperty = new clsPropActions();
+		}
+	}
+
+	/// <summary>
+	/// An action of a performer, chosen by its index.
+	/// </summary>
+	public class clsPropActionIndexDesc : clsPropertyDesc
+	{
+		public IPerformer objOwner = null;
+		public clsPropActionIndexDesc() { clsInit(); }
+		public clsPropActionIndexDesc(int idx, bool common, object sample) : base(idx, common, sample) { }
+	}
+
+	/// <summary>
+	/// A parameter of the arguments of an event, chosen by its index.
+	/// </summary>
+	[Serializable]
+	public class clsPropEventData : clsProperty
+	{
+		[NonSerialized]
+		public EPSTDEventArgs er = null;
+		public clsPropEventData() : base(0) { }
+		protected clsPropEventData(SerializationInfo info, StreamingContext context) : base(info, context) { }
+		public override string ToDispString()
+		{
+			int i = ToInt(oValue);
+			if (er != null && i >= 0 && i < er.getParameterCount())
+				return er.GetParameterName(i);
+			return "";
+		}
+	}
+	public class clsPropEventDataDesc : clsPropertyDesc
+	{
+		public bool bWritableEvent = true;
+		stPropertySelection[] selection = null;
+		public clsPropEventDataDesc() { clsInit(); }
+		public clsPropEventDataDesc(int idx, bool common, object sample) : base(idx, common, sample) { }
+		protected override void clsInit()
+		{
+			objProperty = new clsPropEventData();
+		}
+		/// <summary>
+		/// Makes the drop-down list of the event's parameters.
+		/// </summary>
+		public void BuildSelection()
+		{
+			EPSTDEventArgs er = ((clsPropEventData)objProperty).er;
+			int n = er == null ? 0 : er.getParameterCount();
+			selection = new stPropertySelection[n];
+			for (int i = 0; i < n; i++)
+			{
+				selection[i] = new stPropertySelection();
+				selection[i].DisplayText = er.GetParameterName(i);
+				selection[i].Value = i.ToString();
+			}
+		}
+		public override stPropertySelection[] GetSelectionList()
+		{
+			return selection;
+		}
+	}
+
+	public class clsPropBoolDesc : clsPropertyDesc
+	{
+		static stPropertySelection[] selection;
+		static clsPropBoolDesc()
+		{
+			selection = new stPropertySelection[2];
+			selection[0] = new stPropertySelection();
+			selection[0].DisplayText = "True";
+			selection[0].Value = "True";
+			selection[1] = new stPropertySelection();
+			selection[1].DisplayText = "False";
+			selection[1].Value = "False";
+		}
+		public clsPropBoolDesc() { clsInit(); }
+		public clsPropBoolDesc(int idx, bool common, object sample) : base(idx, common, sample) { }
+		protected override void clsInit()
+		{
+			objProperty = new clsProperty(false);
+		}
+		public override stPropertySelection[] GetSelectionList()
+		{
+			return selection;
+		}
+		public override int SelectIndex()
+		{
+			return clsProperty.ToBool(objProperty.getCoreValue()) ? 0 : 1;
+		}
+	}
+
+	[Serializable]
+	public class clsPropFile : clsProperty
+	{
+		public clsPropFile() : base("") { }
+		protected clsPropFile(SerializationInfo info, StreamingContext context) : base(info, context) { }
+		/// <summary>
+		/// The full path of a file name; a relative name is taken from the program's folder.
+		/// </summary>
+		public static string GetFilePath(string sFile)
+		{
+			if (string.IsNullOrEmpty(sFile) || System.IO.Path.IsPathRooted(sFile))
+				return sFile;
+			return System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, sFile);
+		}
+	}
+	public class clsPropFileDesc : clsPropertyDesc
+	{
+		/// <summary>
+		/// The file is chosen to be written, so it need not exist.
+		/// </summary>
+		public bool bForSave = false;
+		public string sFilter = "All files|*.*";
+		/// <summary>
+		/// The caption of the file dialog; empty for the dialog's own.
+		/// </summary>
+		public string sTitle = "";
+		public clsPropFileDesc() { clsInit(); }
+		public clsPropFileDesc(int idx, bool common, object sample) : base(idx, common, sample) { }
+		protected override void clsInit()
+		{
+			objProperty = new clsPropFile();
+		}
+		public override bool useSelectionDialog()
+		{
+			return true;
+		}
+		public override bool showSelectionDialog(Form owner, ref object newVal)
+		{
+			FileDialog dlg = bForSave ? (FileDialog)new SaveFileDialog() : new OpenFileDialog();
+			dlg.Filter = sFilter;
+			dlg.FileName = clsProperty.ToString(objProperty.getCoreValue());
+			if (sTitle.Length > 0)
+				dlg.Title = sTitle;
+			if (dlg.ShowDialog(owner) == DialogResult.OK)
+			{
+				// The property window only reports the change, so the value is stored here.
+				objProperty.setProperty(dlg.FileName);
+				newVal = dlg.FileName;
+				return true;
+			}
+			return false;
+		}
+	}
+}
