@@ -12,6 +12,7 @@ namespace EP.Tests
 	/// IProperties, methods run through DO with the action the program builds from getMethod,
 	/// events running the task assigned to them.
 	/// </summary>
+	[Collection("clsAppGlobals")]
 	public class ValroRelTests : IDisposable
 	{
 		readonly string dir = Path.Combine(Path.GetTempPath(), "valrorel-" + Guid.NewGuid().ToString("N"));

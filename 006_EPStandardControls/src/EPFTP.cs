@@ -6,7 +6,6 @@ using System.Security.Permissions;
 using System.Windows.Forms;
 using System.Data;
 using System.IO;
-using UtilFTP;
 
 using CyvoLix;
 
@@ -496,6 +495,18 @@ namespace EPStandardControls
 		private static string[] PROPDescs = new string[ PropertyCount ];
 
 		//
+
+		static EPFTP()
+		{
+			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(EPFTP));
+			DefImg = (System.Drawing.Image)(resources.GetObject("DefImg"));
+			imgFolder = (System.Drawing.Image)(resources.GetObject("imgFolder"));
+			imgFile = (System.Drawing.Image)(resources.GetObject("imgFile"));
+			imgUp = (System.Drawing.Image)(resources.GetObject("imgUp"));
+			initPropertyNames();
+			initMethodEventNames();
+			InitUIRes();
+		}
 
 		public EPFTP()
 		{
@@ -1309,6 +1320,10 @@ namespace EPStandardControls
 							{
 								reloadFiles();
 							}
+							else
+							{
+								propDescs[ID_LastError].objProperty.setProperty( objFTP.LastErrorMsg );
+							}
 							object temp = propDescs[ID_Cursor].objProperty.getCoreValue();
 							if( temp == null )
 							{
@@ -2104,7 +2119,7 @@ namespace EPStandardControls
 			this.propDescs[ID_ServerName] = new clsPropertyDesc(ID_ServerName, false, "");
 			this.propDescs[ID_Timeout] = new clsPropertyDesc(ID_Timeout, false, 5);
 			this.propDescs[ID_UserName] = new clsPropertyDesc(ID_UserName, false, "");
-			this.propDescs[ID_Password] = new PropPasswordDesc(ID_Password, false, "");
+			this.propDescs[ID_Password] = new clsPropPasswordDesc(ID_Password, false, "");
 			this.propDescs[ID_Account] = new clsPropertyDesc(ID_Account, false, "");
 
 			//
@@ -2247,9 +2262,6 @@ namespace EPStandardControls
 							break;
 						case ID_Connected:
 							this_prop.objProperty.setProperty( objFTP.Connected );
-							break;
-						case ID_LastError:
-							this_prop.objProperty.setProperty( objFTP.LastErrorMsg );
 							break;
 						case ID_FileCount:
 							this_prop.objProperty.setProperty( this.FileCount );
@@ -2633,7 +2645,7 @@ namespace EPStandardControls
 
 							for( int j = 0; j < theTypes.Count; j ++)
 							{
-								if( theTypes[j] == enumDroptype.myfile )
+								if( theTypes[j] == enumDroptype.FILE )
 								{
 									//Allow to drop a file.
 									//If got any file in the collection.
@@ -2643,14 +2655,14 @@ namespace EPStandardControls
 										// only test acceptance.
 										if( drop )
 										{
-											thedata.dropType.droptype = enumDroptype.myfile;
+											thedata.dropType.droptype = enumDroptype.FILE;
 											eDragDrop.epHandler( this, new EventArgs() );
 										}
 										//Drop a file.
 										return true;
 									}
 								}
-								if( theTypes[j] == enumDroptype.mydirectory )
+								if( theTypes[j] == enumDroptype.FOLDER )
 								{
 									//Allow to drop a directory.
 									//If got any directory in the collection.
@@ -2658,14 +2670,14 @@ namespace EPStandardControls
 									{
 										if( drop )
 										{
-											thedata.dropType.droptype = enumDroptype.mydirectory;
+											thedata.dropType.droptype = enumDroptype.FOLDER;
 											eDragDrop.epHandler( this, new EventArgs() );
 										}
 										//Drop a directory.
 										return true;
 									}
 								}
-								if( theTypes[j] == enumDroptype.allfiles )
+								if( theTypes[j] == enumDroptype.FILES )
 								{
 									//Allow to drop files.
 									//If got any file in the collection.
@@ -2673,14 +2685,14 @@ namespace EPStandardControls
 									{
 										if( drop )
 										{
-											thedata.dropType.droptype = enumDroptype.allfiles;
+											thedata.dropType.droptype = enumDroptype.FILES;
 											eDragDrop.epHandler( this, new EventArgs() );
 										}
 										//Drop files.
 										return true;
 									}
 								}
-								if( theTypes[j] == enumDroptype.alldirectories )
+								if( theTypes[j] == enumDroptype.FOLDERS )
 								{
 									//Allow to drop directories.
 									//If got any directory in the collection.
@@ -2688,7 +2700,7 @@ namespace EPStandardControls
 									{
 										if( drop )
 										{
-											thedata.dropType.droptype = enumDroptype.alldirectories;
+											thedata.dropType.droptype = enumDroptype.FOLDERS;
 											eDragDrop.epHandler( this, new EventArgs() );
 										}
 										//Drop directories.
@@ -2711,11 +2723,11 @@ namespace EPStandardControls
 								{
 									for( int j = 0; j < theTypes.Count; j++ )
 									{
-										if( theTypes[j] == enumDroptype.performer )
+										if( theTypes[j] == enumDroptype.PERFORMER )
 										{
 											if( drop )
 											{
-												thedata.dropType.droptype = enumDroptype.performer;
+												thedata.dropType.droptype = enumDroptype.PERFORMER;
 												eDragDrop.epHandler( this, new EventArgs() );
 											}
 											return true;

@@ -438,16 +438,8 @@ namespace CyvoLix
         }
         public bool SetFolder(String sDir)
         {
-            String sFolder;
-
-            if (sHomeFolder.Length > 0)
-            {
-                sFolder = (sHomeFolder + "/" + sDir);
-            }
-            else
-            {
-                sFolder = sDir;
-            }
+            // the working folder is absolute, "" for the root
+            String sFolder = (sWorkingFolder + "/" + sDir);
             int lr = FtpChangeDirectory(nHandle, sFolder);
             if (lr == FTP_ERROR)
             {
@@ -500,7 +492,7 @@ namespace CyvoLix
             int lr;
             bool bCopied = false;
 
-            String sLocalFile = sLocalFolder + "\\" + sRemoteFile;
+            String sLocalFile = sLocalFolder + Path.DirectorySeparatorChar + sRemoteFile;
             if (!IsInsideFolder(sLocalFolder, sLocalFile))
             {
                 sLastError = "Invalid local file name <" + sLocalFile + ">.";
@@ -521,7 +513,7 @@ namespace CyvoLix
         {
             try
             {
-                String sBase = Path.GetFullPath(sFolder + "\\");
+                String sBase = Path.GetFullPath(sFolder + Path.DirectorySeparatorChar);
                 String sFull = Path.GetFullPath(sFile);
                 return sFull.Length > sBase.Length &&
                     sFull.StartsWith(sBase, StringComparison.OrdinalIgnoreCase);
