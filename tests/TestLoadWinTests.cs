@@ -45,6 +45,17 @@ namespace EP.Tests
 		}
 
 		[Fact]
+		public void LoadsThePlayers()
+		{
+			string s = Report("EPFlash.clsEPFlash, EPFlash");
+			Assert.Contains("Event:Finish\r\n***Method count: 13\r\n", s);
+			Assert.EndsWith("No errors found", s);
+			s = Report("EPAuthorware.EPAuthorwarePlayer, EPAuthorware");
+			Assert.Contains("DockType:Fill\r\nPlayState:0\r\n", s);
+			Assert.EndsWith("No errors found", s);
+		}
+
+		[Fact]
 		public void UnknownTypeGivesCannotLocate()
 		{
 			string s = Report("ValroRel.NoSuchType, ValroRel");

@@ -76,6 +76,8 @@ namespace CyvoLix
 
 	public class clsEPKeyEvent : IEvent, ICloneable
 	{
+		public const int KEYDOWN = 3;
+		public const int KEYUP = 4;
 		private clsEPBaseEvent objEvent = null;
 		/// <summary>
 		/// This is static, so the two-argument constructor (and so every Clone) replaces the args

@@ -44,6 +44,9 @@ namespace CyvoLix
 	/// </summary>
 	public class clsEPMouseEvent : IEvent, ICloneable
 	{
+		public const int MOUSEDOWN = 0;
+		public const int MOUSEMOVE = 1;
+		public const int MOUSEUP = 2;
 		private clsEPBaseEvent objEvent;
 		private EPMouseEventArgs args = new EPMouseEventArgs();
 

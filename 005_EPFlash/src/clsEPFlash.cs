@@ -295,6 +295,17 @@ namespace EPFlash
             eReadyState.epHandler(sender, null);
         }
 
+        static clsEPFlash()
+        {
+            System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(clsEPFlash));
+            DefImg = (System.Drawing.Image)(resources.GetObject("picFlash.Image"));
+            objMethods = new clsMethod[MethodCount];
+            PROPNames = new string[PropertyCount];
+            PROPDescs = new string[PropertyCount];
+            initPropertyNames();
+            initMethodEventNames();
+            InitUIRes();
+        }
         public clsEPFlash()
         {
             Init();
@@ -306,8 +317,8 @@ namespace EPFlash
             this.Visible=true;
             initPropertyTypes();
             initEvents();
-            axShockwaveFlash1.Enter+=new EventHandler(eMouseEnter.epHandler);
-            axShockwaveFlash1.Leave+=new EventHandler(eMouseLeave.epHandler);
+            axShockwaveFlash1.MouseEnter+=new EventHandler(eMouseEnter.epHandler);
+            axShockwaveFlash1.MouseLeave+=new EventHandler(eMouseLeave.epHandler);
             axShockwaveFlash1.OnProgress +=new AxShockwaveFlashObjects._IShockwaveFlashEvents_OnProgressEventHandler(axShockwaveFlash1_OnProgress);
             axShockwaveFlash1.OnReadyStateChange+=new AxShockwaveFlashObjects._IShockwaveFlashEvents_OnReadyStateChangeEventHandler(axShockwaveFlash1_OnReadyStateChange);
             clsAppGlobals.OnDesignRunChange+=new EventHandler(OnDesignModeChange);
@@ -488,7 +499,7 @@ namespace EPFlash
                         case IDM_Play://play
                             bPlayed = false;
                             this.axShockwaveFlash1.Play();
-                            if (clsProperty.ToBool(propDescs[IDM_Refresh].objProperty.getCoreValue()))
+                            if (clsProperty.ToBool(propDescs[ID_Loop].objProperty.getCoreValue()))
 							{
 								this.axShockwaveFlash1.Loop=true;
 								timer1.Enabled=false;
@@ -520,7 +531,7 @@ namespace EPFlash
                             if(null!=o)
 							{
 								this.axShockwaveFlash1.LoadMovie(0, clsPropFile.GetFilePath(o.ToString()));
-							    if (clsProperty.ToBool(propDescs[IDM_Refresh].objProperty.getCoreValue()))
+							    if (clsProperty.ToBool(propDescs[ID_Loop].objProperty.getCoreValue()))
 							    {
                                   this.axShockwaveFlash1.Loop=true;
                                   timer1.Enabled=false;
@@ -1262,7 +1273,6 @@ namespace EPFlash
             this.axShockwaveFlash1.Enabled = true;
             this.axShockwaveFlash1.Location = new System.Drawing.Point(0, 0);
             this.axShockwaveFlash1.Name = "axShockwaveFlash1";
-            this.axShockwaveFlash1.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("axShockwaveFlash1.OcxState")));
             this.axShockwaveFlash1.Size = new System.Drawing.Size(600, 600);
             this.axShockwaveFlash1.TabIndex = 0;
             // 

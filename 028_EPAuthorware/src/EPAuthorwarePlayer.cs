@@ -129,6 +129,15 @@ namespace EPAuthorware
 
         #region Constructor and general call backs
 
+        static EPAuthorwarePlayer()
+        {
+            System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(FRMRESAW));
+            DefImg = (System.Drawing.Image)(resources.GetObject("picAuthorwarePlayer.Image"));
+            initPropertyNames();
+            initMethodEventNames();
+            InitUIRes();
+        }
+
         public EPAuthorwarePlayer()
         {
             Init();
@@ -154,7 +163,7 @@ namespace EPAuthorware
             EventNames[0] = "PlayStateChange";
             EventDescs[0] = "Occurs when the play state changes.";
 
-            objMethods[IDM_SetProp] = new clsMethodSetProp("Set property", "Change the property of this object", IDM_SetProp, clsMethod.APPLIESTO.AT_OWNER);
+            objMethods[IDM_SetProp] = new clsMethodSetProp("Set property", "Change the property of this object", IDM_SetProp, 2);
             objMethods[IDM_SetProp].setParamDesc(0, "Property", "The property to change");
 
             clsPropPerformerPropDesc desc = new clsPropPerformerPropDesc();
@@ -168,7 +177,7 @@ namespace EPAuthorware
             objMethods[IDM_SetProp].setParamDesc(1, "Value", "The value to set the property to");
             objMethods[IDM_SetProp].setParameterType(1, new clsPropertyDesc());
 
-            objMethods[IDM_AssignActs] = new clsMethod("AssignActions", "Assign actions to an event.", IDM_AssignActs, clsMethod.APPLIESTO.AT_OWNER);
+            objMethods[IDM_AssignActs] = new clsMethod("AssignActions", "Assign actions to an event.", IDM_AssignActs, 2);
             objMethods[IDM_AssignActs].setParamDesc(0, "Event", "The event to assign the actions to.");
             clsEventID eid = new clsEventID();
             clsPerformer p = new clsPerformer();
@@ -182,9 +191,9 @@ namespace EPAuthorware
 
             objMethods[IDM_AssignActs].setParameterType(0, pe);
             objMethods[IDM_AssignActs].setParamDesc(1, "Actions", "The action(s) to be assigned to the event.");
-            objMethods[IDM_AssignActs].setParameterType(1, new clsPropActionsDesc(1, false));
+            objMethods[IDM_AssignActs].setParameterType(1, new clsPropActionsDesc(1, false, null));
 
-            objMethods[IDM_BringUp] = new clsMethod("BringToFront", "Bring this control to the front of all other controls.", IDM_BringUp, clsMethod.APPLIESTO.AT_OWNER);
+            objMethods[IDM_BringUp] = new clsMethod("BringToFront", "Bring this control to the front of all other controls.", IDM_BringUp, 0);
         }
 
         /// <summary>
@@ -1085,7 +1094,6 @@ namespace EPAuthorware
             this.axAuthorwareShockwaveControl1.Enabled = true;
             this.axAuthorwareShockwaveControl1.Location = new System.Drawing.Point(0, 0);
             this.axAuthorwareShockwaveControl1.Name = "axAuthorwareShockwaveControl1";
-            this.axAuthorwareShockwaveControl1.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("axAuthorwareShockwaveControl1.OcxState")));
             this.axAuthorwareShockwaveControl1.Size = new System.Drawing.Size(192, 192);
             this.axAuthorwareShockwaveControl1.TabIndex = 0;
             // 
