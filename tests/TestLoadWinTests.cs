@@ -56,6 +56,14 @@ namespace EP.Tests
 		}
 
 		[Fact]
+		public void LoadsTheMediaPlayer()
+		{
+			string s = Report("EPQuartz.clsEPQuartz, EPQuartz");
+			Assert.Contains("***Event count: 2\r\nEvent:Finish\r\nEvent:Error\r\n***Method count: 11\r\n", s);
+			Assert.EndsWith("No errors found", s);
+		}
+
+		[Fact]
 		public void UnknownTypeGivesCannotLocate()
 		{
 			string s = Report("ValroRel.NoSuchType, ValroRel");

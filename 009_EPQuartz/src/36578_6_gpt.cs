@@ -39,7 +39,7 @@ namespace EPQuartz
         th = null;
       }
       th = new Thread(onPlay);
-      // The loop polls Finished() without waiting, so the thread runs at lowest priority.
+      // The loop polls Finished() until the end, so the thread runs at lowest priority.
       th.Priority = ThreadPriority.Lowest;
       th.Start();
     }
@@ -96,6 +96,7 @@ namespace EPQuartz
                 break;
               }
             }
+            Thread.Sleep(20);
           }
         }
       }

@@ -87,6 +87,72 @@ namespace EPQuartz {
     private static string[] EventNames;
     private static string[] EventDescs;
 	
+    static clsEPQuartz()
+    {
+      System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(FRMRes));
+      DefImg = (System.Drawing.Image) resources.GetObject("picMCI.Image");
+      PROPNames = new string[] { "Name", "FileName", "VideoWindow", "Alignment", "ManualPosition", "UseManualPosition", "ManualSize", "UseManualSize", "Duration", "CurrentPos", "AutoPlay", "Loop", "DataBind" };
+      PROPDescs = new string[] { "The name", "The media file to play", "The performer the video is shown in", "Where the video is placed in its window", "Position of the video when UseManualPosition is true", "Place the video at ManualPosition", "Size of the video when UseManualSize is true", "Show the video at ManualSize", "Length of the media in seconds", "Current position in seconds", "Play the file as soon as it is opened", "Play repeatedly", "Link the FileName to a database field." };
+      eventCount = 2;
+      EventNames = new string[] { "Finish", "Error" };
+      EventDescs = new string[] { "Finished playing.", "An error occurred; its parameter is the error message." };
+      objMethods = new clsMethod[11];
+      objMethods[0] = new clsMethodSetProp("Set property", "Change the property of this object", 0, 2);
+      objMethods[0].setParamDesc(0, "Property", "The property to change");
+      clsPropPerformerPropDesc pp = new clsPropPerformerPropDesc();
+      pp.bRestrictToOwner = true;
+      pp.nAttributes = 2;
+      pp.bAllowInPlaceEdit = false;
+      objMethods[0].setParameterType(0, pp);
+      objMethods[0].setParamDesc(1, "Value", "The value to set the property to");
+      objMethods[0].setParameterType(1, new clsPropertyDesc());
+      objMethods[1] = new clsMethod("Open", "Open a media file.", 1, 1);
+      objMethods[1].setParamDesc(0, "FileName", "The media file to open.");
+      objMethods[1].setParameterType(0, new clsPropFileDesc(0, false, ""));
+      objMethods[2] = new clsMethod("Play", "Start playing.", 2, 0);
+      objMethods[3] = new clsMethod("Stop", "Stop playing and go back to the beginning.", 3, 0);
+      objMethods[4] = new clsMethod("Next", "Move forward a tenth of the length.", 4, 0);
+      objMethods[5] = new clsMethod("Back", "Move back a tenth of the length.", 5, 0);
+      objMethods[6] = new clsMethod("Pause", "Pause playing.", 6, 0);
+      objMethods[7] = new clsMethod("Begin", "Go to the beginning.", 7, 0);
+      objMethods[8] = new clsMethod("End", "Go to the end.", 8, 0);
+      objMethods[9] = new clsMethod("AssignActions", "Assign actions to an event.", 9, 2);
+      objMethods[9].setParamDesc(0, "Event", "The event to assign the actions to.");
+      clsEventID id = new clsEventID();
+      id.EventID = IDE_Finish;
+      id.EventOwner = new clsPerformer();
+      clsPropEventDesc peid = new clsPropEventDesc(0, false, id);
+      peid.bWritableEvent = false;
+      objMethods[9].setParameterType(0, peid);
+      objMethods[9].setParamDesc(1, "Actions", "The action(s) to be assigned to the event.");
+      objMethods[9].setParameterType(1, new clsPropActionsDesc(1, false, null));
+      objMethods[10] = new clsMethod("Refresh", "Refresh file name from database.", 10, 0);
+      objUIType = new clsUIMessages(2, CatID, TYPENAME, 0, TYPENAME);
+      objUIType.SetDefault(0, TYPENAME);
+      objUIType.SetDefault(1, sDesc);
+      objUIProperty = new clsUIMessages(PropertyCount, CatID, TYPENAME, 100, "Properties");
+      objUIPropertyDesc = new clsUIMessages(PropertyCount, CatID, TYPENAME, 300, "Property descriptions");
+      for (int i = 0; i < PropertyCount; i++)
+      {
+        objUIProperty.SetDefault(i, PROPNames[i]);
+        objUIPropertyDesc.SetDefault(i, PROPDescs[i]);
+      }
+      objUIEvent = new clsUIMessages(eventCount, CatID, TYPENAME, 600, "Events");
+      objUIEventDesc = new clsUIMessages(eventCount, CatID, TYPENAME, 800, "Event descriptions");
+      for (int i = 0; i < eventCount; i++)
+      {
+        objUIEvent.SetDefault(i, EventNames[i]);
+        objUIEventDesc.SetDefault(i, EventDescs[i]);
+      }
+      objUIMethod = new clsUIMessages(MethodCount, CatID, TYPENAME, 1000, "Method");
+      objUIMethodDesc = new clsUIMessages(MethodCount, CatID, TYPENAME, 1200, "Method descriptions");
+      for (int i = 0; i < MethodCount; i++)
+      {
+        objUIMethod.SetDefault(i, objMethods[i].MethodName);
+        objUIMethodDesc.SetDefault(i, objMethods[i].MethodDesc);
+      }
+    }
+
     public clsEPQuartz()
     {
       this.Init();
@@ -344,7 +410,7 @@ namespace EPQuartz {
             clsPerformerProp p = objAction.methodParams[0].getValue() as CyvoLix.clsPerformerProp;
             if ((p != null) && (prop != null))
             {
-              ((IProperties) this).setProperty(p.PropertyID, p.AdditionalID, objAction.methodParams[1].getCoreValue());
+              ((IProperties) this).setProperty(p.PropertyID, p.AdditionalID, objAction.methodParams[1].getCoreValue(p.AdditionalID));
             }
             break;
           }
@@ -614,7 +680,7 @@ namespace EPQuartz {
                   DataSet dataSource = bind.DataSource;
                   if (dataSource != null)
                   {
-                    string dataMember1 = bind.DataMember1;
+                    string dataMember1 = bind.BoundField;
                     if (dataMember1.Length > 0)
                     {
                       bind.SetFieldAsFile(dataMember1);
