@@ -9,7 +9,7 @@ namespace EP.Tests
 	/// <summary>
 	/// TestLoadWin started as the README starts it; it writes its report to the registry.
 	/// </summary>
-	public class TestLoadWinTests
+	public partial class TestLoadWinTests
 	{
 		static string Report(string typeName)
 		{

@@ -84,6 +84,16 @@ namespace CyvoLix
 		public IPerformer Owner = null;
 		public clsPropPerformerProp() : base(new clsPerformerProp()) { }
 		protected clsPropPerformerProp(SerializationInfo info, StreamingContext context) : base(info, context) { }
+		/// <summary>
+		/// Sets the property this value names, on its performer, to v.
+		/// </summary>
+		public void SetOwnerProperty(object v)
+		{
+			clsPerformerProp pp = oValue as clsPerformerProp;
+			IPerformer p = (pp == null || clsAppGlobals.RequestFindPerformer == null) ? null : clsAppGlobals.RequestFindPerformer(pp.PageID, pp.PerformerID, true, false);
+			if (p != null)
+				p.setProperty(pp.PropertyID, pp.AdditionalID, v);
+		}
 	}
 	public class clsPropPerformerPropDesc : clsPropertyDesc
 	{

@@ -280,10 +280,11 @@ namespace EPLogic
 		}
 		public void setRunData(string dataName,object data)
 		{
+			((clsPropRunData)propDescs[ID_RunData].objProperty).SetRunData(dataName,data);
 		}
 		public object getRunData(string dataName)
 		{
-			return null;
+			return ((clsPropRunData)propDescs[ID_RunData].objProperty).GetRunData(dataName);
 		}
 
 		public void OnModeChange(bool bRun)
@@ -751,6 +752,14 @@ namespace EPLogic
 		}
 		#endregion
 		#region constructor
+		static EPLogicExp()
+		{
+			TYPENAME = "Logic Expression";
+			sDesc = "Evaluates a logic expression of variables, such as A > 5 AND NOT (B = \"x\" OR C).";
+			initPropertyNames();
+			initMethodEventNames();
+			InitUIRes();
+		}
 		public EPLogicExp()
 		{
 			Init();

@@ -233,12 +233,12 @@ namespace EPLogic
                     {
                         case enumLogicOperator.Great:
                             if (this.Not)
-                                return s1.CompareTo(s2) < 0;
+                                return s1.CompareTo(s2) <= 0;
                             else
                                 return s1.CompareTo(s2) > 0;
                         case enumLogicOperator.GreatEq:
                             if (this.Not)
-                                return s1.CompareTo(s2) <= 0;
+                                return s1.CompareTo(s2) < 0;
                             else
                                 return s1.CompareTo(s2) >= 0;
                         case enumLogicOperator.Eq:
@@ -248,12 +248,12 @@ namespace EPLogic
                                 return s1.CompareTo(s2) == 0;
                         case enumLogicOperator.Less:
                             if (this.Not)
-                                return s1.CompareTo(s2) > 0;
+                                return s1.CompareTo(s2) >= 0;
                             else
                                 return s1.CompareTo(s2) < 0;
                         case enumLogicOperator.LessQe:
                             if (this.Not)
-                                return s1.CompareTo(s2) >= 0;
+                                return s1.CompareTo(s2) > 0;
                             else
                                 return s1.CompareTo(s2) <= 0;
                         case enumLogicOperator.NotEq:
