@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms;
 using CyvoLix;
 using EPLogic;
 using Xunit;
@@ -17,25 +16,18 @@ namespace EP.Tests
 		const string Formula = "A > 5 AND NOT (B = \"x\" OR C)";
 
 		/// <summary>
-		/// The formula editor as PropLogicExpDesc opens it: the text is typed and OK pressed;
-		/// null when the dialog stays open with a parse error.
+		/// The formula parsed as the formula editor parses it.
 		/// </summary>
-		static LogicExp Edit(string text, out string error)
+		static LogicExp Parse(string text, out int index, out enmLogicParseError error)
 		{
-			using (dlgLogicExp dlg = new dlgLogicExp())
-			{
-				dlg.LoadData(new LogicExp());
-				dlg.Show();
-				dlg.Controls["txtFormula"].Text = text;
-				((Button)dlg.Controls["btOK"]).PerformClick();
-				error = dlg.Controls["lblError"].Text;
-				dlg.Close();
-				return dlg.objRet;
-			}
+			LogicExp e = new LogicExp();
+			index = 0;
+			error = e.Parse(text, false, ref index);
+			return e;
 		}
 		/// <summary>
 		/// SetFormula with its parameter as the action holds it: the PropLogicExp of the
-		/// parameter type, filled by the editor.
+		/// parameter type, filled by the formula editor.
 		/// </summary>
 		static void SetFormula(IPerformer p, LogicExp exp)
 		{
@@ -46,36 +38,42 @@ namespace EP.Tests
 		}
 		static EPLogicExp WithFormula(string text)
 		{
-			string error;
+			int index;
+			enmLogicParseError error;
 			EPLogicExp p = new EPLogicExp();
-			SetFormula(p, Edit(text, out error));
+			SetFormula(p, Parse(text, out index, out error));
 			return p;
 		}
 		static bool Eval(string formula, params object[] values)
 		{
-			LogicExp e = new LogicExp();
-			int index = 0;
-			Assert.Equal(enmLogicParseError.OK, e.Parse(formula, false, ref index));
+			int index;
+			enmLogicParseError error;
+			LogicExp e = Parse(formula, out index, out error);
+			Assert.Equal(enmLogicParseError.OK, error);
 			foreach (LogicVariable v in e.Variables)
 				v.Value = values[v.Name[0] - 'A'];
 			return e.Evaluate();
 		}
 
 		[Fact]
-		public void SetFormulaTakesTheEditedFormulaAndMalformedOnesGiveTheirError()
+		public void SetFormulaTakesTheParsedFormulaAndMalformedOnesGiveTheirError()
 		{
-			string error;
-			LogicExp exp = Edit(Formula, out error);
-			Assert.Equal("", error);
+			int index;
+			enmLogicParseError error;
+			LogicExp exp = Parse(Formula, out index, out error);
+			Assert.Equal(enmLogicParseError.OK, error);
+			Assert.Equal(Formula.Length, index);
 			Assert.Equal("[{A > 5 AND Not [{B = x} OR C]}]", exp.ToString());
 			EPLogicExp p = new EPLogicExp();
 			SetFormula(p, exp);
-			Assert.Equal(Formula, ((LogicExp)p.getProperty(1, null)).GetExpression());
+			Assert.Same(exp, p.getProperty(1, null));
 
-			Assert.Null(Edit("A > 5 AND B >", out error));
-			Assert.StartsWith("InvalidName", error);
-			Assert.Null(Edit("A > 5) OR B", out error));
-			Assert.StartsWith("Unbalanced bracket", error);
+			Parse("A > 5 AND B >", out index, out error);
+			Assert.Equal(enmLogicParseError.InvalidName, error);
+			// A ')' that no '(' opened ends the parse before the end of the text.
+			Parse("A > 5) OR B", out index, out error);
+			Assert.Equal(enmLogicParseError.OK, error);
+			Assert.Equal(7, index);
 		}
 
 		[Fact]

@@ -85,6 +85,7 @@ namespace EPSMTP
         static string TYPENAME = null;
         static string sDesc = null;
         private Thread thWork = null;
+        private Form frmOwner = null;
         
         private int nParentID = 0;
         private static Image DefImg = null;
@@ -116,6 +117,17 @@ namespace EPSMTP
         private static string[] PROPDescs = new string[PropertyCount];
         private clsPropertyDesc[] propDescs = new clsPropertyDesc[PropertyCount];
         
+        static EPSendMail()
+        {
+            System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(EPSendMail));
+            DefImg = (System.Drawing.Image)(resources.GetObject("picSendMail.Image"));
+            TYPENAME = "Send Mail";
+            sDesc = "Sends emails through an SMTP mail server.";
+            initPropertyNames();
+            initMethodEventNames();
+            InitUIRes();
+        }
+
         public EPSendMail()
         {
             Init();
@@ -226,6 +238,9 @@ namespace EPSMTP
         /// </summary>
         protected void send()
         {
+            // A send still running on its worker thread reads these fields, so it is waited for.
+            if (thWork != null && thWork.IsAlive)
+                thWork.Join();
             m_sHost = clsProperty.ToString(propDescs[ID_SMTP].objProperty.getCoreValue());
             m_sDomain = clsProperty.ToString(propDescs[ID_Domain].objProperty.getCoreValue());
             m_nPort = clsProperty.ToInt(propDescs[ID_Port].objProperty.getCoreValue());
@@ -250,13 +265,13 @@ namespace EPSMTP
             propDescs[ID_ErrorFlag].objProperty.setProperty(false);
             // With Block set to true, the send runs on the caller's thread and both events fire
             // before DO returns. With Block false, a new thread sends the mail and the events fire
-            // on that worker thread. A second Send overwrites thWork without waiting for the first
-            // thread to finish.
+            // on the thread of the page holding this performer.
             if (clsProperty.ToBool(propDescs[ID_Block].objProperty.getCoreValue()))
             {
                 sendThread();
                 return;
             }
+            frmOwner = clsAppGlobals.RequestFindPerformer == null ? null : clsAppGlobals.RequestFindPerformer(nParentID, (int)PerformerType.FORM, false, false) as Form;
             thWork = new Thread(new ThreadStart(sendThread));
             thWork.Start();
         }
@@ -269,11 +284,22 @@ namespace EPSMTP
         {
             if (this.SMTP_send())
             {
-                eSent.epHandler(this, null);
+                raise(eSent);
                 return;
             }
             propDescs[ID_ErrorFlag].objProperty.setProperty(true);
-            eFailed.epHandler(this, null);
+            raise(eFailed);
+        }
+
+        /// <summary>
+        /// Raises ev on the page's thread when the mail is sent on the worker thread.
+        /// </summary>
+        private void raise(clsEPEvent ev)
+        {
+            if (Thread.CurrentThread == thWork && frmOwner != null && frmOwner.IsHandleCreated)
+                frmOwner.BeginInvoke(new EventHandler(ev.epHandler), new object[] { this, null });
+            else
+                ev.epHandler(this, null);
         }
 
         #region IPerformer Members
