@@ -5,12 +5,34 @@ using CyvoLix;
 
 namespace EP
 {
-	public class ImageListMan
+	public class ImageListMan : IImageListMan
 	{
 		public ImageList ImgList = null;
 		protected ArrayList Map = new ArrayList();
 		public ImageListMan()
 		{
+		}
+		/// <summary>
+		/// True until an image list is set: performers are then shown with the standard icons.
+		/// </summary>
+		public bool UseDefaultIcon
+		{
+			get { return ImgList == null; }
+		}
+		/// <summary>
+		/// The standard icons come first in the image list, in the order of enumProjectIcons.
+		/// </summary>
+		public int StandardImage(enumProjectIcons ico)
+		{
+			return (int)ico;
+		}
+		/// <summary>
+		/// The library item whose performers the list shows, if any.
+		/// </summary>
+		public LibItemData LibItem = null;
+		public LibItemData GetLibItem()
+		{
+			return LibItem;
 		}
 		/// <summary>
 		/// One image index per StaticTypeName; ImgList must be set before an unseen type arrives.

@@ -7,10 +7,6 @@ using System.ComponentModel;
 using System.IO;
 
 using CyvoLix;
-using TreeViewDragDrop;
-using UtilFunc;
-using UtilFTP;
-using UtilPOP;
 
 
 namespace EP
@@ -195,10 +191,6 @@ namespace EP
 		/// </summary>
 		protected int nCircleSizeS=900;
 		protected double angle=30;
-		protected int xStart=0;
-		protected int yStart=0;
-		protected int xEnd=0;
-		protected int yEnd=0;
 		protected double arrowAngle=70;
 
 		/// <summary>
@@ -233,7 +225,23 @@ namespace EP
 			// gap centred on 90 degrees, which is straight down because y grows downward.
 			g.DrawArc(pen, (int)(x0-nCircleSize),(int)(y0-nCircleSize),nCirCleSize2,nCirCleSize2, (int)(90+angle),(int)(360-2*angle));
 			g.FillPolygon(br,pts);
-			g.FillEllipse(br,xEnd-dotSize/2,yStart-dotSize/2, dotSize,dotSize);
+			g.FillEllipse(br,xStart-dotSize/2,yStart-dotSize/2, dotSize,dotSize);
+		}
+		/// <summary>
+		/// The dot at the start of the arc and the arrow head at its end, either side of the gap.
+		/// </summary>
+		protected override void Calculate()
+		{
+			x0=px0;
+			y0=py0;
+			double a0=(90+angle)*Math.PI/180, a1=(90-angle)*Math.PI/180, b=a1-arrowAngle*Math.PI/180;
+			xStart=(int)(x0+nCircleSize*Math.Cos(a0));
+			yStart=(int)(y0+nCircleSize*Math.Sin(a0));
+			xEnd=(int)(x0+nCircleSize*Math.Cos(a1));
+			yEnd=(int)(y0+nCircleSize*Math.Sin(a1));
+			pts[0]=new Point(xEnd,yEnd);
+			pts[1]=new Point((int)(xEnd+10*Math.Cos(b-0.4)),(int)(yEnd+10*Math.Sin(b-0.4)));
+			pts[2]=new Point((int)(xEnd+10*Math.Cos(b+0.4)),(int)(yEnd+10*Math.Sin(b+0.4)));
 		}
 		
 		/// <summary>
@@ -274,6 +282,7 @@ namespace EP
 			{
 				nCircleSize=value;
 				nCirCleSize2=nCircleSize*2;
+				nCircleSizeS=nCircleSize*nCircleSize;
 			}
 		}
 	}

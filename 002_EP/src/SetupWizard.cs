@@ -3,11 +3,8 @@ using System;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
-using System.Web;
 using System.Windows.Forms;
-using EP.Actions;
 using CyvoLix;
-using Microsoft.Win32;
 
 
 #endregion
@@ -42,7 +39,7 @@ namespace EP
         public string Title = "";
         public string GUID = "";
 
-        clsAppReg reg = new clsAppReg("SetupWizard");
+        EPAppReg reg = new EPAppReg("SetupWizard");
         #endregion
         #region Constructors
         public SetupWizard()

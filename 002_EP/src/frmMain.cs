@@ -2,17 +2,13 @@ using System;
 using System.Windows.Forms;
 using System.IO;
 using System.Text;
-using Microsoft.Win32;
 using System.ComponentModel;
 using System.Threading;
 using System.Runtime.Serialization;
 
-using CyvoLix.EPConnector;
-using EPExpression;
-
 namespace EP
 {
-	internal class frmMain : System.Windows.Forms.Form
+	internal partial class frmMain : System.Windows.Forms.Form
 	{
 		#region fields and constructors
 
@@ -125,7 +121,7 @@ namespace EP
 						sw.WriteLine("</dir>");
 						sw.WriteLine("</p>");
 						//property
-						sw.WriteLine("<p><b>" + objUIText.GetText(objUIMenu,(ushort)main.cmProperty) + "<a name=\"prop\"></a><b><br>");
+						sw.WriteLine("<p><b>" + objUIText.GetText(objUIMenu,(ushort)main.cmProperty) + "<a name=\"prop\"></a></b><br>");
 						sw.WriteLine("<table border=1>");
 						sw.WriteLine("<tr bgColor=grey>");
 						sw.WriteLine("<td>");
@@ -148,7 +144,7 @@ namespace EP
 						sw.WriteLine("</table>");
 						sw.WriteLine("</p>");
 						//method
-						sw.WriteLine("<p><b>" + objUIText.GetText(CyvoLix.ep.objUIForms,(ushort)loc_bldr.methodMethodCap) + "<a name=\"method\"></a><b><br>");
+						sw.WriteLine("<p><b>" + objUIText.GetText(CyvoLix.ep.objUIForms,(ushort)loc_bldr.methodMethodCap) + "<a name=\"method\"></a></b><br>");
 						sw.WriteLine("<table border=1>");
 						sw.WriteLine("<tr bgColor=grey>");
 						sw.WriteLine("<td>");
@@ -204,7 +200,7 @@ namespace EP
 						sw.WriteLine("</table>");
 						sw.WriteLine("</p>");
 						//event
-						sw.WriteLine("<p><b>" + objUIText.GetText(CyvoLix.ep.objUIForms,(ushort)loc_bldr.methodEventCap) + "<a name=\"event\"></a><b><br>");
+						sw.WriteLine("<p><b>" + objUIText.GetText(CyvoLix.ep.objUIForms,(ushort)loc_bldr.methodEventCap) + "<a name=\"event\"></a></b><br>");
 						sw.WriteLine("<table border=1>");
 						sw.WriteLine("<tr bgColor=grey>");
 						sw.WriteLine("<td>");
@@ -240,6 +236,9 @@ namespace EP
 		/// depth-first.
 		/// </summary>
 		private void writeEventRef(StreamWriter sw, string ep, CyvoLix.IEvent ev, CyvoLix.IPerformer p) {
+			if(ev == null) {
+				return;
+			}
 			sw.WriteLine("<tr>");
 			sw.WriteLine("<td>");
 			if(ep != null) {

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Sundial.Controls.Design;
 
 using CyvoLix;
 
@@ -148,7 +147,7 @@ namespace EP
 			OwnerPageID = nPageID;
 			key = "Map" + OwnerPageID.ToString();
 
-			clsAppReg reg = new clsAppReg(key);
+			EPAppReg reg = new EPAppReg(key);
 			int treeHeight =  reg.GetRegValueInt("TreeHeight");
 			int mLeft = reg.GetRegValueInt("Left");
 			int mTop  = reg.GetRegValueInt("Top");
@@ -208,7 +207,7 @@ namespace EP
 
 		protected void locateActionOwners(MapObject obj, EventLinkMap map, EventLinkDest destTask)
 		{
-			if(destTask.Actions != null)
+			if(destTask != null && destTask.Actions != null)
 			{
 				EventLinkDestAction EventDest;
 				for(int i1=0; i1<destTask.Actions.Length; i1++)
@@ -434,7 +433,7 @@ namespace EP
 
 		private void frmMap_Closing(object sender, CancelEventArgs e)
 		{
-			clsAppReg reg = new clsAppReg(key);
+			EPAppReg reg = new EPAppReg(key);
 			reg.SetRegValue("TreeHeight", treeView1.Height);
 			reg.SetRegValue("Left", this.Location.X);
 			reg.SetRegValue("Top", this.Location.Y);
@@ -688,6 +687,35 @@ namespace EP
 		private void zoomIn(object sender, System.EventArgs e)
 		{
 			frmMain.objMainForm.ShowPageMap(sender, e);
+		}
+
+		/// <summary>
+		/// An icon for each page of the project, then the links of the events of the pages and
+		/// their performers to the objects their actions run on.
+		/// </summary>
+		public virtual void loadData()
+		{
+			mapLinks.Clear();
+			x0 = 10;
+			y0 = 30;
+			foreach(object[] r in frmMain.objMainForm.objPrj.GetPages())
+			{
+				EPForm page = frmMain.objMainForm.GetPage(Convert.ToInt32(r[0]));
+				if(page != null)
+				{
+					MapObject obj = new MapObject();
+					obj.PageID = ((Iepid)page).ID;
+					obj.Performer = page;
+					obj.Image = ((Iepid)page).ImageIcon;
+					obj.ObjName = ((Iepid)page).InstanceName;
+					this.setObjLocation(obj);
+					this.Controls.Add(obj);
+					obj.OnLocationChange += new EventHandler(this.onObjLocationChange);
+				}
+			}
+			makePageLinks();
+			locateActionOwners();
+			this.Invalidate();
 		}
 
 		private void reLoad(object sender, System.EventArgs e)

@@ -52,6 +52,28 @@ namespace EP
 			}
 		}
 		//=====================================
+		/// <summary>
+		/// An icon for the page and each of its performers (those without a window too), then the
+		/// links of their events.
+		/// </summary>
+		public override void loadData()
+		{
+			mapLinks.Clear();
+			x0 = 10;
+			y0 = 30;
+			ControlX = 120;
+			ControlY = 30;
+			EPForm page = frmMain.objMainForm.GetPage(MapPageID);
+			this.loadData(page);
+			for(int i=0; page.Children != null && i<page.Children.Length; i++)
+			{
+				this.loadData(page.Children[i]);
+			}
+			makePageLinks();
+			locateActionOwners();
+			this.Invalidate();
+		}
+		//=====================================
 		protected override void setObjLocation(MapObject obj)
 		{
 			int x, y;

@@ -51,6 +51,10 @@ namespace CyvoLix
 			}
 			return null;
 		}
+		public bool HasValue(string name)
+		{
+			return GetRegValue(name) != null;
+		}
 		public string GetRegValueString(string name)
 		{
 			return clsProperty.ToString(GetRegValue(name));

@@ -15,6 +15,10 @@ namespace CyvoLix
 		public int nPerformerID = 0;
 		public int nMethodID = 0;
 		public clsProperty[] methodParams = new clsProperty[0];
+		/// <summary>
+		/// With nMethodID -100 the entry stands for a whole task (nID is its ID): this one.
+		/// </summary>
+		public clsTask objTask = null;
 
 		public override string ToString()
 		{
@@ -32,6 +36,22 @@ namespace CyvoLix
 		public string sTaskName = "";
 		public clsAction[] objActions = new clsAction[0];
 		public clsTask ParentTask = null;
+		/// <summary>
+		/// The entries of the task's else branch, after those of objActions.
+		/// </summary>
+		public clsAction[] objElseActions = new clsAction[0];
+		public int Count1
+		{
+			get { return objActions == null ? 0 : objActions.Length; }
+		}
+		public int Count2
+		{
+			get { return objElseActions == null ? 0 : objElseActions.Length; }
+		}
+		public clsAction this[int index, bool bElse]
+		{
+			get { return bElse ? objElseActions[index] : objActions[index]; }
+		}
 
 		/// <summary>
 		/// How a fired event runs its task; the host may put its own runner here.

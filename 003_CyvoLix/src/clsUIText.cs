@@ -175,8 +175,20 @@ namespace CyvoLix
 			: this((ushort)count, cat, typeName, baseID, subset)
 		{
 		}
+		/// <summary>
+		/// The host program's own texts (its menus), given in ui's language; the host sets each
+		/// text with SetDefault, and the table grows to hold it.
+		/// </summary>
+		public clsUIMessages(clsUIText ui)
+			: this(0, 2, "Program", 500, "Menus")
+		{
+			bGrow = true;
+		}
+		bool bGrow = false;
 		public void SetDefault(int index, string text)
 		{
+			if (bGrow && index >= texts.Length)
+				Array.Resize(ref texts, index + 1);
 			if (index >= 0 && index < texts.Length)
 				texts[index] = text;
 		}

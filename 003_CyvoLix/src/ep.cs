@@ -29,11 +29,13 @@ namespace CyvoLix
 			objMsg.SetDefault(31, "Properties");
 			objMsg.SetDefault(75, "Background image");
 			objMsg.SetDefault(95, "Icon");
-			objUIForms = new clsUIMessages(4, 1, "Forms", 300, "Common form texts");
+			objUIForms = new clsUIMessages(6, 1, "Forms", 300, "Common form texts");
 			objUIForms.SetDefault(0, "Yes");
 			objUIForms.SetDefault(1, "No");
 			objUIForms.SetDefault(2, "OK");
 			objUIForms.SetDefault(3, "Cancel");
+			objUIForms.SetDefault(4, "Methods");
+			objUIForms.SetDefault(5, "Events");
 			objMenus = new clsUIMessages(19, 1, "Menus", 400, "Menus");
 			objMenus.SetDefault(17, "Close page");
 			objMenus.SetDefault(18, "Edit texts");

@@ -1,0 +1,652 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using CyvoLix;
+
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("EP.Tests")]
+
+namespace EP
+{
+	/// <summary>
+	/// The start of the program: the main window with its menus and the project tree (pages,
+	/// their performers, the performers' methods and the actions made from them, and the tasks),
+	/// the project behind objPrj, and the host's side of the core's hooks.
+	/// </summary>
+	internal partial class frmMain
+	{
+		public static frmMain objMainForm = null;
+		public static frmMap objMap = null;
+		public static string sPrjFile = "";
+		public clsProject objPrj = null;
+		/// <summary>
+		/// The page objects made so far, by page ID: in the designer, or running.
+		/// </summary>
+		private Dictionary<int, EPForm> pages = new Dictionary<int, EPForm>();
+		private TreeView tvPrj;
+		private StatusBar sbInfo;
+		private ImageListMan imgMan = new ImageListMan();
+
+		static frmMain()
+		{
+			objUIMenu.SetDefault((int)main.cmProperty, "Properties");
+			objUIMenu.SetDefault((int)SPECIAL_MENUS.mnuPerformer, "Performers");
+			objUIMenu.SetDefault(59, "Zoom");
+			objUIMenu.SetDefault(60, "Reload");
+		}
+
+		[STAThread]
+		static void Main()
+		{
+			AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(currentDomain_UnhandledException);
+			Application.ThreadException += delegate(object sender, System.Threading.ThreadExceptionEventArgs e) { currentDomain_UnhandledException(sender, new UnhandledExceptionEventArgs(e.Exception, false)); };
+			objMainForm = new frmMain();
+			Application.Run(objMainForm);
+		}
+
+		public frmMain()
+		{
+			clsAppGlobals.objUIText = objUIText;
+			clsAppGlobals.OnNotifyInfo = new NotifyInfo(showInfo);
+			clsAppGlobals.OnLoadEventHandler = new fnLoadEventHandler(LoadEventHandler);
+			clsAppGlobals.RequestFindPerformer = new fnFindPerformer(FindPerformer);
+			clsAppGlobals.ParsePerformerID = new fnFindPerformerID(ParsePerformerID);
+			clsAppGlobals.GetPageByID = new fnGetPageByID(GetPage);
+			clsTask.OnExecuteTask = new fnExecuteTask(ExecuteTask);
+			clsEPDesignTools.OnSelectHandler = new SelectHandler(selectEventHandler);
+			clsTypes.OnSaveAssemblies = new fnOnSaveAssemblies(saveAssemblies);
+			loadAssemblies();
+			InitializeComponent();
+		}
+
+		private void InitializeComponent()
+		{
+			imgMan.ImgList = new ImageList();
+			for (int i = 0; i <= (int)enumProjectIcons.Database; i++)
+				imgMan.ImgList.Images.Add(new Bitmap(16, 16));
+			tvPrj = new TreeView();
+			tvPrj.Dock = DockStyle.Fill;
+			tvPrj.ImageList = imgMan.ImgList;
+			tvPrj.HideSelection = false;
+			tvPrj.BeforeExpand += new TreeViewCancelEventHandler(tvPrj_BeforeExpand);
+			tvPrj.MouseDown += new MouseEventHandler(tvPrj_MouseDown);
+			tvPrj.ContextMenu = new ContextMenu();
+			tvPrj.ContextMenu.Popup += new EventHandler(tvPrj_Popup);
+			sbInfo = new StatusBar();
+			MainMenu mm = new MainMenu();
+			mm.MenuItems.Add("&File", new MenuItem[] {
+				new MenuItem("&New project...", new EventHandler(mnuNewProject)),
+				new MenuItem("&Open project...", new EventHandler(mnuOpenProject)),
+				new MenuItem("&Save project", new EventHandler(mnuSaveProject)),
+				new MenuItem("E&xit", new EventHandler(mnuExit)) });
+			mm.MenuItems.Add("&Page", new MenuItem[] {
+				new MenuItem("&New page", new EventHandler(mnuNewPage)),
+				new MenuItem("&Design", new EventHandler(mnuDesign)),
+				new MenuItem("&Run", new EventHandler(mnuRun)),
+				new MenuItem("Application &map", new EventHandler(mnuMap)) });
+			mm.MenuItems.Add(objUIText.GetText(objUIMenu, (ushort)SPECIAL_MENUS.mnuPerformer), new MenuItem[] {
+				new MenuItem("&Toolbox", new EventHandler(clsEPDesignTools.showToolbox)),
+				new MenuItem(objUIText.GetText(objUIMenu, (ushort)main.cmProperty), new EventHandler(mnuProperties)),
+				new MenuItem("Performer &reference", new EventHandler(createPerformerReference)) });
+			mm.MenuItems.Add("&Window", new MenuItem[] { new MenuItem("&Minimize", new EventHandler(onMinimizeApp)) });
+			Menu = mm;
+			Controls.Add(tvPrj);
+			Controls.Add(sbInfo);
+			ClientSize = new Size(320, 420);
+			StartPosition = FormStartPosition.Manual;
+			Location = new Point(220, 10);
+			Text = "EP";
+			FormClosing += new FormClosingEventHandler(frmMain_FormClosing);
+		}
+
+		#region project
+		/// <summary>
+		/// Opens (or with a new file makes) the project of a database file.
+		/// </summary>
+		public void OpenProject(string file)
+		{
+			CloseProject();
+			objPrj = new clsProject(file);
+			sPrjFile = file;
+			Text = "EP - " + objPrj.Name;
+			loadTree();
+		}
+		public void CloseProject()
+		{
+			if (objMap != null && !objMap.IsDisposed)
+				objMap.Close();
+			foreach (EPForm page in pages.Values)
+			{
+				if (!page.IsDisposed)
+					page.Close();
+			}
+			pages.Clear();
+			if (objPrj != null)
+				objPrj.Close();
+			objPrj = null;
+			tvPrj.Nodes.Clear();
+		}
+		/// <summary>
+		/// Saves every page being designed.
+		/// </summary>
+		public void SaveProject()
+		{
+			foreach (EPForm page in pages.Values)
+			{
+				if (!page.IsDisposed && page.InDesignMode())
+					objPrj.SavePage(page);
+			}
+		}
+		private void loadTree()
+		{
+			tvPrj.BeginUpdate();
+			tvPrj.Nodes.Clear();
+			TreeNode root = new TreeNode(objPrj.Name, (int)enumProjectIcons.Project, (int)enumProjectIcons.Project);
+			tvPrj.Nodes.Add(root);
+			foreach (object[] r in objPrj.GetPages())
+				root.Nodes.Add(pageNode(Convert.ToInt32(r[0]), Convert.ToString(r[1])));
+			TreeNode tasks = new TreeNode("Tasks", (int)enumProjectIcons.Tasks, (int)enumProjectIcons.Tasks);
+			tasks.Tag = enumProjectIcons.Tasks;
+			foreach (object[] r in objPrj.GetTasks())
+				tasks.Nodes.Add(new TreeNode(Convert.ToString(r[1]), (int)enumProjectIcons.Task, (int)enumProjectIcons.Task));
+			root.Nodes.Add(tasks);
+			root.Expand();
+			tvPrj.EndUpdate();
+		}
+		private TreeNode pageNode(int id, string name)
+		{
+			clsPageHeader h = new clsPageHeader();
+			h.pageID = id;
+			h.pageName = name;
+			h.imgMan = imgMan;
+			TreeNode nd = new TreeNode(name, (int)enumProjectIcons.PageTemplate, (int)enumProjectIcons.PageTemplate);
+			nd.Tag = h;
+			nd.Nodes.Add("");
+			return nd;
+		}
+		/// <summary>
+		/// A page node lists the page and its performers, each with its methods and the actions
+		/// made from them; it is filled again each time it opens.
+		/// </summary>
+		private void tvPrj_BeforeExpand(object sender, TreeViewCancelEventArgs e)
+		{
+			clsPageHeader h = e.Node.Tag as clsPageHeader;
+			if (h == null)
+				return;
+			EPForm page = GetPage(h.pageID);
+			h.objTemplate.page = page;
+			e.Node.Nodes.Clear();
+			List<IPerformer> lst = new List<IPerformer>();
+			lst.Add(page);
+			addPerformers(page, lst);
+			if (page.Children != null)
+				lst.AddRange(page.Children);
+			foreach (IPerformer p in lst)
+			{
+				clsControlHeader c = new clsControlHeader();
+				c.objPageHeader = h;
+				c.owner = p;
+				c.ControlID = p == page ? 0 : p.ID;
+				c.sName = p.InstanceName;
+				c.sType = p.StaticTypeName;
+				int img = imgMan.GetImageIndex(p);
+				TreeNode nc = new TreeNode(c.sName + " (" + c.sType + ")", img, img);
+				nc.Tag = c;
+				List<clsAction> acts = objPrj.GetActions(h.pageID, c.ControlID);
+				for (int i = 0; i < p.getMethodCount(); i++)
+				{
+					MethodHeader m = new MethodHeader();
+					m.objControl = c;
+					m.method = p.getMethod(i);
+					m.methodIndex = i;
+					m.sName = m.method.MethodName;
+					m.sDesc = m.method.MethodDesc;
+					TreeNode nm = new TreeNode(m.sName, (int)enumProjectIcons.Method, (int)enumProjectIcons.Method);
+					nm.Tag = m;
+					foreach (clsAction act in acts)
+					{
+						if (act.nMethodID == m.method.Index)
+							nm.Nodes.Add(actionNode(m, act));
+					}
+					nc.Nodes.Add(nm);
+				}
+				e.Node.Nodes.Add(nc);
+			}
+		}
+		private static void addPerformers(Control ctrl, List<IPerformer> lst)
+		{
+			foreach (Control c in ctrl.Controls)
+			{
+				if (c is IPerformer)
+				{
+					lst.Add((IPerformer)c);
+					addPerformers(c, lst);
+				}
+			}
+		}
+		private TreeNode actionNode(MethodHeader m, clsAction act)
+		{
+			ActionHeader a = new ActionHeader();
+			a.methodHeader = m;
+			a.objAct = act;
+			TreeNode na = new TreeNode(a.ToString(), (int)enumProjectIcons.Action, (int)enumProjectIcons.Action);
+			na.Tag = a;
+			m.method.owner = m.OwnerPerformer;
+			return na;
+		}
+		private void tvPrj_MouseDown(object sender, MouseEventArgs e)
+		{
+			TreeNode nd = tvPrj.GetNodeAt(e.X, e.Y);
+			if (nd != null)
+				tvPrj.SelectedNode = nd;
+		}
+		/// <summary>
+		/// The commands of the node under the mouse: a new page, a new action of a method, a new
+		/// task.
+		/// </summary>
+		private void tvPrj_Popup(object sender, EventArgs e)
+		{
+			Menu.MenuItemCollection items = tvPrj.ContextMenu.MenuItems;
+			items.Clear();
+			TreeNode nd = tvPrj.SelectedNode;
+			if (nd == null)
+				return;
+			if (nd.Parent == null)
+				items.Add("New page", new EventHandler(mnuNewPage));
+			else if (nd.Tag is clsPageHeader)
+			{
+				items.Add("Design", new EventHandler(mnuDesign));
+				items.Add("Run", new EventHandler(mnuRun));
+			}
+			else if (nd.Tag is MethodHeader)
+				items.Add("New action...", new EventHandler(mnuNewAction));
+			else if (nd.Tag is enumProjectIcons)
+				items.Add("New task...", new EventHandler(mnuNewTask));
+		}
+		private clsPageHeader selectedPage()
+		{
+			for (TreeNode nd = tvPrj.SelectedNode; nd != null; nd = nd.Parent)
+			{
+				if (nd.Tag is clsPageHeader)
+					return (clsPageHeader)nd.Tag;
+			}
+			return null;
+		}
+		private void mnuNewProject(object sender, EventArgs e)
+		{
+			SaveFileDialog dlg = new SaveFileDialog();
+			dlg.Filter = "EP projects (*.eprj)|*.eprj";
+			if (clsAppGlobals.ShowModule(dlg, this) == DialogResult.OK)
+			{
+				if (File.Exists(dlg.FileName))
+					File.Delete(dlg.FileName);
+				OpenProject(dlg.FileName);
+			}
+		}
+		private void mnuOpenProject(object sender, EventArgs e)
+		{
+			OpenFileDialog dlg = new OpenFileDialog();
+			dlg.Filter = "EP projects (*.eprj)|*.eprj";
+			if (clsAppGlobals.ShowModule(dlg, this) == DialogResult.OK)
+				OpenProject(dlg.FileName);
+		}
+		private void mnuSaveProject(object sender, EventArgs e)
+		{
+			if (objPrj != null)
+				SaveProject();
+		}
+		private void mnuExit(object sender, EventArgs e)
+		{
+			Close();
+		}
+		private void frmMain_FormClosing(object sender, FormClosingEventArgs e)
+		{
+			if (objPrj != null)
+			{
+				SaveProject();
+				CloseProject();
+			}
+			clsAppGlobals.NotifyAppClosing();
+		}
+		#endregion
+
+		#region pages
+		/// <summary>
+		/// The page of an ID, made from the project when it is not made yet.
+		/// </summary>
+		public EPForm GetPage(int id)
+		{
+			EPForm page;
+			if (pages.TryGetValue(id, out page) && !page.IsDisposed)
+				return page;
+			page = objPrj == null ? null : objPrj.LoadPage(id);
+			if (page != null)
+			{
+				pages[id] = page;
+				page.FormClosing += new FormClosingEventHandler(page_FormClosing);
+			}
+			return page;
+		}
+		private void page_FormClosing(object sender, FormClosingEventArgs e)
+		{
+			// the page has left design mode by now
+			if (!clsAppGlobals.RunMode && objPrj != null)
+				objPrj.SavePage((EPForm)sender);
+		}
+		private void mnuNewPage(object sender, EventArgs e)
+		{
+			if (objPrj == null)
+				return;
+			int id = objPrj.NewPage("Page" + (objPrj.GetPages().Count + 1).ToString());
+			loadTree();
+			DesignPage(id);
+		}
+		private void mnuDesign(object sender, EventArgs e)
+		{
+			clsPageHeader h = selectedPage();
+			if (h != null)
+				DesignPage(h.pageID);
+		}
+		private void mnuRun(object sender, EventArgs e)
+		{
+			clsPageHeader h = selectedPage();
+			if (h != null)
+				RunPage(h.pageID);
+		}
+		/// <summary>
+		/// Shows a page in the designer, with the toolbox and the property window; pages running
+		/// are closed first.
+		/// </summary>
+		public EPForm DesignPage(int id)
+		{
+			setRunMode(false);
+			EPForm page = GetPage(id);
+			if (!page.InDesignMode())
+				page.EnterDesignMode(null, new clsFormGrid());
+			clsAppGlobals.frmActive = page;
+			clsAppGlobals.ShowNonModule(page);
+			clsEPDesignTools.showToolbox(this, EventArgs.Empty);
+			clsEPDesignTools.setPropertyWindow(page, true);
+			clsEPDesignTools.showPropertyWindow();
+			return page;
+		}
+		/// <summary>
+		/// Saves the pages being designed and shows the page running.
+		/// </summary>
+		public EPForm RunPage(int id)
+		{
+			setRunMode(true);
+			EPForm page = GetPage(id);
+			clsAppGlobals.ShowNonModule(page);
+			return page;
+		}
+		/// <summary>
+		/// Between design and run the pages made so far are closed (pages being designed are saved
+		/// as they close), so each mode makes its pages anew from the project.
+		/// </summary>
+		private void setRunMode(bool bRun)
+		{
+			if (clsAppGlobals.RunMode == bRun)
+				return;
+			List<EPForm> lst = new List<EPForm>(pages.Values);
+			foreach (EPForm page in lst)
+			{
+				if (!page.IsDisposed)
+					page.Close();
+			}
+			pages.Clear();
+			clsEPDesignTools.closeToolbox();
+			if (clsEPDesignTools.frmProperty != null && !clsEPDesignTools.frmProperty.IsDisposed)
+				clsEPDesignTools.frmProperty.Hide();
+			clsAppGlobals.RunMode = bRun;
+			clsAppGlobals.NotifyDesignRunChange();
+		}
+		private void mnuProperties(object sender, EventArgs e)
+		{
+			clsEPDesignTools.setPropertyWindow(clsAppGlobals.CurrentObject == null ? clsAppGlobals.frmActive : clsAppGlobals.CurrentObject, true);
+			clsEPDesignTools.showPropertyWindow();
+		}
+		/// <summary>
+		/// Opens the map of the whole application.
+		/// </summary>
+		private void mnuMap(object sender, EventArgs e)
+		{
+			if (objPrj == null)
+				return;
+			if (objMap == null || objMap.IsDisposed)
+			{
+				objMap = new frmMap();
+				objMap.RestoreSize(-1);
+				clsAppGlobals.ShowNonModule(objMap);
+				objMap.loadData();
+			}
+			else
+				clsAppGlobals.ShowNonModule(objMap);
+		}
+		/// <summary>
+		/// "Zoom" on a map object: the map of its page, kept in pageMaps until it closes.
+		/// </summary>
+		public void ShowPageMap(object sender, EventArgs e)
+		{
+			MenuItemObject mi = sender as MenuItemObject;
+			MapObject obj = mi == null ? null : mi.data as MapObject;
+			if (obj == null)
+				return;
+			int slot = -1;
+			if (pageMaps != null)
+			{
+				for (int i = pageMaps.Length - 1; i >= 0; i--)
+				{
+					if (pageMaps[i] != null && !pageMaps[i].IsDisposed && pageMaps[i].MapPageID == obj.PageID)
+					{
+						clsAppGlobals.ShowNonModule(pageMaps[i]);
+						return;
+					}
+					if (pageMaps[i] == null || pageMaps[i].IsDisposed)
+						slot = i;
+				}
+			}
+			if (slot < 0)
+			{
+				slot = pageMaps == null ? 0 : pageMaps.Length;
+				frmMapPage[] a = new frmMapPage[slot + 1];
+				if (pageMaps != null)
+					pageMaps.CopyTo(a, 0);
+				pageMaps = a;
+			}
+			frmMapPage map = new frmMapPage();
+			map.RestoreSize(obj.PageID);
+			map.Closing += new System.ComponentModel.CancelEventHandler(map_Closing);
+			pageMaps[slot] = map;
+			// loaded once shown: showing scales the controls there are to the window's font
+			clsAppGlobals.ShowNonModule(map);
+			map.loadData();
+		}
+		#endregion
+
+		#region hooks of the core
+		private void showInfo(object sender, string sInfo, string sMsgUser)
+		{
+			sbInfo.Text = sMsgUser;
+			Console.Error.WriteLine(sInfo);
+		}
+		/// <summary>
+		/// A performer by its page and its ID on the page (0: the page itself).
+		/// </summary>
+		public IPerformer FindPerformer(int PageID, int ctrlID, bool bCreate, bool bShow)
+		{
+			EPForm page;
+			if (bCreate)
+				page = GetPage(PageID);
+			else if (!pages.TryGetValue(PageID, out page) || page.IsDisposed)
+				return null;
+			if (page == null)
+				return null;
+			if (bShow)
+				clsAppGlobals.ShowNonModule(page);
+			return page.FindComponentByID(ctrlID);
+		}
+		public static void ParsePerformerID(IPerformer p, out int PageID, out int ctrlID)
+		{
+			if (p is EPForm)
+			{
+				PageID = p.ID;
+				ctrlID = 0;
+			}
+			else
+			{
+				PageID = p == null ? 0 : p.ParentID;
+				ctrlID = p == null ? 0 : p.ID;
+			}
+		}
+		/// <summary>
+		/// The task of an ID, or with IsAction a task of the one action of that ID.
+		/// </summary>
+		public clsTask LoadEventHandler(bool IsAction, int ID)
+		{
+			if (objPrj == null)
+				return null;
+			if (!IsAction)
+				return objPrj.FillTask(ID);
+			clsAction act = objPrj.GetAction(ID);
+			if (act == null)
+				return null;
+			clsTask task = new clsTask();
+			task.sTaskName = act.sName;
+			task.objActions = new clsAction[] { act };
+			return task;
+		}
+		/// <summary>
+		/// Runs the actions of a task in order, and each task it holds in its place.
+		/// </summary>
+		public void ExecuteTask(clsTask task, object sender, EPSTDEventArgs e, int nEventID)
+		{
+			if (task == null || task.objActions == null)
+				return;
+			foreach (clsAction act in task.objActions)
+			{
+				if (act == null)
+					continue;
+				if (act.nMethodID == -100)
+					ExecuteTask(act.objTask, sender, e, nEventID);
+				else
+				{
+					IPerformer p = FindPerformer(act.nPageID, act.nPerformerID, true, false);
+					if (p != null)
+						p.DO(act, sender, e);
+				}
+			}
+		}
+		/// <summary>
+		/// The property window's event list asks for the handler of an event: the chosen action or
+		/// task, or a new task of the chosen ones.
+		/// </summary>
+		private bool selectEventHandler(IPerformer p, IEvent ev)
+		{
+			clsPerformerActions[] items = GetActions(null);
+			if (items == null || items.Length == 0)
+				return false;
+			clsTask task;
+			if (items.Length == 1)
+				task = LoadEventHandler(!items[0].bIsTask, items[0].ActionID);
+			else
+			{
+				task = objPrj.FillTask(objPrj.NewTask(p.InstanceName + "." + p.getEventNameByID(ev.ID), items));
+				loadTree();
+			}
+			ev.getBaseEvent().setTask(task);
+			p.Changed = true;
+			return true;
+		}
+		/// <summary>
+		/// The user picks actions and tasks of the project.
+		/// </summary>
+		public clsPerformerActions[] GetActions(Form caller)
+		{
+			if (objPrj == null)
+				return null;
+			dlgActions dlg = new dlgActions();
+			dlg.LoadData(objPrj);
+			if (clsAppGlobals.ShowModule(dlg, caller) != DialogResult.OK)
+				return null;
+			return dlg.Selected;
+		}
+		/// <summary>
+		/// The user sets the parameters of an action; null when cancelled.
+		/// </summary>
+		public clsAction GetAction(Form caller, clsAction action)
+		{
+			IPerformer p = FindPerformer(action.nPageID, action.nPerformerID, true, false);
+			clsMethod m = null;
+			for (int i = 0; p != null && i < p.getMethodCount(); i++)
+			{
+				if (p.getMethod(i).Index == action.nMethodID)
+					m = p.getMethod(i);
+			}
+			if (m == null)
+				return null;
+			DialogResult r = p.SetActionParameters(m, action);
+			if (r == DialogResult.Retry)
+			{
+				dlgAction dlg = new dlgAction();
+				dlg.LoadData(p, m, action);
+				r = clsAppGlobals.ShowModule(dlg, caller);
+			}
+			return r == DialogResult.OK ? action : null;
+		}
+		private void mnuNewAction(object sender, EventArgs e)
+		{
+			MethodHeader m = tvPrj.SelectedNode.Tag as MethodHeader;
+			clsAction act = new clsAction();
+			act.nPageID = m.objControl.objPageHeader.pageID;
+			act.nPerformerID = m.objControl.ControlID;
+			act.nMethodID = m.method.Index;
+			act.sName = m.objControl.sName + "." + m.sName;
+			if (GetAction(this, act) != null)
+			{
+				objPrj.SaveAction(act);
+				tvPrj.SelectedNode.Nodes.Add(actionNode(m, act));
+				tvPrj.SelectedNode.Expand();
+			}
+		}
+		private void mnuNewTask(object sender, EventArgs e)
+		{
+			clsPerformerActions[] items = GetActions(this);
+			if (items != null && items.Length > 0)
+			{
+				objPrj.NewTask("Task" + (objPrj.GetTasks().Count + 1).ToString(), items);
+				loadTree();
+			}
+		}
+		/// <summary>
+		/// The performer assemblies of the toolbox, kept from run to run.
+		/// </summary>
+		private static void saveAssemblies(clsTypeAssembly[] objAssemblies)
+		{
+			EPAppReg reg = new EPAppReg("Toolbox");
+			reg.SetRegValue("Count", objAssemblies.Length);
+			for (int i = 0; i < objAssemblies.Length; i++)
+				reg.SetRegValue("File" + i.ToString(), objAssemblies[i].FileName);
+		}
+		private static void loadAssemblies()
+		{
+			EPAppReg reg = new EPAppReg("Toolbox");
+			clsTypes types = FRMToolbox.Types;
+			for (int i = 0; i < reg.GetRegValueInt("Count"); i++)
+			{
+				string f = reg.GetRegValueString("File" + i.ToString());
+				try
+				{
+					if (File.Exists(f))
+						types.AddAssembly(System.Reflection.Assembly.LoadFrom(f));
+				}
+				catch (Exception ex)
+				{
+					clsAppGlobals.NotifyException(null, ex);
+				}
+			}
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,290 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using CyvoLix;
+using ValroRel;
+using Xunit;
+
+// the program's globals (run mode, hooks, open pages) are shared by every test
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace EP.Tests
+{
+	/// <summary>
+	/// The EP program driven in-process as a user drives it: its main window, its menus and the
+	/// windows they open.
+	/// </summary>
+	public class EPProgramTests : IDisposable
+	{
+		readonly string dir = Path.Combine(Path.GetTempPath(), "ep-" + Guid.NewGuid().ToString("N"));
+		readonly frmMain f;
+		const int W_Filename = 1;
+
+		public EPProgramTests()
+		{
+			Directory.CreateDirectory(dir);
+			FRMToolbox.Types.AddAssembly(typeof(TextFileWriter).Assembly);
+			f = new frmMain();
+			frmMain.objMainForm = f;
+			f.Show();
+			f.OpenProject(Path.Combine(dir, "p.eprj"));
+		}
+		public void Dispose()
+		{
+			f.Close();
+			f.Dispose();
+			clsTask.OnExecuteTask = clsTask.ExecuteTask;
+			clsAppGlobals.RequestFindPerformer = null;
+			clsAppGlobals.OnNotifyInfo = null;
+			Directory.Delete(dir, true);
+		}
+		static void Click(Menu m, string text)
+		{
+			foreach (MenuItem mi in m.MenuItems)
+			{
+				if (mi.Text == text)
+				{
+					mi.PerformClick();
+					return;
+				}
+				if (mi.MenuItems.Count > 0 && Find(mi, text) != null)
+				{
+					Find(mi, text).PerformClick();
+					return;
+				}
+			}
+			throw new Exception("no menu " + text);
+		}
+		static MenuItem Find(Menu m, string text)
+		{
+			foreach (MenuItem mi in m.MenuItems)
+			{
+				if (mi.Text == text)
+					return mi;
+			}
+			return null;
+		}
+		/// <summary>
+		/// Runs act on the dialog of type T once it shows.
+		/// </summary>
+		static void OnDialog<T>(Action<T> act) where T : Form
+		{
+			Timer t = new Timer();
+			t.Interval = 50;
+			t.Tick += delegate
+			{
+				foreach (Form x in Application.OpenForms)
+				{
+					if (x is T && x.Visible)
+					{
+						t.Stop();
+						act((T)x);
+						return;
+					}
+				}
+			};
+			t.Start();
+		}
+		static IPerformer Put(Type tp)
+		{
+			foreach (clsControlType ct in FRMToolbox.Types.GetAllTypes())
+			{
+				if (ct.PerformerType == tp)
+					return FRMToolbox.CreateOnActivePage(ct);
+			}
+			return null;
+		}
+
+		static T Child<T>(Control c) where T : Control
+		{
+			foreach (Control x in c.Controls)
+			{
+				T t = x as T ?? Child<T>(x);
+				if (t != null)
+					return t;
+			}
+			return null;
+		}
+		static void Raise(object target, string method, EventArgs e)
+		{
+			target.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(target, new object[] { e });
+		}
+		/// <summary>
+		/// The tree node of a method of a performer of the page.
+		/// </summary>
+		TreeNode MethodNode(EPForm page, IPerformer p, string method)
+		{
+			TreeView tv = Child<TreeView>(f);
+			foreach (TreeNode np in tv.Nodes[0].Nodes)
+			{
+				clsPageHeader h = np.Tag as clsPageHeader;
+				if (h == null || h.pageID != ((Iepid)page).ID)
+					continue;
+				np.Expand();
+				foreach (TreeNode nc in np.Nodes)
+				{
+					foreach (TreeNode nm in nc.Nodes)
+					{
+						if (((clsControlHeader)nc.Tag).owner == p && ((MethodHeader)nm.Tag).sName == method)
+							return nm;
+					}
+				}
+			}
+			return null;
+		}
+		/// <summary>
+		/// "New action..." on a method's node, with the given parameter values.
+		/// </summary>
+		void NewAction(EPForm page, IPerformer p, string method, params string[] args)
+		{
+			TreeView tv = Child<TreeView>(f);
+			tv.SelectedNode = MethodNode(page, p, method);
+			Raise(tv.ContextMenu, "OnPopup", EventArgs.Empty);
+			OnDialog<dlgAction>(d =>
+			{
+				int i = 0;
+				foreach (Control c in Child<TableLayoutPanel>(d).Controls)
+				{
+					if (c is TextBox)
+						c.Text = args[i++];
+				}
+				((Button)d.AcceptButton).PerformClick();
+			});
+			Click(tv.ContextMenu, "New action...");
+		}
+
+		/// <summary>
+		/// Double-click on an event in the property window, ticking every action.
+		/// </summary>
+		static void Assign(IPerformer p, int eventID)
+		{
+			clsEPDesignTools.showPerformer(p);
+			clsEventWnd events = Child<clsEventWnd>(clsEPDesignTools.frmProperty);
+			events.SelectedItem = p.getEventByID(eventID);
+			OnDialog<dlgActions>(d =>
+			{
+				foreach (TreeNode nd in Child<TreeView>(d).Nodes[0].Nodes)
+					nd.Checked = true;
+				((Button)d.AcceptButton).PerformClick();
+			});
+			events.SelectTask();
+		}
+
+		[Fact]
+		public void PagesPerformersAndValuesComeBackAfterSaveAndReopen()
+		{
+			Click(f.Menu, "&New page");
+			EPForm page = clsAppGlobals.frmActive;
+			IPerformer w = Put(typeof(TextFileWriter));
+			IPerformer s = Put(typeof(EPString));
+			w.setProperty(W_Filename, null, Path.Combine(dir, "out.txt"));
+			((IProperties)page).setProperty(EPForm.ID_Text, null, "Hello");
+			Click(f.Menu, "&Save project");
+			f.CloseProject();
+			f.OpenProject(Path.Combine(dir, "p.eprj"));
+
+			EPForm p2 = f.GetPage(((Iepid)page).ID);
+			Assert.NotSame(page, p2);
+			Assert.Equal("Hello", ((IProperties)p2).getProperty(EPForm.ID_Text, null));
+			Assert.Equal(Path.Combine(dir, "out.txt"), p2.FindComponentByID(w.ID).getProperty(W_Filename, null));
+			Assert.IsType<EPString>(p2.FindComponentByID(s.ID));
+		}
+	
+		[Fact]
+		public void EventOfAPageRunsTheTaskOfItsActionsInRunMode()
+		{
+			Click(f.Menu, "&New page");
+			EPForm page = clsAppGlobals.frmActive;
+			int id = ((Iepid)page).ID;
+			IPerformer w = Put(typeof(TextFileWriter));
+			string log = Path.Combine(dir, "log.txt");
+			w.setProperty(W_Filename, null, log);
+			NewAction(page, w, "SetText", "clicked");
+			NewAction(page, w, "WriteLine");
+			NewAction(page, w, "Close");
+
+			Assign(page, 108);
+			Assert.Equal("Page1.Click", ((IPerformer)page).getEventByID(108).handlerName());
+
+			EPForm run = f.RunPage(id);
+			Assert.True(clsAppGlobals.RunMode);
+			Raise(run, "OnClick", EventArgs.Empty);
+			Assert.Equal(new[] { "clicked" }, File.ReadAllLines(log));
+			f.DesignPage(id);
+			Assert.False(clsAppGlobals.RunMode);
+		}
+	
+		[Fact]
+		public void PerformerReferenceWritesAPagePerType()
+		{
+			EPAppReg reg = new EPAppReg("Config");
+			string old = reg.GetRegValueString("RefPath");
+			reg.SetRegValue("RefPath", dir);
+			try
+			{
+				Click(f.Menu, "Performer &reference");
+			}
+			finally
+			{
+				reg.SetRegValue("RefPath", old);
+			}
+			Assert.Contains("<a href=\"Text File Writer.html\">", File.ReadAllText(Path.Combine(dir, "PerformerRef.html")));
+			string[] w = File.ReadAllLines(Path.Combine(dir, "Text File Writer.html"));
+			Assert.Contains("Filename", w);
+			int i = Array.IndexOf(w, "SetText");
+			Assert.Equal(new[] { "</td>", "<td>", "Set Text property to the text to be written as a new line.", "<br>Parameters<br><table border=1>" }, new ArraySegment<string>(w, i + 1, 4));
+			Assert.Contains("<p><b>Events<a name=\"event\"></a></b><br>", w);
+			Assert.Contains("EndOfFile", File.ReadAllLines(Path.Combine(dir, "Text File Reader.html")));
+		}
+
+		[Fact]
+		public void MapShowsEventLinksZoomsToThePageAndKeepsPositions()
+		{
+			Click(f.Menu, "&New page");
+			EPForm page = clsAppGlobals.frmActive;
+			IPerformer r = Put(typeof(TextFileReader));
+			IPerformer w = Put(typeof(TextFileWriter));
+			NewAction(page, w, "WriteLine");
+			Assign(r, 101);
+			Click(f.Menu, "Application &map");
+			frmMap map = frmMain.objMap;
+			MapObject po = Child<MapObject>(map);
+			// the page's loop: the reader's event runs an action on the same page
+			Raise(map, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, po.Left + po.Width / 2, po.Top + po.Height / 2 - 30, 0));
+			Assert.Equal(r.InstanceName + ".EndOfFile - " + w.InstanceName + ".WriteLine", Child<TreeView>(map).Nodes[0].Text);
+
+			map.createMenu(po).MenuItems[0].PerformClick();
+			frmMapPage pm = frmMain.pageMaps[0];
+			Assert.Equal(((Iepid)page).ID, pm.MapPageID);
+			MapObject wo = null;
+			foreach (Control c in pm.Controls)
+			{
+				if (c is MapObject && ((MapObject)c).ControlID == w.ID)
+					wo = (MapObject)c;
+			}
+			wo.Location = new System.Drawing.Point(300, 200);
+			Raise(wo, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+			pm.Close();
+			Assert.Null(frmMain.pageMaps[0]);
+			map.createMenu(po).MenuItems[1].PerformClick();
+			Assert.Single(map.Controls.OfType<MapObject>());
+			map.createMenu(map.Controls.OfType<MapObject>().First()).MenuItems[0].PerformClick();
+			foreach (Control c in frmMain.pageMaps[0].Controls)
+			{
+				if (c is MapObject && ((MapObject)c).ControlID == w.ID)
+					Assert.Equal(new System.Drawing.Point(300, 200), c.Location);
+			}
+		}
+
+		[Fact]
+		public void UnhandledExceptionIsNotified()
+		{
+			string msg = null;
+			clsAppGlobals.OnNotifyInfo = (sender, info, user) => msg = user;
+			typeof(frmMain).GetMethod("currentDomain_UnhandledException", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
+				.Invoke(null, new object[] { this, new UnhandledExceptionEventArgs(new InvalidOperationException("lost"), false) });
+			Assert.Equal("lost", msg);
+		}
+	}
+}
