@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using CyvoLix;
+using Microsoft.Win32;
 using ValroRel;
 using Xunit;
 
@@ -280,11 +282,194 @@ namespace EP.Tests
 		[Fact]
 		public void UnhandledExceptionIsNotified()
 		{
+
 			string msg = null;
 			clsAppGlobals.OnNotifyInfo = (sender, info, user) => msg = user;
 			typeof(frmMain).GetMethod("currentDomain_UnhandledException", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
 				.Invoke(null, new object[] { this, new UnhandledExceptionEventArgs(new InvalidOperationException("lost"), false) });
 			Assert.Equal("lost", msg);
+		}
+	
+		/// <summary>
+		/// Runs the setup wizard from the File menu; step does each dialog's part as it shows.
+		/// </summary>
+		void Setup(Action<Form> step)
+		{
+			Registry.CurrentUser.DeleteSubKeyTree(EPAppReg.KEY_Base + "\\SetupWizard", false);
+			Click(f.Menu, "&New page");
+			Put(typeof(TextFileWriter));
+			Directory.CreateDirectory(work);
+			List<Form> done = new List<Form>();
+			Timer t = new Timer();
+			t.Interval = 50;
+			t.Tick += delegate
+			{
+				foreach (Form x in Application.OpenForms)
+				{
+					if (x is dlgWizardStep && x.Visible && !done.Contains(x))
+					{
+						done.Add(x);
+						step(x);
+						return;
+					}
+				}
+			};
+			t.Start();
+			Click(f.Menu, "Setup &wizard...");
+			t.Stop();
+		}
+		string work
+		{
+			get { return Path.Combine(dir, "work"); }
+		}
+		static void Next(Form d, params string[] texts)
+		{
+			int i = 0;
+			foreach (Control c in Child<FlowLayoutPanel>(d).Controls)
+			{
+				if (c is TextBox && i < texts.Length)
+					c.Text = texts[i++];
+			}
+			((Button)d.AcceptButton).PerformClick();
+		}
+		static void Choose(Form d, int type)
+		{
+			Assert.True(Child<FlowLayoutPanel>(d).Controls.OfType<RadioButton>().ElementAt(1).Checked);
+			Child<FlowLayoutPanel>(d).Controls.OfType<RadioButton>().ElementAt(type).Checked = true;
+			Next(d);
+		}
+
+		[Fact]
+		public void SetupRunFromCDCollectsTheFilesAndWritesAutorun()
+		{
+			Setup(d =>
+			{
+				if (d is dlgSetupWizard1)
+					Choose(d, 0);
+				else if (d is dlgSetupWizard2)
+					Next(d, work);
+				else
+					Next(d);
+			});
+			Assert.True(File.Exists(Path.Combine(work, "p.eprj")));
+			Assert.True(File.Exists(Path.Combine(work, "ValroRel.dll")));
+			Assert.Equal(new[] { "[autorun]", "OPEN=AUTORUN.EXE", "App=p.exe" }, File.ReadAllLines(Path.Combine(work, "AUTORUN.INF")));
+		}
+
+		[Fact]
+		public void SetupPackageMakesTheCabinetAndRemembersTheChoices()
+		{
+			string err = null;
+			clsAppGlobals.OnNotifyInfo = (sender, info, user) => err = user;
+			Setup(d =>
+			{
+				if (d is dlgSetupWizard1)
+					Choose(d, 1);
+				else if (d is dlgSetupWizard2)
+					Next(d, work);
+				else
+					Next(d);
+			});
+			// no installer beside the program: the cabinet is made, then the wizard stops
+			Assert.Equal("File not found: " + Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Install.exe"), err);
+			Assert.Equal(new[] { Path.Combine(work, "p.cab") }, Directory.GetFiles(work));
+			System.Diagnostics.Process p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("gcab", "-t " + Path.Combine(work, "p.cab")) { UseShellExecute = false, RedirectStandardOutput = true });
+			Assert.Equal(new[] { "ValroRel.dll", "p.eprj" }, p.StandardOutput.ReadToEnd().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).OrderBy(x => x, StringComparer.Ordinal));
+
+			SetupWizard w = new SetupWizard();
+			Assert.Equal(enumSetupType.Package, w.SetupType);
+			Assert.Equal(work, w.WorkFolder);
+			OnDialog<dlgSetupWizard4>(d =>
+			{
+				OnDialog<dlgSetupWizard5>(d5 => Next(d5));
+				Next(d, "My app", "My group", "Start");
+			});
+			Assert.True(w.CustomizeSetup(f));
+			Assert.Equal(new[] { "[autorun]", "Desktop=My app", "ProgramGroup=My group", "ProgramItem=Start" }, File.ReadAllLines(Path.Combine(work, "autorun.inf")));
+			Assert.Equal("My group", new SetupWizard().ProgramGroup);
+		}
+
+		[Fact]
+		public void SetupThirdPartyShowsTheFinishScreenOnlyAndRefusesNoFolder()
+		{
+			List<Type> shown = new List<Type>();
+			Setup(d =>
+			{
+				shown.Add(d.GetType());
+				if (d is dlgSetupWizard1)
+					Choose(d, 2);
+				else if (d is dlgSetupWizard2)
+				{
+					Next(d, "");
+					Assert.Equal(DialogResult.None, d.DialogResult);
+					Next(d, work);
+				}
+				else
+					Next(d);
+			});
+			Assert.Equal(new[] { typeof(dlgSetupWizard1), typeof(dlgSetupWizard2), typeof(dlgSetupWizard3D) }, shown);
+			Assert.Empty(Directory.GetFileSystemEntries(work));
+		}
+
+		[Fact]
+		public void SetupCancelledAtTheFilesLeavesNothing()
+		{
+			Setup(d =>
+			{
+				if (d is dlgSetupWizard2)
+					Next(d, work);
+				else if (d is dlgSetupWizard3)
+					d.CancelButton.PerformClick();
+				else
+					Next(d);
+			});
+			Assert.Empty(Directory.GetFileSystemEntries(work));
+		}
+
+		[Fact]
+		public void LibraryKeepsPerformersAndGivesThemBackOnAnotherPage()
+		{
+			Library reg = new Library();
+			int n = reg.Count;
+			try
+			{
+				Click(f.Menu, "&Library");
+				frmLibrary lib = Application.OpenForms.OfType<frmLibrary>().Last();
+				lib.NewLibrary(Path.Combine(dir, "shapes.eplib"));
+				TreeView tv = Child<TreeView>(lib);
+				TreeNode root = tv.Nodes[tv.Nodes.Count - 1];
+				Assert.True(lib.NewCategory(root, "Files"));
+				Assert.False(lib.NewCategory(root, "Files"));
+				Click(f.Menu, "&New page");
+				EPForm page = clsAppGlobals.frmActive;
+				IPerformer w = Put(typeof(TextFileWriter));
+				w.setProperty(W_Filename, null, "kept.txt");
+				page.designer.SelectShowNonUI(0);
+				lib.StoreSelected(root.Nodes[0], "writer");
+				lib.Close();
+
+				Click(f.Menu, "&Library");
+				lib = Application.OpenForms.OfType<frmLibrary>().Last();
+				tv = Child<TreeView>(lib);
+				TreeNode cat = tv.Nodes[tv.Nodes.Count - 1].Nodes[0];
+				Assert.Equal("writer", cat.Nodes[0].Text);
+				Click(f.Menu, "&New page");
+				EPForm page2 = clsAppGlobals.frmActive;
+				DataObject drag = new DataObject(DataObjectLibItem.FORMAT, new DataObjectLibItem(lib.GetItem(cat.Nodes[0])));
+				Raise(page2, "OnDragDrop", new DragEventArgs(drag, 0, 50, 50, DragDropEffects.Copy, DragDropEffects.Copy));
+				Assert.Equal("kept.txt", page2.Children.Single().getProperty(W_Filename, null));
+
+				lib.Delete(cat);
+				lib.Close();
+				Click(f.Menu, "&Library");
+				lib = Application.OpenForms.OfType<frmLibrary>().Last();
+				Assert.Empty(Child<TreeView>(lib).Nodes[Child<TreeView>(lib).Nodes.Count - 1].Nodes);
+				lib.Close();
+			}
+			finally
+			{
+				reg.Count = n;
+			}
 		}
 	}
 }

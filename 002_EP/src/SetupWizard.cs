@@ -45,7 +45,7 @@ namespace EP
         public SetupWizard()
         {
             int n = reg.GetRegValueInt(ITEM_TYPE);
-            if (n >= 0 && n <= 2)
+            if (reg.HasValue(ITEM_TYPE) && n >= 0 && n <= 2)
                 this.SetupType = (enumSetupType)n;
             this.WorkFolder = reg.GetRegValueString(ITEM_Folder);
 
@@ -352,7 +352,7 @@ namespace EP
                                     // autorun.inf
                                     sExePath = Path.Combine(this.WorkFolder, "autorun.inf");
                                     WritePrivateProfileString("autorun", "OPEN", "Install.exe", sExePath);
-                                    WritePrivateProfileString("autorun", "App", Path.GetFileNameWithoutExtension(frmMain.sPrjFile), sExePath);
+                                    WritePrivateProfileString("autorun", "App", Path.GetFileNameWithoutExtension(frmMain.sPrjFile) + ".exe", sExePath);
                                     WritePrivateProfileString("autorun", ITEM_GUID, "{" + this.GUID + "}", sExePath);
                                     this.writeComReg();
 
@@ -432,20 +432,21 @@ namespace EP
         protected void addMSFiles()
         {
             DistFolder f = Root.AddFolder(enumFolderCategory.Microsoft);
+            string dir = Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
             DistFile[] dfs = new DistFile[] { new DistFile(), new DistFile(), new DistFile(), new DistFile() };
-            dfs[0].Filename = "dotnetfx.exe";
+            dfs[0].Filename = Path.Combine(dir, "dotnetfx.exe");
             dfs[0].Include = false;
             dfs[0].Optional = true;
             dfs[0].Folder = f;
-            dfs[1].Filename = "NDP1.1sp1-KB867460-X86.exe";
+            dfs[1].Filename = Path.Combine(dir, "NDP1.1sp1-KB867460-X86.exe");
             dfs[1].Include = false;
             dfs[1].Optional = true;
             dfs[1].Folder = f;
-            dfs[2].Filename = "WindowsServer2003-KB867460-x86-ENU.EXE";
+            dfs[2].Filename = Path.Combine(dir, "WindowsServer2003-KB867460-x86-ENU.EXE");
             dfs[2].Include = false;
             dfs[2].Optional = true;
             dfs[2].Folder = f;
-            dfs[3].Filename = "mdac_typ.exe";
+            dfs[3].Filename = Path.Combine(dir, "mdac_typ.exe");
             dfs[3].Include = false;
             dfs[3].Optional = true;
             dfs[3].Folder = f;
@@ -636,7 +637,7 @@ namespace EP
                 {
                     this.files[i] = new DistFile();
                     this.files[i].Folder = this;
-                    this.files[i].Filename = Path.GetFileName(fs[i]);
+                    this.files[i].Filename = fs[i];
                     this.files[i].Include = true;
                     this.files[i].Optional = false;
                     this.files[i].ComReg = false;

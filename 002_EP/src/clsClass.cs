@@ -8,6 +8,10 @@ namespace EP
     public enum enumSetupType
     {
         RunFromCD = 0,
+        /// <summary>
+        /// The name SetupWizard reads RunFromCD by.
+        /// </summary>
+        AutoPlay = RunFromCD,
         Package = 1,
         ThirdParty = 2
     }

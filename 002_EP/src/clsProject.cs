@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
-using Mono.Data.Sqlite;
 using CyvoLix;
 
 namespace EP
@@ -14,66 +13,21 @@ namespace EP
 	/// </summary>
 	public class clsProject
 	{
-		private SqliteConnection cnn;
+		private ADODB db;
 		public string FileName;
 
 		public clsProject(string file)
 		{
 			FileName = file;
-			cnn = new SqliteConnection("Data Source=" + file);
-			cnn.Open();
-			Execute("CREATE TABLE IF NOT EXISTS Pages (PageID INTEGER PRIMARY KEY, PageName TEXT, Data BLOB)");
-			Execute("CREATE TABLE IF NOT EXISTS Actions (ActionID INTEGER PRIMARY KEY, ActionName TEXT, PageID INTEGER, PerformerID INTEGER, Data BLOB)");
-			Execute("CREATE TABLE IF NOT EXISTS Tasks (TaskID INTEGER PRIMARY KEY, TaskName TEXT)");
-			Execute("CREATE TABLE IF NOT EXISTS TaskItems (TaskID INTEGER, Seq INTEGER, IsTask INTEGER, ItemID INTEGER)");
-		}
-		public void Close()
-		{
-			cnn.Close();
+			db = new ADODB(file);
+			db.ExecuteSQL("CREATE TABLE IF NOT EXISTS Pages (PageID INTEGER PRIMARY KEY, PageName TEXT, Data BLOB)");
+			db.ExecuteSQL("CREATE TABLE IF NOT EXISTS Actions (ActionID INTEGER PRIMARY KEY, ActionName TEXT, PageID INTEGER, PerformerID INTEGER, Data BLOB)");
+			db.ExecuteSQL("CREATE TABLE IF NOT EXISTS Tasks (TaskID INTEGER PRIMARY KEY, TaskName TEXT)");
+			db.ExecuteSQL("CREATE TABLE IF NOT EXISTS TaskItems (TaskID INTEGER, Seq INTEGER, IsTask INTEGER, ItemID INTEGER)");
 		}
 		public string Name
 		{
 			get { return Path.GetFileNameWithoutExtension(FileName); }
-		}
-		private SqliteCommand Command(string sql, params object[] args)
-		{
-			SqliteCommand cmd = new SqliteCommand(sql, cnn);
-			for (int i = 0; i < args.Length; i++)
-				cmd.Parameters.AddWithValue("@p" + i.ToString(), args[i]);
-			return cmd;
-		}
-		private void Execute(string sql, params object[] args)
-		{
-			using (SqliteCommand cmd = Command(sql, args))
-				cmd.ExecuteNonQuery();
-		}
-		private object Scalar(string sql, params object[] args)
-		{
-			using (SqliteCommand cmd = Command(sql, args))
-				return cmd.ExecuteScalar();
-		}
-		private int Insert(string sql, params object[] args)
-		{
-			Execute(sql, args);
-			return Convert.ToInt32(Scalar("SELECT last_insert_rowid()"));
-		}
-		/// <summary>
-		/// The rows of a query, each as its column values.
-		/// </summary>
-		private List<object[]> Rows(string sql, params object[] args)
-		{
-			List<object[]> rows = new List<object[]>();
-			using (SqliteCommand cmd = Command(sql, args))
-			using (SqliteDataReader r = cmd.ExecuteReader())
-			{
-				while (r.Read())
-				{
-					object[] row = new object[r.FieldCount];
-					r.GetValues(row);
-					rows.Add(row);
-				}
-			}
-			return rows;
 		}
 		private static byte[] ToBytes(object obj)
 		{
@@ -93,22 +47,22 @@ namespace EP
 		/// </summary>
 		public List<object[]> GetPages()
 		{
-			return Rows("SELECT PageID, PageName FROM Pages ORDER BY PageID");
+			return db.GetRows("SELECT PageID, PageName FROM Pages ORDER BY PageID");
 		}
 		public int NewPage(string name)
 		{
-			return Insert("INSERT INTO Pages (PageName) VALUES (@p0)", name);
+			return db.Insert("INSERT INTO Pages (PageName) VALUES (@p0)", name);
 		}
 		public void SavePage(EPForm page)
 		{
-			Execute("UPDATE Pages SET PageName=@p0, Data=@p1 WHERE PageID=@p2", ((Iepid)page).InstanceName, page.CopyToMem(), ((Iepid)page).ID);
+			db.ExecuteSQL("UPDATE Pages SET PageName=@p0, Data=@p1 WHERE PageID=@p2", ((Iepid)page).InstanceName, page.CopyToMem(), ((Iepid)page).ID);
 		}
 		/// <summary>
 		/// A new object of the saved page; a page never saved is a new empty page.
 		/// </summary>
 		public EPForm LoadPage(int id)
 		{
-			List<object[]> rows = Rows("SELECT PageName, Data FROM Pages WHERE PageID=@p0", id);
+			List<object[]> rows = db.GetRows("SELECT PageName, Data FROM Pages WHERE PageID=@p0", id);
 			if (rows.Count == 0)
 				return null;
 			string name = Convert.ToString(rows[0][0]);
@@ -131,13 +85,13 @@ namespace EP
 		public int SaveAction(clsAction act)
 		{
 			if (act.nID <= 0)
-				act.nID = Insert("INSERT INTO Actions (ActionName) VALUES (@p0)", act.sName);
-			Execute("UPDATE Actions SET ActionName=@p0, PageID=@p1, PerformerID=@p2, Data=@p3 WHERE ActionID=@p4", act.sName, act.nPageID, act.nPerformerID, ToBytes(act), act.nID);
+				act.nID = db.Insert("INSERT INTO Actions (ActionName) VALUES (@p0)", act.sName);
+			db.ExecuteSQL("UPDATE Actions SET ActionName=@p0, PageID=@p1, PerformerID=@p2, Data=@p3 WHERE ActionID=@p4", act.sName, act.nPageID, act.nPerformerID, ToBytes(act), act.nID);
 			return act.nID;
 		}
 		public clsAction GetAction(int id)
 		{
-			return FromBytes(Scalar("SELECT Data FROM Actions WHERE ActionID=@p0", id)) as clsAction;
+			return FromBytes(db.Get1Value("SELECT Data FROM Actions WHERE ActionID=@p0", id)) as clsAction;
 		}
 		/// <summary>
 		/// The actions of one performer, or with performerID -1 of the whole project.
@@ -145,22 +99,22 @@ namespace EP
 		public List<clsAction> GetActions(int pageID, int performerID)
 		{
 			List<clsAction> lst = new List<clsAction>();
-			foreach (object[] r in Rows("SELECT Data FROM Actions WHERE @p1=-1 OR (PageID=@p0 AND PerformerID=@p1) ORDER BY ActionID", pageID, performerID))
+			foreach (object[] r in db.GetRows("SELECT Data FROM Actions WHERE @p1=-1 OR (PageID=@p0 AND PerformerID=@p1) ORDER BY ActionID", pageID, performerID))
 				lst.Add((clsAction)FromBytes(r[0]));
 			return lst;
 		}
 		public List<object[]> GetTasks()
 		{
-			return Rows("SELECT TaskID, TaskName FROM Tasks ORDER BY TaskID");
+			return db.GetRows("SELECT TaskID, TaskName FROM Tasks ORDER BY TaskID");
 		}
 		/// <summary>
 		/// A new task running the given actions and tasks in order.
 		/// </summary>
 		public int NewTask(string name, clsPerformerActions[] items)
 		{
-			int id = Insert("INSERT INTO Tasks (TaskName) VALUES (@p0)", name);
+			int id = db.Insert("INSERT INTO Tasks (TaskName) VALUES (@p0)", name);
 			for (int i = 0; i < items.Length; i++)
-				Execute("INSERT INTO TaskItems (TaskID, Seq, IsTask, ItemID) VALUES (@p0, @p1, @p2, @p3)", id, i, items[i].bIsTask ? 1 : 0, items[i].ActionID);
+				db.ExecuteSQL("INSERT INTO TaskItems (TaskID, Seq, IsTask, ItemID) VALUES (@p0, @p1, @p2, @p3)", id, i, items[i].bIsTask ? 1 : 0, items[i].ActionID);
 			return id;
 		}
 		/// <summary>
@@ -173,7 +127,7 @@ namespace EP
 		}
 		private clsTask fillTask(int id, List<int> filling)
 		{
-			object name = Scalar("SELECT TaskName FROM Tasks WHERE TaskID=@p0", id);
+			object name = db.Get1Value("SELECT TaskName FROM Tasks WHERE TaskID=@p0", id);
 			if (name == null)
 				return null;
 			clsTask task = new clsTask();
@@ -181,7 +135,7 @@ namespace EP
 			task.sTaskName = Convert.ToString(name);
 			filling.Add(id);
 			List<clsAction> acts = new List<clsAction>();
-			foreach (object[] r in Rows("SELECT IsTask, ItemID FROM TaskItems WHERE TaskID=@p0 ORDER BY Seq", id))
+			foreach (object[] r in db.GetRows("SELECT IsTask, ItemID FROM TaskItems WHERE TaskID=@p0 ORDER BY Seq", id))
 			{
 				int itemID = Convert.ToInt32(r[1]);
 				clsAction act;
@@ -207,11 +161,11 @@ namespace EP
 		#region map
 		public void CheckAddMapTable()
 		{
-			Execute("CREATE TABLE IF NOT EXISTS MapObjects (ParentID INTEGER, PageID INTEGER, ControlID INTEGER, X INTEGER, Y INTEGER, PRIMARY KEY (ParentID, PageID, ControlID))");
+			db.ExecuteSQL("CREATE TABLE IF NOT EXISTS MapObjects (ParentID INTEGER, PageID INTEGER, ControlID INTEGER, X INTEGER, Y INTEGER, PRIMARY KEY (ParentID, PageID, ControlID))");
 		}
 		public void SaveMapObjLocation(MapObject obj)
 		{
-			Execute("INSERT OR REPLACE INTO MapObjects (ParentID, PageID, ControlID, X, Y) VALUES (@p0, @p1, @p2, @p3, @p4)", obj.ParentID, obj.PageID, obj.ControlID, obj.Left, obj.Top);
+			db.ExecuteSQL("INSERT OR REPLACE INTO MapObjects (ParentID, PageID, ControlID, X, Y) VALUES (@p0, @p1, @p2, @p3, @p4)", obj.ParentID, obj.PageID, obj.ControlID, obj.Left, obj.Top);
 		}
 		/// <summary>
 		/// Where the object was left on the application map; -1, -1 if it never was placed.
@@ -226,7 +180,7 @@ namespace EP
 		public void GetMapObjPos(int parentID, int pageID, int controlID, out int x, out int y)
 		{
 			x = y = -1;
-			foreach (object[] r in Rows("SELECT X, Y FROM MapObjects WHERE ParentID=@p0 AND PageID=@p1 AND ControlID=@p2", parentID, pageID, controlID))
+			foreach (object[] r in db.GetRows("SELECT X, Y FROM MapObjects WHERE ParentID=@p0 AND PageID=@p1 AND ControlID=@p2", parentID, pageID, controlID))
 			{
 				x = Convert.ToInt32(r[0]);
 				y = Convert.ToInt32(r[1]);

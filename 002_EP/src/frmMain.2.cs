@@ -56,6 +56,7 @@ namespace EP
 			clsTask.OnExecuteTask = new fnExecuteTask(ExecuteTask);
 			clsEPDesignTools.OnSelectHandler = new SelectHandler(selectEventHandler);
 			clsTypes.OnSaveAssemblies = new fnOnSaveAssemblies(saveAssemblies);
+			clsAppGlobals.OnCreateObjectsFromLib = new fnCreateObjectsFromLib(createObjectsFromLib);
 			loadAssemblies();
 			InitializeComponent();
 		}
@@ -79,6 +80,7 @@ namespace EP
 				new MenuItem("&New project...", new EventHandler(mnuNewProject)),
 				new MenuItem("&Open project...", new EventHandler(mnuOpenProject)),
 				new MenuItem("&Save project", new EventHandler(mnuSaveProject)),
+				new MenuItem("Setup &wizard...", new EventHandler(mnuSetup)),
 				new MenuItem("E&xit", new EventHandler(mnuExit)) });
 			mm.MenuItems.Add("&Page", new MenuItem[] {
 				new MenuItem("&New page", new EventHandler(mnuNewPage)),
@@ -88,7 +90,8 @@ namespace EP
 			mm.MenuItems.Add(objUIText.GetText(objUIMenu, (ushort)SPECIAL_MENUS.mnuPerformer), new MenuItem[] {
 				new MenuItem("&Toolbox", new EventHandler(clsEPDesignTools.showToolbox)),
 				new MenuItem(objUIText.GetText(objUIMenu, (ushort)main.cmProperty), new EventHandler(mnuProperties)),
-				new MenuItem("Performer &reference", new EventHandler(createPerformerReference)) });
+				new MenuItem("Performer &reference", new EventHandler(createPerformerReference)),
+				new MenuItem("&Library", new EventHandler(mnuLibrary)) });
 			mm.MenuItems.Add("&Window", new MenuItem[] { new MenuItem("&Minimize", new EventHandler(onMinimizeApp)) });
 			Menu = mm;
 			Controls.Add(tvPrj);
@@ -122,8 +125,6 @@ namespace EP
 					page.Close();
 			}
 			pages.Clear();
-			if (objPrj != null)
-				objPrj.Close();
 			objPrj = null;
 			tvPrj.Nodes.Clear();
 		}
@@ -295,6 +296,16 @@ namespace EP
 		{
 			if (objPrj != null)
 				SaveProject();
+		}
+		/// <summary>
+		/// Makes a distribution of the saved project.
+		/// </summary>
+		private void mnuSetup(object sender, EventArgs e)
+		{
+			if (objPrj == null)
+				return;
+			SaveProject();
+			new SetupWizard().CreateSetup(this);
 		}
 		private void mnuExit(object sender, EventArgs e)
 		{
@@ -618,6 +629,17 @@ namespace EP
 				objPrj.NewTask("Task" + (objPrj.GetTasks().Count + 1).ToString(), items);
 				loadTree();
 			}
+		}
+		private void mnuLibrary(object sender, EventArgs e)
+		{
+			clsAppGlobals.ShowNonModule(new frmLibrary());
+		}
+		/// <summary>
+		/// A library item dropped on a page being designed: copies of its performers.
+		/// </summary>
+		private void createObjectsFromLib(clsEPFormDesigner designer, LibItemData data, int x, int y)
+		{
+			designer.PasteControls(data.Performers);
 		}
 		/// <summary>
 		/// The performer assemblies of the toolbox, kept from run to run.

@@ -1,10 +1,15 @@
-/* Stand-in for the Windows kernel32.dll: only GetWindowsDirectory, which clsPathUtil and clsCSPOP
-   (035_CyvoLix) declare. Their callers use the Windows folder as the last writable place for mail
+/* Stand-in for the Windows kernel32.dll: GetWindowsDirectory, which clsPathUtil and clsCSPOP
+   (035_CyvoLix) declare, and WritePrivateProfileString, with which EP's setup wizard writes
+   autorun.inf (below). Their callers use the Windows folder as the last writable place for mail
    temp files and attachments (clsCSPOP.getTmpFilePath, verifyAttachPath, POP_Init's "<windir>\temp"),
    so the folder given is a writable one of this machine: $HOME, else /tmp. As the Windows call does,
    it returns the length copied (without the NUL), or the size needed (with the NUL) when the buffer
    is too small. */
+#include <stdio.h>
 #include <stdlib.h>
+#include <strings.h>
+#include <dirent.h>
+#include <libgen.h>
 #include <string.h>
 #include <sys/stat.h>
 #include <unistd.h>
@@ -22,4 +27,96 @@ unsigned int GetWindowsDirectory(char *buffer, unsigned int size)
 		return (unsigned int)(len + 1);
 	memcpy(buffer, dir, len + 1);
 	return (unsigned int)len;
+}
+
+/* Sets key=value in section [app] of an INI file, making the file, section or key as needed; a NULL
+   value deletes the key, a NULL key the whole section. Lines are kept as they are and new ones end
+   with CR LF, as Windows writes them. Returns 0 when the file cannot be read or written. */
+static int is_section(const char *line, const char *app)
+{
+	size_t n = strlen(app);
+	return line[0] == '[' && strncasecmp(line + 1, app, n) == 0 && line[n + 1] == ']';
+}
+static int is_key(const char *line, const char *key)
+{
+	size_t n = strlen(key);
+	while (*line == ' ' || *line == '\t')
+		line++;
+	if (strncasecmp(line, key, n))
+		return 0;
+	line += n;
+	while (*line == ' ' || *line == '\t')
+		line++;
+	return *line == '=';
+}
+/* File names are not case sensitive on Windows: an existing file whose name differs only in case is
+   the one meant. */
+static const char *find_file(const char *file, char *found, size_t size)
+{
+	char d[4096], b[4096];
+	DIR *dir;
+	struct dirent *e;
+
+	snprintf(d, sizeof d, "%s", file);
+	snprintf(b, sizeof b, "%s", file);
+	if (!(dir = opendir(dirname(d))))
+		return file;
+	while ((e = readdir(dir))) {
+		if (strcasecmp(e->d_name, basename(b)) == 0) {
+			snprintf(d, sizeof d, "%s", file);
+			snprintf(found, size, "%s/%s", dirname(d), e->d_name);
+			file = found;
+			break;
+		}
+	}
+	closedir(dir);
+	return file;
+}
+int WritePrivateProfileString(const char *app, const char *key, const char *value, const char *file)
+{
+	char **lines = NULL, buf[4096], found[4096];
+	size_t count = 0, i;
+	long sec = -1, end = -1, at = -1;
+	FILE *f = fopen(file = find_file(file, found, sizeof found), "r");
+
+	if (!app)
+		return 0;
+	while (f && fgets(buf, sizeof buf, f)) {
+		buf[strcspn(buf, "\r\n")] = 0;
+		lines = realloc(lines, (count + 1) * sizeof *lines);
+		lines[count++] = strdup(buf);
+	}
+	if (f)
+		fclose(f);
+	for (i = 0; i < count; i++) {
+		if (lines[i][0] == '[') {
+			if (sec >= 0 && end < 0)
+				end = (long)i;
+			if (sec < 0 && is_section(lines[i], app))
+				sec = (long)i;
+		} else if (sec >= 0 && end < 0 && at < 0 && key && is_key(lines[i], key))
+			at = (long)i;
+	}
+	if (sec >= 0 && end < 0)
+		end = (long)count;
+	f = fopen(file, "w");
+	if (!f)
+		return 0;
+	for (i = 0; i < count; i++) {
+		int in_sec = sec >= 0 && (long)i >= sec && (long)i < end;
+		if (in_sec && !key)
+			continue;
+		if ((long)i == at) {
+			if (value)
+				fprintf(f, "%s=%s\r\n", key, value);
+		} else
+			fprintf(f, "%s\r\n", lines[i]);
+		if (key && value && at < 0 && sec >= 0 && (long)i == end - 1)
+			fprintf(f, "%s=%s\r\n", key, value);
+		free(lines[i]);
+	}
+	if (sec < 0 && key && value)
+		fprintf(f, "[%s]\r\n%s=%s\r\n", app, key, value);
+	free(lines);
+	return fclose(f) == 0;
 }
