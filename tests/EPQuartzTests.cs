@@ -9,10 +9,6 @@ using CyvoLix;
 using EPQuartz;
 using Xunit;
 
-// The performers share the program's globals (clsAppGlobals.RunMode, RequestFindPerformer), so the
-// test classes run one after another.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace EP.Tests
 {
 	/// <summary>

@@ -14,7 +14,9 @@ namespace EP.Tests
 		static string Report(string typeName)
 		{
 			string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestLoadWin.exe");
-			ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + exe + "\" \"" + typeName + "\"");
+			// On a display of its own, with a window manager that activates its form, as the README
+			// starts it: the tests' own windows cannot take the activation it waits for.
+			ProcessStartInfo psi = new ProcessStartInfo("xvfb-run", "-a sh -c \"matchbox-window-manager -use_titlebar no & sleep 1; exec mono \\\"$0\\\" \\\"$1\\\"\" \"" + exe + "\" \"" + typeName + "\"");
 			psi.UseShellExecute = false;
 			using (Process p = Process.Start(psi))
 			{
