@@ -349,7 +349,7 @@ namespace CyvoLix
 			PROPNames[ ID_DragCursor ] = "DragCursor";
 			PROPDescs[ ID_DragCursor ] = "This is the cursor you want to use when this page is dragged over an object and that object will accept the drop of this page.";
 			PROPNames[ ID_NoDropCurs ] = "NoDropCursor";
-			PROPDescs[ ID_NoDropCurs ] = "This is the cursor you want to use when this page is dragged over an object and that object will accept the drop of this page.";
+			PROPDescs[ ID_NoDropCurs ] = "This is the cursor you want to use when this page is dragged over an object and that object will not accept the drop of this page.";
 			PROPNames[ ID_Capture ] = "MouseCapture";
 			PROPDescs[ ID_Capture ] = "Set it to True to capture mouse; set it to False to release mouse capture.";
 			PROPNames[ ID_X ] = "X";
@@ -911,9 +911,10 @@ namespace CyvoLix
 			this.Closing += new CancelEventHandler( this.FormClosing );
 			if ( clsAppGlobals.RunMode )
 			{
-				IEvent objEvent = (this as IPerformer).getEventByID( 4 );
+				// the key events run their tasks themselves; KeyDown adds the F2 hook and exit code
+				IEvent objEvent = (this as IPerformer).getEventByID( 3 );
 				IEventPlug plug1 = objEvent.getBaseEvent( );
-				plug1.Plug( new EPSTDEvent( runKeyUp ) );
+				plug1.Plug( new EPSTDEvent( runKeyDown ) );
 			}
 			this.MouseEnter += new System.EventHandler( this.eMouseEnter.epHandler );
             this.MouseLeave += new System.EventHandler(this.eMouseLeave.epHandler);
@@ -1557,9 +1558,6 @@ namespace CyvoLix
 			}
 			else
 			{
-                IEvent objEvent = (this as IPerformer).getEventByID( 3 );
-				clsEPBaseEvent plug1 = objEvent.getBaseEvent( );
-					plug1.FireEvent( sender, e );
 				clsAppGlobals.PushExitCode( e1.KeyValue ) ;
 
 			}

@@ -78,10 +78,9 @@ namespace CyvoLix
 	{
 		private clsEPBaseEvent objEvent = null;
 		/// <summary>
-		/// This is static, so the two-argument constructor (and so every Clone) replaces the args
-		/// that getArgs returns for all instances.
+		/// Each event has its own args; a Clone gets a copy.
 		/// </summary>
-		private static EPKeyEventArgs args = new EPKeyEventArgs();
+		private EPKeyEventArgs args = new EPKeyEventArgs();
 			
 		public clsEPKeyEvent(int ID0)
 		{

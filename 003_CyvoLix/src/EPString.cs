@@ -98,6 +98,8 @@ namespace CyvoLix
 
 		string sString = "";
 		string sKey = "";
+		string sDecString = "";
+		string sDecKey = "";
 		bool bDelayed = false;
 
 
@@ -953,8 +955,8 @@ namespace CyvoLix
 							if ( sOrg.Length <= 0 ) break;
 
 							// The last string and key used are kept in sString and sKey, and the
-							// native call runs again only when either one differs. The same pair
-							// is read and written by the Decryption case below.
+							// native call runs again only when either one differs. Decryption
+							// keeps its own pair.
 							if ( sString != sOrg || sKey != sNewKey)
 							{
 								sString = sOrg;
@@ -980,10 +982,10 @@ namespace CyvoLix
 							string sOrg = sMyString;
 							if ( sOrg.Length <= 0 ) break;
 
-							if ( sString != sOrg || sKey != sNewKey)
+							if ( sDecString != sOrg || sDecKey != sNewKey)
 							{
-								sString = sOrg;
-								sKey = sNewKey;
+								sDecString = sOrg;
+								sDecKey = sNewKey;
 								// The first decryption after construction runs immediately and
 								// sets bDelayed. Every later recomputation on this instance blocks
 								// the calling thread for one second before the native call.

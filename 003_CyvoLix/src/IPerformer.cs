@@ -41,20 +41,18 @@ namespace CyvoLix
 		public int Index = 0;
 
 		/// <summary>
-		/// Both bits are set by default. The setters below replace the whole field, so setting one
-		/// flag clears the other; for example, NameSelectable = true gives 2 and clears the exposed
-		/// bit.
+		/// Both bits are set by default. Each setter changes only its own bit.
 		/// </summary>
 		public int nAttributes = 3;//b0 is name exposed, b1 is name selectable
 		public bool NameExposed 
 		{
 			get { return (nAttributes&1)!=0;}
-			set { nAttributes = (value?1:0);}
+			set { nAttributes = (nAttributes&~1)|(value?1:0);}
 		}
 		public bool NameSelectable
 		{
 			get {return (nAttributes&2)!=0;}
-			set { nAttributes = (value?1:0)*2;}
+			set { nAttributes = (nAttributes&~2)|(value?2:0);}
 		}
 
         public clsPropertyDesc()

@@ -15,17 +15,18 @@ namespace CyvoLix
 		}
 
 		/// <summary>
-		/// Compares all three IDs; both operands must be non-null, since their fields are read
-		/// directly.
+		/// Compares all three IDs; a null operand equals only null.
 		/// </summary>
 		public static bool operator==(PropertyID o,PropertyID b)
 		{
+			if ((object)o == null || (object)b == null)
+				return (object)o == (object)b;
 			return (o.PageID == b.PageID && o.PerformerID == b.PerformerID && o.PropID == b.PropID);
 		}
 
 		public static bool operator!=(PropertyID o,PropertyID b)
 		{
-			return (o.PageID != b.PageID || o.PerformerID !=  b.PerformerID || o.PropID != b.PropID);
+			return !(o == b);
 		}
 
 		public override bool Equals(object obj)

@@ -74,9 +74,11 @@ namespace CyvoLix
 
 		public bool SetPage(EPForm page, int pageID)
 		{
-			// Refuses a duplicate ID and returns false. An entry whose page is null counts as
-			// absent, so its ID can be added a second time.
-			bool bOK = (GetPage(pageID)==null);
+			// Refuses a duplicate ID and returns false, also when the entry's page is null.
+			bool bOK = true;
+			for(int i=0; buffer != null && i<buffer.Length; i++)
+				if(buffer[i].PageID == pageID)
+					bOK = false;
 			if(bOK)
 			{
 				int nMax = 0;

@@ -175,8 +175,8 @@ namespace CyvoLix
 			{
                 
 
-				// The localized text table is looked up, but its result is not used; the returned
-				// name is always the stored ParamNames entry.
+				// The name in the current language comes from the performer's parameter table
+				// (slot 7) when it has one; else it is the stored ParamNames entry.
 				IUIResource r = owner as IUIResource;
 				if(r != null)
 				{
@@ -184,6 +184,12 @@ namespace CyvoLix
 					if(ts.Length > 7)
 					{
 						clsUIMethodParam p = ts[7] as clsUIMethodParam;
+						if(p != null)
+						{
+							string s = clsAppGlobals.objUIText.GetText(p, nIndex * p.ParamsPerMethod + index);
+							if(s.Length > 0)
+								return s;
+						}
 					}
 
 				}

@@ -225,6 +225,10 @@ namespace CyvoLix
 	/// </summary>
 	public class clsUIMethodParam : clsUIMessages
 	{
+		/// <summary>
+		/// Parameter p of method m is entry m * ParamsPerMethod + p.
+		/// </summary>
+		public ushort ParamsPerMethod = 10;
 		public clsUIMethodParam(ushort count, ushort cat, string typeName, ushort baseID, string subset)
 			: base(count, cat, typeName, baseID, subset)
 		{
