@@ -60,7 +60,8 @@ namespace CyvoLix
 		}
 		/// <summary>
 		/// Makes the page with the ID id. The page is in EPForm.tmpPage as soon as it exists, so
-		/// a failure part way still leaves the caller a page.
+		/// a failure part way still leaves the caller a page; it is in the load buffer under id
+		/// while it loads, until the host removes it.
 		/// </summary>
 		public EPForm LoadPage(int id)
 		{
@@ -69,6 +70,7 @@ namespace CyvoLix
 			EPForm frm = new EPForm();
 			EPForm.tmpPage = frm;
 			page = frm;
+			clsAppGlobals.pageLoadBuffer.SetPage(frm, id);
 			new clsPerformerSerializer(frm).Load(info, context);
 			((Iepid)frm).ID = id;
 			((Iepid)frm).InstanceName = info.GetString("Name");
