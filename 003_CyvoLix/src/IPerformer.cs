@@ -60,10 +60,6 @@ namespace CyvoLix
              
         }
         /// <summary>
-        /// Shallow copy: objProperty is shared with the source, and m_nCellImageSize keeps its
-        /// default instead of being copied.
-        /// </summary>
-        /// <summary>
         /// A descriptor for property index idx whose value starts as sample; clsInit makes the
         /// value object of the descriptor's type.
         /// </summary>
@@ -98,6 +94,10 @@ namespace CyvoLix
                 d.objProperty = objProperty.Clone2();
             return d;
         }
+        /// <summary>
+        /// Shallow copy: objProperty is shared with the source, and m_nCellImageSize keeps its
+        /// default instead of being copied.
+        /// </summary>
         public clsPropertyDesc(clsPropertyDesc desc)
         {
             sDispString = desc.sDispString;
