@@ -26,6 +26,10 @@ namespace CyvoLix
 	{
 		public clsProperty[] Params = null;
 		public EventArgs e = null;
+		/// <summary>
+		/// The ID of the event that was raised.
+		/// </summary>
+		public int EventID = 0;
 
 		public virtual int getParameterCount()
 		{
@@ -175,6 +179,7 @@ namespace CyvoLix
 				ea = args.Clone2();
 				ea.e = e;
 			}
+			ea.EventID = objEvent.ID;
 			if (objEvent.EPEvent != null)
 				objEvent.EPEvent(sender, ea);
 			if (clsAppGlobals.RunMode)

@@ -108,10 +108,40 @@ namespace EPWord10
         private static clsUIMessages objUIMethod;
         private static clsUIMessages objUIMethodDesc;
 
+		static Word10()
+		{
+			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(Word10));
+			DefImg = (System.Drawing.Image)(resources.GetObject("picWord.Image"));
+			PROPNames = new string[PropertyCount];
+			PROPDescs = new string[PropertyCount];
+			EventNames = new string[eventCount];
+			EventDescs = new string[eventCount];
+			objMethods = new CyvoLix.clsMethod[MethodCount];
+			initPropertyNames();
+			initMethodEventNames();
+			InitUIRes();
+		}
 		// Constructor
 		public Word10()
 		{
 			Init();
+		}
+		/// <summary>
+		/// Starts Word on first use, following its documents closing (onDocClose) and Word quitting
+		/// (onWordQuit).
+		/// </summary>
+		private void CreateWordAppObject()
+		{
+			if (WordApp == null)
+			{
+				WordApp = new Word.ApplicationClass();
+				WordApp.DocumentBeforeClose += new Word.ApplicationEvents3_DocumentBeforeCloseEventHandler(onDocClose);
+				WordApp.ApplicationEvents3_Event_Quit += new Word.ApplicationEvents3_QuitEventHandler(onWordQuit);
+			}
+		}
+		public string DistributionFiles()
+		{
+			return "Interop.Word.dll";
 		}
 		private void Init()
 		{
@@ -233,10 +263,8 @@ namespace EPWord10
 										object o;
 										Word.Cell oCell = aDoc.Tables.Item(nTable).Cell(nRow + k + 1, nCol + j);
 										oCell.Select();
-										// Data is read by the column style's position i in the
-										// table, so grid column styles are assumed to be in the
-										// same order as the table's columns.
-										o = tbl.Rows[k][i];
+										// Data is read from the column the style shows.
+										o = tbl.Rows[k][dt.GridColumnStyles[i].MappingName];
 										// DBNull becomes an empty cell rather than the text of
 										// DBNull.
 										if (o == null || o == System.DBNull.Value)
@@ -1675,8 +1703,8 @@ namespace EPWord10
 			}
 			set
 			{
-				// The setter has effect only in run mode.
-				if (CyvoLix.clsAppGlobals.RunMode)
+				// The setter has effect only in design mode, where changes are saved.
+				if (!CyvoLix.clsAppGlobals.RunMode)
 					bDirty = value;
 			}
 		}

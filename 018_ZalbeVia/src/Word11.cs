@@ -30,9 +30,35 @@ namespace ZalbeVia
         private int nDocID = 0;
         private LinkedList lstClosedFiles = null;
 
+        static Word11()
+        {
+            System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(Word11));
+            DefImg = (System.Drawing.Image)(resources.GetObject("picWord.Image"));
+            TYPENAME = "Word11";
+            sDesc = "Word documents, with the events of Word";
+            initPropertyNames();
+            initMethodEventNames();
+            InitUIRes();
+        }
         public Word11()
         {
             Init();
+        }
+        /// <summary>
+        /// Starts Word on first use and follows its events: documents saved, closed, opened and
+        /// created, the main window resized, and Word quitting.
+        /// </summary>
+        private void CreateWordAppObject()
+        {
+            if (WordApp != null)
+                return;
+            WordApp = new Word.ApplicationClass();
+            WordApp.ApplicationEvents3_Event_DocumentBeforeSave += new Word.ApplicationEvents3_DocumentBeforeSaveEventHandler(WordApp_ApplicationEvents3_Event_DocumentBeforeSave);
+            WordApp.ApplicationEvents3_Event_DocumentBeforeClose += new Word.ApplicationEvents3_DocumentBeforeCloseEventHandler(WordApp_ApplicationEvents3_Event_DocumentBeforeClose);
+            WordApp.DocumentOpen += new Word.ApplicationEvents3_DocumentOpenEventHandler(WordApp_DocumentOpen);
+            WordApp.ApplicationEvents4_Event_NewDocument += new Word.ApplicationEvents3_NewDocumentEventHandler(WordApp_ApplicationEvents4_Event_NewDocument);
+            WordApp.WindowSize += new Word.ApplicationEvents3_WindowSizeEventHandler(WordApp_WindowSize);
+            WordApp.ApplicationEvents4_Event_Quit += new Word.ApplicationEvents3_QuitEventHandler(onWordQuit);
         }
         private void Init()
         {
@@ -200,6 +226,8 @@ namespace ZalbeVia
                     for (int i = 0; i < n; i++)
                     {
                         this.propDescs[ID_CurIndex].objProperty.setProperty(i);
+                        bool bReload = false;
+                        OnPropertyChange(ID_CurIndex, i, ref bReload);
                         Thread.Sleep(0);
                         clsTask.OnExecuteTask(tsk, sender, e, e.EventID);
                     }
@@ -279,10 +307,8 @@ namespace ZalbeVia
                                 // header texts written above.
                                 Microsoft.Office.Interop.Word.Cell c = aDocWorK.Tables[nTable].Cell(nRow + nRowCnt + 1, nCol + nColCnt);
                                 c.Select();
-                                // The DataRow is indexed by the grid column-style position i. This
-                                // assumes the style columns line up one-to-one, in the same order,
-                                // with the DataTable columns.
-                                aCell = dt.Rows[nRowCnt][i];
+                                // The DataRow is read at the column the style shows.
+                                aCell = dt.Rows[nRowCnt][dgts.GridColumnStyles[i].MappingName];
                                 if ((null == aCell) || (System.DBNull.Value == aCell))
                                     WordApp.Selection.Text = "";
                                 else
@@ -2216,7 +2242,7 @@ namespace ZalbeVia
             }
             set
             {
-                if (clsAppGlobals.RunMode)
+                if (!clsAppGlobals.RunMode)
                     bDirty = value;
             }
         }
@@ -2436,7 +2462,7 @@ namespace ZalbeVia
             else if (null != docForms)
             {
                 n--;
-                if ((n < docForms.Length) && (null != docForms[n]))
+                if ((n >= 0) && (n < docForms.Length) && (null != docForms[n]))
                     if (docForms[n].IsDisposed)
                         docForms[n] = null;
                     else

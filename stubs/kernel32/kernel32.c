@@ -23,3 +23,24 @@ unsigned int GetWindowsDirectory(char *buffer, unsigned int size)
 	memcpy(buffer, dir, len + 1);
 	return (unsigned int)len;
 }
+
+/* GetTempPath, declared by the Word performers (016, 018): the folder for temporary files, with its
+   separator at the end as Windows gives it: $TMPDIR, else /tmp. Returns the length copied
+   (without the NUL), or the size needed when the buffer is too small. */
+unsigned int GetTempPath(unsigned int size, char *buffer)
+{
+	const char *dir = getenv("TMPDIR");
+	size_t len;
+
+	if (!dir || dir[0] != '/')
+		dir = "/tmp";
+	len = strlen(dir);
+	if (dir[len - 1] == '/')
+		len--;
+	if (!buffer || len + 2 > size)
+		return (unsigned int)(len + 2);
+	memcpy(buffer, dir, len);
+	buffer[len] = '/';
+	buffer[len + 1] = 0;
+	return (unsigned int)(len + 1);
+}
