@@ -52,7 +52,7 @@ namespace CyvoLix
 		/// StretchToPage fills them, Scale multiplies the picture's size by nXScale and nYScale.
 		/// Without bDefaultPrinter the user picks the printer; cancelling that is no error.
 		/// </summary>
-		public static ushort DLLPrintWindow(IntPtr hWnd, ushort nArea, ushort nScaleMode, ushort nXScale, ushort nYScale, string sJob, bool bDefaultPrinter)
+		public static ushort DLLPrintWindow(IntPtr hWnd, ushort nArea, ushort nScaleMode, double nXScale, double nYScale, string sJob, bool bDefaultPrinter)
 		{
 			int nErr;
 			Bitmap bmp = CaptureWindow(hWnd, nArea == PW_CLIENT, out nErr);
@@ -100,7 +100,7 @@ namespace CyvoLix
 		/// <summary>
 		/// Where the picture goes on the page, in the page's units (1/100 inch).
 		/// </summary>
-		private static Rectangle printRect(Bitmap bmp, Rectangle margins, Graphics g, enumPrintOption mode, ushort nXScale, ushort nYScale)
+		private static Rectangle printRect(Bitmap bmp, Rectangle margins, Graphics g, enumPrintOption mode, double nXScale, double nYScale)
 		{
 			float w = bmp.Width * 100f / bmp.HorizontalResolution;
 			float h = bmp.Height * 100f / bmp.VerticalResolution;
@@ -109,8 +109,8 @@ namespace CyvoLix
 				case enumPrintOption.StretchToPage:
 					return margins;
 				case enumPrintOption.Scale:
-					w *= nXScale == 0 ? 1 : nXScale;
-					h *= nYScale == 0 ? 1 : nYScale;
+					w *= (float)(nXScale == 0 ? 1 : nXScale);
+					h *= (float)(nYScale == 0 ? 1 : nYScale);
 					return new Rectangle(margins.Left, margins.Top, (int)w, (int)h);
 				default:
 					float r = Math.Min(margins.Width / w, margins.Height / h);

@@ -666,10 +666,13 @@ namespace TelriRio
 
         /// <summary>
         /// Replaces the clipboard contents. If no bitmap is found there afterwards, nothing is
-        /// saved or shown and no error is raised. Clipboard access needs an STA thread.
+        /// saved or shown and no error is raised. Clipboard access needs an STA thread. Without a
+        /// connection nothing is done.
         /// </summary>
         public void SaveBmp(string sFile)
         {
+            if( hHwnd == IntPtr.Zero )
+                return;
             // take snapshot, get it from the clipboard, save is as to a file
             // take snapshot
             SendMessage( hHwnd, WM_CAP_EDIT_COPY, 0, 0 );

@@ -129,6 +129,15 @@ namespace TelriRio
 
 		int zorder = 0;
 
+		static WebCam()
+		{
+			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(dlgWebCam));
+			DefImg = (System.Drawing.Image)(resources.GetObject("picWebCam.Image"));
+			initPropertyNames();
+			initMethodEventNames();
+			InitUIRes();
+		}
+
 		public WebCam()
 		{
 			Init();
@@ -195,7 +204,7 @@ namespace TelriRio
 				"Print the picture.", IDM_Print, 5);
 			objMethods[4].setParamDesc(0, "ScaleMode", 
 				"Specify the scaling of the printing.");
-			objMethods[4].setParameterType(0, new clsPropPrintOptionDesc(0, false, enumPrintOption.Scaled));
+			objMethods[4].setParameterType(0, new clsPropPrintOptionDesc(0, false, enumPrintOption.Scale));
 			objMethods[4].setParamDesc(1, "XScale", 
 				"If the ScaleMode is Scale, specify the width scaling of the printing.");
 			objMethods[4].setParameterType(1, new clsPropertyDesc(1, false, (double)1));
@@ -314,8 +323,8 @@ namespace TelriRio
 		public void OnLanguageChange()
 		{
 			bool b = false;
-			((IProperties)this).OnPropertyChange(IDM_Connect, null, ref b);
-			((IProperties)this).OnPropertyChange(IDM_Disconnect, null, ref b);
+			((IProperties)this).OnPropertyChange(ID_Image, null, ref b);
+			((IProperties)this).OnPropertyChange(ID_BKImage, null, ref b);
 		}
 
 		/// <summary>
@@ -339,11 +348,11 @@ namespace TelriRio
 			try 
 			{
 				bool bReload = false;
-				// The loop starts at 1 so Name (index 0) is not reapplied. It skips the index
-				// whose value equals IDM_Connect (12). Each call has its own catch, so one failing
+				// The loop starts at 1 so Name (index 0) is not reapplied. It skips Connect: the
+				// CameraDevice after it connects. Each call has its own catch, so one failing
 				// property does not stop the rest.
 				for(int i=1; i<PropertyCount ; i++) {
-					if (i == IDM_Connect) continue;
+					if (i == ID_Connect) continue;
 					((IProperties)this).OnPropertyChange(i, null, ref bReload);
 				}
 
@@ -538,12 +547,11 @@ namespace TelriRio
 					{
 						ushort flag = 2;
 						ushort option = (ushort)clsPropPrintOption.ToPrintOption(objAction.methodParams[0].getCoreValue());
-						ushort sx = clsProperty.ToU16(objAction.methodParams[1].getCoreValue());
-						ushort sy = clsProperty.ToU16(objAction.methodParams[2].getCoreValue());
+						double sx = clsProperty.ToDouble(objAction.methodParams[1].getCoreValue());
+						double sy = clsProperty.ToDouble(objAction.methodParams[2].getCoreValue());
 						string sJobName = clsProperty.ToString(objAction.methodParams[3].getCoreValue().ToString());
 						bool bDefaultPrinter = clsProperty.ToBool(objAction.methodParams[4].getCoreValue());
-						// Scales are converted to ushort before the call. Any nonzero result is
-						// thrown and then reported by the outer catch.
+						// Any nonzero result is thrown and then reported by the outer catch.
 						ushort result = dibapi.DLLPrintWindow(Handle,flag, option, sx, sy,sJobName,bDefaultPrinter);
 						if (result != 0)
 						{
@@ -1120,7 +1128,7 @@ namespace TelriRio
 							{
 								// The menu is rebuilt from the linked menu performer. If there is
 								// none, the context menu is removed.
-								this.ContextMenu = (ContextMenu)mu.CreateMenus(MenuType.Popup);
+								this.ContextMenu = (ContextMenu)mu.CreateMenus(MenuType.ContextMenu);
 							}
 							else 
 							{
@@ -1140,8 +1148,7 @@ namespace TelriRio
 							break;
 						case ID_Connect:
 						{
-							// Setting Connected opens or closes the camera link. This also runs
-							// from OnDeserialize, since index 17 is not skipped.
+							// Setting Connected opens or closes the camera link.
 							Connected = clsProperty.ToBool(oValue);
 							break;
 						}
