@@ -50,7 +50,6 @@ namespace CyvoLix
 		static clsUIMessages objUIType, objUIProperty, objUIPropertyDesc, objUIEvent, objUIEventDesc, objUIMethod, objUIMethodDesc;
 
 		clsPropertyDesc[] propDescs = new clsPropertyDesc[PropertyCount];
-		IEvent[] EPevents = new IEvent[eventCount];
 		IEPUIDesigner grpOwner = null;
 		Image instImg = null;
 		int nParentID = 0;
