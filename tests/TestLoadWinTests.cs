@@ -11,7 +11,7 @@ namespace EP.Tests
 	/// </summary>
 	public partial class TestLoadWinTests
 	{
-		static string Report(string typeName)
+		internal static string Report(string typeName)
 		{
 			string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestLoadWin.exe");
 			// On a display of its own, with a window manager that activates its form, as the README

@@ -52,7 +52,7 @@ namespace CyvoLix
 		/// StretchToPage fills them, Scale multiplies the picture's size by nXScale and nYScale.
 		/// Without bDefaultPrinter the user picks the printer; cancelling that is no error.
 		/// </summary>
-		public static ushort DLLPrintWindow(IntPtr hWnd, ushort nArea, ushort nScaleMode, ushort nXScale, ushort nYScale, string sJob, bool bDefaultPrinter)
+		public static ushort DLLPrintWindow(IntPtr hWnd, ushort nArea, ushort nScaleMode, double nXScale, double nYScale, string sJob, bool bDefaultPrinter)
 		{
 			int nErr;
 			Bitmap bmp = CaptureWindow(hWnd, nArea == PW_CLIENT, out nErr);
@@ -100,7 +100,7 @@ namespace CyvoLix
 		/// <summary>
 		/// Where the picture goes on the page, in the page's units (1/100 inch).
 		/// </summary>
-		private static Rectangle printRect(Bitmap bmp, Rectangle margins, Graphics g, enumPrintOption mode, ushort nXScale, ushort nYScale)
+		private static Rectangle printRect(Bitmap bmp, Rectangle margins, Graphics g, enumPrintOption mode, double nXScale, double nYScale)
 		{
 			float w = bmp.Width * 100f / bmp.HorizontalResolution;
 			float h = bmp.Height * 100f / bmp.VerticalResolution;
@@ -109,8 +109,8 @@ namespace CyvoLix
 				case enumPrintOption.StretchToPage:
 					return margins;
 				case enumPrintOption.Scale:
-					w *= nXScale == 0 ? 1 : nXScale;
-					h *= nYScale == 0 ? 1 : nYScale;
+					w *= (float)(nXScale == 0 ? 1 : nXScale);
+					h *= (float)(nYScale == 0 ? 1 : nYScale);
 					return new Rectangle(margins.Left, margins.Top, (int)w, (int)h);
 				default:
 					float r = Math.Min(margins.Width / w, margins.Height / h);
@@ -138,8 +138,8 @@ namespace CyvoLix
 			return ERR_NONE;
 		}
 		/// <summary>
-		/// A picture of a window, or of its client area. A window on the screen is copied from
-		/// the screen; a hidden one is painted into the picture.
+		/// A picture of a window, or of its client area, painted into the picture as the window
+		/// paints itself (what covers it on the screen is not taken).
 		/// </summary>
 		public static Bitmap CaptureWindow(IntPtr hWnd, bool bClientOnly, out int nErr)
 		{
@@ -161,22 +161,12 @@ namespace CyvoLix
 			Bitmap bmp = new Bitmap(rc.Width, rc.Height);
 			try
 			{
-				Form f = c.FindForm();
-				bool onScreen = c.Visible && (f == null || (f.Visible && f.WindowState != FormWindowState.Minimized));
 				using (Graphics g = Graphics.FromImage(bmp))
 				{
-					if (onScreen)
-					{
-						c.Update();
-						g.CopyFromScreen(rc.Location, Point.Empty, rc.Size);
-					}
-					else
-					{
-						g.Clear(c.BackColor);
-						if (!bClientOnly)
-							g.TranslateTransform(rcClient.X - rcWin.X, rcClient.Y - rcWin.Y);
-						paintControl(c, g);
-					}
+					g.Clear(c.BackColor);
+					if (!bClientOnly)
+						g.TranslateTransform(rcClient.X - rcWin.X, rcClient.Y - rcWin.Y);
+					paintControl(c, g);
 				}
 			}
 			catch (Exception)

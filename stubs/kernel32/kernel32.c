@@ -1,5 +1,5 @@
 /* Stand-in for the Windows kernel32.dll: GetWindowsDirectory, which clsPathUtil and clsCSPOP
-   (035_CyvoLix) declare, and WritePrivateProfileString, with which EP's setup wizard writes
+   (035_CyvoLix) declare, GetTempPath, which the Word performers declare, and WritePrivateProfileString, with which EP's setup wizard writes
    autorun.inf (below). Their callers use the Windows folder as the last writable place for mail
    temp files and attachments (clsCSPOP.getTmpFilePath, verifyAttachPath, POP_Init's "<windir>\temp"),
    so the folder given is a writable one of this machine: $HOME, else /tmp. As the Windows call does,
@@ -119,4 +119,25 @@ int WritePrivateProfileString(const char *app, const char *key, const char *valu
 		fprintf(f, "[%s]\r\n%s=%s\r\n", app, key, value);
 	free(lines);
 	return fclose(f) == 0;
+}
+
+/* GetTempPath, declared by the Word performers (016, 018): the folder for temporary files, with its
+   separator at the end as Windows gives it: $TMPDIR, else /tmp. Returns the length copied
+   (without the NUL), or the size needed when the buffer is too small. */
+unsigned int GetTempPath(unsigned int size, char *buffer)
+{
+	const char *dir = getenv("TMPDIR");
+	size_t len;
+
+	if (!dir || dir[0] != '/')
+		dir = "/tmp";
+	len = strlen(dir);
+	if (dir[len - 1] == '/')
+		len--;
+	if (!buffer || len + 2 > size)
+		return (unsigned int)(len + 2);
+	memcpy(buffer, dir, len);
+	buffer[len] = '/';
+	buffer[len + 1] = 0;
+	return (unsigned int)(len + 1);
 }
