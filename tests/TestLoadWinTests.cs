@@ -50,5 +50,19 @@ namespace EP.Tests
 			string s = Report("ValroRel.NoSuchType, ValroRel");
 			Assert.Equal("ValroRel.NoSuchType, ValroRel \r\nCannot locate the DLL file or dependent files", s);
 		}
+
+		/// <summary>
+		/// ImageBox and Scanner host ActiveX controls; Mono cannot make an AxHost's window, and the
+		/// failure takes the form the performer is put on with it.
+		/// </summary>
+		[Fact]
+		public void ImagingPerformersLoadButTheirActiveXControlsCannotBeShown()
+		{
+			foreach (string t in new string[] { "TalveNex.ImageBox, TalveNex", "EPScanner.Scanner, EPScanner" })
+			{
+				string s = Report(t);
+				Assert.StartsWith(t + " \r\nLoading OK. \r\nFailed:\r\nSystem.ObjectDisposedException", s);
+			}
+		}
 	}
 }

@@ -107,13 +107,14 @@ namespace CyvoLix
 		}
 
 		/// <summary>
-		/// Makes every property value of the performer know its owner.
+		/// Makes every property value of the performer know its owner. It takes the stored
+		/// descriptors, as the indexer of a performer may first read its live control.
 		/// </summary>
 		public static void AssignOwner(IPerformer obj)
 		{
 			for (int i = 0; i < obj.Count; i++)
 			{
-				clsPropertyDesc d = obj[i];
+				clsPropertyDesc d = obj.GetDescObject(i);
 				if (d != null)
 					d.SetOwner(obj);
 			}

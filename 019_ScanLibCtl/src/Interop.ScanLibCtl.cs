@@ -175,30 +175,52 @@ namespace ScanLibCtl {
         
         NoCompression = 1,
         
+        FILE_COMPRESSION_NONE = 1,
+        
         CCITTGroup3_1d_Fax = 2,
+        
+        FILE_COMPRESSION_CCITTGROUP3 = 2,
         
         CCITTGroup3_1d_ModifiedHuffman = 3,
         
+        FILE_COMPRESSION_CCITTGROUP3_2D = 3,
+        
         PackedBits = 4,
+        
+        FILE_COMPRESSION_PACKED_BITS = 4,
         
         CCITTGroup4_2d_Fax = 5,
         
+        FILE_COMPRESSION_CCITTGROUP4 = 5,
+        
         JPEG = 6,
         
+        FILE_COMPRESSION_JPEG = 6,
+        
         LZW = 7,
+        
+        FILE_COMPRESSION_LZW = 7,
     }
     public enum FileTypeConstants {
         
         TIFF = 1,
         
+        FILE_TIFF = 1,
+        
         AWD_MicrosoftFax = 2,
         
+        FILE_AWD = 2,
+        
         BMP_Bitmap = 3,
+        
+        FILE_BMP = 3,
 
         /// <summary>
         /// Values 4 and 5 have no member here; casting such a number yields an unnamed value.
         /// </summary>
         JPG_File = 6,
+        
+        FILE_JPEG = 6,
     }
     /// <summary>
     /// ImageTypeConstants and PageTypeConstants use overlapping numbers with different meanings,
@@ -229,6 +251,62 @@ namespace ScanLibCtl {
     [System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None)]
     [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FCanCreate | System.Runtime.InteropServices.TypeLibTypeFlags.FControl)]
     public class ImgScanClass : _DImgScan, ImgScan, _DImgScanEvents_Event {
+        
+        [System.Runtime.InteropServices.DispIdAttribute(1)]
+        public virtual extern string Image { [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] get; [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(2)]
+        public virtual extern string DestImageControl { [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] get; [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(3)]
+        public virtual extern bool Scroll { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(4)]
+        public virtual extern bool StopScanBox { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(5)]
+        public virtual extern int Page { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(6)]
+        public virtual extern PageOptionConstants PageOption { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(7)]
+        public virtual extern int PageCount { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(8)]
+        public virtual extern int StatusCode { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(9)]
+        public virtual extern FileTypeConstants FileType { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(10)]
+        public virtual extern PageTypeConstants PageType { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(11)]
+        public virtual extern CompressionTypeConstants CompressionType { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(12)]
+        public virtual extern int CompressionInfo { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(13)]
+        public virtual extern bool MultiPage { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(14)]
+        public virtual extern ScanToConstants ScanTo { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(15)]
+        public virtual extern float Zoom { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(16)]
+        public virtual extern bool ShowSetupBeforeScan { get; set; }
+        
+        public virtual extern event _DImgScanEvents_ScanStartedEventHandler ScanStarted;
+        
+        public virtual extern event _DImgScanEvents_ScanDoneEventHandler ScanDone;
+        
+        public virtual extern event _DImgScanEvents_PageDoneEventHandler PageDone;
+        
+        public virtual extern event _DImgScanEvents_ScanUIDoneEventHandler ScanUIDone;
         
         /// <summary>
         /// Dispatch IDs must match the component's type library exactly; calls are dispatched by
@@ -343,17 +421,31 @@ namespace ScanLibCtl {
         
         CreateNewFile = 0,
         
+        NO_PROMPT_CREATE_NEW_FILE = 0,
+        
         PromptToCreateNewFile = 1,
+        
+        PROMPT_CREATE_NEW_FILE = 1,
         
         AppendPages = 2,
         
+        APPEND_TO_PAGES = 2,
+        
         InsertPages = 3,
+        
+        INSERT_TO_PAGES = 3,
         
         OverwritePages = 4,
         
+        NO_PROMPT_OVERWRITE_PAGES = 4,
+        
         PromptToOverwritePages = 5,
         
+        PROMPT_OVERWRITE_PAGES = 5,
+        
         OverwriteAllPages = 6,
+        
+        NO_PROMPT_OVERWRITE_ALL_PAGES = 6,
     }
     
     public enum PageTypeConstants {
@@ -377,15 +469,27 @@ namespace ScanLibCtl {
         
         DisplayOnly = 0,
         
+        DISPLAY_ONLY = 0,
+        
         DisplayAndFile = 1,
+        
+        DISPLAY_AND_FILE = 1,
         
         FileOnly = 2,
         
+        FILE_ONLY = 2,
+        
         DisplayAndUseFileTemplate = 3,
+        
+        DISPLAY_AND_USE_FILE_TEMPLATE = 3,
         
         UseFileTemplateOnly = 4,
         
+        USE_FILE_TEMPLATE_ONLY = 4,
+        
         FaxOnly = 5,
+        
+        FAX_ONLY = 5,
     }
     /// <summary>
     /// The dispatch interface must list the same members with the same DispIds as ImgScanClass; a
@@ -396,6 +500,54 @@ namespace ScanLibCtl {
     [System.Runtime.InteropServices.GuidAttribute("84926CA1-2941-101C-816F-0E6013114B7F")]
     [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
     public interface _DImgScan {
+        
+        [System.Runtime.InteropServices.DispIdAttribute(1)]
+        string Image { [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] get; [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(2)]
+        string DestImageControl { [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] get; [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(3)]
+        bool Scroll { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(4)]
+        bool StopScanBox { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(5)]
+        int Page { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(6)]
+        PageOptionConstants PageOption { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(7)]
+        int PageCount { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(8)]
+        int StatusCode { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(9)]
+        FileTypeConstants FileType { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(10)]
+        PageTypeConstants PageType { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(11)]
+        CompressionTypeConstants CompressionType { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(12)]
+        int CompressionInfo { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(13)]
+        bool MultiPage { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(14)]
+        ScanToConstants ScanTo { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(15)]
+        float Zoom { get; set; }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(16)]
+        bool ShowSetupBeforeScan { get; set; }
         
         [System.Runtime.InteropServices.DispIdAttribute(100)]
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig | System.Runtime.CompilerServices.MethodImplOptions.InternalCall, MethodCodeType=System.Runtime.CompilerServices.MethodCodeType.Runtime)]
@@ -512,28 +664,24 @@ namespace ScanLibCtl {
     /// <summary>
     ///Delegate declaration for PageDone event handler
     ///</summary>
-    [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FHidden)]
     [System.Runtime.InteropServices.ComVisibleAttribute(false)]
     public delegate void _DImgScanEvents_PageDoneEventHandler(int PageNumber);
     
     /// <summary>
     ///Delegate declaration for ScanDone event handler
     ///</summary>
-    [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FHidden)]
     [System.Runtime.InteropServices.ComVisibleAttribute(false)]
     public delegate void _DImgScanEvents_ScanDoneEventHandler();
     
     /// <summary>
     ///Delegate declaration for ScanStarted event handler
     ///</summary>
-    [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FHidden)]
     [System.Runtime.InteropServices.ComVisibleAttribute(false)]
     public delegate void _DImgScanEvents_ScanStartedEventHandler();
     
     /// <summary>
     ///Delegate declaration for ScanUIDone event handler
     ///</summary>
-    [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FHidden)]
     [System.Runtime.InteropServices.ComVisibleAttribute(false)]
     public delegate void _DImgScanEvents_ScanUIDoneEventHandler();
 }

@@ -77,10 +77,6 @@ namespace EPScanner
 		private static System.Drawing.Image DefImg;
 
 		private static short eventCount;				// Number of events this object generates
-		/// <summary>
-		/// eventCount is a static short that nothing shown assigns, so at this point it is still 0
-		/// and this array is created empty; initEvents writes indexes 0 to 3 into it.
-		/// </summary>
 		private CyvoLix.IEvent[] EPevents = new CyvoLix.IEvent[eventCount];	// All events from this object
 
 		private CyvoLix.clsEPEvent ePageDone = new CyvoLix.clsEPEvent(IDE_PageDone);
@@ -112,6 +108,23 @@ namespace EPScanner
 		private static CyvoLix.clsUIMessages objUIMethod;
 		private static CyvoLix.clsUIMessages objUIMethodDesc;
 		#endregion
+
+		static Scanner()
+		{
+			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(FRMRES));
+			DefImg = (System.Drawing.Image)(resources.GetObject("picScanner.Image"));
+			TYPENAME = "Scanner";
+			sDesc = "Scans pages from a scanner into image files and shows them in an ImageBox.";
+			eventCount = 4;
+			EventNames = new string[eventCount];
+			EventDescs = new string[eventCount];
+			objMethods = new CyvoLix.clsMethod[MethodCount];
+			PROPNames = new string[PropertyCount];
+			PROPDescs = new string[PropertyCount];
+			initPropertyNames();
+			initMethodEventNames();
+			InitUIRes();
+		}
 
 		public Scanner()
 		{
@@ -343,8 +356,6 @@ namespace EPScanner
 			// it is; getEventByID then sees i < 0 and falls through to the mouse and key IDs 0 to
 			// 4.
 			Ret = ID - IDE_PageDone;
-			// With eventCount at 0, any ID of 100 or more gives an index that is not less than
-			// eventCount, so this returns -1.
 			if (Ret < eventCount)
 				return Ret;
 			else
@@ -715,9 +726,7 @@ namespace EPScanner
 			propDescs[ID_Available].bRuntimeReadOnly = true;
 
 			propDescs[ID_CompType] = new PropCompTypeDesc(ID_CompType, false, (object)0);
-			// This descriptor is built with ID_CompType, not ID_FileType, while its slot in
-			// propDescs is ID_FileType.
-			propDescs[ID_FileType] = new PropFileTypeDesc(ID_CompType, false, (object)0);
+			propDescs[ID_FileType] = new PropFileTypeDesc(ID_FileType, false, (object)0);
 			propDescs[ID_FileName] = new CyvoLix.clsPropertyDesc(ID_FileName, false, (object)"");
 
 			CyvoLix.clsPropPerformerDesc ob = new CyvoLix.clsPropPerformerDesc(ID_Display, false, null);

@@ -78,12 +78,12 @@ namespace TalveNex
             { s += "Low Compression/High Quality (JPEG compression only);"; }
 
             if ((CompressionInfo & 0x2000) != 0)
-            { s += " Low Compression/Medium Quality (JPEG compression only) ;"; }
+            { s += "Low Compression/Medium Quality (JPEG compression only);"; }
 
             // Bits above 0x4000 have no name and leave no trace in the text, so a value made only
             // of such bits yields an empty string.
             if ((CompressionInfo & 0x4000) != 0)
-            { s += "Low Compression/Low Quality (JPEG compression only)"; }
+            { s += "Low Compression/Low Quality (JPEG compression only);"; }
 
             return s;
         }

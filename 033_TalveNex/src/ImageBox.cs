@@ -111,6 +111,17 @@ namespace TalveNex
 		int zorder = 0;
 		#endregion
 
+		static ImageBox()
+		{
+			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(FRMRES));
+			DefImg = (System.Drawing.Image)(resources.GetObject("picImg.Image"));
+			TYPENAME = "ImageBox";
+			sDesc = "Displays, edits, prints and saves image files.";
+			initPropertyNames();
+			initMethodEventNames();
+			InitUIRes();
+		}
+
 		public ImageBox()
 		{
 			// This call is required by the Windows.Forms Designer.
@@ -681,9 +692,9 @@ namespace TalveNex
 						int nX = clsProperty.ToInt(objAction.methodParams[2].getCoreValue());
 						int nY = clsProperty.ToInt(objAction.methodParams[3].getCoreValue());
 						ImgeditLibCtl.PageTypeConstants nT = PropPageType.ToPageType(objAction.methodParams[4].getCoreValue());
-						// The blank image takes width, height and page type from the parameters.
-						// Resolution is passed as Missing, so the image control's default applies.
-						axImgEdit1.DisplayBlankImage(nW, nH, missing, missing, nT); 
+						// The blank image takes width, height, resolution and page type from the
+						// parameters.
+						axImgEdit1.DisplayBlankImage(nW, nH, nX, nY, nT); 
 						break;
 					}
 					case IDM_BestFit:
@@ -745,19 +756,19 @@ namespace TalveNex
 					case IDM_RotateAll:
 						if(axImgEdit1.ImageDisplayed)
 						{
-							axImgEdit1.RotateAll(missing);
+							axImgEdit1.RotateAll(propDescs[ID_RotateAngle].objProperty.getCoreValue());
 						}
 						break;
 					case IDM_RotateLeft:
 						if(axImgEdit1.ImageDisplayed)
 						{
-							axImgEdit1.RotateLeft(missing);
+							axImgEdit1.RotateLeft(propDescs[ID_RotateAngle].objProperty.getCoreValue());
 						}
 						break;
 					case IDM_RotateRight:
 						if(axImgEdit1.ImageDisplayed)
 						{
-							axImgEdit1.RotateRight(missing);
+							axImgEdit1.RotateRight(propDescs[ID_RotateAngle].objProperty.getCoreValue());
 						}
 						break;
 					case IDM_Save:
@@ -1303,7 +1314,7 @@ namespace TalveNex
 							// previous stored value. The exception is PageCount, which is reset to
 							// 0.
 							if(axImgEdit1.ImageDisplayed)
-								ret.objProperty.setProperty(axImgEdit1.FileType);
+								ret.objProperty.setProperty((ImgeditLibCtl.FileTypeConstants)axImgEdit1.FileType);
 							break;
 						case ID_FileName:
 							ret.objProperty.setProperty(axImgEdit1.Image);
@@ -1356,7 +1367,7 @@ namespace TalveNex
 							break;
 						case ID_PageType:
 							if(axImgEdit1.ImageDisplayed)
-								ret.objProperty.setProperty(axImgEdit1.PageType);
+								ret.objProperty.setProperty((ImgeditLibCtl.PageTypeConstants)axImgEdit1.PageType);
 							break;
 						case ID_ReadyState:
 							ret.objProperty.setProperty(axImgEdit1.ReadyState);
@@ -1523,7 +1534,7 @@ namespace TalveNex
 							// Switching away from Frame closes the selector form. Switching to
 							// Frame turns off the native rectangle, so only one selection tool is
 							// active.
-							if(mode == enumImgSelType.NoSelect)
+							if(mode == enumImgSelType.None)
 							{
 								axImgEdit1.SelectionRectangle = false;
 								closeSelector();
@@ -1755,7 +1766,7 @@ namespace TalveNex
 				// The longer side is cut down to fit the ratio, so the selection only ever
 				// shrinks. For example, with W=300 and H=150 at 4:3, W becomes
 				// (int)(1.333*150)=200. With W=120 and H=200, H becomes (int)(120/1.333)=90.
-				if(nSelW > nSelH)
+				if(nSelW > dR * nSelH)
 				{
 					nSelW = (int)(dR * nSelH);
 				}
