@@ -64,5 +64,14 @@ namespace EP.Tests
 				Assert.StartsWith(t + " \r\nLoading OK. \r\nFailed:\r\nSystem.ObjectDisposedException", s);
 			}
 		}
+
+		[Fact]
+		public void LoadsTheChart()
+		{
+			string s = Report("EPChart.Chart, EPChart");
+			Assert.Contains("***Property count: 50\r\n", s);
+			Assert.Contains("Event:PointSelected\r\nEvent:KeyPress\r\n***Method count: 4\r\n", s);
+			Assert.EndsWith("No errors found", s);
+		}
 	}
 }

@@ -4,23 +4,33 @@ using System.Data;
 namespace CyvoLix
 {
 	/// <summary>
-	/// A performer property bound to a field (BoundField) of a table performer: the table's row
-	/// changes go to the handler the performer sets, which reads the field from the row.
+	/// Links a performer to a column (BoundField) of a data table performer (an EPTable): the
+	/// performer follows the table's current row.
 	/// </summary>
 	[Serializable]
-	public class DataBind
+	public class DataBind : ICloneable
 	{
-		public clsPerformer TablePerformer = new clsPerformer();
+		/// <summary>
+		/// The EPTable, by page and ID.
+		/// </summary>
+		public clsPerformer table = new clsPerformer();
 		public string BoundField = "";
-		[NonSerialized]
-		fnOnRowIndexChange onRowChange = null;
-		[NonSerialized]
-		EPTable boundTable = null;
 
+		public DataBind()
+		{
+		}
+		public DataBind(clsPerformer tbl, string field)
+		{
+			table = tbl;
+			BoundField = field == null ? "" : field;
+		}
 		public EPTable Table
 		{
-			get { return TablePerformer == null ? null : TablePerformer.Owner as EPTable; }
+			get { return table == null ? null : table.Owner as EPTable; }
 		}
+		/// <summary>
+		/// The rows of the table; null when the table is not found.
+		/// </summary>
 		public DataSet DataSource
 		{
 			get
@@ -30,22 +40,45 @@ namespace CyvoLix
 			}
 		}
 		/// <summary>
-		/// Sets the handler of the table's row changes, in place of the one set before.
+		/// The bound column as a Windows Forms binding names it in DataSource: "table.column".
 		/// </summary>
-		public void SetOnRowChange(fnOnRowIndexChange f)
+		public string DataMember1
 		{
-			if (boundTable != null && onRowChange != null)
-				boundTable.OnRowIndexChange -= onRowChange;
-			onRowChange = f;
-			boundTable = Table;
-			if (boundTable != null && f != null)
-				boundTable.OnRowIndexChange += f;
+			get
+			{
+				DataSet ds = DataSource;
+				if (BoundField.Length == 0 || ds == null || ds.Tables.Count == 0)
+					return "";
+				return ds.Tables[0].TableName + "." + BoundField;
+			}
 		}
-		public void SetFieldAsFile(string field)
+		/// <summary>
+		/// h is called with each new current row of the table.
+		/// </summary>
+		public void SetOnRowChange(fnOnRowIndexChange h)
 		{
 			EPTable t = Table;
 			if (t != null)
-				t.SetFieldAsFile(field);
+			{
+				t.OnRowIndexChange -= h;
+				t.OnRowIndexChange += h;
+			}
+		}
+		public object Clone()
+		{
+			DataBind d = (DataBind)MemberwiseClone();
+			d.table = new clsPerformer();
+			if (table != null)
+			{
+				d.table.PageID = table.PageID;
+				d.table.ControlID = table.ControlID;
+			}
+			return d;
+		}
+		public override string ToString()
+		{
+			EPTable t = Table;
+			return t == null ? "" : ((Iepid)t).InstanceName + "." + BoundField;
 		}
 	}
 }

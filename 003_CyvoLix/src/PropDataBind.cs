@@ -4,21 +4,20 @@ using System.Runtime.Serialization;
 namespace CyvoLix
 {
 	/// <summary>
-	/// A property holding a DataBind; null while the performer is bound to no field.
+	/// A DataBind value; none at first.
 	/// </summary>
 	[Serializable]
-	public class PropDataBind : clsProperty
+	public class PropDataBind : PropDTObject
 	{
 		public PropDataBind() : base(null) { }
 		protected PropDataBind(SerializationInfo info, StreamingContext context) : base(info, context) { }
+		protected override bool accepts(object v)
+		{
+			return v == null || v is DataBind;
+		}
 		public static DataBind ToDataBind(object v)
 		{
 			return v as DataBind;
-		}
-		public override string ToDispString()
-		{
-			DataBind d = oValue as DataBind;
-			return d == null ? "" : d.BoundField;
 		}
 	}
 	public class PropDataBindDesc : clsPropertyDesc
@@ -29,5 +28,13 @@ namespace CyvoLix
 		{
 			objProperty = new PropDataBind();
 		}
+	}
+	/// <summary>
+	/// A DataBind to a table, as the Word performer keeps it.
+	/// </summary>
+	public class PropTableBindDesc : PropDataBindDesc
+	{
+		public PropTableBindDesc() { clsInit(); }
+		public PropTableBindDesc(int idx, bool common, object sample) : base(idx, common, sample) { }
 	}
 }

@@ -19,6 +19,10 @@ namespace CyvoLix
 		{
 			get { return clsAppGlobals.RequestFindPerformer == null ? null : clsAppGlobals.RequestFindPerformer(PageID, ControlID, true, false); }
 		}
+		public object Clone()
+		{
+			return MemberwiseClone();
+		}
 	}
 
 	/// <summary>

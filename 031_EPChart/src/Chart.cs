@@ -349,7 +349,7 @@ namespace EPChart{
 						{
 							for(short clm_1=1;clm_1<=clm;clm_1++)
 							{
-								string ss = cls[clabLev-1,clm_1-1].ToString();
+								string ss = Convert.ToString(cls[clabLev-1,clm_1-1]);
 								axMSChart1.DataGrid.set_ColumnLabel(clm_1,clabLev,ss);
 							}
 						}
@@ -387,6 +387,28 @@ namespace EPChart{
 		}
 		#endregion
 		#endregion
+		static Chart()
+		{
+			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(Chart));
+			DefImg = (System.Drawing.Image)(resources.GetObject("picChart.Image"));
+			TYPENAME = "Chart";
+			sDesc = "Draws a chart of the data from a text file or a data table.";
+			eventCount = 36;
+			EventNames = new string[eventCount];
+			EventDescs = new string[eventCount];
+			ECount_AxisActivated = ECount_AxisSelected = ECount_AxisLabelActivated = 4;
+			ECount_AxisLabelSelected = ECount_AxisTitleActivated = ECount_AxisTitleSelected = 4;
+			EventNamesAxisActivated = new string[4]; EventDescsAxisActivated = new string[4];
+			EventNamesAxisSelected = new string[4]; EventDescsAxisSelected = new string[4];
+			EventNamesAxisLabelActivated = new string[4]; EventDescsAxisLabelActivated = new string[4];
+			EventNamesAxisLabelSelected = new string[4]; EventDescsAxisLabelSelected = new string[4];
+			EventNamesAxisTitleActivated = new string[4]; EventDescsAxisTitleActivated = new string[4];
+			EventNamesAxisTitleSelected = new string[4]; EventDescsAxisTitleSelected = new string[4];
+			initPropertyNames();
+			initMethodEventNames();
+			InitUIRes();
+		}
+
 		public Chart()
 		{
 			Init();
@@ -440,7 +462,6 @@ namespace EPChart{
             axMSChart1.DataSource = null;
             axMSChart1.Location = new System.Drawing.Point(12, 22);
             axMSChart1.Name = "axMSChart1";
-            axMSChart1.OcxState = (System.Windows.Forms.AxHost.State)(resources.GetObject("axMSChart1.OcxState"));
             axMSChart1.Size = new System.Drawing.Size(114, 96);
             axMSChart1.TabIndex = 0;
 						
@@ -925,19 +946,19 @@ namespace EPChart{
 			MouseButtons btn = ToMouseButtons(e.button);
 			EPMouseEventArgs args = ToMouseEventArgs(btn, e.x, e.y);
 			MouseEventArgs mArgs = new MouseEventArgs(btn, 1, e.x, e.y, 0);
-			// In run mode the event goes to the user's assigned actions, and a context menu from
-			// the Menu property is built and shown at the click point. The design-time path
-			// instead feeds the designer's mouse handling.
+			// In run mode the event goes to the user's assigned actions, and on a right click a
+			// context menu from the Menu property is built and shown at the click point. The
+			// design-time path instead feeds the designer's mouse handling.
 			if(clsAppGlobals.RunMode)
 			{
 				EPevents[0].getBaseEvent().FireEvent(sender, args);
 				clsPerformer menuPerformer = propDescs[ID_Menu].objProperty.getCoreValue() as clsPerformer;
-				if(menuPerformer != null)
+				if(menuPerformer != null && btn == MouseButtons.Right)
 				{
 					IMenu menu = menuPerformer.Owner as IMenu;
 					if(menu != null)
 					{
-						ContextMenu cm = (ContextMenu)menu.CreateMenus(MenuType.CONTEXT_MENU);
+						ContextMenu cm = (ContextMenu)menu.CreateMenus(MenuType.ContextMenu);
 						cm.Show(this, new Point(e.x, e.y));
 					}
 				}
@@ -984,20 +1005,20 @@ namespace EPChart{
 		private void axMSChart1_KeyDownEvent(object sender, AxMSChart20Lib._DMSChartEvents_KeyDownEvent e)
 		{
 			EPKeyEventArgs args = ToKeyEventArgs(e.keyCode, e.shift);
+			Keys key = (Keys)e.keyCode;
+			KeyEventArgs kArgs = new KeyEventArgs(key);
+			// A key-down is also fed to the KeyPress group, and the per-key event for that key
+			// fires if one exists.
+			emKeyPress.epHandler(this, kArgs);
+			IEvent keyEvent = emKeyPress.GetKeyEventForFiring(key);
+			if(keyEvent != null)
+				keyEvent.getBaseEvent().FireEvent(this, args);
 			if(clsAppGlobals.RunMode)
 			{
 				EPevents[3].getBaseEvent().FireEvent(sender, args);
 				return;
 			}
-			Keys key = (Keys)e.keyCode;
-			KeyEventArgs kArgs = new KeyEventArgs(key);
 			eKeyDown.epKeyHandler(this, kArgs);
-			// At design time a key-down is also fed to the KeyPress group, and the per-key event
-			// for that key fires if one exists.
-			emKeyPress.epHandler(this, kArgs);
-			IEvent keyEvent = emKeyPress.GetKeyEventForFiring(key);
-			if(keyEvent != null)
-				keyEvent.getBaseEvent().FireEvent(this, args);
 		}
 		private void axMSChart1_KeyUpEvent(object sender, AxMSChart20Lib._DMSChartEvents_KeyUpEvent e)
 		{
@@ -2039,7 +2060,7 @@ namespace EPChart{
 								if(theMenuDesc != null)
 									menu = theMenuDesc.Performer as IMenu;
 								if(menu != null)
-									this.ContextMenu = (ContextMenu)menu.CreateMenus(MenuType.CONTEXT_MENU);
+									this.ContextMenu = (ContextMenu)menu.CreateMenus(MenuType.ContextMenu);
 								else
 									this.ContextMenu = null;
 								this.Refresh();
@@ -2316,6 +2337,13 @@ namespace EPChart{
 				}
 			}
 		}
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			base.OnMouseDown(e);
+			// A drag starts once the mouse leaves this box around the point where it went down.
+			Size dragSize = SystemInformation.DragSize;
+			dragBoxFromMouseDown = new Rectangle(new Point(e.X - dragSize.Width / 2, e.Y - dragSize.Height / 2), dragSize);
+		}
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
 			base.OnMouseUp(e);
@@ -2368,49 +2396,49 @@ namespace EPChart{
 							}
 							for(int j=0;j<types.Count;j++)
 							{
-								if(types[j] == enumDroptype.dktFiles)
+								if(types[j] == enumDroptype.FILE)
 								{
 									if(bFile)
 									{
 										if(drop==true)
 										{
-											dd.dropType.droptype = enumDroptype.dktFiles;
+											dd.dropType.droptype = enumDroptype.FILE;
 											eDragDrop.epHandler(this, new EventArgs());
 										}
 										return true;
 									}
 								}
-								if(types[j] == enumDroptype.dktFolders)
+								if(types[j] == enumDroptype.FOLDER)
 								{
 									if(bFolder)
 									{
 										if(drop==true)
 										{
-											dd.dropType.droptype = enumDroptype.dktFolders;
+											dd.dropType.droptype = enumDroptype.FOLDER;
 											eDragDrop.epHandler(this, new EventArgs());
 										}
 										return true;
 									}
 								}
-								if(types[j] == enumDroptype.dktFilesOrFolders)
+								if(types[j] == enumDroptype.FILES)
 								{
 									if(bFile)
 									{
 										if(drop==true)
 										{
-											dd.dropType.droptype = enumDroptype.dktFilesOrFolders;
+											dd.dropType.droptype = enumDroptype.FILES;
 											eDragDrop.epHandler(this, new EventArgs());
 										}
 										return true;
 									}
 								}
-								if(types[j] == enumDroptype.dktFoldersOrFiles)
+								if(types[j] == enumDroptype.FOLDERS)
 								{
 									if(bFolder)
 									{
 										if(drop==true)
 										{
-											dd.dropType.droptype = enumDroptype.dktFoldersOrFiles;
+											dd.dropType.droptype = enumDroptype.FOLDERS;
 											eDragDrop.epHandler(this, new EventArgs());
 										}
 										return true;
@@ -2432,11 +2460,11 @@ namespace EPChart{
 							{
 								for(int j=0;j<types.Count;j++)
 								{
-									if(types[j] == enumDroptype.dktPerformer)
+									if(types[j] == enumDroptype.PERFORMER)
 									{
 										if(drop==true)
 										{
-											dd.dropType.droptype = enumDroptype.dktPerformer;
+											dd.dropType.droptype = enumDroptype.PERFORMER;
 											eDragDrop.epHandler(this, new EventArgs());
 										}
 										return true;

@@ -20,9 +20,7 @@ namespace EPChart
 		/// <returns>converted object</returns>
 		public static MSChart20Lib.VtChDrawMode ToChartDrawMode( object p )
 		{	
-			// This validates with PropDBTypeDesc rather than the draw mode list, so any value that
-			// check accepts is cast unchanged.
-			if( PropDBTypeDesc.IsValidValue( p ) )
+			if( PropChartDrawModeDesc.IsValidValue( p ) )
 				return (MSChart20Lib.VtChDrawMode)p;
 			return MSChart20Lib.VtChDrawMode.VtChDrawModeDraw;
 		}
@@ -150,9 +148,7 @@ namespace EPChart
 		/// </summary>
 		protected override void clsInit()
 		{
-			// The backing property is a PropDBType, not a PropChartDrawMode, so stored values go
-			// through that class.
-			objProperty = new PropDBType();// it takes one numaric enum as parameter
+			objProperty = new PropChartDrawMode();// it takes one numaric enum as parameter
 		}
         
 		/// <summary>

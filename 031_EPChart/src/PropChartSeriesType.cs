@@ -20,9 +20,7 @@ namespace EPChart
 		/// <returns>converted object</returns>
 		public static MSChart20Lib.VtChSeriesType ToChSeriesType( object p )
 		{	
-			// Validated with PropDBTypeDesc rather than a series type list, so any value that
-			// check accepts is cast unchanged.
-			if( PropDBTypeDesc.IsValidValue( p ) )
+			if( PropChartSeriesTypeDesc.IsValidValue( p ) )
 				return (MSChart20Lib.VtChSeriesType)p;
 			// 3D bar is the default series type, here and in the parameterless constructor.
 			return MSChart20Lib.VtChSeriesType.VtChSeriesType3dBar;

@@ -135,7 +135,7 @@ namespace EPChart
 		
 		protected override void clsInit()
 		{
-			objProperty=new PropDBType();
+			objProperty=new PropChartSeriesType();
 		}
 		/// <summary>
 		/// Accepts only a boxed VtChSeriesType whose value is in the list. Null returns false. A

@@ -55,7 +55,7 @@ namespace EPChart
 		
 		protected override void clsInit()
 		{
-			objProperty=new PropDBType();
+			objProperty=new PropTextLengthType();
 		}
 		/// <summary>
 		/// Null and values that are not the enum type return false, through the swallowed cast
