@@ -85,6 +85,21 @@ namespace BrinoZa
 		static string[]						PROPNames;
 		static string[]						PROPDescs;
 
+		static ScreenSaver()
+		{
+			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(FRMRES));
+			DefImg = (System.Drawing.Image)(resources.GetObject("picSS.Image"));
+			eventCount = 4;
+			EventNames = new string[eventCount];
+			EventDescs = new string[eventCount];
+			objMethods = new clsMethod[MethodCount];
+			PROPNames = new string[PropertyCount];
+			PROPDescs = new string[PropertyCount];
+			initPropertyNames();
+			initMethodEventNames();
+			InitUIRes();
+		}
+
 		public ScreenSaver()
 		{
 			Init();
@@ -819,8 +834,8 @@ namespace BrinoZa
 		public bool Changed
 		{
 			get	{	return bDirty;	}
-			// The setter only takes effect in run mode.
-			set	{	if (clsAppGlobals.RunMode) 	bDirty	= value;}
+			// The setter only takes effect at design time.
+			set	{	if (!clsAppGlobals.RunMode) 	bDirty	= value;}
 		}
 
 		public bool SingleInstance
