@@ -32,7 +32,7 @@ namespace BrinoZa
 				if (nNextPageID!=0 && nCurPageID!=nNextPageID) {
 					//go to next page
 					nCurPageID = nNextPageID;
-					clsAppGlobals.GetPageByID(nCurPageID);
+					clsAppGlobals.ShowNonModule(clsAppGlobals.GetPageByID(nCurPageID));
 				}
 			}
 		}

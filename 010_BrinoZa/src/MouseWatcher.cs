@@ -51,6 +51,9 @@ namespace BrinoZa
 				}
 				frm = null;
 			}
+			// Shut down once: the finalizer would unhook (the hook is global) whichever watcher
+			// hooked since, and close no form, from the GC thread.
+			GC.SuppressFinalize(this);
 		}
 
 		/// <summary>
