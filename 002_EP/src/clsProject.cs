@@ -76,7 +76,13 @@ namespace EP
 				((IProperties)page).setProperty(EPForm.ID_Text, null, name);
 			}
 			else
+			{
+				// as clsPageMem.GetPage: out of the load buffer, then the page and its performers
+				// take up their loaded values
 				page = EPForm.GetFromMem(bs, 0, 0, id, name, "");
+				clsAppGlobals.pageLoadBuffer.RemovePage(id);
+				((IPerformer)page).OnDeserialize();
+			}
 			return page;
 		}
 		#endregion

@@ -107,13 +107,15 @@ namespace CyvoLix
 		}
 
 		/// <summary>
-		/// Makes every property value of the performer know its owner.
+		/// Makes every property value of the performer know its owner. The descriptors are taken
+		/// as they are: the indexer may first refresh a value from the running performer (the
+		/// screen saver's Enabled), which would overwrite a value just loaded.
 		/// </summary>
 		public static void AssignOwner(IPerformer obj)
 		{
 			for (int i = 0; i < obj.Count; i++)
 			{
-				clsPropertyDesc d = obj[i];
+				clsPropertyDesc d = obj.GetDescObject(i);
 				if (d != null)
 					d.SetOwner(obj);
 			}
