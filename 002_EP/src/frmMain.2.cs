@@ -53,6 +53,8 @@ namespace EP
 			clsAppGlobals.RequestFindPerformer = new fnFindPerformer(FindPerformer);
 			clsAppGlobals.ParsePerformerID = new fnFindPerformerID(ParsePerformerID);
 			clsAppGlobals.GetPageByID = new fnGetPageByID(GetPage);
+			clsAppGlobals.SetupScreenSaver = new fnBoolNotify(setupScreenSaver);
+			clsAppGlobals.ExitScreenSaver = new fnSimpleNotify(exitScreenSaver);
 			clsTask.OnExecuteTask = new fnExecuteTask(ExecuteTask);
 			clsEPDesignTools.OnSelectHandler = new SelectHandler(selectEventHandler);
 			clsTypes.OnSaveAssemblies = new fnOnSaveAssemblies(saveAssemblies);
@@ -412,6 +414,45 @@ namespace EP
 				clsEPDesignTools.frmProperty.Hide();
 			clsAppGlobals.RunMode = bRun;
 			clsAppGlobals.NotifyDesignRunChange();
+		}
+		/// <summary>
+		/// The pages shown when the screen saver started.
+		/// </summary>
+		private List<int> pagesBeforeSaver = new List<int>();
+		/// <summary>
+		/// The screen saver starts: the pages shown are closed (bCloseAll) or hidden. A page that
+		/// holds a performer of the whole application (such as the screen saver) is only hidden:
+		/// closing it would end that performer.
+		/// </summary>
+		private void setupScreenSaver(bool bCloseAll)
+		{
+			pagesBeforeSaver.Clear();
+			foreach (EPForm page in new List<EPForm>(pages.Values))
+			{
+				if (page.IsDisposed || !page.Visible)
+					continue;
+				pagesBeforeSaver.Add(((Iepid)page).ID);
+				bool bApp = page.Children != null && Array.Exists(page.Children, p => p is IForAppOnly);
+				if (bCloseAll && !bApp)
+					page.Close();
+				else
+					page.Hide();
+			}
+		}
+		/// <summary>
+		/// The screen saver ends: the pages it opened are closed and the pages shown before are
+		/// shown again.
+		/// </summary>
+		private void exitScreenSaver()
+		{
+			foreach (KeyValuePair<int, EPForm> kv in new List<KeyValuePair<int, EPForm>>(pages))
+			{
+				if (!kv.Value.IsDisposed && kv.Value.Visible && !pagesBeforeSaver.Contains(kv.Key))
+					kv.Value.Close();
+			}
+			foreach (int id in pagesBeforeSaver)
+				clsAppGlobals.ShowNonModule(GetPage(id));
+			pagesBeforeSaver.Clear();
 		}
 		private void mnuProperties(object sender, EventArgs e)
 		{
