@@ -270,21 +270,25 @@ public bool bCancelMove = false;
 						else
 						{
 							// The designer is shifted first, then the source is told of the
-							// removal and the target of the addition.
+							// removal and the target of the addition of each moved (selected)
+							// performer.
 							cItemSrc.designer.ShiftContainer(this.moveToItem.designer);
 
 							IEPUIDesigner iepUIDesignSrc = cItemSrc.designer.Ctrl as IEPUIDesigner;
-
-							if (iepUIDesignSrc!=null)
-							{
-								iepUIDesignSrc.OnItemDeleted(cItemSrc.designer.performer);
-							}
-
 							IEPUIDesigner iepUIDesignDst = moveToItem.designer.Ctrl as IEPUIDesigner;
 
-							if (iepUIDesignDst!=null)
+							foreach (clsControlDesigner moved in moveToItem.designer.ctrlDesigners)
 							{
-								iepUIDesignDst.OnAddItem(moveToItem.designer.performer);
+								if (!moved.Selected)
+									continue;
+								if (iepUIDesignSrc!=null)
+								{
+									iepUIDesignSrc.OnItemDeleted(moved.performer);
+								}
+								if (iepUIDesignDst!=null)
+								{
+									iepUIDesignDst.OnAddItem(moved.performer);
+								}
 							}
 						}
 

@@ -492,7 +492,7 @@ namespace CyvoLix
 	
 		public void designKeyDown(object sender,EPSTDEventArgs e)
 		{
-			// Parameters: 0 is the key, 1 and 2 are modifier flags; 2 is treated as Ctrl.
+			// Parameters: 0 is the key, 1 is the Alt flag, 2 the Ctrl flag.
 			EPKeyEventArgs ke=(EPKeyEventArgs)e;
 			clsProperty p=ke.getParameterByIndex(0);
 			Keys key=(Keys)p.getValue();
@@ -513,7 +513,7 @@ namespace CyvoLix
 					p=ke.getParameterByIndex(2);
 					if((bool)p.getValue())
 					{
-						//shift + ctrl + x
+						//alt + ctrl + x
                         clsEPDesignTools.showToolbox(null, null);
                         return;
 					}

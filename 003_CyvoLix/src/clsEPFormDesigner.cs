@@ -1112,9 +1112,8 @@ namespace CyvoLix
 				// separately.
 				ci = caller.frmSelector.frmbox.containers.AddItem(theContainer, theContainer==caller.ParentDesigner, theContainer.Ctrl.Handle.ToInt32());
 			}
-			// This checks the form's own control, not theContainer, so the form's cover window and
-			// design surface are added to every container item.
-			ICoveredControl cov = this.Ctrl as ICoveredControl;
+			// The container's own cover window and design surface belong to its item.
+			ICoveredControl cov = theContainer.Ctrl as ICoveredControl;
 			System.Windows.Forms.Form f;
 			if( cov!=null )
 			{
@@ -1124,7 +1123,7 @@ namespace CyvoLix
 					ci.AddSubWindow(f.Handle.ToInt32());
 				}
 			}
-			IEPDesign eDesign = this.Ctrl as IEPDesign;
+			IEPDesign eDesign = theContainer.Ctrl as IEPDesign;
 			Control d;
 			if( eDesign!=null )
 			{

@@ -250,9 +250,6 @@ namespace CyvoLix
 					int nSize = objPerformer.Count;
 					for (int i=0; i<nSize; i++)
 					{
-						// Every row's read-only flag is cleared each time a performer is loaded.
-						objPerformer.GetDescObject(i).bReadOnly = false;
-
 						// Items hold only empty strings; the list supplies row count and
 						// selection, and OnDrawItem draws each row from objPerformer by index.
 						Items.Add("");
@@ -529,7 +526,11 @@ namespace CyvoLix
 
 							}
 							else
+							{
+								// The button stays where it is; the text and the editor keep clear of it.
+								valueTextRect.Width = Math.Max(0, btEdit.Left-2-valueTextRect.Left);
 								e.Graphics.DrawString(sCellText, m_font, m_brushBlack, valueTextRect);
+							}
 						}
 						else
 						{
