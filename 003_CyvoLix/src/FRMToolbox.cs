@@ -8,7 +8,7 @@ namespace CyvoLix
 	/// <summary>
 	/// The toolbox: the performer types of clsAppGlobals.PerformerFactory (a clsTypes; one is made
 	/// when the host set none), by category. Picking a type tells the owner (setOwner); dragging it
-	/// onto a page, or double-clicking it, makes a performer of it on the page.
+	/// onto a page makes a performer of it on the page.
 	/// </summary>
 	public class FRMToolbox : Form
 	{
@@ -34,11 +34,6 @@ namespace CyvoLix
 			tvTypes.HideSelection = false;
 			tvTypes.AfterSelect += new TreeViewEventHandler(tvTypes_AfterSelect);
 			tvTypes.ItemDrag += new ItemDragEventHandler(tvTypes_ItemDrag);
-			tvTypes.NodeMouseDoubleClick += new TreeNodeMouseClickEventHandler(tvTypes_NodeMouseDoubleClick);
-			ContextMenu menu = new ContextMenu();
-			menu.MenuItems.Add(new MenuItem("Add performers from file...", new EventHandler(mnuAdd_Click)));
-			menu.MenuItems.Add(new MenuItem("Remove performer types...", new EventHandler(mnuRemove_Click)));
-			tvTypes.ContextMenu = menu;
 			Controls.Add(tvTypes);
 			LoadTypes();
 		}
@@ -108,10 +103,6 @@ namespace CyvoLix
 			if (owner != null)
 				owner(this, new ToolSelectChangeEventArgs(null));
 		}
-		public clsControlType SelectedType
-		{
-			get { return tvTypes.SelectedNode == null ? null : tvTypes.SelectedNode.Tag as clsControlType; }
-		}
 		protected override void OnFormClosing(FormClosingEventArgs e)
 		{
 			base.OnFormClosing(e);
@@ -133,71 +124,6 @@ namespace CyvoLix
 				tvTypes.SelectedNode = n;
 				tvTypes.DoDragDrop(new DataObject(clsControlType.CONTROLTYPE, ct), DragDropEffects.Copy);
 			}
-		}
-		private void tvTypes_NodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
-		{
-			clsControlType ct = e.Node == null ? null : e.Node.Tag as clsControlType;
-			if (ct != null)
-				CreateOnActivePage(ct);
-		}
-		/// <summary>
-		/// Makes a performer of a type on the active page in design mode, near its top left corner.
-		/// </summary>
-		public static IPerformer CreateOnActivePage(clsControlType ct)
-		{
-			EPForm page = clsAppGlobals.frmActive;
-			if (ct == null || page == null || page.IsDisposed || page.designer == null)
-				return null;
-			int n = page.designer.ctrlDesigners == null ? 0 : page.designer.ctrlDesigners.Length;
-			Point pt = page.PointToScreen(new Point(16 + (n % 10) * 16, 16 + (n % 10) * 16));
-			return page.designer.CreateNewPerformer(pt.X, pt.Y, ct);
-		}
-		private void mnuAdd_Click(object sender, EventArgs e)
-		{
-			clsTypes types = Types;
-			if (types == null)
-				return;
-			OpenFileDialog dlg = new OpenFileDialog();
-			dlg.Filter = "Assemblies (*.dll;*.exe)|*.dll;*.exe|All files|*.*";
-			dlg.Title = "Add performers from file";
-			if (clsAppGlobals.ShowModule(dlg, this) != DialogResult.OK)
-				return;
-			string msg;
-			try
-			{
-				switch (types.AddAssemblyFile(dlg.FileName))
-				{
-					case enumAddFileResult.OK:
-						LoadTypes();
-						return;
-					case enumAddFileResult.SYS:
-						msg = "This is a system assembly.";
-						break;
-					case enumAddFileResult.ADDED:
-						msg = "The performers of this file are in the toolbox already.";
-						break;
-					case enumAddFileResult.NOTYPES:
-						msg = "The file has no performers.";
-						break;
-					default:
-						return;
-				}
-			}
-			catch (Exception ex)
-			{
-				msg = ex.Message;
-			}
-			clsAppGlobals.MsgBox(this, msg, Text, MessageBoxButtons.OK);
-		}
-		private void mnuRemove_Click(object sender, EventArgs e)
-		{
-			clsTypes types = Types;
-			if (types == null)
-				return;
-			dlgDelType dlg = new dlgDelType(types);
-			clsAppGlobals.ShowModule(dlg, this);
-			if (dlg.bChanged)
-				LoadTypes();
 		}
 	}
 }

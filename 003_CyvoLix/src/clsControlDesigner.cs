@@ -472,13 +472,6 @@ namespace CyvoLix
 			if (r != null)
 				txt = r.GetUITexts();
 			ContextMenu menu = clsAppGlobals.CreateComponentMenu(null, txt, performer, OwnerPage);
-			IDesignKeyControl dk = performer as IDesignKeyControl;
-			if (dk == null || dk.AllowDelete)
-			{
-				MenuItem item = new MenuItem("Delete");
-				item.Click += new EventHandler(OnDelete);
-				menu.MenuItems.Add(item);
-			}
 			menu.Show(c, c.PointToClient(Control.MousePosition));
 		}
 		#endregion

@@ -13,7 +13,7 @@ namespace CyvoLix
 	{
 		public IPerformer objPerformer = null;
 
-		private int nNameWidth = 100;
+		private const int nNameWidth = 100;
 		private Pen penLine = new Pen(Color.LightGray, 1);
 		private SolidBrush brushSel = new SolidBrush(Color.DarkBlue);
 
@@ -129,23 +129,10 @@ namespace CyvoLix
 			return s;
 		}
 
-		protected override void OnMouseMove(MouseEventArgs e)
-		{
-			base.OnMouseMove(e);
-			if (e.Button == MouseButtons.Left && Cursor == Cursors.VSplit)
-			{
-				nNameWidth = Math.Max(10, Math.Min(e.X, Width - 10));
-				Invalidate();
-			}
-			else if (e.Button == MouseButtons.None)
-				Cursor = (Math.Abs(e.X - nNameWidth) <= 1) ? Cursors.VSplit : Cursors.Default;
-		}
-
 		protected override void OnDoubleClick(EventArgs e)
 		{
 			base.OnDoubleClick(e);
-			if (Cursor != Cursors.VSplit)
-				SelectTask();
+			SelectTask();
 		}
 
 		protected override void OnKeyDown(KeyEventArgs e)

@@ -11,7 +11,6 @@ namespace CyvoLix
 	/// </summary>
 	public class clsTypeAssembly
 	{
-		public string FileName = "";
 		public string AssemblyName = "";
 		public clsControlType[] Types = new clsControlType[0];
 		private Assembly asm = null;
@@ -20,13 +19,6 @@ namespace CyvoLix
 		{
 			asm = a;
 			AssemblyName = a.FullName;
-			try
-			{
-				FileName = a.Location;
-			}
-			catch
-			{
-			}
 			List<clsControlType> lst = new List<clsControlType>();
 			foreach (Type t in PerformerTypes(a))
 				lst.Add(new clsControlType(index, lst.Count, t));
@@ -35,18 +27,6 @@ namespace CyvoLix
 		public Assembly LoadedAssembly
 		{
 			get { return asm; }
-		}
-		public int TypeCount
-		{
-			get { return Types.Length; }
-		}
-		/// <summary>
-		/// The assembly's position in clsTypes changed: its types carry the new index.
-		/// </summary>
-		public void SetIndex(int index)
-		{
-			for (int i = 0; i < Types.Length; i++)
-				Types[i].AssemblyIndex = index;
 		}
 		public Type GetPerformerType(int nType)
 		{
@@ -83,10 +63,6 @@ namespace CyvoLix
 			}
 			lst.Sort(delegate(Type x, Type y) { return string.Compare(x.Name, y.Name, StringComparison.OrdinalIgnoreCase); });
 			return lst.ToArray();
-		}
-		public override string ToString()
-		{
-			return asm == null ? AssemblyName : asm.GetName().Name;
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 
 namespace CyvoLix
@@ -11,16 +10,6 @@ namespace CyvoLix
 	/// </summary>
 	public class clsTypes : IPerformerFactory
 	{
-		/// <summary>
-		/// Asked before an assembly is removed: the places of the project that use its types; the
-		/// removal is refused when any is given.
-		/// </summary>
-		public static fnCheckAssemblyUsed CheckAssemblyUsed = null;
-		/// <summary>
-		/// Told the assemblies after one is added or removed, so the host can keep the list.
-		/// </summary>
-		public static fnOnSaveAssemblies OnSaveAssemblies = null;
-
 		private List<clsTypeAssembly> assemblies = new List<clsTypeAssembly>();
 
 		public clsTypes()
@@ -34,10 +23,6 @@ namespace CyvoLix
 		public clsTypeAssembly this[int index]
 		{
 			get { return assemblies[index]; }
-		}
-		public clsTypeAssembly[] Assemblies
-		{
-			get { return assemblies.ToArray(); }
 		}
 		public int IndexOf(Assembly a)
 		{
@@ -58,35 +43,6 @@ namespace CyvoLix
 				return n;
 			assemblies.Add(new clsTypeAssembly(a, assemblies.Count));
 			return assemblies.Count - 1;
-		}
-		/// <summary>
-		/// Registers the performers of an assembly file, as the toolbox's "Add" does.
-		/// </summary>
-		internal enumAddFileResult AddAssemblyFile(string file)
-		{
-			if (string.IsNullOrEmpty(file))
-				return enumAddFileResult.CANCEL;
-			Assembly a = Assembly.LoadFrom(Path.GetFullPath(file));
-			if (a.GlobalAssemblyCache || a == typeof(clsTypes).Assembly)
-				return enumAddFileResult.SYS;
-			if (IndexOf(a) >= 0)
-				return enumAddFileResult.ADDED;
-			if (clsTypeAssembly.PerformerTypes(a).Length == 0)
-				return enumAddFileResult.NOTYPES;
-			AddAssembly(a);
-			if (OnSaveAssemblies != null)
-				OnSaveAssemblies(Assemblies);
-			return enumAddFileResult.OK;
-		}
-		public void RemoveAssembly(int index)
-		{
-			if (index < 0 || index >= assemblies.Count)
-				return;
-			assemblies.RemoveAt(index);
-			for (int i = index; i < assemblies.Count; i++)
-				assemblies[i].SetIndex(i);
-			if (OnSaveAssemblies != null)
-				OnSaveAssemblies(Assemblies);
 		}
 		public clsControlType[] GetAllTypes()
 		{

@@ -8,7 +8,7 @@ namespace CyvoLix
 	/// <summary>
 	/// The window of a page's performers that have no user interface (its Children), which the
 	/// page itself cannot show. Picking one selects it in the page designer and shows it in the
-	/// property window; Delete or its menu deletes it. Closing the window only hides it, unless
+	/// property window; the Delete key deletes it. Closing the window only hides it, unless
 	/// bClosing is set.
 	/// </summary>
 	public class frmNonUI : Form
@@ -213,9 +213,6 @@ namespace CyvoLix
 			if (r != null)
 				txt = r.GetUITexts();
 			ContextMenu menu = clsAppGlobals.CreateComponentMenu(null, txt, p, page);
-			IDesignKeyControl dk = p as IDesignKeyControl;
-			if (dk == null || dk.AllowDelete)
-				menu.MenuItems.Add(new MenuItem("Delete", delegate(object s, EventArgs a) { deleteSelected(); }));
 			menu.Show(lstPerformers, new Point(e.X, e.Y));
 		}
 		protected override void OnFormClosing(FormClosingEventArgs e)
