@@ -46,6 +46,8 @@ namespace CyvoLix
 			ShowInTaskbar = false;
 			Text = "";
 			SetStyle(ControlStyles.ResizeRedraw | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer, true);
+			// The marks never take the focus from the performers (their keys go to the designer).
+			SetStyle(ControlStyles.Selectable, false);
 			if (penFrame == null)
 			{
 				penFrame = new Pen(Color.Gray, 1);
@@ -209,9 +211,10 @@ namespace CyvoLix
 			Rectangle r = c.Parent.RectangleToScreen(c.Bounds);
 			frmbox.bCancelMove = false;
 			frmbox.setInitPos(x, y);
-			frmbox.Bounds = r;
+			// Shown first and then placed, since a window manager may place a window anew as it is
+			// shown; moved twice, since bounds equal to the last ones set would not be sent again.
 			frmbox.Show();
-			// Showing can place the window elsewhere, so the bounds are set again.
+			frmbox.Bounds = new Rectangle(r.X + 1, r.Y, r.Width, r.Height);
 			frmbox.Bounds = r;
 			frmbox.Refresh();
 		}
