@@ -46,8 +46,6 @@ namespace CyvoLix
 			ShowInTaskbar = false;
 			Text = "";
 			SetStyle(ControlStyles.ResizeRedraw | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer, true);
-			// The marks never take the focus from the performers (their keys go to the designer).
-			SetStyle(ControlStyles.Selectable, false);
 			if (penFrame == null)
 			{
 				penFrame = new Pen(Color.Gray, 1);
@@ -127,6 +125,16 @@ namespace CyvoLix
 					return tp;
 			}
 			return EPSIZINGTYPE.NONE;
+		}
+		/// <summary>
+		/// The marks hand the focus on to their performer, whose keys the designer handles.
+		/// </summary>
+		protected override void OnGotFocus(EventArgs e)
+		{
+			base.OnGotFocus(e);
+			Control c = ctrl;
+			if (c != null && c.CanFocus)
+				c.Focus();
 		}
 		protected override void OnPaint(PaintEventArgs e)
 		{
