@@ -1,0 +1,473 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+using CyvoLix;
+using Xunit;
+
+// The designer tests drive windows with the real mouse and keyboard, and the core's globals are
+// static: no two tests run at the same time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace EP.Tests
+{
+	/// <summary>
+	/// The page designer, toolbox, property window and non-UI window, driven through real X
+	/// mouse and key events (XTest) on a page in design mode.
+	/// </summary>
+	public class CoreDesignTests : IDisposable
+	{
+		readonly List<string> errors = new List<string>();
+		readonly EPForm page;
+		readonly clsControlType boxType;
+
+		public CoreDesignTests()
+		{
+			clsAppGlobals.RunMode = false;
+			clsAppGlobals.OnNotifyInfo = delegate (object s, string info, string msg) { errors.Add(info); };
+			boxType = FRMToolbox.Types[FRMToolbox.Types.AddAssembly(typeof(DesignBox).Assembly)].Types[0];
+			page = new EPForm();
+			page.StartPosition = FormStartPosition.Manual;
+			page.Bounds = new Rectangle(300, 40, 520, 420);
+			page.Show();
+			page.EnterDesignMode(null, new clsFormGrid());
+			X.Pump();
+		}
+		public void Dispose()
+		{
+			clsEPDesignTools.closeToolbox();
+			clsEPDesignTools.closePropertyWindow();
+			page.Close();
+			page.Dispose();
+			X.Pump();
+			clsAppGlobals.DoCopy = clsAppGlobals.DoPaste = null;
+			clsAppGlobals.OnNotifyInfo = null;
+			Assert.Empty(errors);
+		}
+		DesignBox Box(int x, int y)
+		{
+			Point p = page.PointToScreen(new Point(x, y));
+			DesignBox b = (DesignBox)page.designer.CreateNewPerformer(p.X, p.Y, boxType);
+			b.Size = new Size(120, 50);
+			X.Pump();
+			return b;
+		}
+		string Selection()
+		{
+			string s = "";
+			foreach (clsControlDesigner d in page.designer.ctrlDesigners)
+				s += d.performer.InstanceName + (d.Selected ? (d.SelectedCurrent ? "* " : "+ ") : " ");
+			return s.TrimEnd();
+		}
+		static Point At(Control c, int x, int y)
+		{
+			return c.PointToScreen(new Point(x, y));
+		}
+		static T Get<T>(object o, string field)
+		{
+			return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+		}
+		static void ClickRow(ListBox l, int row, int fromRight)
+		{
+			Rectangle r = l.GetItemRectangle(row);
+			X.Click(At(l, r.Right - fromRight, r.Y + r.Height / 2));
+		}
+
+		[Fact]
+		public void ToolboxPickAndDropCreateAPerformerThatStaysAfterQuitDesignMode()
+		{
+			clsControlType picked = null;
+			page.designer.ehToolbox = delegate (object s, ToolSelectChangeEventArgs e) { picked = e.ControlType; };
+			clsEPDesignTools.showToolbox(null, null);
+			clsEPDesignTools.frmToolbox.Location = new Point(20, 40);
+			X.Click(At(page, 400, 300));
+			TreeView tv = (TreeView)clsEPDesignTools.frmToolbox.Controls[0];
+			TreeNode n = null;
+			foreach (TreeNode c in tv.Nodes)
+				foreach (TreeNode t in c.Nodes)
+					if (t.Tag == boxType)
+						n = t;
+			Point from = At(tv, n.Bounds.X + 5, n.Bounds.Y + 5);
+			X.Click(from);
+			Assert.Same(boxType, picked);
+
+			X.DragDrop(from, At(page, 100, 80));
+			DesignBox b = (DesignBox)page.designer.ctrlDesigners[0].performer;
+			Assert.Equal(new Point(100, 80), b.Location);
+			Assert.Equal("DesignBox1+", Selection());
+
+			page.QuitDesignMode();
+			Assert.Null(page.designer);
+			Assert.Same(page, b.Parent);
+			Assert.Equal(new Point(100, 80), b.Location);
+			Assert.Null(((IPerformer)page).getEventByID(0).getBaseEvent().EPEvent);
+			Assert.Null(b.getEventByID(0).getBaseEvent().EPEvent);
+		}
+
+		[Fact]
+		public void SelectMoveResizeCopyPasteAndKeys()
+		{
+			DesignBox[] b = { Box(20, 20), Box(200, 20), Box(20, 150) };
+			X.Click(At(b[0], 30, 20));
+			Assert.Equal("DesignBox1* DesignBox2 DesignBox3", Selection());
+			X.Key(X.Ctrl, true);
+			X.Click(At(b[1], 30, 20));
+			X.Key(X.Ctrl, false);
+			Assert.Equal("DesignBox1+ DesignBox2* DesignBox3", Selection());
+			X.Click(At(page, 450, 350));
+			Assert.Equal("DesignBox1 DesignBox2 DesignBox3", Selection());
+			X.Drag(At(page, 10, 10), At(page, 340, 80));
+			Assert.Equal("DesignBox1+ DesignBox2+ DesignBox3", Selection());
+
+			// the outline of the one dragged moves, the other selected one follows
+			X.Drag(At(b[0], 30, 20), At(b[0], 60, 60));
+			Assert.Equal(new Point(50, 60), b[0].Location);
+			Assert.Equal(new Point(230, 60), b[1].Location);
+			Assert.Equal(50, page.designer.ctrlDesigners[0].performer.getProperty(1, null));
+			frmCtrlSelect marks = page.designer.ctrlDesigners[0].frmSelector;
+			Point corner = At(marks, marks.Width - 3, marks.Height - 3);
+			X.Drag(corner, new Point(corner.X + 20, corner.Y + 10));
+			Assert.Equal(new Rectangle(50, 60, 140, 60), b[0].Bounds);
+			Assert.Equal(new Rectangle(230, 60, 140, 60), b[1].Bounds);
+
+			// Ctrl+C and Ctrl+V run the program's copy and paste, which paste through the designer
+			PerformerSaver copy = null;
+			clsAppGlobals.DoCopy = delegate { copy = new PerformerSaver(page.designer.getSelectedControls()); };
+			clsAppGlobals.DoPaste = delegate { page.designer.PasteControls(copy); };
+			X.Click(At(b[0], 30, 20));
+			X.Press('c', X.Ctrl);
+			X.Press('v', X.Ctrl);
+			Assert.Equal("DesignBox1 DesignBox2 DesignBox3 DesignBox4+ DesignBox5+", Selection());
+			Assert.Equal(new Rectangle(53, 63, 140, 60), ((Control)page.designer.ctrlDesigners[3].performer).Bounds);
+
+			// Delete removes the selection
+			X.Click(At(b[2], 30, 20));
+			X.Press(X.Delete);
+			Assert.Equal("DesignBox1 DesignBox2 DesignBox4 DesignBox5", Selection());
+			Assert.Null(b[2].Parent);
+			// Tab selects the performer that gets the focus
+			X.Click(At(page.designer.ctrlDesigners[3].ctrl, 60, 30));
+			X.Press(X.Tab);
+			clsControlDesigner[] selected = Array.FindAll(page.designer.ctrlDesigners, d => d.Selected);
+			Assert.Single(selected);
+			Assert.Same(page.ActiveControl, selected[0].ctrl);
+			X.Press('x', X.Ctrl, X.Alt);
+			Assert.True(clsEPDesignTools.ToolboxOnShow);
+		}
+
+		[Fact]
+		public void MovedIntoAContainerThePerformerMovedIsAdded()
+		{
+			DesignBox holder = Box(200, 100);
+			holder.IsBox = true;
+			holder.Size = new Size(250, 200);
+			DesignBox b = Box(20, 20);
+			X.Click(At(b, 30, 20));
+			X.Drag(At(b, 30, 20), At(holder, 100, 100));
+			Assert.Same(holder, b.Parent);
+			Assert.Equal(new[] { b.InstanceName }, holder.Added);
+		}
+
+		[Fact]
+		public void PropertyWindowShowsAndEditsValuesEventsAndSharedProperties()
+		{
+			DesignBox[] b = { Box(20, 20), Box(200, 20) };
+			X.Click(At(b[0], 30, 20));
+			X.Press(X.F4);
+			FRMproperty fp = clsEPDesignTools.frmProperty;
+			fp.Bounds = new Rectangle(860, 40, 300, 420);
+			X.Pump();
+			clsPropertyWnd lst = fp.lstProperty;
+			Assert.Same(b[0], lst.objPerformer);
+			Assert.Equal(b[0].Count, lst.Items.Count);
+
+			// in place: the row's editor shows the value and takes the new one
+			ClickRow(lst, 1, 20);
+			Assert.Equal("20", Get<TextBox>(lst, "txtEdit").Text);
+			X.Press('7');
+			X.Press('7');
+			X.Press(X.Return);
+			Assert.Equal(77, b[0].Left);
+			// drop-down list of the row's button
+			ClickRow(lst, 5, 40);
+			Button bt = Get<Button>(lst, "btEdit");
+			X.Click(At(bt, bt.Width / 2, bt.Height / 2));
+			ListBox choices = Get<ListBox>(lst, "lstEdit");
+			Assert.Equal(2, choices.Items.Count);
+			ClickRow(choices, 0, 20);
+			Assert.Equal(true, b[0].getProperty(5, null));
+			// events
+			fp.ShowList(true);
+			Assert.Equal(b[0].getEventCount(), Get<ListBox>(fp, "lstEvent").Items.Count);
+			fp.ShowList(false);
+
+			// several performers: their shared properties
+			X.Key(X.Ctrl, true);
+			X.Click(At(b[1], 30, 20));
+			X.Key(X.Ctrl, false);
+			X.Pump();
+			clsPerformerCollect shared = Assert.IsType<clsPerformerCollect>(lst.objPerformer);
+			Assert.Equal(2, shared.Count);
+			Assert.Equal(b[0].Count - 1, lst.Items.Count);
+
+			// the page, and a value set through the "..." dialog
+			X.Click(At(page, 450, 350));
+			Assert.Same(page, lst.objPerformer);
+			lst.TopIndex = EPForm.ID_AutoScroll;
+			X.Pump();
+			ClickRow(lst, EPForm.ID_AutoScroll, 40);
+			Timer answer = new Timer();
+			answer.Interval = 100;
+			answer.Tick += delegate
+			{
+				foreach (Form f in Application.OpenForms)
+				{
+					if (f is dlgPropScroll)
+					{
+						answer.Stop();
+						((CheckBox)f.Controls[0]).Checked = true;
+						((Button)f.AcceptButton).PerformClick();
+						break;
+					}
+				}
+			};
+			answer.Start();
+			X.Click(At(bt, bt.Width / 2, bt.Height / 2));
+			answer.Dispose();
+			Assert.True(page.AutoScroll);
+		}
+
+		[Fact]
+		public void NonVisualPerformerIsListedAndSelectedInTheNonUIWindow()
+		{
+			clsControlType stringType = Array.Find(FRMToolbox.Types.GetAllTypes(), t => t.PerformerType == typeof(EPString));
+			Point p = page.PointToScreen(new Point(50, 50));
+			EPString s = (EPString)page.designer.CreateNewPerformer(p.X, p.Y, stringType);
+			X.Pump();
+			frmNonUI w = page.designer.frmNonUIComponents;
+			ListView lv = (ListView)w.Controls[0];
+			Assert.True(w.Visible);
+			Assert.Single(lv.Items);
+			Assert.Same(s, lv.Items[0].Tag);
+			X.Click(At(page, 450, 350));
+			Assert.Equal(-1, page.designer.nSelectedNonUIChild);
+
+			clsEPDesignTools.setPropertyWindow(page, true);
+			clsEPDesignTools.showPropertyWindow();
+			w.Activate();
+			X.Pump();
+			Rectangle r = lv.GetItemRect(0);
+			X.Click(At(lv, r.X + 5, r.Y + r.Height / 2));
+			Assert.Equal(0, page.designer.nSelectedNonUIChild);
+			Assert.Same(s, clsEPDesignTools.frmProperty.lstProperty.objPerformer);
+			// its read-only values (2, the length) stay read-only in the property window
+			Assert.True(s.GetDescObject(2).getReadOnly());
+		}
+	}
+
+	/// <summary>
+	/// A visible test performer: a button with the Name, Left, Top, Width and Height properties
+	/// the designer expects at 0-4, a drop-down Flag, and mouse and key events 0-4.
+	/// </summary>
+	[Serializable]
+	public class DesignBox : Button, IPerformer, IEPUIDesigner, ISerializable
+	{
+		clsPropertyDesc[] props = new clsPropertyDesc[6];
+		IEvent[] evs = { new clsEPMouseEvent(0), new clsEPMouseEvent(1), new clsEPMouseEvent(2), new clsEPKeyEvent(3), new clsEPKeyEvent(4) };
+		public bool IsBox;
+		public List<string> Added = new List<string>();
+
+		public DesignBox()
+		{
+			props[0] = new clsPropertyDesc(0, false, "");
+			for (int i = 1; i < 5; i++)
+				props[i] = new clsPropertyDesc(i, true, 0);
+			props[5] = new clsPropBoolDesc(5, true, false);
+			MouseDown += ((clsEPMouseEvent)evs[0]).epMouseHandler;
+			MouseMove += ((clsEPMouseEvent)evs[1]).epMouseHandler;
+			MouseUp += ((clsEPMouseEvent)evs[2]).epMouseHandler;
+			KeyDown += ((clsEPKeyEvent)evs[3]).epKeyHandler;
+			KeyUp += ((clsEPKeyEvent)evs[4]).epKeyHandler;
+			LocationChanged += delegate { props[1].objProperty.setProperty(Left); props[2].objProperty.setProperty(Top); };
+			SizeChanged += delegate { props[3].objProperty.setProperty(Width); props[4].objProperty.setProperty(Height); };
+		}
+		protected DesignBox(SerializationInfo info, StreamingContext c) : this()
+		{
+			Bounds = (Rectangle)info.GetValue("b", typeof(Rectangle));
+			IsBox = info.GetBoolean("c");
+		}
+		public void GetObjectData(SerializationInfo info, StreamingContext c)
+		{
+			info.AddValue("b", Bounds);
+			info.AddValue("c", IsBox);
+		}
+		public string StaticTypeName { get { return "DesignBox"; } set { } }
+		public string StaticCategory { get { return "Test"; } }
+		public string StaticParentCategory { get { return ""; } }
+		public string StaticDescription { get { return ""; } set { } }
+		public Image ImageIcon { get { return null; } set { } }
+		public string InstanceName { get { return Name; } set { Name = value; props[0].objProperty.setProperty(value); } }
+		public int ID { get; set; }
+		public short Version { get { return 1; } }
+		public int ParentID { get; set; }
+		public IEPUIDesigner GroupOwner { get; set; }
+		public void OnLanguageChange() { }
+		public void setDefault() { }
+		public void OnDeserialize() { }
+		public void OnModeChange(bool bRun) { }
+		public void OnClosing() { }
+		public void OnRebindData() { }
+		public void setRunData(string dataName, object data) { }
+		public object getRunData(string dataName) { return null; }
+		public int getMethodCount() { return 0; }
+		public clsMethod getMethod(int index) { return null; }
+		public DialogResult SetActionParameters(clsMethod Method, clsAction objAct) { return DialogResult.Retry; }
+		public void OnSetMethodParameter(clsMethod Method) { }
+		public void DO(clsAction objAction, object sender, EPSTDEventArgs e) { }
+		public int getEventCount() { return evs.Length; }
+		public IEvent getEventByIndex(int index) { return evs[index]; }
+		public IEvent getEventByID(int eventID) { return eventID < evs.Length ? evs[eventID] : null; }
+		public string getEventNameByID(int eventID) { return "E" + eventID; }
+		public string getEventDescByID(int eventID) { return ""; }
+		public string DistributionFiles() { return ""; }
+		public int Count { get { return props.Length; } }
+		public bool Changed { get; set; }
+		public clsPropertyDesc this[int index] { get { return props[index]; } }
+		public string GetPropertyName(int index) { return new string[] { "Name", "Left", "Top", "Width", "Height", "Flag" }[index]; }
+		public string GetPropertyDesc(int index) { return ""; }
+		public clsPropertyDesc GetDescObject(int index) { return props[index]; }
+		public void OnPropertyChange(int index, object rawData, ref bool bReload)
+		{
+			object v = props[index].objProperty.getCoreValue();
+			if (index == 0)
+				Name = (string)v;
+			else if (index < 5)
+				SetBounds(index == 1 ? (int)v : Left, index == 2 ? (int)v : Top, index == 3 ? (int)v : Width, index == 4 ? (int)v : Height);
+		}
+		public void setProperty(int index, object key, object oValue)
+		{
+			props[index].objProperty.setProperty(oValue);
+			bool b = false;
+			OnPropertyChange(index, oValue, ref b);
+		}
+		public object getProperty(int index, object key) { return props[index].objProperty.getCoreValue(); }
+		public bool IsContainer { get { return IsBox; } }
+		public bool IsGroup { get { return false; } }
+		public int GroupID { get { return 0; } }
+		public bool CanDropInPerformer { get { return true; } }
+		public void OnAddItem(IPerformer p) { Added.Add(p.InstanceName); }
+		public void OnItemDeleted(IPerformer p) { }
+		public void BeforeDeleted() { }
+		public void OnLoadEvents() { }
+		public void OnMoved(IPerformer p) { }
+		public void OnResized(IPerformer p) { }
+		public void OnPropertyChanged(IPerformer p, int index, object value) { }
+	}
+
+	/// <summary>
+	/// Real mouse and key events through the X server's XTest extension, with the events of
+	/// this thread's windows handled in between.
+	/// </summary>
+	static class X
+	{
+		[DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(IntPtr name);
+		[DllImport("libX11.so.6")] static extern int XFlush(IntPtr d);
+		[DllImport("libX11.so.6")] static extern byte XKeysymToKeycode(IntPtr d, IntPtr keysym);
+		[DllImport("libXtst.so.6")] static extern int XTestFakeMotionEvent(IntPtr d, int screen, int x, int y, ulong delay);
+		[DllImport("libXtst.so.6")] static extern int XTestFakeButtonEvent(IntPtr d, uint button, bool down, ulong delay);
+		[DllImport("libXtst.so.6")] static extern int XTestFakeKeyEvent(IntPtr d, uint keycode, bool down, ulong delay);
+		static readonly IntPtr dpy = XOpenDisplay(IntPtr.Zero);
+		public const int Ctrl = 0xffe3, Alt = 0xffe9, Delete = 0xffff, F4 = 0xffc1, Tab = 0xff09, Return = 0xff0d;
+
+		public static void Pump(int n = 8)
+		{
+			for (int i = 0; i < n; i++)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(20);
+			}
+		}
+		static void Move(IntPtr d, Point p)
+		{
+			XTestFakeMotionEvent(d, -1, p.X, p.Y, 0);
+			XFlush(d);
+		}
+		static void Button(IntPtr d, bool down)
+		{
+			XTestFakeButtonEvent(d, 1, down, 0);
+			XFlush(d);
+		}
+		public static void Click(Point p)
+		{
+			Move(dpy, p);
+			Pump();
+			Button(dpy, true);
+			Pump();
+			Button(dpy, false);
+			Pump();
+		}
+		public static void Drag(Point a, Point b)
+		{
+			Move(dpy, a);
+			Pump();
+			Button(dpy, true);
+			Pump();
+			for (int i = 1; i <= 6; i++)
+			{
+				Move(dpy, new Point(a.X + (b.X - a.X) * i / 6, a.Y + (b.Y - a.Y) * i / 6));
+				Pump();
+			}
+			// once more at the end, after windows that follow the mouse have caught up
+			Move(dpy, new Point(b.X + 1, b.Y));
+			Pump();
+			Move(dpy, b);
+			Pump();
+			Button(dpy, false);
+			Pump(12);
+		}
+		/// <summary>
+		/// A drag and drop: its loop runs inside DoDragDrop, so another thread sends the events.
+		/// </summary>
+		public static void DragDrop(Point a, Point b)
+		{
+			System.Threading.Thread t = new System.Threading.Thread(delegate ()
+			{
+				IntPtr d = XOpenDisplay(IntPtr.Zero);
+				Move(d, a);
+				System.Threading.Thread.Sleep(150);
+				Button(d, true);
+				for (int i = 1; i <= 8; i++)
+				{
+					System.Threading.Thread.Sleep(100);
+					Move(d, new Point(a.X + (b.X - a.X) * i / 8, a.Y + (b.Y - a.Y) * i / 8));
+				}
+				System.Threading.Thread.Sleep(100);
+				Button(d, false);
+				System.Threading.Thread.Sleep(100);
+			});
+			t.Start();
+			while (t.IsAlive)
+				Pump(1);
+			Pump(12);
+		}
+		public static void Key(int keysym, bool down)
+		{
+			XTestFakeKeyEvent(dpy, XKeysymToKeycode(dpy, (IntPtr)keysym), down, 0);
+			XFlush(dpy);
+			Pump();
+		}
+		public static void Press(int keysym, params int[] modifiers)
+		{
+			foreach (int m in modifiers)
+				Key(m, true);
+			Key(keysym, true);
+			Key(keysym, false);
+			foreach (int m in modifiers)
+				Key(m, false);
+			Pump();
+		}
+	}
+}
