@@ -460,6 +460,9 @@ namespace CyvoLix
 			ParentDesigner.setupMove(x0, y0, box, this);
 			// The outline that takes the mouse is also the one that gets Escape.
 			box.Activate();
+			// Under a window manager the outline is on the screen a moment after it is shown, and a
+			// window not yet there cannot take the mouse.
+			System.Threading.Thread.Sleep(50);
 			box.Capture = true;
 		}
 		private void showMenu()
