@@ -16,7 +16,7 @@ namespace EP.Tests
 			string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestLoadWin.exe");
 			// On a display of its own, with a window manager that activates its form, as the README
 			// starts it: the tests' own windows cannot take the activation it waits for.
-			ProcessStartInfo psi = new ProcessStartInfo("xvfb-run", "-a sh -c \"matchbox-window-manager -use_titlebar no & sleep 1; exec mono \\\"$0\\\" \\\"$1\\\"\" \"" + exe + "\" \"" + typeName + "\"");
+			ProcessStartInfo psi = new ProcessStartInfo("xvfb-run", "-a sh -c \"openbox 2>/dev/null & sleep 1; exec mono \\\"$0\\\" \\\"$1\\\"\" \"" + exe + "\" \"" + typeName + "\"");
 			psi.UseShellExecute = false;
 			using (Process p = Process.Start(psi))
 			{

@@ -8,7 +8,7 @@ namespace CyvoLix
 	/// <summary>
 	/// The toolbox: the performer types of clsAppGlobals.PerformerFactory (a clsTypes; one is made
 	/// when the host set none), by category. Picking a type tells the owner (setOwner); dragging it
-	/// onto a page, or double-clicking it, makes a performer of it on the page.
+	/// onto a page makes a performer of it on the page.
 	/// </summary>
 	public class FRMToolbox : Form
 	{
@@ -34,7 +34,6 @@ namespace CyvoLix
 			tvTypes.HideSelection = false;
 			tvTypes.AfterSelect += new TreeViewEventHandler(tvTypes_AfterSelect);
 			tvTypes.ItemDrag += new ItemDragEventHandler(tvTypes_ItemDrag);
-			tvTypes.NodeMouseDoubleClick += new TreeNodeMouseClickEventHandler(tvTypes_NodeMouseDoubleClick);
 			ContextMenu menu = new ContextMenu();
 			menu.MenuItems.Add(new MenuItem("Add performers from file...", new EventHandler(mnuAdd_Click)));
 			menu.MenuItems.Add(new MenuItem("Remove performer types...", new EventHandler(mnuRemove_Click)));
@@ -133,12 +132,6 @@ namespace CyvoLix
 				tvTypes.SelectedNode = n;
 				tvTypes.DoDragDrop(new DataObject(clsControlType.CONTROLTYPE, ct), DragDropEffects.Copy);
 			}
-		}
-		private void tvTypes_NodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
-		{
-			clsControlType ct = e.Node == null ? null : e.Node.Tag as clsControlType;
-			if (ct != null)
-				CreateOnActivePage(ct);
 		}
 		/// <summary>
 		/// Makes a performer of a type on the active page in design mode, near its top left corner.

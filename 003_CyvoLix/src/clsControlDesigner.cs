@@ -460,6 +460,9 @@ namespace CyvoLix
 			ParentDesigner.setupMove(x0, y0, box, this);
 			// The outline that takes the mouse is also the one that gets Escape.
 			box.Activate();
+			// Under a window manager the outline is on the screen a moment after it is shown, and a
+			// window not yet there cannot take the mouse.
+			System.Threading.Thread.Sleep(50);
 			box.Capture = true;
 		}
 		private void showMenu()
@@ -472,13 +475,6 @@ namespace CyvoLix
 			if (r != null)
 				txt = r.GetUITexts();
 			ContextMenu menu = clsAppGlobals.CreateComponentMenu(null, txt, performer, OwnerPage);
-			IDesignKeyControl dk = performer as IDesignKeyControl;
-			if (dk == null || dk.AllowDelete)
-			{
-				MenuItem item = new MenuItem("Delete");
-				item.Click += new EventHandler(OnDelete);
-				menu.MenuItems.Add(item);
-			}
 			menu.Show(c, c.PointToClient(Control.MousePosition));
 		}
 		#endregion

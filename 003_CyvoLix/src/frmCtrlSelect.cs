@@ -126,6 +126,16 @@ namespace CyvoLix
 			}
 			return EPSIZINGTYPE.NONE;
 		}
+		/// <summary>
+		/// The marks hand the focus on to their performer, whose keys the designer handles.
+		/// </summary>
+		protected override void OnGotFocus(EventArgs e)
+		{
+			base.OnGotFocus(e);
+			Control c = ctrl;
+			if (c != null && c.CanFocus)
+				c.Focus();
+		}
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			Graphics g = e.Graphics;
@@ -209,9 +219,10 @@ namespace CyvoLix
 			Rectangle r = c.Parent.RectangleToScreen(c.Bounds);
 			frmbox.bCancelMove = false;
 			frmbox.setInitPos(x, y);
-			frmbox.Bounds = r;
+			// Shown first and then placed, since a window manager may place a window anew as it is
+			// shown; moved twice, since bounds equal to the last ones set would not be sent again.
 			frmbox.Show();
-			// Showing can place the window elsewhere, so the bounds are set again.
+			frmbox.Bounds = new Rectangle(r.X + 1, r.Y, r.Width, r.Height);
 			frmbox.Bounds = r;
 			frmbox.Refresh();
 		}
