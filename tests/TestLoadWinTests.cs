@@ -11,7 +11,7 @@ namespace EP.Tests
 	/// </summary>
 	public class TestLoadWinTests
 	{
-		static string Report(string typeName)
+		internal static string Report(string typeName)
 		{
 			string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestLoadWin.exe");
 			ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + exe + "\" \"" + typeName + "\"");

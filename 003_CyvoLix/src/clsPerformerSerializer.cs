@@ -9,6 +9,10 @@ namespace CyvoLix
 	public class clsPerformerSerializer
 	{
 		IPerformer obj;
+		/// <summary>
+		/// The Version of the performer that saved what Load read.
+		/// </summary>
+		public short VERSION = 0;
 
 		public clsPerformerSerializer(IPerformer performer)
 		{
@@ -41,6 +45,7 @@ namespace CyvoLix
 		{
 			obj.ID = info.GetInt32("ID");
 			obj.ParentID = info.GetInt32("ParentID");
+			VERSION = info.GetInt16("Version");
 			int n = Math.Min(info.GetInt32("PropCount"), obj.Count);
 			for (int i = 0; i < n; i++)
 			{

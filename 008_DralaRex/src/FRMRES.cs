@@ -419,7 +419,7 @@ namespace DralaRex
 		private void timer1_Tick(object sender, System.EventArgs e)
 		{
 			// Runs every 5000 ms. A job that reaches 128 is refreshed on one tick and only removed
-			// on the next, so its pages still count in JobPages until then.
+			// on the next, so its pages still count in JobPages until then, and in FinishedPages after.
 			if ((jobs != null) && (ownerObj != null))
 			{
 				int res;
@@ -444,7 +444,11 @@ namespace DralaRex
 								ownerObj.FireEvents(5);
 							}
 						}
-						else jobs.Remove(item);
+						else
+						{
+							FinishedPages += job.TotalPages;
+							jobs.Remove(item);
+						}
 					}
 				}
 			}

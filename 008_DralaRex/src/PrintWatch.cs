@@ -268,7 +268,9 @@ namespace DralaRex
 					// Reads DefaultPrinter a second time rather than reusing defName, so the value
 					// loaded into prn is whatever the print master reports now.
 					prnMaster.PrinterGet("", prnMaster.DefaultPrinter, prn);
-					propDescs[ID_Printer].objProperty.setProperty(prn.PrinterName);
+					PrinterName p = new PrinterName();
+					p.sPrinterName = prn.PrinterName;
+					propDescs[ID_Printer].objProperty.setProperty(p);
 					propDescs[ID_PortName].objProperty.setProperty(prn.PortName);
 				}
 				catch (Exception e)
@@ -688,6 +690,15 @@ namespace DralaRex
 		//
 		#endregion
 		// Properties
+		static PrintWatch()
+		{
+			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(FRMRES));
+			DefImg = (System.Drawing.Image)(resources.GetObject("picPrnWatch.Image"));
+			initPropertyNames();
+			initMethodEventNames();
+			InitUIRes();
+		}
+
 		public PrintWatch()
 		{
 			// For window front-end use time
@@ -940,10 +951,11 @@ namespace DralaRex
 							// changing printer
 							if (clsAppGlobals.RunMode)
 							{
-								// Monitoring is always stopped first. Because stop() sets Enabled
-								// to false, the restart check that follows never sees true.
+								// Monitoring is stopped first and restarted, on the new printer,
+								// when it was running.
+								bool bEnabled = CyvoLix.clsProperty.ToBool(propDescs[ID_Enabled].objProperty.getCoreValue());
 								stop();
-								if (CyvoLix.clsProperty.ToBool(propDescs[ID_Enabled].objProperty.getCoreValue())) start();
+								if (bEnabled) start();
 							}
 							break;
 						case ID_ShareName:

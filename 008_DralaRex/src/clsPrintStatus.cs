@@ -8,9 +8,8 @@ namespace DralaRex
 {
 	#region enumPrintStatus
 	/// <summary>
-	/// Each member is a single bit, following the Windows spooler PRINTER_STATUS values. The
-	/// lookups below compare with equality, so a combined value matches nothing. For example,
-	/// PAPER_JAM|OFFLINE = 0x08|0x80 = 0x88 is rejected.
+	/// Each member is a single bit, following the Windows spooler PRINTER_STATUS values. A status
+	/// combines them (PAPER_JAM|OFFLINE = 0x88); 0 is a ready printer.
 	/// </summary>
 	public enum enumPrintStatus
 	{
@@ -48,8 +47,7 @@ namespace DralaRex
 	{
 
 		/// <summary>
-		/// An unlisted, combined or null value falls back to OFFLINE, so callers always get a
-		/// listed status.
+		/// A value with an unlisted bit, or null, falls back to OFFLINE.
 		/// </summary>
 		public static enumPrintStatus ToPrintStatus(object p)
 		{
@@ -94,7 +92,7 @@ namespace DralaRex
 
 		protected PropPrintStatus(SerializationInfo info, StreamingContext context)
 		{
-			// The stored int is checked again on read. An int that is not in the list becomes
+			// The stored int is checked again on read. An int with a bit not in the list becomes
 			// OFFLINE.
 			int i = info.GetInt32("d");
 			this.oValue = ToPrintStatus(i);
@@ -198,8 +196,8 @@ namespace DralaRex
 		}
 
 		/// <summary>
-		/// An unlisted value gives an empty string. A value that cannot be cast to the enum gives
-		/// the exception message as the display text.
+		/// The names of the bits set, joined by ", " (empty for 0). A value that cannot be cast to
+		/// the enum gives the exception message as the display text.
 		/// </summary>
 		public static string ToString(object v)
 		{
@@ -209,11 +207,8 @@ namespace DralaRex
 				enumPrintStatus e = (enumPrintStatus)v;
 				for (int i = 0; i < selects.Length; i++)
 				{
-					if (e == (enumPrintStatus)selects[i].Value)
-					{
-						s = selects[i].sName;
-						break;
-					}
+					if ((e & (enumPrintStatus)selects[i].Value) != 0)
+						s = s.Length == 0 ? selects[i].sName : s + ", " + selects[i].sName;
 				}
 			}
 			catch (Exception e2)
@@ -247,9 +242,9 @@ namespace DralaRex
 
 		#region IsValidValue
 		/// <summary>
-		/// A boxed int whose value is in the table passes as well, because unboxing to the enum
-		/// accepts its underlying type. The deserializing constructor relies on this. Other types
-		/// fail the cast and return false.
+		/// A combination of the listed bits (0 too) is valid. A boxed int passes as well, because
+		/// unboxing to the enum accepts its underlying type. The deserializing constructor relies
+		/// on this. Other types fail the cast and return false.
 		/// </summary>
 		public static bool IsValidValue(object x)
 		{
@@ -259,14 +254,10 @@ namespace DralaRex
 			try
 			{
 				enumPrintStatus rs = (enumPrintStatus)x;
+				enumPrintStatus all = 0;
 				for (int i=0; i < selects.Length; i++)
-				{
-					if ((enumPrintStatus)selects[i].Value == rs)
-					{
-						ret = true;
-						break;
-					}
-				}
+					all |= (enumPrintStatus)selects[i].Value;
+				ret = (rs & ~all) == 0;
 
 			}
 			catch
