@@ -20,6 +20,13 @@ namespace CyvoLix
 		public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
 		{
 		}
+		/// <summary>
+		/// Restores what GetObjectData saved, for a derived class that sets its defaults first;
+		/// this base saves nothing.
+		/// </summary>
+		protected void BaseConstructor(SerializationInfo info, StreamingContext context)
+		{
+		}
 		public abstract override string MainRegistryKey { get; }
 		/// <summary>
 		/// Called before the settings are edited.

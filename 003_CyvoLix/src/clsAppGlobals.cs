@@ -80,6 +80,21 @@ namespace CyvoLix
 		public static event EventHandler OnDesignRunChange;
 		public static event EventHandler OnAppClosing;
 
+		/// <summary>
+		/// The performers whose devices are watched (DeviceMonitor set); each tells its device's
+		/// health through HealthInfo.
+		/// </summary>
+		public static System.Collections.Generic.List<IHealthMonitor> DeviceMonitors = new System.Collections.Generic.List<IHealthMonitor>();
+		public static void RegisterDeviceMonitor(IHealthMonitor m)
+		{
+			if (!DeviceMonitors.Contains(m))
+				DeviceMonitors.Add(m);
+		}
+		public static void UnregisterDeviceMonitor(IHealthMonitor m)
+		{
+			DeviceMonitors.Remove(m);
+		}
+
 		public static void NotifyException(object sender, Exception e)
 		{
 			string s = Utils.ExceptionString(e);

@@ -50,7 +50,7 @@ namespace CyvoLix
 			for (int i = 0; i < n; i++)
 			{
 				clsProperty p = (clsProperty)info.GetValue("P" + i.ToString(), typeof(clsProperty));
-				clsPropertyDesc d = obj[i];
+				clsPropertyDesc d = obj.GetDescObject(i);
 				if (p != null && d != null && d.objProperty != null && d.objProperty.GetType().IsInstanceOfType(p))
 					d.objProperty = p;
 				else if (p != null && d != null && d.objProperty != null)

@@ -169,6 +169,16 @@ namespace CyvoLix
 			sSubsetName = subset;
 		}
 		/// <summary>
+		/// A table given inline: ids[i] is {category, text ID} of entry i, the IDs following on from
+		/// the first, and texts[i] its texts by language, the first (English) being the default.
+		/// </summary>
+		public clsUIMessages(ushort[][] ids, string[][] texts)
+			: this(ids.Length, ids.Length > 0 ? ids[0][0] : (ushort)0, "", ids.Length > 0 ? ids[0][1] : (ushort)0, "")
+		{
+			for (int i = 0; i < texts.Length && i < this.texts.Length; i++)
+				this.texts[i] = texts[i].Length > 0 ? texts[i][0] : "";
+		}
+		/// <summary>
 		/// For counts held in short or int constants.
 		/// </summary>
 		public clsUIMessages(int count, ushort cat, string typeName, ushort baseID, string subset)

@@ -47,8 +47,9 @@ namespace WelriRia
 			get
 			{
 				// The total is derived from the current rate and is never read from the saved
-				// money item, e.g. 10 units at rate 30.0 gives 300.
-				return nValueCollected * dollarRate;
+				// money item: dollarRate is the money of a full card (MaxCardAmount units), so
+				// 21064 units at rate 30.0 give 30.
+				return nValueCollected * dollarRate / card.MaxCardAmount;
 			}
 		}
 

@@ -224,4 +224,75 @@ namespace WelriRia
 		[FieldOffset(8)] public int Status;
 	}
 
+	/// <summary>
+	/// The kinds of card event GemPlusCard.FireEvet raises.
+	/// </summary>
+	public class GemPlusEvent
+	{
+		public const short SMARTCARD_IN = 1;
+		public const short SMARTCARD_OUT = 2;
+		public const short SMARTCARD_DROPPED = 3;
+		public const short SMARTCARD_COUNTDOWN = 4;
+	}
+
+	/// <summary>
+	/// Handles a drop of the card's value; v is the drop in seconds of use.
+	/// </summary>
+	public delegate void fnCardValueChange(short v);
+
+	/// <summary>
+	/// A ushort and its two bytes in memory order.
+	/// </summary>
+	[StructLayout(LayoutKind.Explicit)]
+	struct WORDBYTES
+	{
+		[FieldOffset(0)] public ushort w;
+		[FieldOffset(0)] public byte b1;
+		[FieldOffset(1)] public byte b2;
+	}
+
+	public partial class GemPlusCard
+	{
+		/// <summary>
+		/// Sends one command to the card: CLA INS P1 P2 with lc bytes of DataInBuf, and reads le
+		/// bytes of the answer into DataOutBuf. The channel must be open (OpenChannel); the card
+		/// session is opened by the first command and closed when a command fails, so a card put
+		/// in later is powered up anew. Returns G_OK, the reader's error code or, when the reader
+		/// worked but the card refused, the card's status word.
+		/// </summary>
+		private unsafe short cardCmd(byte cla, byte ins, byte p1, byte p2, byte lc, byte le)
+		{
+			if (!bChannelOpened)
+			{
+				sErrMsg = "The card reader is not open";
+				return -1;
+			}
+			if (!openCardSession())
+				return -1;
+			G4_APDU_COMM comm = new G4_APDU_COMM();
+			G4_APDU_RESP resp = new G4_APDU_RESP();
+			byte* cmd = &comm.Command;
+			cmd[0] = cla;
+			cmd[1] = ins;
+			cmd[2] = p1;
+			cmd[3] = p2;
+			comm.LengthIn = lc;
+			comm.LengthExpected = le;
+			short rc;
+			fixed (byte* pIn = DataInBuf, pOut = DataOutBuf)
+			{
+				comm.DataIn = GemPlus.G4_ByteArrayToPtr(pIn);
+				resp.DataOut = GemPlus.G4_ByteArrayToPtr(pOut);
+				rc = GemPlus.G4_ExchangeApdu(ChannelNb, ref comm, ref resp);
+			}
+			if (rc == G_OK && resp.Status != 0x9000)
+				rc = (short)resp.Status;
+			if (rc != G_OK)
+			{
+				sErrMsg = "Card command " + ins.ToString("X2") + " failed: " + rc.ToString();
+				CloseSession();
+			}
+			return rc;
+		}
+	}
 }

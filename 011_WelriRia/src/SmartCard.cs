@@ -114,14 +114,14 @@ namespace WelriRia
 		private static string TYPENAME ;
 		private static string sDesc;
 		private static clsUIMessages objUIType =new clsUIMessages(new ushort[1][]{new ushort[2]{1,0}},new string[1][]{new string[2]{"SmartCard","SmartCard"}});
-		private static clsUIMessages objUIProperty=new clsUIMessages(new ushort[4][]{new ushort[2]{1,0},new ushort[2]{1,1},new ushort[2]{1,2},new ushort[2]{1,3}},new string[4][]{new string[6]{"Name","姓名","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Card type","卡片型式","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Card setting","卡片設定","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Check period","檢查週期","分之壹柒","分之壹柒","分之壹柒","分之壹柒"}});
-		private static clsUIMessages objUIPropertyDesc=new clsUIMessages(new ushort[4][]{new ushort[2]{1,0},new ushort[2]{1,1},new ushort[2]{1,2},new ushort[2]{1,3}},new string[4][]{new string[6]{"Enter the card's name.","Enter the card's name.","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Select the type of the card, such as GEMPlus.","Select the type of the card, such as GEMPlus.","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"How this object uses the smart card reader.","How this object uses the smart card reader.","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{".","在 1~6 秒之間檢查！","分之壹柒","分之壹柒","分之壹柒","分之壹柒"}});
-				private static clsUIMessages objUIEvent;
-				private static clsUIMessages objUIEventDesc;
-		private static clsUIMessages objUIMethod=new clsUIMessages(new ushort[4][]{new ushort[2]{1,0},new ushort[2]{1,1},new ushort[2]{1,2},new ushort[2]{1,3}},new string[4][]{new string[6]{"Set Propertry","","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Start","","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Pause","","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Resume","","分之壹柒","分之壹柒","分之壹柒","分之壹柒"}});
-		private static clsUIMessages objUIMethodDesc=new clsUIMessages(new ushort[7][]{new ushort[2]{1,0},new ushort[2]{1,1},new ushort[2]{1,2},new ushort[2]{1,3},new ushort[2]{1,4},new ushort[2]{1,5},new ushort[2]{1,6}},new string[7][]{new string[6]{"Set object's property.","","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Start card inspection.","","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Hold count of smart card.","","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Resume smart card count.","","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Stop card checking.","","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Count down the smart card.","","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Reset card reader.","重設卡機","分之壹柒","分之壹柒","分之壹柒","分之壹柒"}});
-		private static string[] PROPNames=new string[4];
-		private static string[] PROPDescs=new string[3];
+		private static clsUIMessages objUIProperty=new clsUIMessages(new ushort[14][]{new ushort[2]{1,0},new ushort[2]{1,1},new ushort[2]{1,2},new ushort[2]{1,3},new ushort[2]{1,4},new ushort[2]{1,5},new ushort[2]{1,6},new ushort[2]{1,7},new ushort[2]{1,8},new ushort[2]{1,9},new ushort[2]{1,10},new ushort[2]{1,11},new ushort[2]{1,12},new ushort[2]{1,13}},new string[14][]{new string[6]{"Name","姓名","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Card type","卡片型式","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Card setting","卡片設定","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Check period","檢查週期","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[1]{"Time price"},new string[1]{"Use price"},new string[1]{"Min value"},new string[1]{"Low value"},new string[1]{"Current value"},new string[1]{"Total value"},new string[1]{"Card code"},new string[1]{"Code address"},new string[1]{"Current code"},new string[1]{"Device monitor"}});
+		private static clsUIMessages objUIPropertyDesc=new clsUIMessages(new ushort[14][]{new ushort[2]{1,0},new ushort[2]{1,1},new ushort[2]{1,2},new ushort[2]{1,3},new ushort[2]{1,4},new ushort[2]{1,5},new ushort[2]{1,6},new ushort[2]{1,7},new ushort[2]{1,8},new ushort[2]{1,9},new ushort[2]{1,10},new ushort[2]{1,11},new ushort[2]{1,12},new ushort[2]{1,13}},new string[14][]{new string[6]{"Enter the card's name.","Enter the card's name.","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Select the type of the card, such as GEMPlus.","Select the type of the card, such as GEMPlus.","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"How this object uses the smart card reader.","How this object uses the smart card reader.","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{".","在 1~6 秒之間檢查！","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[1]{"The price of a second of use, taken from the card while time charging runs."},new string[1]{"The price CountDown takes from the card."},new string[1]{"GotMinValue occurs when a card put in holds at least this value."},new string[1]{"ValueLow occurs when the value on the card falls to this."},new string[1]{"The value on the card."},new string[1]{"The value taken from the cards in all."},new string[1]{"The code a card must hold to be accepted: its bytes as numbers joined by dots, such as 11.12.13.14."},new string[1]{"Where the code is on the card."},new string[1]{"The code of the card in the reader."},new string[1]{"Whether the health of the card reader is watched."}});
+		private static clsUIMessages objUIEvent=new clsUIMessages(new ushort[4][]{new ushort[2]{1,0},new ushort[2]{1,1},new ushort[2]{1,2},new ushort[2]{1,3}},new string[4][]{new string[1]{"InsertCard"},new string[1]{"GotMinValue"},new string[1]{"ValueLow"},new string[1]{"ValueOut"}});
+		private static clsUIMessages objUIEventDesc=new clsUIMessages(new ushort[4][]{new ushort[2]{1,0},new ushort[2]{1,1},new ushort[2]{1,2},new ushort[2]{1,3}},new string[4][]{new string[1]{"Occurs when a card with the card code is put in."},new string[1]{"Occurs when a card put in holds at least the min value."},new string[1]{"Occurs when the value on the card falls to the low value."},new string[1]{"Occurs when the value on the card runs out."}});
+		private static clsUIMessages objUIMethod=new clsUIMessages(new ushort[8][]{new ushort[2]{1,0},new ushort[2]{1,1},new ushort[2]{1,2},new ushort[2]{1,3},new ushort[2]{1,4},new ushort[2]{1,5},new ushort[2]{1,6},new ushort[2]{1,7}},new string[8][]{new string[6]{"Set Propertry","","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Start","","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Pause","","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Resume","","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[1]{"Stop"},new string[1]{"CountDown"},new string[1]{"Reset"},new string[1]{"AssignActions"}});
+		private static clsUIMessages objUIMethodDesc=new clsUIMessages(new ushort[8][]{new ushort[2]{1,0},new ushort[2]{1,1},new ushort[2]{1,2},new ushort[2]{1,3},new ushort[2]{1,4},new ushort[2]{1,5},new ushort[2]{1,6},new ushort[2]{1,7}},new string[8][]{new string[6]{"Set object's property.","","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Start card inspection.","","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Hold count of smart card.","","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Resume smart card count.","","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Stop card checking.","","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Count down the smart card.","","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[6]{"Reset card reader.","重設卡機","分之壹柒","分之壹柒","分之壹柒","分之壹柒"},new string[1]{"Assign actions to an event."}});
+		private static string[] PROPNames=new string[PropertyCount];
+		private static string[] PROPDescs=new string[PropertyCount];
 
 		private static clsMethod[] objMethods=new clsMethod[MethodCount];
 		static short eventCount=4;
@@ -188,6 +188,39 @@ namespace WelriRia
 		IEPUIDesigner grpOwner =null;
 
 		#region "Constructors"
+		static SmartCard()
+		{
+			ResourceManager resources=new ResourceManager(typeof(FRMRes));
+			DefImg=(Image)resources.GetObject("picSmartCard.Image");
+			initMethods();
+		}
+		private static void initMethods()
+		{
+			objMethods[IDM_SetProp]=new clsMethodSetProp("Set property","Set object's property.",IDM_SetProp,2);
+			objMethods[IDM_SetProp].setParamDesc(0,"Property","The property to change");
+			clsPropPerformerPropDesc pd=new clsPropPerformerPropDesc();
+			pd.bRestrictToOwner=true; pd.nAttributes=2; pd.bAllowInPlaceEdit=false;
+			objMethods[IDM_SetProp].setParameterType(0,pd);
+			objMethods[IDM_SetProp].setParamDesc(1,"Value","The value to set the property to");
+			objMethods[IDM_SetProp].setParameterType(1,new clsPropertyDesc());
+			objMethods[IDM_Start]=new clsMethod("Start","Start card inspection.",IDM_Start,0);
+			objMethods[IDM_Pause]=new clsMethod("Pause","Hold count of smart card.",IDM_Pause,0);
+			objMethods[IDM_Resume]=new clsMethod("Resume","Resume smart card count.",IDM_Resume,0);
+			objMethods[IDM_Stop]=new clsMethod("Stop","Stop card checking.",IDM_Stop,0);
+			objMethods[IDM_Count1]=new clsMethod("CountDown","Count down the smart card.",IDM_Count1,0);
+			objMethods[IDM_Reset]=new clsMethod("Reset","Reset card reader.",IDM_Reset,0);
+			objMethods[IDM_AssignActs]=new clsMethod("AssignActions","Assign actions to an event.",IDM_AssignActs,2);
+			objMethods[IDM_AssignActs].setParamDesc(0,"Event","The event to assign the actions to.");
+			clsEventID ev=new clsEventID();
+			clsPerformer owner=new clsPerformer();
+			owner.ControlID=0; owner.PageID=0;
+			ev.EventID=IDE_InsertCard; ev.EventOwner=owner;
+			clsPropEventDesc pe=new clsPropEventDesc(0,false,ev);
+			pe.bWritableEvent=false;
+			objMethods[IDM_AssignActs].setParameterType(0,pe);
+			objMethods[IDM_AssignActs].setParamDesc(1,"Actions","The action(s) to be assigned to the event.");
+			objMethods[IDM_AssignActs].setParameterType(1,new clsPropActionsDesc(1,false,null));
+		}
 		public SmartCard()
 		{
 			Init();
@@ -541,7 +574,7 @@ namespace WelriRia
 					}
 					code=newarray;
 				}
-				code[len]=(byte)oneCodeString[0];
+				code[len]=clsProperty.ToByte(oneCodeString);
 			}
 			card.CardCode=code;
 		}
