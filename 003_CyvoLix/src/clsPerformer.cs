@@ -239,6 +239,18 @@ namespace CyvoLix
 		public clsPropFile() : base("") { }
 		protected clsPropFile(SerializationInfo info, StreamingContext context) : base(info, context) { }
 		/// <summary>
+		/// When set, getCoreValue gives the file as a reference to compile against: the full path of
+		/// a file found from the program's folder, else the name as it is (a framework assembly).
+		/// </summary>
+		public bool bForDLL = false;
+		public override object getCoreValue()
+		{
+			string s = clsProperty.ToString(oValue);
+			if (bForDLL && s.Length > 0 && System.IO.File.Exists(GetFilePath(s)))
+				return GetFilePath(s);
+			return oValue;
+		}
+		/// <summary>
 		/// The full path of a file name; a relative name is taken from the program's folder.
 		/// </summary>
 		public static string GetFilePath(string sFile)

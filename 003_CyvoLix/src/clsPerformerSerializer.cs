@@ -39,6 +39,12 @@ namespace CyvoLix
 			}
 		}
 		/// <summary>
+		/// Raised by Load after each property is loaded, with the property's index as the sender;
+		/// a performer whose property list grows on a loaded value (a compiled class) grows it here,
+		/// and Load goes on with the properties added.
+		/// </summary>
+		public event EventHandler OnLoad;
+		/// <summary>
 		/// Loads what Save wrote; a property or event that a newer version added keeps its default.
 		/// </summary>
 		public void Load(SerializationInfo info, StreamingContext context)
@@ -46,8 +52,8 @@ namespace CyvoLix
 			obj.ID = info.GetInt32("ID");
 			obj.ParentID = info.GetInt32("ParentID");
 			VERSION = info.GetInt16("Version");
-			int n = Math.Min(info.GetInt32("PropCount"), obj.Count);
-			for (int i = 0; i < n; i++)
+			int n = info.GetInt32("PropCount");
+			for (int i = 0; i < n && i < obj.Count; i++)
 			{
 				clsProperty p = (clsProperty)info.GetValue("P" + i.ToString(), typeof(clsProperty));
 				clsPropertyDesc d = obj.GetDescObject(i);
@@ -55,6 +61,8 @@ namespace CyvoLix
 					d.objProperty = p;
 				else if (p != null && d != null && d.objProperty != null)
 					d.objProperty.setProperty(p.getCoreValue());
+				if (OnLoad != null)
+					OnLoad(i, EventArgs.Empty);
 			}
 			n = Math.Min(info.GetInt32("EventCount"), obj.getEventCount());
 			for (int i = 0; i < n; i++)

@@ -130,7 +130,7 @@ namespace EPUserFunction
             {
                 return new clsPropBoolDesc(nBaseIndex + idx, false, false);
             }
-            return new clsEPcolorDesc(nBaseIndex + idx, false, DefaultValue(t));
+            return new clsPropertyDesc(nBaseIndex + idx, false, DefaultValue(t));
         }
 
         public clsPropertyDesc CreatePropertyDesc(int nBaseIndex, int idx)

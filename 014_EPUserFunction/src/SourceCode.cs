@@ -144,8 +144,13 @@ namespace EPUserFunction
                         }
                     }
                 }
-                // Only ReferencedFiles are passed to the compiler. The References strings are
-                // stored, serialized and cloned, but never added here.
+                for (int i = 0; i < RefCount; i++)
+                {
+                    if (References[i].Length > 0)
+                    {
+                        cp.ReferencedAssemblies.Add(References[i]);
+                    }
+                }
                 cr = comp.CompileAssemblyFromSource(cp, code);
                 if (cr.Errors.HasErrors)
                 {

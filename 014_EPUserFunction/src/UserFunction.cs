@@ -34,6 +34,19 @@ namespace EPUserFunction
         private const short ID_Code = 1;
         private const short PropertyCount = 2;
 
+        static UserFunction()
+        {
+            System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(UserFunction));
+            DefImg = (Image)resources.GetObject("picUserFunction.Image");
+            TYPENAME = "User function";
+            sDesc = "A performer made of a class you write in C# or VB.NET: its public properties, methods and EventHandler events become the performer's.";
+            PROPNames = new string[PropertyCount];
+            PROPDescs = new string[PropertyCount];
+            objMethods = new clsMethod[MethodCount];
+            initPropertyNames();
+            initMethodEventNames();
+            InitUIRes();
+        }
         public UserFunction()
         {
             Init();
@@ -55,9 +68,7 @@ namespace EPUserFunction
                 code = PropCode.ToSourceCode(propDescs[1].objProperty.getCoreValue());
                 if (code.Compile())
                 {
-                    // The instance is created before any property or event is touched, so the
-                    // calls below work on it.
-                    object inst = code.CreateInstance();
+                    // The instance is created once, by the first call below that touches it.
 
                     int pCnt = code.PropertyCount;
                     PROPNamesUser = new string[pCnt];
