@@ -23,6 +23,13 @@
 #include <mono/metadata/debug-helpers.h>
 #include <mono/metadata/threads.h>
 
+/* Mono's GC-safe regions (mono-threads-api): a thread that has joined the runtime is in a safe region
+   while it runs only native code, so a collection does not wait for it. */
+void *mono_threads_enter_gc_safe_region(void **stackdata);
+void mono_threads_exit_gc_safe_region(void *cookie, void **stackdata);
+void *mono_threads_enter_gc_unsafe_region(void **stackdata);
+void mono_threads_exit_gc_unsafe_region(void *cookie, void **stackdata);
+
 #define WM_USER 0x400
 #define PRINTER_NAME (WM_USER + 100)
 #define SHARE_NAME (WM_USER + 101)
@@ -82,10 +89,20 @@ static MonoObject *generic_type(MonoDomain *dom, const char *name, int n, MonoCl
 	return exc ? NULL : t;
 }
 
+static void post_to_window(long msg, long w, long l, const char *text);
+
 /* Posts a message to the window as Windows' PostMessage does: the window's own thread gets it
    (Control.BeginInvoke) and sends it to the window there (Mono's XplatUI.SendMessage). A text is first
    made the window caption (Control.Text) the same way, so captions and messages keep their order. */
 static void post_message(long msg, long w, long l, const char *text)
+{
+	void *stack, *cookie = mono_threads_enter_gc_unsafe_region(&stack);
+
+	post_to_window(msg, w, l, text);
+	mono_threads_exit_gc_unsafe_region(cookie, &stack);
+}
+
+static void post_to_window(long msg, long w, long l, const char *text)
 {
 	MonoDomain *dom = mono_domain_get();
 	MonoImage *swf = mono_image_loaded("System.Windows.Forms");
@@ -254,6 +271,7 @@ static void *monitor(void *arg)
 	const char *t = getenv("PRNMAN_TICK_MS");
 	int tick = t && atoi(t) > 0 ? atoi(t) : 1000;
 	MonoThread *mt = mono_thread_attach(domain);
+	void *stack, *cookie = mono_threads_enter_gc_safe_region(&stack);
 
 	while (!stopping)
 	{
@@ -264,6 +282,7 @@ static void *monitor(void *arg)
 			step();
 		pthread_mutex_unlock(&lock);
 	}
+	mono_threads_exit_gc_safe_region(cookie, &stack);
 	mono_thread_detach(mt);
 	return NULL;
 }
