@@ -128,6 +128,23 @@ namespace EPOSK
 		private const int IDM_Unload = 4;
 		private const int IDM_AssignActs=5;
 		
+		static OnScreenKeys()
+		{
+			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(frmOSK));
+			DefImg = (Image)(resources.GetObject("picOSK.Image"));
+			TYPENAME = "On-Screen Keyboard";
+			sDesc = "Shows the on-screen keyboard on top of the application's pages.";
+			eventCount = 2;
+			EventNames = new string[eventCount];
+			EventDescs = new string[eventCount];
+			objMethods = new clsMethod[MethodCount];
+			PROPNames = new string[PropertyCount];
+			PROPDescs = new string[PropertyCount];
+			initPropertyNames();
+			initMethodEventNames();
+			InitUIRes();
+		}
+
 		public OnScreenKeys()
 		{
 			Init();
@@ -495,6 +512,7 @@ namespace EPOSK
 					{
 						osk.Show();
 						osk.TopMost = true;
+						eShow.epHandler(this, new EventArgs());
 					}
 					break;
 				case IDM_Hide:
@@ -503,6 +521,7 @@ namespace EPOSK
 						// Hiding keeps the form and the embedded keyboard alive for a later Show;
 						// only Unload closes them.
 						osk.Hide();
+						eHide.epHandler(this, new EventArgs());
 					}
 					break;
 				case IDM_Load:

@@ -300,7 +300,7 @@ namespace EPMover
             }
             else
             {
-                if (Math.Abs(dPixely) < 1)
+                if (Math.Abs(dPixelx) < 1)
                 {
                     if (Math.Abs(Math.Sin(angle)) < 0.00001)
                     {
@@ -419,17 +419,9 @@ namespace EPMover
                 return;
             }
             uint tick = GetTickCount();
-            // The tick count wrapped around, or has not advanced. The baseline resets and the step
-            // assumes one second.
-            if (tick > LastTick)
-            {
-                refreshRate = (tick - LastTick) / 1000.0;
-            }
-            else
-            {
-                LastTick = tick;
-                refreshRate = 1;
-            }
+            // The unsigned difference is the time passed also when the count has wrapped around;
+            // none when it has not advanced.
+            refreshRate = unchecked(tick - LastTick) / 1000.0;
             {
                 pixels = refreshRate * speed;
                 // Here dy follows sin and dx follows cos. With screen y downward, direction 90
@@ -541,13 +533,12 @@ namespace EPMover
                 // jump.
                 xSum = 0;
                 ySum = 0;
+                // The baseline is taken before the timer is created, so the first tick measures
+                // from the start.
+                LastTick = GetTickCount();
                 // A due time of 0 fires at once, then every period milliseconds. The callback runs
                 // on a thread-pool thread, not the UI thread.
                 timer = new System.Threading.Timer(moveOneStep, null, 0, period);
-                // The baseline is taken after the timer is created. The first immediate tick can
-                // therefore see a zero or negative interval, which takes the one-second branch in
-                // calculateMoveDelta.
-                LastTick = GetTickCount();
                 propDescs[ID_Stopped].objProperty.setProperty(false);
             }
         }
@@ -563,6 +554,15 @@ namespace EPMover
                 return;
             try
             {
+                // The step runs on the thread of the control it moves, as Windows Forms needs; a
+                // step queued before Stop does nothing.
+                if (ctrl != null && ctrl.InvokeRequired)
+                {
+                    ctrl.BeginInvoke(new System.Threading.TimerCallback(moveOneStep), v);
+                    return;
+                }
+                if (timer == null)
+                    return;
                 calculateMoveDelta();
                 // No step this tick, for example while fractions are still building up.
                 if (!bCanMove) return;
@@ -1481,13 +1481,12 @@ namespace EPMover
                                 if (bHitObj)
                                     ctrl.Location = new Point(x, y);
                             }
-                            break;
-                        // For None and Stop, a stays 0. The code below therefore also sets
-                        // Direction to 0 and recomputes the octant.
+                            return;
+                        // None and Stop keep the direction.
                         case enmBounceType.Stop:
                             {
                                 Stop();
-                                break;
+                                return;
                             }
                         case enmBounceType.Bounce:
                             {
@@ -1574,7 +1573,7 @@ namespace EPMover
                         // A random new direction pointing away from the side hit, with screen y
                         // downward. For a bottom hit it is strictly inside (180, 360), which is
                         // upward. For a left hit it is -88 to 90, which is rightward. For a right
-                        // hit it is 92 to 361, which is leftward. For a top hit it is [0, 180),
+                        // hit it is 92 to 270, which is leftward. For a top hit it is [0, 180),
                         // which is downward.
                         case enmBounceType.Random:
                             {
@@ -1591,7 +1590,7 @@ namespace EPMover
                                         a = -88 + rnd.NextDouble() * 178;
                                         break;
                                     case enmHitSide.Right:
-                                        a = 92 + rnd.NextDouble() * 269;
+                                        a = 92 + rnd.NextDouble() * 178;
                                         break;
                                     case enmHitSide.Top:
                                         do
@@ -1628,6 +1627,23 @@ namespace EPMover
             }
         }
         #region IPerformer 成员
+
+        static Mover()
+        {
+            System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(Mover));
+            DefImg = (System.Drawing.Image)(resources.GetObject("picMover.Image"));
+            TYPENAME = "Mover";
+            sDesc = "Moves a performer over its page, or a page over the screen, and tells when it hits an edge or another performer.";
+            eventCount = 5;
+            EventNames = new String[eventCount];
+            EventDescs = new String[eventCount];
+            objMethods = new clsMethod[MethodCount];
+            PROPNames = new String[PropertyCount];
+            PROPDescs = new String[PropertyCount];
+            initPropertyNames();
+            initMethodEventNames();
+            InitUIRes();
+        }
 
         public Mover()
         {

@@ -1,10 +1,13 @@
 /* Stand-in for the Windows kernel32.dll: GetWindowsDirectory, which clsPathUtil and clsCSPOP
    (035_CyvoLix) declare, GetTempPath, which the Word performers declare, and WritePrivateProfileString, with which EP's setup wizard writes
-   autorun.inf (below). Their callers use the Windows folder as the last writable place for mail
+   autorun.inf (below), GetSystemDirectory and GetTickCount (at the end). GetWindowsDirectory's callers use the Windows folder as the last writable place for mail
    temp files and attachments (clsCSPOP.getTmpFilePath, verifyAttachPath, POP_Init's "<windir>\temp"),
    so the folder given is a writable one of this machine: $HOME, else /tmp. As the Windows call does,
    it returns the length copied (without the NUL), or the size needed (with the NUL) when the buffer
    is too small. */
+#define _GNU_SOURCE
+#include <dlfcn.h>
+#include <time.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <strings.h>
@@ -140,4 +143,35 @@ unsigned int GetTempPath(unsigned int size, char *buffer)
 	buffer[len] = '/';
 	buffer[len + 1] = 0;
 	return (unsigned int)(len + 1);
+}
+
+/* GetSystemDirectory, declared by the on-screen keyboard performer (026_EPOSK), which looks there for
+   the keyboard program: the folder of the system's stand-ins, that is of this library (and of
+   the osk.exe stand-in). Returns the length copied, or the size needed when the buffer is too
+   small. */
+unsigned int GetSystemDirectory(char *buffer, unsigned int size)
+{
+	Dl_info info;
+	char dir[4096];
+	const char *slash;
+	size_t len;
+
+	if (!dladdr((void *)GetSystemDirectory, &info) || !info.dli_fname || !(slash = strrchr(info.dli_fname, '/')))
+		return 0;
+	len = (size_t)(slash - info.dli_fname);
+	snprintf(dir, sizeof dir, "%.*s", (int)len, info.dli_fname);
+	if (!buffer || len + 1 > size)
+		return (unsigned int)(len + 1);
+	memcpy(buffer, dir, len + 1);
+	return (unsigned int)len;
+}
+
+/* GetTickCount, declared by the Mover (027_EPMover): the milliseconds since the system started,
+   wrapping at 2^32 as Windows' count does. */
+unsigned int GetTickCount(void)
+{
+	struct timespec ts;
+
+	clock_gettime(CLOCK_MONOTONIC, &ts);
+	return (unsigned int)((unsigned long long)ts.tv_sec * 1000 + ts.tv_nsec / 1000000);
 }

@@ -8,10 +8,15 @@
    parent may be any handle, such as a Windows Forms control's. There is no message queue: a message
    posted to a window goes straight to its window procedure, and WM_CLOSE to a window without one
    destroys it, as DefWindowProc does. Positions are kept relative to the parent (no screen). Windows of
-   one thread at a time (the UI thread). */
+   one thread at a time (the UI thread).
+   The on-screen keyboard performer (026_EPOSK) embeds the keyboard's window, which the OSKUtil
+   stand-in makes here, in its host form the same way and has it repainted (InvalidateRect: nothing is
+   drawn). WindowFromPoint, for the Mover (027_EPMover), asks the X server the Windows Forms windows
+   are on, whose window IDs are Mono's handles of the controls; the table's windows are not there. */
 #include <stdint.h>
 #include <stdlib.h>
 #include <string.h>
+#include <X11/Xlib.h>
 
 #define MAXWND 256
 #define HWND_BASE 0x7F000000
@@ -206,4 +211,31 @@ intptr_t PostMessage(intptr_t h, int msg, int wParam, int lParam)
 	else if (msg == WM_CLOSE)
 		DestroyWindow(h);
 	return 1;
+}
+
+/* The window has nothing drawn, so there is nothing to repaint. */
+int InvalidateRect(intptr_t h, intptr_t rect, int erase)
+{
+	return find(h) != NULL;
+}
+
+typedef struct
+{
+	int x, y;
+} POINT;
+
+/* The window at a point of the screen: the deepest window holding it (a control, else its form),
+   the root window (the desktop) where no window is; 0 without a display. */
+intptr_t WindowFromPoint(POINT pt)
+{
+	static Display *dpy;
+	Window root, w, child;
+	int x, y;
+
+	if (!dpy && !(dpy = XOpenDisplay(NULL)))
+		return 0;
+	root = w = DefaultRootWindow(dpy);
+	while (XTranslateCoordinates(dpy, root, w, pt.x, pt.y, &x, &y, &child) && child != None)
+		w = child;
+	return (intptr_t)w;
 }
