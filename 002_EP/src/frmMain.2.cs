@@ -53,6 +53,7 @@ namespace EP
 			clsAppGlobals.RequestFindPerformer = new fnFindPerformer(FindPerformer);
 			clsAppGlobals.ParsePerformerID = new fnFindPerformerID(ParsePerformerID);
 			clsAppGlobals.GetPageByID = new fnGetPageByID(GetPage);
+			clsAppGlobals.FindPageByHandle = new fnFindPageByHandle(FindPageByHandle);
 			clsTask.OnExecuteTask = new fnExecuteTask(ExecuteTask);
 			clsEPDesignTools.OnSelectHandler = new SelectHandler(selectEventHandler);
 			clsTypes.OnSaveAssemblies = new fnOnSaveAssemblies(saveAssemblies);
@@ -336,8 +337,23 @@ namespace EP
 			{
 				pages[id] = page;
 				page.FormClosing += new FormClosingEventHandler(page_FormClosing);
+				// a page made from its data waits in the load buffer; taken out, its performers take
+				// their loaded values (they find the page and each other among the pages by now)
+				if (clsAppGlobals.pageLoadBuffer.RemovePage(id))
+				{
+					((IPerformer)page).OnDeserialize();
+					page.OnDeserialize2();
+				}
 			}
 			return page;
+		}
+		/// <summary>
+		/// The page whose window, or a window on it, has the handle.
+		/// </summary>
+		internal static EPForm FindPageByHandle(IntPtr hWnd)
+		{
+			Control c = Control.FromChildHandle(hWnd);
+			return c == null ? null : c.FindForm() as EPForm;
 		}
 		private void page_FormClosing(object sender, FormClosingEventArgs e)
 		{
