@@ -77,11 +77,9 @@ namespace EP
 			}
 			else
 			{
-				// as clsPageMem.GetPage: out of the load buffer, then the page and its performers
-				// take up their loaded values
+				// the page waits in the load buffer until the program has it among its pages
+				// (frmMain.GetPage), where it and its performers take up their loaded values
 				page = EPForm.GetFromMem(bs, 0, 0, id, name, "");
-				clsAppGlobals.pageLoadBuffer.RemovePage(id);
-				((IPerformer)page).OnDeserialize();
 			}
 			return page;
 		}

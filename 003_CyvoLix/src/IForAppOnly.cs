@@ -1,10 +1,13 @@
+using System;
+
 namespace CyvoLix
 {
 	/// <summary>
-	/// Marks a performer that serves the whole application rather than the page it is put on,
-	/// such as the screen saver or the on-screen keyboard.
+	/// A performer that works for the whole application rather than for its page (the on-screen
+	/// keyboard, the screen saver); SingleInstance tells that one of it is enough.
 	/// </summary>
 	public interface IForAppOnly
 	{
+		bool SingleInstance { get; }
 	}
 }
