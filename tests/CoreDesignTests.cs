@@ -430,6 +430,8 @@ namespace EP.Tests
 		}
 		/// <summary>
 		/// A drag and drop: its loop runs inside DoDragDrop, so another thread sends the events.
+		/// As a hand does, it first moves a little along the item pressed: Mono's TreeView starts
+		/// ItemDrag only when the mouse is still on a node as it passes the drag threshold.
 		/// </summary>
 		public static void DragDrop(Point a, Point b)
 		{
@@ -439,6 +441,8 @@ namespace EP.Tests
 				Move(d, a);
 				System.Threading.Thread.Sleep(150);
 				Button(d, true);
+				System.Threading.Thread.Sleep(100);
+				Move(d, new Point(a.X + 6, a.Y));
 				for (int i = 1; i <= 8; i++)
 				{
 					System.Threading.Thread.Sleep(100);
