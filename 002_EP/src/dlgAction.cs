@@ -81,7 +81,8 @@ namespace EP
 				{
 					ComboBox cb = new ComboBox();
 					cb.DropDownStyle = ComboBoxStyle.DropDownList;
-					cb.Items.AddRange(ss);
+					foreach (stPropertySelection sel in ss)
+						cb.Items.Add(sel);
 					cb.Text = d.ToDispString();
 					cb.SelectedIndexChanged += new EventHandler(param_Changed);
 					c = cb;

@@ -197,10 +197,19 @@ namespace CyvoLix
 		}
 	}
 
-	public class stPropertySelection
+	/// <summary>
+	/// One item of a selection list. A struct, as the performers fill their lists in arrays they only
+	/// allocate; sName is the name the performers give the display text, Value the value to set.
+	/// </summary>
+	public struct stPropertySelection
 	{
-		public string DisplayText = "";
-		public string Value = "";
+		public string DisplayText;
+		public object Value;
+		public string sName
+		{
+			get { return DisplayText; }
+			set { DisplayText = value; }
+		}
 		/// <summary>
 		/// The text a drop-down list shows for the item.
 		/// </summary>
