@@ -56,9 +56,13 @@ namespace EPPhone
 		public override void LoadSettings()
 		{
 			base.LoadSettings ();
+			// Nothing saved yet: the values in hand stay (the helpers give 0 and "" for missing values).
+			if (!HasValue(PORT))
+			{
+				return;
+			}
 
-			// Values read here replace the field defaults. What a missing registry value yields
-			// depends on the GetRegValue helpers.
+			// Values read here replace the field defaults.
 			port = GetRegValueShort(PORT);
 			rate = GetRegValueInt(RATE);
 			// Narrowed by a cast, so a stored value above 255 wraps around.
@@ -89,11 +93,32 @@ namespace EPPhone
 		}
 		#region Serialize/De-serialize
 			/// <summary>
-			/// Fields of this class are not restored here; only the base class data is
-			/// deserialized.
+			/// The fields are saved with the project under the names of their registry values.
 			/// </summary>
+			public override void GetObjectData(SerializationInfo info, StreamingContext context)
+			{
+				base.GetObjectData(info, context);
+				info.AddValue(PORT, port);
+				info.AddValue(RATE, rate);
+				info.AddValue(DATABITS, databits);
+				info.AddValue(PARITY, (int)parity);
+				info.AddValue(STOPBITS, (int)stopbits);
+				info.AddValue(CountryCode, countryCode);
+				info.AddValue(InternationalCode, internationalCode);
+				info.AddValue(AreaCode, areaCode);
+				info.AddValue(LongDistCode, longDistCode);
+			}
 			protected EPPortSettings(SerializationInfo info, StreamingContext context): base (info, context)
 			{	
+				port = info.GetInt16(PORT);
+				rate = info.GetInt32(RATE);
+				databits = info.GetByte(DATABITS);
+				parity = (Rs232C.DataParity)info.GetInt32(PARITY);
+				stopbits = (Rs232C.DataStopBit)info.GetInt32(STOPBITS);
+				countryCode = info.GetString(CountryCode);
+				internationalCode = info.GetString(InternationalCode);
+				areaCode = info.GetString(AreaCode);
+				longDistCode = info.GetString(LongDistCode);
 			}
 			/// <summary>
 			/// Every field of this class is copied explicitly on top of the base clone. A new field

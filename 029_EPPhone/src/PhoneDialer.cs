@@ -78,6 +78,96 @@ namespace EPPhone
 		IEvent[] EPevents = new IEvent[eventCount];
 		clsEPEvent ePickPhone = new clsEPEvent(IDE_PickPhone);
 
+		static PhoneDialer()
+		{
+			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(FRMRes));
+			DefImg = (System.Drawing.Image)(resources.GetObject("picPhone.Image"));
+			TYPENAME = "PhoneDialer";
+			sDesc = "Dials a phone number through a modem on a serial port.";
+			eventCount = 1;
+			PROPNames = new string[PropertyCount];
+			PROPDescs = new string[PropertyCount];
+			objMethods = new clsMethod[MethodCount];
+			EventNames = new string[eventCount];
+			EventDescs = new string[eventCount];
+			initPropertyNames();
+			initMethodEventNames();
+			InitUIRes();
+		}
+		static void initPropertyNames()
+		{
+			PROPNames[ID_Name] = "Name";
+			PROPDescs[ID_Name] = "The name";
+			PROPNames[ID_Settings] = "Settings";
+			PROPDescs[ID_Settings] = "The serial port of the modem, and the country code, area code, international prefix and long distance prefix of the place the modem is in. They are kept on this computer.";
+			PROPNames[ID_CountryCode] = "CountryCode";
+			PROPDescs[ID_CountryCode] = "The country code of the phone number to dial.";
+			PROPNames[ID_AreaCode] = "AreaCode";
+			PROPDescs[ID_AreaCode] = "The area code of the phone number to dial.";
+			PROPNames[ID_PhoneNum] = "PhoneNumber";
+			PROPDescs[ID_PhoneNum] = "The phone number to dial, without its country code and area code.";
+			PROPNames[ID_WaitTime] = "WaitTime";
+			PROPDescs[ID_WaitTime] = "The time, in seconds, the modem keeps the line after the PickPhone event before it hangs up. It is at least 10 seconds.";
+		}
+		static void initMethodEventNames()
+		{
+			EventNames[0] = "PickPhone";
+			EventDescs[0] = "Occurs when the modem has dialed the number and answered. Pick up the phone before the modem hangs up.";
+
+			objMethods[IDM_SetProp] = new clsMethodSetProp("Set property", "Change the property of this object", IDM_SetProp, 2);
+			objMethods[IDM_SetProp].setParamDesc(0, "Property", "The property to change");
+			clsPropPerformerPropDesc propPropDesc = new clsPropPerformerPropDesc();
+			propPropDesc.bRestrictToOwner = true;
+			propPropDesc.nAttributes = (byte)clsPropertyDesc.Attributes.hidden;
+			propPropDesc.bAllowInPlaceEdit = false;
+			objMethods[IDM_SetProp].setParameterType(0, propPropDesc);
+			objMethods[IDM_SetProp].setParamDesc(1, "Value", "The value to set the property to");
+			objMethods[IDM_SetProp].setParameterType(1, new clsPropertyDesc());
+
+			objMethods[IDM_Dial] = new clsMethod("Dial", "Dial the phone number given by CountryCode, AreaCode and PhoneNumber, with the prefixes the Settings call for.", IDM_Dial, 0);
+
+			objMethods[IDM_AssignActs] = new clsMethod("AssignActions", "Assign actions to an event.", IDM_AssignActs, 2);
+			objMethods[IDM_AssignActs].setParamDesc(0, "Event", "The event to assign the actions to.");
+			clsEventID evt = new clsEventID();
+			clsPerformer pfm = new clsPerformer();
+			pfm.ControlID = 0;
+			pfm.PageID = 0;
+			evt.EventID = IDE_PickPhone;
+			evt.EventOwner = pfm;
+			clsPropEventDesc propEvtDesc = new clsPropEventDesc(0, false, evt);
+			propEvtDesc.bWritableEvent = false;
+			objMethods[IDM_AssignActs].setParameterType(0, propEvtDesc);
+			objMethods[IDM_AssignActs].setParamDesc(1, "Actions", "The action(s) to be assigned to the event.");
+			objMethods[IDM_AssignActs].setParameterType(1, new clsPropActionsDesc(IDM_AssignActs, false, null));
+		}
+		static void InitUIRes()
+		{
+			objUIType = new clsUIMessages((ushort)2, CatID, TYPENAME, (ushort)0, TYPENAME);
+			objUIType.SetDefault((ushort)0, TYPENAME);
+			objUIType.SetDefault((ushort)1, sDesc);
+			objUIProperty = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, (ushort)100, "Properties");
+			objUIPropertyDesc = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, (ushort)300, "Property descriptions");
+			for (ushort i = 0; i < PropertyCount; i++)
+			{
+				objUIProperty.SetDefault(i, PROPNames[i]);
+				objUIPropertyDesc.SetDefault(i, PROPDescs[i]);
+			}
+			objUIEvent = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, (ushort)600, "Events");
+			objUIEventDesc = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, (ushort)800, "Event descriptions");
+			for (ushort i = 0; i < eventCount; i++)
+			{
+				objUIEvent.SetDefault(i, EventNames[i]);
+				objUIEventDesc.SetDefault(i, EventDescs[i]);
+			}
+			objUIMethod = new clsUIMessages((ushort)MethodCount, CatID, TYPENAME, (ushort)1000, "Method");
+			objUIMethodDesc = new clsUIMessages((ushort)MethodCount, CatID, TYPENAME, (ushort)1200, "Method descriptions");
+			for (ushort i = 0; i < MethodCount; i++)
+			{
+				objUIMethod.SetDefault(i, objMethods[i].MethodName);
+				objUIMethodDesc.SetDefault(i, objMethods[i].MethodDesc);
+			}
+		}
+
 		void Init()
 		{
 			onTimer = new System.Threading.TimerCallback(hangup);
@@ -274,12 +364,20 @@ namespace EPPhone
 
 		}
 		/// <summary>
-		/// Runs on a thread-pool thread. It needs frmOwner, which OnDeserialize sets, to have a
-		/// window handle for BeginInvoke.
+		/// Runs on a thread-pool thread. It hands the hang-up to frmOwner's thread; with no owner
+		/// window (never set, or closed since) it hangs up here.
 		/// </summary>
 		void hangup(object sender)
 		{
-			frmOwner.BeginInvoke(miHangup);
+			Form f = frmOwner;
+			if (f != null && f.IsHandleCreated)
+			{
+				f.BeginInvoke(miHangup);
+			}
+			else
+			{
+				_onHangup();
+			}
 		}
 
 		/// <summary>
@@ -328,12 +426,22 @@ namespace EPPhone
 				// Clears old input so that the reply read next comes only from this dial command.
 				objRS232.ResetBuffer(10);
 		
-				objRS232.Write("ATDT"+areaNum+"\r");
-				objRS232.Read(10);
-				string status = objRS232.InputStreamString;
+				string cmd = "ATDT"+areaNum+"\r";
+				objRS232.Write(cmd);
+				// Reads past the modem's echo of the command up to its result code (a line ending in
+				// CR LF); a failure code (BUSY, NO CARRIER, NO DIALTONE, NO ANSWER, ERROR) is no answer.
+				string status = "";
+				while (objRS232.Read(10) > 0)
+				{
+					status += objRS232.InputStreamString;
+					if (status.EndsWith("\n") && status.Replace(cmd, "").Trim().Length > 0)
+					{
+						break;
+					}
+				}
+				status = status.Replace(cmd, "").Trim();
 
-				// Any reply at all counts as an answer. The contents of the reply are not checked.
-				if (status.Length > 0)
+				if (status.Length > 0 && !System.Text.RegularExpressions.Regex.IsMatch(status, "^(BUSY|NO |ERROR)"))
 				{
 					// Modem reply connection; fire off event now.
 					ePickPhone.epHandler(this, null);
@@ -354,8 +462,8 @@ namespace EPPhone
 				}
 				else
 				{
-					// Modem not responding.
-					clsAppGlobals.NotifyException(this, new Exception("The modem is not responding"));
+					// Modem not responding, or its failure code.
+					clsAppGlobals.NotifyException(this, new Exception(status.Length > 0 ? status : "The modem is not responding"));
 				}
 			}
 			else
