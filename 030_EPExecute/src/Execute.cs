@@ -168,10 +168,6 @@ namespace EPExecute
 						// When the window is found, the timer keeps running only if WatchState is
 						// true, so the same timer then drives CheckMainWindowState.
 						frmThread.StopTimer(!clsProperty.ToBool(propDescs[ID_WatchState].objProperty.getCoreValue()));
-						// Overwrites the handle just found with the process's own main window
-						// handle. This reads prc, so a caption match with prc null throws here and
-						// the empty catch turns it into one more counted miss.
-						hwndMain = prc.MainWindowHandle;
 						if(clsProperty.ToBool(propDescs[ID_TopMost].objProperty.getCoreValue()))
 						{
 							topMost();
@@ -478,7 +474,8 @@ namespace EPExecute
 									// exists.
 									prc.PriorityClass = PropProcessPriority.ToProcessPriority(propDescs[ID_Priority].objProperty.getCoreValue());
 									// Without EnableRaisingEvents the Exited handler is never
-									// called.
+									// called; it is called on the helper form's (the UI) thread.
+									prc.SynchronizingObject = frmThread;
 									prc.EnableRaisingEvents = true;
 									prc.Exited += new EventHandler(prc_Exited);
 									Thread.Sleep(0);
@@ -1418,6 +1415,9 @@ namespace EPExecute
 						case ID_PrcName:
 							if(prc == null)
 								p.objProperty.setProperty("");
+							else if(prc.HasExited)
+								// An exited process no longer gives its name: that of the program file.
+								p.objProperty.setProperty(Path.GetFileNameWithoutExtension(prc.StartInfo.FileName));
 							else
 								p.objProperty.setProperty(prc.ProcessName);
 							break;
@@ -1598,6 +1598,14 @@ namespace EPExecute
 			}
 		}
 		#region initialization
+		static Execute()
+		{
+			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(FRMRES));
+			DefImg = (System.Drawing.Image)(resources.GetObject("picExe.Image"));
+			initPropertyNames();
+			initMethodEventNames();
+			InitUIRes();
+		}
 		public Execute()
 		{
 			Init();
