@@ -76,7 +76,16 @@ namespace EP
 				((IProperties)page).setProperty(EPForm.ID_Text, null, name);
 			}
 			else
+			{
 				page = EPForm.GetFromMem(bs, 0, 0, id, name, "");
+				// as clsPageMem.GetPage: out of the load buffer, then the page and its performers
+				// take on their loaded values
+				if (page != null)
+				{
+					clsAppGlobals.pageLoadBuffer.RemovePage(id);
+					((IPerformer)page).OnDeserialize();
+				}
+			}
 			return page;
 		}
 		#endregion

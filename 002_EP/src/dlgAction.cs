@@ -45,6 +45,8 @@ namespace EP
 			{
 				clsPropertyDesc d = m.getParameterType(i);
 				descs[i] = d == null ? new clsPropertyDesc() : d.Clone2();
+				if (descs[i].objProperty == null)
+					descs[i].objProperty = new clsProperty();
 				if (act.methodParams[i] == null)
 					act.methodParams[i] = descs[i].objProperty;
 				else

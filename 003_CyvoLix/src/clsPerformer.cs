@@ -257,6 +257,17 @@ namespace CyvoLix
 				return sFile;
 			return System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, sFile);
 		}
+		/// <summary>
+		/// The picture of a value: a picture as it is, else the picture file it names; null when
+		/// there is none.
+		/// </summary>
+		public static System.Drawing.Image ToImage(object v)
+		{
+			if (v is System.Drawing.Image)
+				return (System.Drawing.Image)v;
+			string s = GetFilePath(ToString(v));
+			return string.IsNullOrEmpty(s) || !System.IO.File.Exists(s) ? null : System.Drawing.Image.FromFile(s);
+		}
 	}
 	public class clsPropFileDesc : clsPropertyDesc
 	{

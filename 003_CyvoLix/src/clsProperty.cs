@@ -113,7 +113,7 @@ namespace CyvoLix
 		{
 			for (int i = 0; i < obj.Count; i++)
 			{
-				clsPropertyDesc d = obj[i];
+				clsPropertyDesc d = obj.GetDescObject(i);
 				if (d != null)
 					d.SetOwner(obj);
 			}

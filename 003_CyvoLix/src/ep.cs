@@ -20,7 +20,7 @@ namespace CyvoLix
 
 		static ep()
 		{
-			string[] cats = new string[] { "Basic", "Internet", "Multimedia", "Communication", "Hardware", "Database", "Logic", "Text", "Utility", "Office" };
+			string[] cats = new string[] { "Basic", "Internet", "Multimedia", "Communication", "Hardware", "Database", "Logic", "Text", "Utility", "Office", "Others" };
 			objCtrlTypes = new clsUIMessages((ushort)cats.Length, 1, "Performer types", 0, "Categories");
 			for (ushort i = 0; i < cats.Length; i++)
 				objCtrlTypes.SetDefault(i, cats[i]);

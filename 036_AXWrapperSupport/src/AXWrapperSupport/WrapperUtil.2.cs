@@ -596,9 +596,10 @@ namespace AXWrapperSupport
 					sw.WriteLine("					case "+i.ToString()+":");
 					if(tp.IsSealed)
 					{
-						// Enum members need an explicit cast from the converted value.
-						// GetPropValueCode is assumed to emit a conversion call that takes v.
-						if(oProps[i].PropertyType.IsEnum)
+						// Enum members, and members whose value is a plain object
+						// (PropStruct.ToObjectValue), need an explicit cast from the converted
+						// value. GetPropValueCode is assumed to emit a conversion call that takes v.
+						if(oProps[i].PropertyType.IsEnum || GetPropValueCode(oProps[i].PropertyType)=="PropStruct.ToObjectValue")
 						{
 							sw.WriteLine("						ax."+(oProps[i]).Name+"=("+oProps[i].PropertyType.ToString()+")"+GetPropValueCode(oProps[i].PropertyType)+"(v);");
 						}
@@ -609,7 +610,7 @@ namespace AXWrapperSupport
 					}
 					else
 					{
-						if(oProps[i].PropertyType.IsEnum)
+						if(oProps[i].PropertyType.IsEnum || GetPropValueCode(oProps[i].PropertyType)=="PropStruct.ToObjectValue")
 						{
 							sw.WriteLine("						this."+(oProps[i]).Name+"=("+oProps[i].PropertyType.ToString()+")"+GetPropValueCode(oProps[i].PropertyType)+"(v);");
 						}
@@ -628,7 +629,7 @@ namespace AXWrapperSupport
 				sw.WriteLine("					case "+(i+iNotOCPropCount).ToString()+":");
 				if(tp.IsSealed)
 				{
-					if(oFields[i].FieldType.IsEnum)
+					if(oFields[i].FieldType.IsEnum || GetPropValueCode(oFields[i].FieldType)=="PropStruct.ToObjectValue")
 					{
 						sw.WriteLine("						ax."+(oFields[i]).Name+"=("+oFields[i].FieldType.ToString()+")"+GetPropValueCode(oFields[i].FieldType)+"(v);");
 					}
@@ -639,7 +640,7 @@ namespace AXWrapperSupport
 				}
 				else
 				{
-					if(oFields[i].FieldType.IsEnum)
+					if(oFields[i].FieldType.IsEnum || GetPropValueCode(oFields[i].FieldType)=="PropStruct.ToObjectValue")
 					{
 						sw.WriteLine("						this."+(oFields[i]).Name+"=("+oFields[i].FieldType.ToString()+")"+GetPropValueCode(oFields[i].FieldType)+"(v);");
 					}
@@ -1238,9 +1239,8 @@ namespace AXWrapperSupport
 			sw.WriteLine("					default:");
 			if(tp.IsSealed)
 			{
-				// The default case matches methods by name only and takes the first match, so
-				// overloads cannot be told apart. Parameters with no value are passed as
-				// Missing.Value.
+				// The default case matches methods by name and parameter types, so the chosen
+				// overload is run. Parameters with no value are passed as Missing.Value.
 				sw.WriteLine("						System.Type tp = ax.GetType();");
 			}
 			else
@@ -1252,7 +1252,7 @@ namespace AXWrapperSupport
 			sw.WriteLine("						{");
 			sw.WriteLine("							for(int i=0;i<mifs.Length;i++)");
 			sw.WriteLine("							{");
-			sw.WriteLine("								if( mifs[i].Name == objMethods[objAction.nMethodID].MethodName )");
+			sw.WriteLine("								if( mifs[i].Name == objMethods[objAction.nMethodID].MethodName && AXWrapperSupport.WrapperUtil.IsSameParameters(mifs[i],objMethods[objAction.nMethodID]) )");
 			sw.WriteLine("								{");
 			sw.WriteLine("									object[] vs = null;");
 			sw.WriteLine("									System.Reflection.ParameterInfo[] pis = mifs[i].GetParameters();");
@@ -1401,8 +1401,8 @@ namespace AXWrapperSupport
 			sw.WriteLine("		public string DistributionFiles()");
 			sw.WriteLine("		{");
 			sSupport="";
-			// Support file paths are joined with ';'. For example, a.dll and b.dll give
-			// "a.dll;b.dll". A null array gives an empty string.
+			// Support file paths are joined with ',', as every performer lists them. For example,
+			// a.dll and b.dll give "a.dll,b.dll". A null array gives an empty string.
 			if(supportFiles!=null)
 			{
 				for(i=0;i<supportFiles.Length;i++)
@@ -1413,7 +1413,7 @@ namespace AXWrapperSupport
 					}
 					else
 					{
-						sSupport += ";";
+						sSupport += ",";
 						sSupport += supportFiles[i];
 					}
 				}
@@ -1427,6 +1427,21 @@ namespace AXWrapperSupport
 			sw.Close();
 			return DialogResult.OK;
 			#endregion
+		}
+		/// <summary>
+		/// True when mif takes the parameters m was defined with (each described by its type name).
+		/// </summary>
+		public static bool IsSameParameters(MethodInfo mif, clsMethod m)
+		{
+			ParameterInfo[] pis = mif.GetParameters();
+			if(pis.Length != m.ParamCount)
+				return false;
+			for(int i=0;i<pis.Length;i++)
+			{
+				if(pis[i].ParameterType.ToString() != m.GetParameterDesc(i))
+					return false;
+			}
+			return true;
 		}
 	}//public class WrapperUtil
 }//AXWrapperSupport

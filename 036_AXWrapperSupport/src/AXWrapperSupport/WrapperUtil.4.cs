@@ -41,7 +41,8 @@ namespace AXWrapperSupport
 			// nEventCount and nMethodCount become array sizes in the generated code,
 			// nEventValueIndex picks the property slot replaced by EventData, and nVisibleIndex is
 			// where the generated switch cases start.
-			ChooseAttributes(null,tp,true,out nVisibleIndex,out nEventValueIndex,out Props,out CountProps,out PropsByIndex,out Fields,out CountFields,out Events,out EventsDef,out nEventCount,out nMethodCount,out methods,out methodsDef, null);
+			if(ChooseAttributes(null,tp,true,out nVisibleIndex,out nEventValueIndex,out Props,out CountProps,out PropsByIndex,out Fields,out CountFields,out Events,out EventsDef,out nEventCount,out nMethodCount,out methods,out methodsDef, null)!=DialogResult.OK)
+				return;
 			string eventParamNames="";
 			string eventDescs="";
 			string eventGetValues="";
@@ -917,9 +918,9 @@ namespace AXWrapperSupport
 			fr.WriteLine("\t\t\t\t\t\t{");
 			fr.WriteLine("\t\t\t\t\t\t\tfor(int i=0;i<mifs.Length;i++)");
 			fr.WriteLine("\t\t\t\t\t\t\t{");
-			// Only the name is compared, so the first method returned by GetMethods with that name
-			// is invoked and the loop stops there.
-			fr.WriteLine("\t\t\t\t\t\t\t\tif( mifs[i].Name == objMethods[objAction.nMethodID].MethodName )");
+			// The name and the parameter types are compared, so the chosen overload is invoked and
+			// the loop stops there.
+			fr.WriteLine("\t\t\t\t\t\t\t\tif( mifs[i].Name == objMethods[objAction.nMethodID].MethodName && AXWrapperSupport.WrapperUtil.IsSameParameters(mifs[i],objMethods[objAction.nMethodID]) )");
 			fr.WriteLine("\t\t\t\t\t\t\t\t{");
 			fr.WriteLine("\t\t\t\t\t\t\t\t\tobject[] vs = null;");
 			fr.WriteLine("\t\t\t\t\t\t\t\t\tSystem.Reflection.ParameterInfo[] pis = mifs[i].GetParameters();");

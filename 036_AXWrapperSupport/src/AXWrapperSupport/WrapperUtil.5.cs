@@ -28,7 +28,7 @@ namespace AXWrapperSupport
             int nTotalMethods;
             MethodInfo[] ifoMethods = null;
             MethodInfo[] ifoMethodBuilder = null;
-            ChooseAttributes(
+            if(ChooseAttributes(
                 null,
                 tp,
                 false,
@@ -45,7 +45,8 @@ namespace AXWrapperSupport
                 out nTotalMethods,
                 out ifoMethods,
                 out ifoMethodBuilder,
-                null);
+                null)!=System.Windows.Forms.DialogResult.OK)
+                return;
             string str1 = "";
             string str2 = "";
             string str3 = "";
@@ -888,14 +889,14 @@ namespace AXWrapperSupport
 
             sw.WriteLine("\t\t\t\t\tdefault:");
             // This is the wrapped base type, not the generated one. Its methods are searched by
-            // name, and the first overload found is invoked.
+            // name and parameter types, and the chosen overload is invoked.
             sw.WriteLine("\t\t\t\t\t\tSystem.Type tp = typeof("+tp.ToString()+");");
             sw.WriteLine("\t\t\t\t\t\tSystem.Reflection.MethodInfo[] mifs = tp.GetMethods ();");
             sw.WriteLine("\t\t\t\t\t\tif( mifs != null )");
             sw.WriteLine("\t\t\t\t\t\t{");
             sw.WriteLine("\t\t\t\t\t\t\tfor(int i=0;i<mifs.Length;i++)");
             sw.WriteLine("\t\t\t\t\t\t\t{");
-            sw.WriteLine("\t\t\t\t\t\t\t\tif( mifs[i].Name == objMethods[objAction.nMethodID].MethodName )");
+            sw.WriteLine("\t\t\t\t\t\t\t\tif( mifs[i].Name == objMethods[objAction.nMethodID].MethodName && AXWrapperSupport.WrapperUtil.IsSameParameters(mifs[i],objMethods[objAction.nMethodID]) )");
             sw.WriteLine("\t\t\t\t\t\t\t\t{");
             sw.WriteLine("\t\t\t\t\t\t\t\t\tobject[] vs = null;");
             sw.WriteLine("\t\t\t\t\t\t\t\t\tSystem.Reflection.ParameterInfo[] pis = mifs[i].GetParameters();");

@@ -8,7 +8,7 @@ using CyvoLix;
 
 namespace AXWrapperSupport
 {
-	public class WrapperUtil
+	public partial class WrapperUtil
 	{
 		/// <summary>
 		/// Writes a complete C# source file for a wrapper class around tp. The wrapper holds one tp
@@ -34,7 +34,7 @@ namespace AXWrapperSupport
 			// The counts and arrays that ChooseAttributes returns decide every index emitted
 			// below. Properties come first, then fields at offset nExtraPropertyCount, then
 			// events, then methods at offset 2.
-			ChooseAttributes(
+			if(ChooseAttributes(
 				null,
 				tp,
 				false,
@@ -51,7 +51,8 @@ namespace AXWrapperSupport
 				out nMethodCount,
 				out methods,
 				out extraMethods,
-				null);
+				null)!=DialogResult.OK)
+				return;
 			
 			string sEventCode = "";
 			string sEventDefCode = "";
@@ -669,8 +670,7 @@ namespace AXWrapperSupport
 						if( parms != null )
 							nParms = parms.Length;
 						// The method name is used both as the display name and as the description.
-						// DO later matches by this name, so overloads with the same name all lead
-						// to the first match that reflection returns.
+						// DO later matches by this name and the parameter type names.
 						sw.WriteLine("			objMethods["+(im+2).ToString()+"]= new clsMethod(\""+methods[im].Name+"\",\""+methods[im].Name+"\","+(im+2).ToString()+","+nParms.ToString()+");");
 						for(int ip=0;ip<nParms;ip++)
 						{
@@ -843,7 +843,7 @@ namespace AXWrapperSupport
 				sw.WriteLine("						{");
 				sw.WriteLine("							for(int i=0;i<mifs.Length;i++)");
 				sw.WriteLine("							{");
-				sw.WriteLine("								if( mifs[i].Name == objMethods[objAction.nMethodID].MethodName )");
+				sw.WriteLine("								if( mifs[i].Name == objMethods[objAction.nMethodID].MethodName && AXWrapperSupport.WrapperUtil.IsSameParameters(mifs[i],objMethods[objAction.nMethodID]) )");
 				sw.WriteLine("								{");
 				sw.WriteLine("									object[] vs = null;");
 				sw.WriteLine("									System.Reflection.ParameterInfo[] pis = mifs[i].GetParameters();");

@@ -8,7 +8,7 @@ namespace AXWrapperSupport
     ///@class WrapperUtil
     ///Provide basic Compile function.
     /// </summary>
-    public class WrapperUtil
+    public partial class WrapperUtil
     {
         /// <summary>
         /// Used To:
@@ -59,9 +59,9 @@ namespace AXWrapperSupport
                 sNames[0] = sFile;
 
                 
-                refs[0] = "System.DLL";
-                refs[1] = "System.Windows.Forms.DLL";
-                refs[2] = "System.Drawing.DLL";
+                refs[0] = "System.dll";
+                refs[1] = "System.Windows.Forms.dll";
+                refs[2] = "System.Drawing.dll";
                 refs[3] = Path.Combine( sLink, "WrapperSupport.dll" );
                 refs[4] = Path.Combine( sLink, "CyvoLix.dll" );
 
@@ -73,17 +73,17 @@ namespace AXWrapperSupport
                 
                 try
                 {
-                    System.Collections.Specialized.ListDictionary props = new System.Collections.Specialized.ListDictionary();
-                    props.Add( "target", "library");
+                    // CodeDom's C# compiler (mcs under Mono): Mono's Microsoft.CSharp.Compiler
+                    // (cscompmgd) hands the debug flag to mcs as /debug:False and reports none of its errors.
+                    System.CodeDom.Compiler.CompilerParameters props = new System.CodeDom.Compiler.CompilerParameters( refs, sFileDLL, debug );
+                    props.GenerateExecutable = false;
 
-                    props.Add( "debug", debug );
-
-                    Microsoft.CSharp.CompilerError[] errs =  Microsoft.CSharp.Compiler.Compile( sCodes, sNames, sFileDLL, refs, props );
+                    System.CodeDom.Compiler.CompilerErrorCollection errs = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource( props, sCodes ).Errors;
 
                     if( errs != null )
                     {
                         string ss = "";
-                        if( errs.Length == 0 )
+                        if( !errs.HasErrors )
                         {
                             ss = "OK";
                             ret = true;
@@ -93,11 +93,12 @@ namespace AXWrapperSupport
                             ss = "Failed. ";
                             // Each error is written on its own line with its message, source file
                             // and line number.
-                            for( int i = 0; i < errs.Length; ++i )
+                            for( int i = 0; i < errs.Count; ++i )
                             {
-                                ss = ss + errs[i].ErrorMessage 
-                                    + " " + errs[i].SourceFile 
-                                    + " line:" + errs[i].SourceLine + "\r\n";
+                                if( !errs[i].IsWarning )
+                                    ss = ss + errs[i].ErrorText 
+                                        + " " + errs[i].FileName 
+                                        + " line:" + errs[i].Line + "\r\n";
                             }
                         }
                         sMsg = ss;

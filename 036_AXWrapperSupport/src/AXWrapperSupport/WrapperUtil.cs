@@ -14,7 +14,7 @@ namespace AXWrapperSupport
 	/// They build dotted value names such as "Font" or "Bounds.X" so the design tool can save,
 	/// restore, copy and serialize nested values.
 	/// </summary>
-	public class WrapperUtil
+	public partial class WrapperUtil
 	{
 		public WrapperUtil()
 		{
@@ -366,8 +366,6 @@ namespace AXWrapperSupport
 				return "clsEPcolorDesc";
 			if(tp.Equals(typeof(DateTime)))
 				return "clsPropertyDesc";
-			if(tp.IsValueType)
-				return "clsPropertyDesc";
 			if(tp.Equals(typeof(Font)))
 				return "clsPropFontDesc";
 			if(tp.Equals(typeof(Image)))
@@ -382,6 +380,8 @@ namespace AXWrapperSupport
 				return "clsPropCursorDesc";
 			if(tp.Equals(typeof(Rectangle)))
 				return "clsPropRectDesc";
+			if(tp.IsValueType)
+				return "clsPropertyDesc";
 
 			return "PropStructDesc";
 		}
@@ -542,9 +542,9 @@ namespace AXWrapperSupport
 			}
 			if(IsBaseType(tp))
 			{
-				// ListDictionary.Add throws ArgumentException if the key already exists, so ld
-				// must not already hold entries under this name.
-				ld.Add(name,val);
+				// The entry may be there already (made by CreateValueNames or an earlier event), so
+				// it is replaced.
+				ld[name] = val;
 				return;
 			}
 			int i,j;
