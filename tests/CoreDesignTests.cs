@@ -8,10 +8,6 @@ using System.Windows.Forms;
 using CyvoLix;
 using Xunit;
 
-// The designer tests drive windows with the real mouse and keyboard, and the core's globals are
-// static: no two tests run at the same time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace EP.Tests
 {
 	/// <summary>
