@@ -395,6 +395,7 @@ namespace EP
 				page.EnterDesignMode(null, new clsFormGrid());
 			clsAppGlobals.frmActive = page;
 			clsAppGlobals.ShowNonModule(page);
+			page.OnShow();
 			clsEPDesignTools.showToolbox(this, EventArgs.Empty);
 			clsEPDesignTools.setPropertyWindow(page, true);
 			clsEPDesignTools.showPropertyWindow();
@@ -408,6 +409,7 @@ namespace EP
 			setRunMode(true);
 			EPForm page = GetPage(id);
 			clsAppGlobals.ShowNonModule(page);
+			page.OnShow();
 			return page;
 		}
 		/// <summary>
