@@ -22,6 +22,9 @@ namespace EP.Tests
 
 		public CoreDesignTests()
 		{
+			// windows that earlier tests left open must not lie over the page the mouse clicks on
+			foreach (Form f in new List<Form>(System.Linq.Enumerable.OfType<Form>(Application.OpenForms)))
+				f.Close();
 			clsAppGlobals.RunMode = false;
 			clsAppGlobals.OnNotifyInfo = delegate (object s, string info, string msg) { errors.Add(info); };
 			boxType = FRMToolbox.Types[FRMToolbox.Types.AddAssembly(typeof(DesignBox).Assembly)].Types[0];

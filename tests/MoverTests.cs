@@ -188,6 +188,10 @@ namespace EP.Tests
 			}
 			finally
 			{
+				// the pages the program opened stay open after its main window in a test process
+				foreach (Form page in new System.Collections.Generic.List<Form>(System.Linq.Enumerable.OfType<Form>(Application.OpenForms)))
+					if (page is EPForm)
+						page.Close();
 				f.Close();
 				f.Dispose();
 				clsTask.OnExecuteTask = clsTask.ExecuteTask;
