@@ -8,21 +8,22 @@ namespace CyvoLix
 	/// The KeyPress event of a performer: one general event for every key, plus one event per key
 	/// code, created when first asked for. A per-key event has the ID BaseEventID + key code.
 	/// </summary>
-	public class KeyEvents : IEvent, ICloneable
+	public class KeyEvents : clsEPEvent, ICloneable
 	{
-		private clsEPBaseEvent objEvent;
-		private EPKeyEventArgs args = new EPKeyEventArgs();
 		private int nBaseEventID = 1000;
 		private Hashtable keyEvents = new Hashtable();
 
 		public KeyEvents(int ID0)
+			: this(new clsEPBaseEvent(ID0))
 		{
-			objEvent = new clsEPBaseEvent(ID0);
+		}
+		private KeyEvents(clsEPBaseEvent e)
+			: base(e, new EPKeyEventArgs())
+		{
 		}
 		object ICloneable.Clone()
 		{
-			KeyEvents ev = new KeyEvents(0);
-			ev.objEvent = (clsEPBaseEvent)((ICloneable)objEvent).Clone();
+			KeyEvents ev = new KeyEvents((clsEPBaseEvent)((ICloneable)getBaseEvent()).Clone());
 			ev.nBaseEventID = nBaseEventID;
 			foreach (DictionaryEntry de in keyEvents)
 				ev.keyEvents[de.Key] = ((ICloneable)de.Value).Clone();
@@ -93,6 +94,7 @@ namespace CyvoLix
 		/// </summary>
 		public void epHandler(object sender, KeyEventArgs e)
 		{
+			clsEPBaseEvent objEvent = getBaseEvent();
 			if (objEvent.EPEvent == null && !(clsAppGlobals.RunMode && objEvent.hasHandler()))
 				return;
 			EPKeyEventArgs ea = new EPKeyEventArgs();
@@ -104,34 +106,7 @@ namespace CyvoLix
 				ea.setParameter(3, e.Shift);
 			}
 			ea.e = e;
-			if (objEvent.EPEvent != null)
-				objEvent.EPEvent(sender, ea);
-			if (clsAppGlobals.RunMode)
-				objEvent.FireEvent(sender, ea);
-		}
-		public int ID
-		{
-			get { return objEvent.ID; }
-		}
-		public clsEPBaseEvent getBaseEvent()
-		{
-			return objEvent;
-		}
-		public EPSTDEventArgs getArgs()
-		{
-			return args;
-		}
-		public bool hasHandler()
-		{
-			return objEvent.hasHandler();
-		}
-		public string handlerName()
-		{
-			return objEvent.EventHandlerName;
-		}
-		public void ClearHandler()
-		{
-			objEvent.setTask(null);
+			base.epHandler(sender, ea);
 		}
 	}
 }

@@ -42,29 +42,27 @@ namespace CyvoLix
 	/// A mouse event (down, move or up) of a performer. The designer's plugged handlers receive
 	/// an EPMouseEventArgs; in run mode the assigned task runs with it.
 	/// </summary>
-	public class clsEPMouseEvent : IEvent, ICloneable
+	public class clsEPMouseEvent : clsEPEvent, ICloneable
 	{
 		public const int MOUSEDOWN = 0;
 		public const int MOUSEMOVE = 1;
 		public const int MOUSEUP = 2;
-		private clsEPBaseEvent objEvent;
-		private EPMouseEventArgs args = new EPMouseEventArgs();
 
 		public clsEPMouseEvent(int ID0)
+			: base(new clsEPBaseEvent(ID0), new EPMouseEventArgs())
 		{
-			objEvent = new clsEPBaseEvent(ID0);
 		}
 		public clsEPMouseEvent(clsEPBaseEvent e, EPMouseEventArgs a)
+			: base(e, a)
 		{
-			objEvent = e;
-			args = a;
 		}
 		object ICloneable.Clone()
 		{
-			return new clsEPMouseEvent((clsEPBaseEvent)((ICloneable)objEvent).Clone(), (EPMouseEventArgs)args.Clone2());
+			return new clsEPMouseEvent((clsEPBaseEvent)((ICloneable)getBaseEvent()).Clone(), (EPMouseEventArgs)getArgs().Clone2());
 		}
 		public void epMouseHandler(object sender, MouseEventArgs e)
 		{
+			clsEPBaseEvent objEvent = getBaseEvent();
 			if (objEvent.EPEvent == null && !(clsAppGlobals.RunMode && objEvent.hasHandler()))
 				return;
 			EPMouseEventArgs ea = new EPMouseEventArgs();
@@ -72,34 +70,7 @@ namespace CyvoLix
 			ea.setParameter(1, e.X);
 			ea.setParameter(2, e.Y);
 			ea.e = e;
-			if (objEvent.EPEvent != null)
-				objEvent.EPEvent(sender, ea);
-			if (clsAppGlobals.RunMode)
-				objEvent.FireEvent(sender, ea);
-		}
-		public int ID
-		{
-			get { return objEvent.ID; }
-		}
-		public clsEPBaseEvent getBaseEvent()
-		{
-			return objEvent;
-		}
-		public EPSTDEventArgs getArgs()
-		{
-			return args;
-		}
-		public bool hasHandler()
-		{
-			return objEvent.hasHandler();
-		}
-		public string handlerName()
-		{
-			return objEvent.EventHandlerName;
-		}
-		public void ClearHandler()
-		{
-			objEvent.setTask(null);
+			epHandler(sender, ea);
 		}
 	}
 }

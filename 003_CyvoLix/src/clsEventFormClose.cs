@@ -35,57 +35,28 @@ namespace CyvoLix
 	/// The Closing event of a page. The task runs with a Cancel parameter that starts as the
 	/// framework's value; whatever the task leaves in it is copied back to CancelEventArgs.Cancel.
 	/// </summary>
-	public class clsEventFormClose : IEvent, ICloneable
+	public class clsEventFormClose : clsEPEvent, ICloneable
 	{
-		private clsEPBaseEvent objEvent;
-		private EPFormCloseEventArgs args = new EPFormCloseEventArgs();
-
 		public clsEventFormClose(int ID0)
+			: base(new clsEPBaseEvent(ID0), new EPFormCloseEventArgs())
 		{
-			objEvent = new clsEPBaseEvent(ID0);
+		}
+		private clsEventFormClose(clsEPBaseEvent e, EPFormCloseEventArgs a)
+			: base(e, a)
+		{
 		}
 		object ICloneable.Clone()
 		{
-			clsEventFormClose ev = new clsEventFormClose(0);
-			ev.objEvent = (clsEPBaseEvent)((ICloneable)objEvent).Clone();
-			ev.args = (EPFormCloseEventArgs)args.Clone2();
-			return ev;
+			return new clsEventFormClose((clsEPBaseEvent)((ICloneable)getBaseEvent()).Clone(), (EPFormCloseEventArgs)getArgs().Clone2());
 		}
 		public void epHandler(object sender, CancelEventArgs e)
 		{
 			EPFormCloseEventArgs ea = new EPFormCloseEventArgs();
 			ea.setParameter(0, e != null && e.Cancel);
 			ea.e = e;
-			if (objEvent.EPEvent != null)
-				objEvent.EPEvent(sender, ea);
-			if (clsAppGlobals.RunMode)
-				objEvent.FireEvent(sender, ea);
+			base.epHandler(sender, ea);
 			if (e != null)
 				e.Cancel = clsProperty.ToBool(ea[0].getCoreValue());
-		}
-		public int ID
-		{
-			get { return objEvent.ID; }
-		}
-		public clsEPBaseEvent getBaseEvent()
-		{
-			return objEvent;
-		}
-		public EPSTDEventArgs getArgs()
-		{
-			return args;
-		}
-		public bool hasHandler()
-		{
-			return objEvent.hasHandler();
-		}
-		public string handlerName()
-		{
-			return objEvent.EventHandlerName;
-		}
-		public void ClearHandler()
-		{
-			objEvent.setTask(null);
 		}
 	}
 }
