@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using CyvoLix;
+using EPFlash;
+using EPQuartz;
 using Microsoft.Win32;
 using ValroRel;
 using Xunit;
@@ -18,7 +20,7 @@ namespace EP.Tests
 	{
 		readonly string dir = Path.Combine(Path.GetTempPath(), "ep-" + Guid.NewGuid().ToString("N"));
 		readonly frmMain f;
-		const int W_Filename = 1;
+		const int W_Filename = 1, F_ScaleMode = 12, Q_Filename = 1, Q_Duration = 8, Q_Loop = 11;
 
 		public EPProgramTests()
 		{
@@ -173,21 +175,37 @@ namespace EP.Tests
 		[Fact]
 		public void PagesPerformersAndValuesComeBackAfterSaveAndReopen()
 		{
+			FRMToolbox.Types.AddAssembly(typeof(clsEPFlash).Assembly);
+			FRMToolbox.Types.AddAssembly(typeof(clsEPQuartz).Assembly);
 			Click(f.Menu, "&New page");
 			EPForm page = clsAppGlobals.frmActive;
+			int id = ((Iepid)page).ID;
 			IPerformer w = Put(typeof(TextFileWriter));
 			IPerformer s = Put(typeof(EPString));
+			IPerformer fl = Put(typeof(clsEPFlash));
+			IPerformer q = Put(typeof(clsEPQuartz));
 			w.setProperty(W_Filename, null, Path.Combine(dir, "out.txt"));
 			((IProperties)page).setProperty(EPForm.ID_Text, null, "Hello");
+			fl.setProperty(F_ScaleMode, null, 2);
+			string midi = EPQuartzTests.Midi(dir);
+			q.setProperty(Q_Filename, null, midi);
+			q.setProperty(Q_Loop, null, true);
 			Click(f.Menu, "&Save project");
 			f.CloseProject();
 			f.OpenProject(Path.Combine(dir, "p.eprj"));
 
-			EPForm p2 = f.GetPage(((Iepid)page).ID);
+			EPForm p2 = f.GetPage(id);
 			Assert.NotSame(page, p2);
 			Assert.Equal("Hello", ((IProperties)p2).getProperty(EPForm.ID_Text, null));
 			Assert.Equal(Path.Combine(dir, "out.txt"), p2.FindComponentByID(w.ID).getProperty(W_Filename, null));
 			Assert.IsType<EPString>(p2.FindComponentByID(s.ID));
+			Assert.Equal(2, p2.FindComponentByID(fl.ID).getProperty(F_ScaleMode, null));
+			Assert.Equal(true, p2.FindComponentByID(q.ID).getProperty(Q_Loop, null));
+			// Page > Run: the player opens its file, whose length is read from its events
+			EPForm run = f.RunPage(id);
+			Assert.Equal(midi, run.FindComponentByID(q.ID).getProperty(Q_Filename, null));
+			Assert.Equal(1.25, run.FindComponentByID(q.ID).getProperty(Q_Duration, null));
+			f.DesignPage(id);
 		}
 	
 		[Fact]

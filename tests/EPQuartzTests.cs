@@ -75,6 +75,26 @@ namespace EP.Tests
 				w.Write(v);
 			return File("v.avi", m.ToArray());
 		}
+		/// <summary>
+		/// A MIDI file of 1.25 s, 480 ticks a quarter note: its first track sets a tempo of a second a
+		/// quarter, at tick 480 one of a quarter of a second; the last note of the second track (in
+		/// running status) ends at tick 960.
+		/// </summary>
+		internal static string Midi(string dir)
+		{
+			MemoryStream m = new MemoryStream();
+			m.Write(new byte[] { (byte)'M', (byte)'T', (byte)'h', (byte)'d', 0, 0, 0, 6, 0, 1, 0, 2, 1, 0xE0 }, 0, 14);
+			foreach (byte[] t in new[] {
+				new byte[] { 0, 0xFF, 0x51, 3, 0x0F, 0x42, 0x40, 0x83, 0x60, 0xFF, 0x51, 3, 0x03, 0xD0, 0x90, 0, 0xFF, 0x2F, 0 },
+				new byte[] { 0, 0x90, 0x3C, 0x40, 0x83, 0x60, 0x3E, 0x40, 0x83, 0x60, 0x3C, 0, 0, 0xFF, 0x2F, 0 } })
+			{
+				m.Write(new byte[] { (byte)'M', (byte)'T', (byte)'r', (byte)'k', 0, 0, 0, (byte)t.Length }, 0, 8);
+				m.Write(t, 0, t.Length);
+			}
+			string f = Path.Combine(dir, "m.mid");
+			System.IO.File.WriteAllBytes(f, m.ToArray());
+			return f;
+		}
 		static double Pos(IPerformer q)
 		{
 			return (double)q.getProperty(P_CurPos, null);
@@ -119,7 +139,7 @@ namespace EP.Tests
 			Assert.Single(fired);
 
 			q.setProperty(P_AutoPlay, null, true);
-			ValroRelTests.Run(q, M_Open, File("m.mid", new byte[] { (byte)'M', (byte)'T', (byte)'h', (byte)'d', 0, 0, 0, 6, 0, 0, 0, 1, 0, 96 }));
+			ValroRelTests.Run(q, M_Open, Midi(dir));
 			Pump(150, () => false);
 			Assert.True(Pos(q) > 0);
 			ValroRelTests.Run(q, M_Stop);

@@ -1191,6 +1191,38 @@ namespace EPFlash
             info.AddValue("zorder", clsProperty.ToInt(propDescs[ID_ZOrder].objProperty.getCoreValue()));
 
         }
+        protected clsEPFlash(SerializationInfo info, StreamingContext context)
+        {
+            Init();
+            try
+            {
+                short ver = info.GetInt16("VER");
+                if (ver == VERSION)
+                {
+                    nID = info.GetInt32("ID");
+                    sName = info.GetString("Name");
+                    this.Left = info.GetInt32("Left");
+                    this.Top = info.GetInt32("Top");
+                    this.Width = info.GetInt32("Width");
+                    this.Height = info.GetInt32("Height");
+                    propDescs[ID_Visible].objProperty.setProperty(info.GetBoolean("Visible"));
+                    propDescs[ID_Enabled].objProperty.setProperty(info.GetBoolean("enable"));
+                    this.TabIndex = info.GetInt32("tabOrder");
+                    propDescs[ID_AlignMode].objProperty.setProperty(info.GetInt32("align"));
+                    propDescs[ID_BGColor].objProperty = (clsEPcolor)info.GetValue("bgcolor", typeof(clsEPcolor));
+                    propDescs[ID_Loop].objProperty.setProperty(info.GetBoolean("loop"));
+                    propDescs[ID_ScaleMode].objProperty.setProperty(info.GetInt32("scalemode"));
+                    propDescs[ID_Filename].objProperty = (clsPropFile)info.GetValue("f", typeof(clsPropFile));
+                    propDescs[ID_DataBind].objProperty.setProperty(info.GetValue("db", typeof(DataBind)));
+                    propDescs[ID_ZOrder].objProperty.setProperty(info.GetInt32("zorder"));
+                }
+            }
+            catch (Exception ex)
+            {
+                clsAppGlobals.NotifyException(this, ex);
+            }
+            clsProperty.AssignOwner(this);
+        }
         #endregion
 
         #region UIResources

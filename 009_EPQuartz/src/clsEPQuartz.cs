@@ -229,6 +229,34 @@ namespace EPQuartz {
       }
     }
 
+    protected clsEPQuartz(SerializationInfo info, StreamingContext context)
+    {
+      this.Init();
+      try
+      {
+        if (info.GetInt16("VER") == VERSION)
+        {
+          this.nID = info.GetInt32("ID");
+          ((Iepid) this).InstanceName = info.GetString("Name");
+          this.propDescs[1].objProperty = (CyvoLix.clsPropFile) info.GetValue("f", typeof(CyvoLix.clsPropFile));
+          this.propDescs[2].objProperty = (CyvoLix.clsPropPerformer) info.GetValue("vw", typeof(CyvoLix.clsPropPerformer));
+          this.propDescs[3].objProperty = (CyvoLix.clsPropTextAlign) info.GetValue("va", typeof(CyvoLix.clsPropTextAlign));
+          this.propDescs[4].objProperty = (CyvoLix.clsPropPoint) info.GetValue("vp", typeof(CyvoLix.clsPropPoint));
+          this.propDescs[5].objProperty.setProperty(info.GetBoolean("mp"));
+          this.propDescs[6].objProperty = (CyvoLix.clsPropSize) info.GetValue("vs", typeof(CyvoLix.clsPropSize));
+          this.propDescs[7].objProperty.setProperty(info.GetBoolean("ms"));
+          this.propDescs[10].objProperty.setProperty(info.GetBoolean("ap"));
+          this.propDescs[11].objProperty.setProperty(info.GetBoolean("lp"));
+          this.propDescs[12].objProperty.setProperty(info.GetValue("db", typeof(CyvoLix.DataBind)));
+        }
+      }
+      catch (Exception ex)
+      {
+        clsAppGlobals.NotifyException(this, ex);
+      }
+      CyvoLix.clsProperty.AssignOwner(this);
+    }
+
     #region IPerformer Members
 
     short CyvoLix.IPerformer.Version

@@ -1,12 +1,14 @@
 // Stand-in for DirectShow's filter graph manager (quartz.dll, FilgraphManager), which Mono lacks: the
 // members clsQz calls. RenderFile reads the length of the file from its header (a WAV's data size
-// over its byte rate; an AVI's frame time times its frame count, and its picture size); a MIDI file,
-// whose header holds no length, gets a fixed one; any other file is refused as DirectShow refuses it.
+// over its byte rate; an AVI's frame time times its frame count, and its picture size), and the length
+// of a MIDI file from its events (the tick of the last one, in seconds by the header's division and
+// the tempo events); any other file is refused as DirectShow refuses it.
 // The position moves with time while the graph runs and stops at the end. A video file gets a video
 // window, a plain control that takes the place the caller gives it in its owner window and shows a
 // placeholder; for a file without video the video-window members fail with E_NOINTERFACE, as they do
 // in DirectShow.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
@@ -45,7 +47,6 @@ namespace QuartzTypeLib
 	{
 		const int E_NOINTERFACE = unchecked((int)0x80004002);
 		const int VFW_E_UNKNOWN_FILE_TYPE = unchecked((int)0x80040240);
-		const double MidiLength = 10;
 		readonly object sync = new object();
 		readonly Stopwatch clock = new Stopwatch();
 		double duration = 0;
@@ -81,9 +82,72 @@ namespace QuartzTypeLib
 				window = new VideoWindowControl(Path.GetFileName(strFilename));
 			}
 			else if (sig.StartsWith("MThd"))
-				duration = MidiLength;
+				duration = MidiLength(File.ReadAllBytes(strFilename));
 			else
 				throw new COMException("Cannot play back the file. The format is not supported.", VFW_E_UNKNOWN_FILE_TYPE);
+		}
+		/// <summary>
+		/// The time of the last event of any track: its tick in seconds, at 500000 microseconds a
+		/// quarter note until a tempo event (FF 51) sets another, or at the frames a second and
+		/// ticks a frame of an SMPTE division.
+		/// </summary>
+		static double MidiLength(byte[] b)
+		{
+			int division = b[12] << 8 | b[13];
+			SortedList<long, int> tempos = new SortedList<long, int>();
+			long end = 0;
+			for (int pos = 8 + BigEndian(b, 4); pos + 8 <= b.Length; pos += 8 + BigEndian(b, pos + 4))
+			{
+				if (Encoding.ASCII.GetString(b, pos, 4) != "MTrk")
+					continue;
+				int i = pos + 8, stop = Math.Min(b.Length, i + BigEndian(b, pos + 4)), status = 0;
+				long tick = 0;
+				while (i < stop)
+				{
+					tick += VarLen(b, ref i);
+					if (b[i] >= 0x80)
+						status = b[i++];
+					if (status == 0xFF)
+					{
+						int type = b[i++];
+						int n = VarLen(b, ref i);
+						if (type == 0x51 && n == 3)
+							tempos[tick] = b[i] << 16 | b[i + 1] << 8 | b[i + 2];
+						i += n;
+					}
+					else if (status == 0xF0 || status == 0xF7)
+						i += VarLen(b, ref i);
+					else
+						i += (status & 0xE0) == 0xC0 ? 1 : 2;
+				}
+				end = Math.Max(end, tick);
+			}
+			if ((division & 0x8000) != 0)
+				return end / (double)(256 - b[12]) / b[13];
+			double us = 0;
+			long last = 0;
+			int tempo = 500000;
+			foreach (KeyValuePair<long, int> t in tempos)
+			{
+				if (t.Key >= end)
+					break;
+				us += (double)(t.Key - last) * tempo;
+				last = t.Key;
+				tempo = t.Value;
+			}
+			us += (double)(end - last) * tempo;
+			return us / division / 1e6;
+		}
+		static int BigEndian(byte[] b, int i)
+		{
+			return b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3];
+		}
+		static int VarLen(byte[] b, ref int i)
+		{
+			int v = 0;
+			while (b[i] >= 0x80)
+				v = v << 7 | b[i++] & 0x7F;
+			return v << 7 | b[i++];
 		}
 		static int Find(byte[] h, int n, string id)
 		{
