@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using CyvoLix;
 using EPFlash;
+using EPLogic;
 using EPQuartz;
 using Microsoft.Win32;
 using ValroRel;
@@ -208,6 +209,15 @@ namespace EP.Tests
 			f.DesignPage(id);
 		}
 	
+		[Fact]
+		public void ALogicExpressionsNodeListsItsMethods()
+		{
+			FRMToolbox.Types.AddAssembly(typeof(EPLogicExp).Assembly);
+			Click(f.Menu, "&New page");
+			IPerformer p = Put(typeof(EPLogicExp));
+			Assert.NotNull(MethodNode(clsAppGlobals.frmActive, p, "Evaluate"));
+		}
+
 		[Fact]
 		public void EventOfAPageRunsTheTaskOfItsActionsInRunMode()
 		{

@@ -754,6 +754,8 @@ namespace EPLogic
 		#region constructor
 		static EPLogicExp()
 		{
+			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(EPLogicExp));
+			DefImg = (Image)resources.GetObject("picLogicExp.Image");
 			TYPENAME = "Logic Expression";
 			sDesc = "Evaluates a logic expression of variables, such as A > 5 AND NOT (B = \"x\" OR C).";
 			initPropertyNames();
