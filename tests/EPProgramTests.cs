@@ -9,6 +9,7 @@ using EPLogic;
 using EPQuartz;
 using Microsoft.Win32;
 using ValroRel;
+using WelriRia;
 using Xunit;
 
 namespace EP.Tests
@@ -209,6 +210,21 @@ namespace EP.Tests
 			f.DesignPage(id);
 		}
 	
+		[Fact]
+		public void TablesAndASmartCardArePutOnAPageWithoutAnError()
+		{
+			FRMToolbox.Types.AddAssembly(typeof(SmartCard).Assembly);
+			Click(f.Menu, "&New page");
+			foreach (Type t in new[] { typeof(EPTable), typeof(EPTable), typeof(EPTable), typeof(SmartCard) })
+			{
+				Put(t);
+				Application.DoEvents();
+			}
+			Assert.Equal("", Child<StatusBar>(f).Text);
+			Assert.Equal(3, clsAppGlobals.frmActive.Controls.OfType<EPTable>().Count());
+			Assert.IsType<SmartCard>(clsAppGlobals.frmActive.Children.Single());
+		}
+
 		[Fact]
 		public void ALogicExpressionsNodeListsItsMethods()
 		{

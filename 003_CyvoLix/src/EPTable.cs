@@ -270,6 +270,15 @@ namespace CyvoLix
 			if (ds != null && CurrentRowIndex != nRow)
 				setRow(CurrentRowIndex);
 		}
+		/// <summary>
+		/// Mono's DataGrid ends the edit of its list as it loses the focus, and a grid with no
+		/// DataSource has no list: it then has nothing to end.
+		/// </summary>
+		protected override void OnLeave(EventArgs e)
+		{
+			if (ListManager != null)
+				base.OnLeave(e);
+		}
 
 		#region IProperties
 		public int Count

@@ -795,7 +795,8 @@ namespace WelriRia
 
 		/// <summary>
 		/// Reading indexes 8, 9 and 12 overwrites the stored value from the card every time, so a
-		/// read touches the reader. Card units are divided back by fRate: 350 units at 700 shows as
+		/// read touches the reader; before setDefault or OnDeserialize there is no card and 9 and 12
+		/// keep their values. Card units are divided back by fRate: 350 units at 700 shows as
 		/// 0.5.
 		/// </summary>
 		clsPropertyDesc IProperties.this[int index]
@@ -813,10 +814,12 @@ namespace WelriRia
 							result.objProperty.setProperty(curValue);
 							break;
 						case 9://total value
+							if (card==null) break;
 							double totalValue=card.objConfig.ValueCollected/fRate;
 							result.objProperty.setProperty(totalValue);
 							break;
 						case 12://current code
+							if (card==null) break;
 							byte addr=clsProperty.ToByte(propDescs[ID_CodeAddr].objProperty.getCoreValue());
 							result.objProperty.setProperty(card.ReadString(addr,4));
 							break;
