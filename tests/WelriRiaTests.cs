@@ -91,7 +91,7 @@ namespace EP.Tests
 		[Fact]
 		public void ChargingTakesTheCardDownToNothing()
 		{
-			Environment.SetEnvironmentVariable("GEMCORE_CARD", "11.12.13.14@5:1404");
+			Environment.SetEnvironmentVariable("GEMCORE_CARD", "11.12.13.14@5:1300");
 			Set(P_MinValue, 1d);
 			Set(P_LowValue, 1.5);
 			Set(P_UsePrice, 1d);
@@ -100,19 +100,20 @@ namespace EP.Tests
 
 			Run(M_CountDown);
 			Pump(() => fired.Contains(202));
-			Assert.Equal(702, Math.Round(Get(P_CurValue) * 21064 / 30));
+			Assert.Equal(598, Math.Round(Get(P_CurValue) * 21064 / 30));
 			GemPlusCard gem = (GemPlusCard)((IProperties)card).getProperty(P_Settings, null);
 			Assert.Equal(Get(P_TotalValue), gem.objConfig.MoneyCollected, 6);
 
 			Set(P_TimePrice, 0.5);
-			Pump(() => Math.Round(Get(P_CurValue) * 21064 / 30) == 351);
+			Pump(() => Math.Round(Get(P_CurValue) * 21064 / 30) == 247);
 			Run(M_Pause);
 			Thread.Sleep(1500);
-			Assert.Equal(351, Math.Round(Get(P_CurValue) * 21064 / 30));
+			Assert.Equal(247, Math.Round(Get(P_CurValue) * 21064 / 30));
 			Run(M_Resume);
 			Pump(() => fired.Contains(203));
 			Assert.Equal(0, Get(P_CurValue));
-			Assert.Equal(2, Get(P_TotalValue), 2);
+			// the last tick of 351 units found 247: the card's 1300 units are collected, no more
+			Assert.Equal(1300 * 30 / 21064.0, Get(P_TotalValue), 3);
 
 			Run(M_Reset);
 			Assert.Equal(0, Get(P_TotalValue));

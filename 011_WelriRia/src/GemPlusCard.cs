@@ -416,8 +416,7 @@ namespace WelriRia
 
         /// <summary>
         /// Reads the card first. An empty card is neither written nor charged. The result never
-        /// goes below zero, and ValueCollected records the amount requested, not the amount
-        /// actually deducted.
+        /// goes below zero, and ValueCollected records the amount actually deducted.
         /// </summary>
         public ushort CountDown(ushort nCountDown)
         {
@@ -426,6 +425,7 @@ namespace WelriRia
             {
                 if (nCount < nCountDown)
                 {
+                    nCountDown = nCount;
                     nCount = 0;
                 }
                 else
@@ -448,6 +448,7 @@ namespace WelriRia
             {
                 if (n < nCountDown)
                 {
+                    nCountDown = n;
                     n = 0;
                 }
                 else
