@@ -92,6 +92,10 @@ namespace EPScanner
 		// property list
 		private CyvoLix.IEPUIDesigner grpOwner = null;
 		private bool bDirty = false;
+		/// <summary>
+		/// The scanner attributes the user set through SetAttributes.
+		/// </summary>
+		private ScannerAttributes objAttributes = new ScannerAttributes();
 		private static CyvoLix.clsMethod[] objMethods;
 		private static string[] EventNames;
 		private static string[] EventDescs;
@@ -548,6 +552,12 @@ namespace EPScanner
 						axImgScan1.StopScan();
 						break;
 					case IDM_SetAttr:
+						dlgScannerAttributes dlg = new dlgScannerAttributes();
+						dlg.LoadData(objAttributes, GetScannerCapability());
+						if (clsAppGlobals.ShowModule(dlg, null) == DialogResult.OK)
+						{
+							objAttributes = dlg.objRet;
+						}
 						break;
 				}
 			}
