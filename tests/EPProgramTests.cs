@@ -4,8 +4,12 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using CyvoLix;
+using EPFlash;
+using EPLogic;
+using EPQuartz;
 using Microsoft.Win32;
 using ValroRel;
+using WelriRia;
 using Xunit;
 
 namespace EP.Tests
@@ -18,7 +22,7 @@ namespace EP.Tests
 	{
 		readonly string dir = Path.Combine(Path.GetTempPath(), "ep-" + Guid.NewGuid().ToString("N"));
 		readonly frmMain f;
-		const int W_Filename = 1;
+		const int W_Filename = 1, F_ScaleMode = 12, Q_Filename = 1, Q_Duration = 8, Q_Loop = 11;
 
 		public EPProgramTests()
 		{
@@ -173,23 +177,63 @@ namespace EP.Tests
 		[Fact]
 		public void PagesPerformersAndValuesComeBackAfterSaveAndReopen()
 		{
+			FRMToolbox.Types.AddAssembly(typeof(clsEPFlash).Assembly);
+			FRMToolbox.Types.AddAssembly(typeof(clsEPQuartz).Assembly);
 			Click(f.Menu, "&New page");
 			EPForm page = clsAppGlobals.frmActive;
+			int id = ((Iepid)page).ID;
 			IPerformer w = Put(typeof(TextFileWriter));
 			IPerformer s = Put(typeof(EPString));
+			IPerformer fl = Put(typeof(clsEPFlash));
+			IPerformer q = Put(typeof(clsEPQuartz));
 			w.setProperty(W_Filename, null, Path.Combine(dir, "out.txt"));
 			((IProperties)page).setProperty(EPForm.ID_Text, null, "Hello");
+			fl.setProperty(F_ScaleMode, null, 2);
+			string midi = EPQuartzTests.Midi(dir);
+			q.setProperty(Q_Filename, null, midi);
+			q.setProperty(Q_Loop, null, true);
 			Click(f.Menu, "&Save project");
 			f.CloseProject();
 			f.OpenProject(Path.Combine(dir, "p.eprj"));
 
-			EPForm p2 = f.GetPage(((Iepid)page).ID);
+			EPForm p2 = f.GetPage(id);
 			Assert.NotSame(page, p2);
 			Assert.Equal("Hello", ((IProperties)p2).getProperty(EPForm.ID_Text, null));
 			Assert.Equal(Path.Combine(dir, "out.txt"), p2.FindComponentByID(w.ID).getProperty(W_Filename, null));
 			Assert.IsType<EPString>(p2.FindComponentByID(s.ID));
+			Assert.Equal(2, p2.FindComponentByID(fl.ID).getProperty(F_ScaleMode, null));
+			Assert.Equal(true, p2.FindComponentByID(q.ID).getProperty(Q_Loop, null));
+			// Page > Run: the player opens its file, whose length is read from its events
+			EPForm run = f.RunPage(id);
+			Assert.Equal(midi, run.FindComponentByID(q.ID).getProperty(Q_Filename, null));
+			Assert.Equal(1.25, run.FindComponentByID(q.ID).getProperty(Q_Duration, null));
+			f.DesignPage(id);
 		}
 	
+		[Fact]
+		public void TablesAndASmartCardArePutOnAPageWithoutAnError()
+		{
+			FRMToolbox.Types.AddAssembly(typeof(SmartCard).Assembly);
+			Click(f.Menu, "&New page");
+			foreach (Type t in new[] { typeof(EPTable), typeof(EPTable), typeof(EPTable), typeof(SmartCard) })
+			{
+				Put(t);
+				Application.DoEvents();
+			}
+			Assert.Equal("", Child<StatusBar>(f).Text);
+			Assert.Equal(3, clsAppGlobals.frmActive.Controls.OfType<EPTable>().Count());
+			Assert.IsType<SmartCard>(clsAppGlobals.frmActive.Children.Single());
+		}
+
+		[Fact]
+		public void ALogicExpressionsNodeListsItsMethods()
+		{
+			FRMToolbox.Types.AddAssembly(typeof(EPLogicExp).Assembly);
+			Click(f.Menu, "&New page");
+			IPerformer p = Put(typeof(EPLogicExp));
+			Assert.NotNull(MethodNode(clsAppGlobals.frmActive, p, "Evaluate"));
+		}
+
 		[Fact]
 		public void EventOfAPageRunsTheTaskOfItsActionsInRunMode()
 		{
