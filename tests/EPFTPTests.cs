@@ -82,10 +82,10 @@ namespace EP.Tests
 	[Collection("clsAppGlobals")]
 	public class EPFTPTests : IDisposable, IClassFixture<FtpServer>
 	{
-		const int P_Port = 9, P_Server = 10, P_User = 12, P_Password = 13, P_SrvFolder = 15, P_Connected = 16,
+		internal const int P_Port = 9, P_Server = 10, P_User = 12, P_Password = 13, P_SrvFolder = 15, P_Connected = 16,
 			P_LastError = 17, P_Files = 18, P_Folders = 19, P_LocalDir = 20, P_WorkFile = 21, P_Succeed = 23,
 			P_FileCount = 24, P_DirCount = 25, P_SelFile = 27, P_SelFolder = 28;
-		const int M_Connect = 2, M_ChangeDir = 4, M_Download = 5, M_DownloadAll = 6, M_Upload = 7, M_UploadAll = 8,
+		internal const int M_Connect = 2, M_ChangeDir = 4, M_Download = 5, M_DownloadAll = 6, M_Upload = 7, M_UploadAll = 8,
 			M_Delete = 9, M_Refresh = 11, M_GoUp = 16, M_CreateDir = 17, M_RemoveDir = 18;
 		const int E_Downloaded = 104, E_AllDownloaded = 105, E_Uploaded = 106, E_AllUploaded = 107,
 			E_SelectChange = 108, E_SelectFile = 109, E_SelectFolder = 110;
@@ -104,6 +104,7 @@ namespace EP.Tests
 			File.WriteAllText(Path.Combine(root, "a.txt"), "ay");
 			File.WriteAllText(Path.Combine(root, "sub", "s.txt"), "ess");
 			Directory.CreateDirectory(local);
+			Libraries.Open();
 			clsAppGlobals.RunMode = true;
 			clsAppGlobals.OnNotifyInfo = delegate (object s, string msg, string title) { errors.Add(msg); };
 			ftp.setProperty(P_Server, null, "127.0.0.1");
@@ -118,6 +119,7 @@ namespace EP.Tests
 			clsAppGlobals.OnNotifyInfo = null;
 			clsAppGlobals.RequestFindPerformer = null;
 			Directory.Delete(local, true);
+			Libraries.Close();
 			Assert.Empty(errors);
 		}
 
@@ -292,6 +294,20 @@ namespace EP.Tests
 			Assert.EndsWith("/sub", (string)Get(P_SrvFolder));
 			Assert.Contains("1:s.txt", Shown());
 			page.Dispose();
+		}
+
+		[Fact]
+		public void DataTransferSendsItsRowsByFtpAndTheReceiverStoresThem()
+		{
+			TransMethod tm = new TransMethod { method = enumDTMethod.FTP, Host = "127.0.0.1", Port = srv.Port, User = "tester", Password = "secret", Folder = Path.GetFileName(root) };
+			using (TransferPage p = new TransferPage(tm, tm))
+			{
+				p.Send();
+				Assert.Single(Directory.GetFiles(root, "Rows_*.xml"));
+				p.Receive();
+				Assert.Equal(new List<string> { "a=1", "b=5" }, p.Received());
+				Assert.Empty(Directory.GetFiles(root, "Rows_*.xml"));
+			}
 		}
 
 		ListViewItem Find(string name)

@@ -38,7 +38,7 @@ namespace EP.Tests
 			clsAppGlobals.OnNotifyInfo = null;
 			Directory.Delete(dir, true);
 		}
-		static void Click(Menu m, string text)
+		internal static void Click(Menu m, string text)
 		{
 			foreach (MenuItem mi in m.MenuItems)
 			{
@@ -85,7 +85,7 @@ namespace EP.Tests
 			};
 			t.Start();
 		}
-		static IPerformer Put(Type tp)
+		internal static IPerformer Put(Type tp)
 		{
 			foreach (clsControlType ct in FRMToolbox.Types.GetAllTypes())
 			{

@@ -4,8 +4,6 @@ using System.Data;
 using System.IO;
 using System.Net;
 using System.Net.Mail;
-using System.Net.Sockets;
-using System.Text;
 using System.Windows.Forms;
 
 namespace CyvoLix
@@ -100,19 +98,22 @@ namespace CyvoLix
 			return tbl;
 		}
 
-		Uri ftpUri(string file)
+		/// <summary>
+		/// The program's FTP client, logged in to Host and in Folder; throws with its message when
+		/// it cannot.
+		/// </summary>
+		clsCSFTP ftp()
 		{
-			string dir = Folder.Replace('\\', '/').Trim('/');
-			return new Uri("ftp://" + Host + (Port > 0 ? ":" + Port.ToString() : "") + "/" + (dir.Length > 0 ? dir + "/" : "") + file);
-		}
-
-		FtpWebRequest ftp(string file, string ftpMethod)
-		{
-			FtpWebRequest r = (FtpWebRequest)WebRequest.Create(ftpUri(file));
-			r.Method = ftpMethod;
-			r.UseBinary = true;
-			r.Credentials = new NetworkCredential(User.Length > 0 ? User : "anonymous", User.Length > 0 ? Password : "anonymous@");
-			return r;
+			clsCSFTP c = new clsCSFTP();
+			c.Port = Port;
+			if (!c.Connect(Host, User.Length > 0 ? User : "anonymous", User.Length > 0 ? Password : "anonymous@", Folder.Replace('\\', '/'))
+				|| c.LastErrorMsg.Length > 0)
+			{
+				string msg = c.LastErrorMsg;
+				c.Disconnect();
+				throw new Exception(msg);
+			}
+			return c;
 		}
 
 		/// <summary>
@@ -131,11 +132,21 @@ namespace CyvoLix
 						return true;
 					case enumDTMethod.FTP:
 					{
-						FtpWebRequest r = ftp(file, WebRequestMethods.Ftp.UploadFile);
-						r.ContentLength = data.Length;
-						using (Stream s = r.GetRequestStream())
-							s.Write(data, 0, data.Length);
-						r.GetResponse().Close();
+						// the client uploads a local file under its own name
+						string tmp = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+						Directory.CreateDirectory(tmp);
+						File.WriteAllBytes(Path.Combine(tmp, file), data);
+						clsCSFTP c = ftp();
+						try
+						{
+							if (!c.putFile(Path.Combine(tmp, file)))
+								throw new Exception(c.LastErrorMsg);
+						}
+						finally
+						{
+							c.Disconnect();
+							Directory.Delete(tmp, true);
+						}
 						return true;
 					}
 					case enumDTMethod.EMail:
@@ -188,24 +199,33 @@ namespace CyvoLix
 					}
 					case enumDTMethod.FTP:
 					{
-						ArrayList files = new ArrayList();
-						using (StreamReader r = new StreamReader(ftp("", WebRequestMethods.Ftp.ListDirectory).GetResponse().GetResponseStream()))
+						clsCSFTP c = ftp();
+						string tmp = Path.GetTempFileName();
+						try
 						{
-							string s;
-							while ((s = r.ReadLine()) != null)
-								if (isFileOf(s.Trim(), name))
-									files.Add(Path.GetFileName(s.Trim()));
+							if (!c.GetFileList())
+								throw new Exception(c.LastErrorMsg);
+							ArrayList files = new ArrayList();
+							if (c.RemoteFiles != null)
+								foreach (string f in c.RemoteFiles)
+									if (isFileOf(f, name))
+										files.Add(f);
+							files.Sort(StringComparer.OrdinalIgnoreCase);
+							foreach (string f in files)
+							{
+								if (!c.getFile(tmp, f))
+									throw new Exception(c.LastErrorMsg);
+								if (!dest.ReceiveData(fromXml(File.ReadAllBytes(tmp)), bSilent))
+									break;
+								if (!c.DeleteFile(f))
+									throw new Exception(c.LastErrorMsg);
+								bGot = true;
+							}
 						}
-						files.Sort(StringComparer.OrdinalIgnoreCase);
-						foreach (string f in files)
+						finally
 						{
-							MemoryStream ms = new MemoryStream();
-							using (WebResponse w = ftp(f, WebRequestMethods.Ftp.DownloadFile).GetResponse())
-								w.GetResponseStream().CopyTo(ms);
-							if (!dest.ReceiveData(fromXml(ms.ToArray()), bSilent))
-								break;
-							ftp(f, WebRequestMethods.Ftp.DeleteFile).GetResponse().Close();
-							bGot = true;
+							c.Disconnect();
+							File.Delete(tmp);
 						}
 						break;
 					}
@@ -221,143 +241,57 @@ namespace CyvoLix
 			return bGot;
 		}
 
-		#region POP3
-		class Pop3
-		{
-			TcpClient tcp;
-			StreamReader rd;
-			StreamWriter wr;
-
-			public Pop3(string host, int port)
-			{
-				tcp = new TcpClient(host, port);
-				NetworkStream ns = tcp.GetStream();
-				rd = new StreamReader(ns, Encoding.ASCII);
-				wr = new StreamWriter(ns, Encoding.ASCII);
-				wr.NewLine = "\r\n";
-				wr.AutoFlush = true;
-				check(rd.ReadLine());
-			}
-			static string check(string reply)
-			{
-				if (reply == null || !reply.StartsWith("+OK"))
-					throw new Exception("POP3: " + reply);
-				return reply;
-			}
-			public string Cmd(string cmd)
-			{
-				wr.WriteLine(cmd);
-				return check(rd.ReadLine());
-			}
-			/// <summary>
-			/// The lines of a multi-line reply, dot-stuffing removed.
-			/// </summary>
-			public ArrayList Lines(string cmd)
-			{
-				Cmd(cmd);
-				ArrayList l = new ArrayList();
-				string s;
-				while ((s = rd.ReadLine()) != null && s != ".")
-					l.Add(s.StartsWith("..") ? s.Substring(1) : s);
-				return l;
-			}
-			public void Close()
-			{
-				try
-				{
-					Cmd("QUIT");
-				}
-				catch (Exception)
-				{
-				}
-				tcp.Close();
-			}
-		}
-
 		/// <summary>
-		/// The attachment of a mail whose subject is a file of name, or null.
+		/// Through the program's mail client: the rows of each mail whose subject is a file of name
+		/// and that has that file attached, in the order of the names; each mail stored is deleted.
+		/// Other mails stay on the server.
 		/// </summary>
-		static byte[] attachmentOf(ArrayList lines, string name, out string subject)
-		{
-			string boundary = null;
-			subject = null;
-			int i = 0;
-			for (; i < lines.Count; i++)
-			{
-				string s = (string)lines[i];
-				if (s.Length == 0)
-					break;
-				if (s.StartsWith("Subject:", StringComparison.OrdinalIgnoreCase))
-					subject = s.Substring(8).Trim();
-				int b = s.IndexOf("boundary=", StringComparison.OrdinalIgnoreCase);
-				if (b >= 0)
-					boundary = s.Substring(b + 9).Trim().Trim(';').Trim('"');
-			}
-			if (subject == null || !isFileOf(subject, name) || boundary == null)
-				return null;
-			// the part whose headers name the file holds it, base64, up to the next boundary
-			bool inHeaders = false, isFile = false, inBody = false;
-			StringBuilder b64 = new StringBuilder();
-			for (; i < lines.Count; i++)
-			{
-				string s = (string)lines[i];
-				if (s.StartsWith("--" + boundary))
-				{
-					if (inBody)
-						break;
-					inHeaders = true;
-					isFile = false;
-				}
-				else if (inBody)
-					b64.Append(s.Trim());
-				else if (inHeaders)
-				{
-					if (s.Length == 0)
-					{
-						inHeaders = false;
-						inBody = isFile;
-					}
-					else if (s.IndexOf(subject, StringComparison.OrdinalIgnoreCase) >= 0)
-						isFile = true;
-				}
-			}
-			return b64.Length == 0 ? null : Convert.FromBase64String(b64.ToString());
-		}
-
 		bool receiveMail(string name, DTDest dest, bool bSilent)
 		{
 			bool bGot = false;
-			Pop3 pop = new Pop3(Pop3Host, Pop3Port > 0 ? Pop3Port : 110);
+			clsCSPOP pop = new clsCSPOP();
+			pop.m_nPort = Pop3Port;
+			pop.m_sMailPath = Path.GetTempPath();
+			pop.POP_SetAttachPath(Path.GetTempPath());
+			if (!pop.ReceiveMailHeader(Pop3Host, User, Password))
+				throw new Exception(pop.POP_getLastErr());
 			try
 			{
-				pop.Cmd("USER " + User);
-				pop.Cmd("PASS " + Password);
-				string[] stat = pop.Cmd("STAT").Split(' ');
-				int n = int.Parse(stat[1]);
 				SortedList mails = new SortedList(StringComparer.OrdinalIgnoreCase);
-				for (int i = 1; i <= n; i++)
-				{
-					ArrayList lines = pop.Lines("RETR " + i.ToString());
-					string subject;
-					byte[] data = attachmentOf(lines, name, out subject);
-					if (data != null)
-						mails[subject + "|" + i.ToString()] = data;
-				}
+				for (int i = 0; i < pop.getMailCount(); i++)
+					if (pop.RCV_HeaderOK(i) && isFileOf(pop.RCV_Subject(i), name))
+						mails[pop.RCV_Subject(i) + "|" + i.ToString()] = i;
 				foreach (DictionaryEntry de in mails)
 				{
-					if (!dest.ReceiveData(fromXml((byte[])de.Value), bSilent))
+					int i = (int)de.Value;
+					if (!pop.POP_downloadMail(i))
+						throw new Exception(pop.POP_getLastErr() + pop.RCV_Error(i));
+					string file = null;
+					for (int k = 0; k < pop.RCV_AttachmentCount(i); k++)
+					{
+						string a = pop.RCV_Attachment(i, k);
+						if (string.Equals(Path.GetFileName(a.Replace('\\', '/')), pop.RCV_Subject(i), StringComparison.OrdinalIgnoreCase))
+							file = a;
+						else
+							File.Delete(a);
+					}
+					if (file == null)
+						continue;
+					byte[] data = File.ReadAllBytes(file);
+					File.Delete(file);
+					if (!dest.ReceiveData(fromXml(data), bSilent))
 						break;
-					pop.Cmd("DELE " + ((string)de.Key).Split('|')[1]);
+					if (!pop.POP_deleteMail(i))
+						throw new Exception(pop.POP_getLastErr());
 					bGot = true;
 				}
 			}
 			finally
 			{
-				pop.Close();
+				pop.POP_disconnect();
 			}
 			return bGot;
 		}
-		#endregion
 
 		public object Clone()
 		{

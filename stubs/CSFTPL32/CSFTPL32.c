@@ -5,7 +5,10 @@
    a folder listing is the server's LIST output parsed into FTPFILESTATUS entries (Unix "ls -l" or
    MS-DOS style lines).
    Licence: FtpInitialize accepts no key. It fails for every key, as for a key the library does not
-   hold, and FtpGetLastError then gives ERR_LICENSE. No other function depends on it.
+   hold, and FtpGetLastError then gives ERR_LICENSE. Until the library is initialised every other call
+   fails with ERR_NOTINITIALIZED (FtpGetLastError and FtpGetErrorString tell it), so the program stops
+   at the check. Only FtpOpenForTests, which nothing in the program calls, opens it; FtpUninitialize
+   closes it again.
    Return values, as clsCSFTP reads them: a client handle or -1 (FTP_ERROR) from FtpConnect; 0 or -1
    from the other calls; FtpGetFirstFile gives 1 for an entry and -1 when there is none (error "no
    more files"), FtpGetNextFile gives 1 for an entry and 0 at the end of the list or on failure.
@@ -31,7 +34,7 @@
 enum {
 	ERR_NONE, ERR_LICENSE, ERR_HANDLE, ERR_PARAM, ERR_HOST, ERR_CONNECT, ERR_TIMEOUT, ERR_NOTFTP,
 	ERR_LOGIN, ERR_NOTLOGGEDIN, ERR_DIRECTORY, ERR_NOTFOUND, ERR_COMMAND, ERR_LOCAL, ERR_TRANSFER,
-	ERR_NODIR, ERR_NOFILES, ERR_MEMORY, ERR_COUNT
+	ERR_NODIR, ERR_NOFILES, ERR_MEMORY, ERR_NOTINITIALIZED, ERR_COUNT
 };
 
 static const char *const messages[ERR_COUNT] = {
@@ -53,6 +56,7 @@ static const char *const messages[ERR_COUNT] = {
 	"No folder listing is open",
 	"No more files",
 	"Out of memory",
+	"The library has not been initialized",
 };
 
 typedef struct {
@@ -87,6 +91,7 @@ struct buffer {
 };
 
 static struct client clients[MAX_CLIENTS];
+static int initialised;
 static int last_error;
 static char last_detail[CURL_ERROR_SIZE];
 static char errbuf[CURL_ERROR_SIZE];
@@ -101,6 +106,10 @@ static int fail(int code, const char *detail)
 
 static struct client *client(int h, int need_login)
 {
+	if (!initialised) {
+		fail(ERR_NOTINITIALIZED, NULL);
+		return NULL;
+	}
 	if (h < 1 || h > MAX_CLIENTS || !clients[h - 1].used) {
 		fail(ERR_HANDLE, NULL);
 		return NULL;
@@ -288,6 +297,13 @@ int FtpInitialize(const char *key, int reserved)
 	return 0;
 }
 
+/* Opens the library without a key. It is here only so that tests can begin behind the licence
+   check: nothing in the program calls it. */
+void FtpOpenForTests(void)
+{
+	initialised = 1;
+}
+
 int FtpGetLastError(void)
 {
 	return last_error;
@@ -377,6 +393,8 @@ int FtpConnect(const char *host, int port, int timeout)
 	struct client *c;
 	int h;
 
+	if (!initialised)
+		return fail(ERR_NOTINITIALIZED, NULL);
 	if (!host || !host[0] || strlen(host) >= sizeof c->host || port < 0 || port > 65535)
 		return fail(ERR_PARAM, host);
 	if (port == 0)
@@ -483,9 +501,10 @@ void FtpUninitialize(void)
 {
 	int h;
 
-	for (h = 1; h <= MAX_CLIENTS; h++)
+	for (h = 1; h <= MAX_CLIENTS && initialised; h++)
 		if (clients[h - 1].used)
 			FtpDisconnect(h);
+	initialised = 0;
 }
 
 int FtpSetFileType(int h, int type)
