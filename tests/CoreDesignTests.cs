@@ -42,7 +42,6 @@ namespace EP.Tests
 			page.Close();
 			page.Dispose();
 			X.Pump();
-			clsAppGlobals.DoCopy = clsAppGlobals.DoPaste = null;
 			clsAppGlobals.OnNotifyInfo = null;
 			Assert.Empty(errors);
 		}
@@ -107,7 +106,7 @@ namespace EP.Tests
 		}
 
 		[Fact]
-		public void SelectMoveResizeCopyPasteAndKeys()
+		public void SelectMoveResizeAndKeys()
 		{
 			DesignBox[] b = { Box(20, 20), Box(200, 20), Box(20, 150) };
 			X.Click(At(b[0], 30, 20));
@@ -132,23 +131,13 @@ namespace EP.Tests
 			Assert.Equal(new Rectangle(50, 60, 140, 60), b[0].Bounds);
 			Assert.Equal(new Rectangle(230, 60, 140, 60), b[1].Bounds);
 
-			// Ctrl+C and Ctrl+V run the program's copy and paste, which paste through the designer
-			PerformerSaver copy = null;
-			clsAppGlobals.DoCopy = delegate { copy = new PerformerSaver(page.designer.getSelectedControls()); };
-			clsAppGlobals.DoPaste = delegate { page.designer.PasteControls(copy); };
-			X.Click(At(b[0], 30, 20));
-			X.Press('c', X.Ctrl);
-			X.Press('v', X.Ctrl);
-			Assert.Equal("DesignBox1 DesignBox2 DesignBox3 DesignBox4+ DesignBox5+", Selection());
-			Assert.Equal(new Rectangle(53, 63, 140, 60), ((Control)page.designer.ctrlDesigners[3].performer).Bounds);
-
 			// Delete removes the selection
 			X.Click(At(b[2], 30, 20));
 			X.Press(X.Delete);
-			Assert.Equal("DesignBox1 DesignBox2 DesignBox4 DesignBox5", Selection());
+			Assert.Equal("DesignBox1 DesignBox2", Selection());
 			Assert.Null(b[2].Parent);
 			// Tab selects the performer that gets the focus
-			X.Click(At(page.designer.ctrlDesigners[3].ctrl, 60, 30));
+			X.Click(At(b[1], 60, 30));
 			X.Press(X.Tab);
 			clsControlDesigner[] selected = Array.FindAll(page.designer.ctrlDesigners, d => d.Selected);
 			Assert.Single(selected);
@@ -394,9 +383,9 @@ namespace EP.Tests
 			XTestFakeMotionEvent(d, -1, p.X, p.Y, 0);
 			XFlush(d);
 		}
-		static void Button(IntPtr d, bool down)
+		static void Button(IntPtr d, bool down, uint button = 1)
 		{
-			XTestFakeButtonEvent(d, 1, down, 0);
+			XTestFakeButtonEvent(d, button, down, 0);
 			XFlush(d);
 		}
 		public static void Click(Point p)
@@ -428,15 +417,30 @@ namespace EP.Tests
 			Pump(12);
 		}
 		/// <summary>
-		/// A drag and drop: its loop runs inside DoDragDrop, so another thread sends the events.
-		/// As a hand does, it first moves a little along the item pressed: Mono's TreeView starts
-		/// ItemDrag only when the mouse is still on a node as it passes the drag threshold.
+		/// Events sent from another thread, for a loop that runs inside the event handled (a drag
+		/// and drop, a menu).
 		/// </summary>
-		public static void DragDrop(Point a, Point b)
+		static void OffThread(Action<IntPtr> send)
 		{
 			System.Threading.Thread t = new System.Threading.Thread(delegate ()
 			{
-				IntPtr d = XOpenDisplay(IntPtr.Zero);
+				send(XOpenDisplay(IntPtr.Zero));
+				System.Threading.Thread.Sleep(100);
+			});
+			t.Start();
+			while (t.IsAlive)
+				Pump(1);
+			Pump(12);
+		}
+		/// <summary>
+		/// A drag and drop. As a hand does, it first moves a little along the item pressed: Mono's
+		/// TreeView starts ItemDrag only when the mouse is still on a node as it passes the drag
+		/// threshold.
+		/// </summary>
+		public static void DragDrop(Point a, Point b)
+		{
+			OffThread(d =>
+			{
 				Move(d, a);
 				System.Threading.Thread.Sleep(150);
 				Button(d, true);
@@ -449,12 +453,25 @@ namespace EP.Tests
 				}
 				System.Threading.Thread.Sleep(100);
 				Button(d, false);
-				System.Threading.Thread.Sleep(100);
 			});
-			t.Start();
-			while (t.IsAlive)
-				Pump(1);
-			Pump(12);
+		}
+		/// <summary>
+		/// A right click, then a click on the menu it shows.
+		/// </summary>
+		public static void MenuClick(Point p, Point item)
+		{
+			OffThread(d =>
+			{
+				Move(d, p);
+				System.Threading.Thread.Sleep(150);
+				Button(d, true, 3);
+				Button(d, false, 3);
+				System.Threading.Thread.Sleep(300);
+				Move(d, item);
+				System.Threading.Thread.Sleep(150);
+				Button(d, true);
+				Button(d, false);
+			});
 		}
 		public static void Key(int keysym, bool down)
 		{

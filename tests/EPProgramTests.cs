@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using CyvoLix;
+using EPChart;
 using Microsoft.Win32;
 using ValroRel;
 using Xunit;
@@ -18,12 +20,13 @@ namespace EP.Tests
 	{
 		readonly string dir = Path.Combine(Path.GetTempPath(), "ep-" + Guid.NewGuid().ToString("N"));
 		readonly frmMain f;
-		const int W_Filename = 1;
+		const int W_Filename = 1, C_Title = 37, S_String = 1;
 
 		public EPProgramTests()
 		{
 			Directory.CreateDirectory(dir);
 			FRMToolbox.Types.AddAssembly(typeof(TextFileWriter).Assembly);
+			FRMToolbox.Types.AddAssembly(typeof(Chart).Assembly);
 			f = new frmMain();
 			frmMain.objMainForm = f;
 			f.Show();
@@ -85,14 +88,17 @@ namespace EP.Tests
 			};
 			t.Start();
 		}
-		static IPerformer Put(Type tp)
+		/// <summary>
+		/// A performer of a type of the toolbox dropped on the page being designed, as the page's
+		/// drag and drop does.
+		/// </summary>
+		internal static IPerformer Put(Type tp)
 		{
-			foreach (clsControlType ct in FRMToolbox.Types.GetAllTypes())
-			{
-				if (ct.PerformerType == tp)
-					return FRMToolbox.CreateOnActivePage(ct);
-			}
-			return null;
+			EPForm page = clsAppGlobals.frmActive;
+			Point p = page.PointToScreen(new Point(20, 20));
+			DataObject drag = new DataObject(clsControlType.CONTROLTYPE, FRMToolbox.Types.GetAllTypes().First(t => t.PerformerType == tp));
+			Raise(page, "OnDragDrop", new DragEventArgs(drag, 0, p.X, p.Y, DragDropEffects.Copy, DragDropEffects.Copy));
+			return page.FindComponentByID(page.designer.GetMaxID());
 		}
 
 		static T Child<T>(Control c) where T : Control
@@ -214,6 +220,109 @@ namespace EP.Tests
 			Assert.False(clsAppGlobals.RunMode);
 		}
 	
+		[Fact]
+		public void CtrlCAndCtrlVOnAPageGiveACopyOfTheSelectedPerformer()
+		{
+			Click(f.Menu, "&New page");
+			EPForm page = clsAppGlobals.frmActive;
+			// clear of the toolbox and the property window
+			page.Location = new Point(600, 40);
+			X.Pump();
+			Control c = (Control)Put(typeof(Chart));
+			((IPerformer)c).setProperty(C_Title, null, "Sales");
+			X.Click(c.PointToScreen(new Point(30, 30)));
+			X.Press('c', X.Ctrl);
+			X.Press('v', X.Ctrl);
+			Assert.Equal(2, page.designer.ctrlDesigners.Length);
+			IPerformer copy = page.designer.ctrlDesigners[1].performer;
+			Assert.IsType<Chart>(copy);
+			Assert.Equal("Sales", copy.getProperty(C_Title, null));
+		}
+
+		[Fact]
+		public void RightClickOnAPageShowsItsMenuWithTheProgramsCommands()
+		{
+			Click(f.Menu, "&New page");
+			EPForm page = clsAppGlobals.frmActive;
+			clsEPDesignTools.closeToolbox();
+			// at the foot of the screen the menu opens above the mouse, its last items just above
+			// it: Paste, then the program's Toolbox
+			page.Location = new Point(600, Screen.PrimaryScreen.Bounds.Height - page.Height);
+			X.Pump();
+			Point p = page.PointToScreen(new Point(150, page.ClientSize.Height - 20));
+			X.MenuClick(p, new Point(p.X + 30, p.Y - 30));
+			Assert.True(clsEPDesignTools.ToolboxOnShow);
+		}
+
+		[Fact]
+		public void ADeletedPerformersActionsAreGoneAfterSaveAndReopen()
+		{
+			Click(f.Menu, "&New page");
+			EPForm page = clsAppGlobals.frmActive;
+			int id = ((Iepid)page).ID;
+			IPerformer s = Put(typeof(EPString));
+			NewAction(page, s, "Trim");
+			NewAction(page, page, "Close");
+			Assign(page, 108);
+			page.designer.frmNonUIComponents.Location = new Point(600, 40);
+			page.designer.frmNonUIComponents.Activate();
+			X.Pump();
+			ListView lv = (ListView)page.designer.frmNonUIComponents.Controls[0];
+			Rectangle r = lv.GetItemRect(0);
+			X.Click(lv.PointToScreen(new Point(r.X + 5, r.Y + r.Height / 2)));
+			X.Press(X.Delete);
+			Assert.Null(page.FindComponentByID(s.ID));
+			Click(f.Menu, "&Save project");
+			f.CloseProject();
+			f.OpenProject(Path.Combine(dir, "p.eprj"));
+
+			Assert.Equal(new[] { "Page1.Close" }, f.objPrj.GetActions(id, -1).Select(a => a.sName));
+			clsTask task = f.objPrj.FillTask(Convert.ToInt32(f.objPrj.GetTasks().Single()[0]));
+			Assert.Equal(new[] { "Page1.Close" }, task.objActions.Select(a => a.sName));
+		}
+
+		[Fact]
+		public void TheNonUIWindowOfAPageHidesThoseOfTheOtherPages()
+		{
+			Click(f.Menu, "&New page");
+			EPForm a = clsAppGlobals.frmActive;
+			Put(typeof(EPString));
+			Assert.True(a.designer.frmNonUIComponents.Visible);
+			Click(f.Menu, "&New page");
+			EPForm b = clsAppGlobals.frmActive;
+			Put(typeof(EPString));
+			Assert.True(b.designer.frmNonUIComponents.Visible);
+			Assert.False(a.designer.frmNonUIComponents.Visible);
+		}
+
+		[Fact]
+		public void ASetPropertyActionMadeInTheDialogSetsThePropertyInRunMode()
+		{
+			Click(f.Menu, "&New page");
+			EPForm page = clsAppGlobals.frmActive;
+			IPerformer s = Put(typeof(EPString));
+			TreeView tv = Child<TreeView>(f);
+			tv.SelectedNode = MethodNode(page, s, "Set property");
+			Raise(tv.ContextMenu, "OnPopup", EventArgs.Empty);
+			string shown = null;
+			OnDialog<dlgAction>(d =>
+			{
+				ComboBox props = Child<ComboBox>(d);
+				props.SelectedIndex = props.FindStringExact("String");
+				X.Pump();
+				shown = Child<ComboBox>(d).Text;
+				Child<TableLayoutPanel>(d).Controls.OfType<TextBox>().Single().Text = "set by the action";
+				((Button)d.AcceptButton).PerformClick();
+			});
+			Click(tv.ContextMenu, "New action...");
+			Assert.Equal("String", shown);
+			int act = f.objPrj.GetActions(((Iepid)page).ID, s.ID).Single().nID;
+
+			EPForm run = f.RunPage(((Iepid)page).ID);
+			f.ExecuteTask(f.LoadEventHandler(true, act), run, null, 0);
+			Assert.Equal("set by the action", run.FindComponentByID(s.ID).getProperty(S_String, null));
+		}
+
 		[Fact]
 		public void PerformerReferenceWritesAPagePerType()
 		{

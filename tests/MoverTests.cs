@@ -162,14 +162,7 @@ namespace EP.Tests
 				f.OpenProject(Path.Combine(dir, "p.eprj"));
 				int id = f.objPrj.NewPage("Page1");
 				EPForm design = f.DesignPage(id);
-				IPerformer table = null, m = null;
-				foreach (clsControlType ct in FRMToolbox.Types.GetAllTypes())
-				{
-					if (ct.PerformerType == typeof(EPTable))
-						table = FRMToolbox.CreateOnActivePage(ct);
-					else if (ct.PerformerType == typeof(Mover))
-						m = FRMToolbox.CreateOnActivePage(ct);
-				}
+				IPerformer table = EPProgramTests.Put(typeof(EPTable)), m = EPProgramTests.Put(typeof(Mover));
 				clsPerformer p = new clsPerformer();
 				p.PageID = id;
 				p.ControlID = table.ID;

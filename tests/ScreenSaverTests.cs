@@ -67,7 +67,7 @@ namespace EP.Tests
 		ScreenSaver Start(bool closeAll, bool enabled)
 		{
 			idA = ((Iepid)NewPage()).ID;
-			IPerformer ss = FRMToolbox.CreateOnActivePage(FRMToolbox.Types.GetAllTypes().First(t => t.PerformerType == typeof(ScreenSaver)));
+			IPerformer ss = EPProgramTests.Put(typeof(ScreenSaver));
 			idB = ((Iepid)NewPage()).ID;
 			int idC = ((Iepid)NewPage()).ID;
 			ss.setProperty(ScreenSaver.ID_Unload, null, closeAll);

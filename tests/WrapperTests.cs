@@ -160,10 +160,6 @@ namespace EP.Tests
 		{
 			return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file);
 		}
-		IPerformer Put(Type t)
-		{
-			return FRMToolbox.CreateOnActivePage(FRMToolbox.Types.GetAllTypes().First(c => c.PerformerType == t));
-		}
 		static int Prop(IPerformer p, string name)
 		{
 			for (int i = 0; i < p.Count; i++)
@@ -195,7 +191,7 @@ namespace EP.Tests
 			Assert.Equal(new[] { "System.Windows.Forms.Button", "Others" }, new[] { ct.Name, ct.Category });
 			Menu(f.Menu, "&New page").PerformClick();
 			EPForm page = clsAppGlobals.frmActive;
-			IPerformer p = Put(t);
+			IPerformer p = EPProgramTests.Put(t);
 			clsEPDesignTools.showPerformer(p);
 			clsPropertyWnd pw = Child<clsPropertyWnd>(clsEPDesignTools.frmProperty);
 			Assert.Same(p, pw.objPerformer);
@@ -267,7 +263,7 @@ namespace EP.Tests
 		{
 			Type t = Wrap(Process);
 			Menu(f.Menu, "&New page").PerformClick();
-			IPerformer p = Put(t);
+			IPerformer p = EPProgramTests.Put(t);
 			string outFile = Path.Combine(dir, "out.txt");
 			clsEPDesignTools.showPerformer(p);
 			clsPropertyWnd pw = Child<clsPropertyWnd>(clsEPDesignTools.frmProperty);

@@ -107,6 +107,14 @@ namespace EP
 				lst.Add((clsAction)FromBytes(r[0]));
 			return lst;
 		}
+		/// <summary>
+		/// Drops the actions of a performer and their entries in tasks.
+		/// </summary>
+		public void DeleteActions(int pageID, int performerID)
+		{
+			db.ExecuteSQL("DELETE FROM TaskItems WHERE IsTask=0 AND ItemID IN (SELECT ActionID FROM Actions WHERE PageID=@p0 AND PerformerID=@p1)", pageID, performerID);
+			db.ExecuteSQL("DELETE FROM Actions WHERE PageID=@p0 AND PerformerID=@p1", pageID, performerID);
+		}
 		public List<object[]> GetTasks()
 		{
 			return db.GetRows("SELECT TaskID, TaskName FROM Tasks ORDER BY TaskID");

@@ -51,6 +51,7 @@ namespace EP
 					act.methodParams[i] = descs[i].objProperty;
 				else
 					descs[i].objProperty = act.methodParams[i];
+				descs[i].SetOwner(p);
 			}
 			try
 			{

@@ -96,6 +96,20 @@ namespace EP
 			return true;
 		}
 		/// <summary>
+		/// The performers selected on a page being designed: its selected controls and its
+		/// selected non-UI performer.
+		/// </summary>
+		internal static IPerformer[] SelectedPerformers(EPForm page)
+		{
+			System.Collections.Generic.List<IPerformer> ps = new System.Collections.Generic.List<IPerformer>();
+			IPerformer[] sel = page.designer.getSelectedControls();
+			if (sel != null)
+				ps.AddRange(sel);
+			if (page.designer.nSelectedNonUIChild >= 0)
+				ps.Add(page.GetNonUIChild(page.designer.nSelectedNonUIChild));
+			return ps.ToArray();
+		}
+		/// <summary>
 		/// Keeps the performers selected on the page being designed as an item of the library or
 		/// category of a node.
 		/// </summary>
@@ -104,15 +118,10 @@ namespace EP
 			EPForm page = clsAppGlobals.frmActive;
 			if (page == null || page.designer == null)
 				return;
-			System.Collections.Generic.List<IPerformer> ps = new System.Collections.Generic.List<IPerformer>();
-			IPerformer[] sel = page.designer.getSelectedControls();
-			if (sel != null)
-				ps.AddRange(sel);
-			if (page.designer.nSelectedNonUIChild >= 0)
-				ps.Add(page.GetNonUIChild(page.designer.nSelectedNonUIChild));
-			if (ps.Count == 0)
+			IPerformer[] ps = SelectedPerformers(page);
+			if (ps.Length == 0)
 				return;
-			LibItemData data = new LibItemData(name, ps.ToArray());
+			LibItemData data = new LibItemData(name, ps);
 			MemoryStream ms = new MemoryStream();
 			new BinaryFormatter().Serialize(ms, data);
 			LibItem lib = (LibItem)nd.Tag;

@@ -60,6 +60,11 @@ namespace EP
 			clsEPDesignTools.OnSelectHandler = new SelectHandler(selectEventHandler);
 			clsTypes.OnSaveAssemblies = new fnOnSaveAssemblies(saveAssemblies);
 			clsAppGlobals.OnCreateObjectsFromLib = new fnCreateObjectsFromLib(createObjectsFromLib);
+			clsAppGlobals.DoCopy = new EventHandler(doCopy);
+			clsAppGlobals.DoPaste = new EventHandler(doPaste);
+			clsAppGlobals.OnAddPageMenus = new fnAddPageMenus(addPageMenus);
+			clsAppGlobals.OnDeleteComponent = new fnNotifyFramework(deleteComponent);
+			clsAppGlobals.OnHideAllNonUIWindow = new fnPageWork(hideAllNonUIWindow);
 			loadAssemblies();
 			InitializeComponent();
 		}
@@ -750,6 +755,58 @@ namespace EP
 		private void createObjectsFromLib(clsEPFormDesigner designer, LibItemData data, int x, int y)
 		{
 			designer.PasteControls(data.Performers);
+		}
+		/// <summary>
+		/// The performers copied last (Ctrl+C on a page being designed), pasted by Ctrl+V on the
+		/// page being designed.
+		/// </summary>
+		private PerformerSaver copied = null;
+		private void doCopy(object sender, EventArgs e)
+		{
+			EPForm page = clsAppGlobals.frmActive;
+			IPerformer[] ps = page == null || page.designer == null ? null : frmLibrary.SelectedPerformers(page);
+			if (ps != null && ps.Length > 0)
+				copied = new PerformerSaver(ps);
+		}
+		private void doPaste(object sender, EventArgs e)
+		{
+			EPForm page = clsAppGlobals.frmActive;
+			if (copied != null && page != null && page.designer != null)
+				page.designer.PasteControls(copied);
+		}
+		/// <summary>
+		/// The context menu of a page being designed also holds the program's commands on it.
+		/// </summary>
+		private void addPageMenus(ContextMenu menu)
+		{
+			menu.MenuItems.Add("&Toolbox", new EventHandler(clsEPDesignTools.showToolbox));
+			menu.MenuItems.Add("&Paste", new EventHandler(doPaste)).Enabled = copied != null;
+		}
+		/// <summary>
+		/// A performer deleted from a page: its actions, and those of the performers inside it,
+		/// leave the project and its tasks.
+		/// </summary>
+		private void deleteComponent(EPForm page, IPerformer p)
+		{
+			if (objPrj == null)
+				return;
+			List<IPerformer> lst = new List<IPerformer>();
+			lst.Add(p);
+			if (p is Control)
+				addPerformers((Control)p, lst);
+			foreach (IPerformer x in lst)
+				objPrj.DeleteActions(((Iepid)page).ID, x.ID);
+		}
+		/// <summary>
+		/// The non-UI window of a page shows: those of the other pages being designed are hidden.
+		/// </summary>
+		private void hideAllNonUIWindow(EPForm page)
+		{
+			foreach (EPForm p in pages.Values)
+			{
+				if (p != page && !p.IsDisposed && p.designer != null && p.designer.frmNonUIComponents != null)
+					p.designer.frmNonUIComponents.Hide();
+			}
 		}
 		/// <summary>
 		/// The performer assemblies of the toolbox, kept from run to run.

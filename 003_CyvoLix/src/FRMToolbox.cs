@@ -133,18 +133,6 @@ namespace CyvoLix
 				tvTypes.DoDragDrop(new DataObject(clsControlType.CONTROLTYPE, ct), DragDropEffects.Copy);
 			}
 		}
-		/// <summary>
-		/// Makes a performer of a type on the active page in design mode, near its top left corner.
-		/// </summary>
-		public static IPerformer CreateOnActivePage(clsControlType ct)
-		{
-			EPForm page = clsAppGlobals.frmActive;
-			if (ct == null || page == null || page.IsDisposed || page.designer == null)
-				return null;
-			int n = page.designer.ctrlDesigners == null ? 0 : page.designer.ctrlDesigners.Length;
-			Point pt = page.PointToScreen(new Point(16 + (n % 10) * 16, 16 + (n % 10) * 16));
-			return page.designer.CreateNewPerformer(pt.X, pt.Y, ct);
-		}
 		private void mnuAdd_Click(object sender, EventArgs e)
 		{
 			clsTypes types = Types;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 
@@ -115,6 +116,42 @@ namespace CyvoLix
 		public override bool allowInPlaceEditing()
 		{
 			return bAllowInPlaceEdit && base.allowInPlaceEditing();
+		}
+		/// <summary>
+		/// With bRestrictToOwner, the properties of the owner as a drop-down; nAttributes 2 leaves
+		/// out those a running page cannot set.
+		/// </summary>
+		public override stPropertySelection[] GetSelectionList()
+		{
+			IPerformer p = objProperty.owner;
+			if (!bRestrictToOwner || p == null)
+				return null;
+			List<stPropertySelection> lst = new List<stPropertySelection>();
+			for (int i = 0; i < p.Count; i++)
+			{
+				clsPropertyDesc d = p.GetDescObject(i);
+				if (d == null || nAttributes == 2 && d.RunTimeReadOnly())
+					continue;
+				clsPerformerProp pp = new clsPerformerProp();
+				pp.PageID = p.ParentID;
+				pp.PerformerID = p.ID;
+				pp.PropertyID = i;
+				stPropertySelection s = new stPropertySelection();
+				s.DisplayText = p.GetPropertyName(i);
+				s.Value = pp;
+				lst.Add(s);
+			}
+			return lst.ToArray();
+		}
+		/// <summary>
+		/// The name of the property chosen.
+		/// </summary>
+		public override string ToDispString()
+		{
+			clsPerformerProp pp = objProperty.getValue() as clsPerformerProp;
+			if (pp != null && objProperty.owner != null)
+				return objProperty.owner.GetPropertyName(pp.PropertyID);
+			return base.ToDispString();
 		}
 	}
 
