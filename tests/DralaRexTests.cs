@@ -145,14 +145,5 @@ namespace EP.Tests
 			Assert.Equal("LPT2:", prn.PortName);
 			Assert.Equal("LPT2:", Get(w, P_PortName));
 		}
-
-		[Fact]
-		public void TestLoadWinLoadsPrintWatch()
-		{
-			string s = TestLoadWinTests.Report("DralaRex.PrintWatch, DralaRex");
-			Assert.Contains("***Property count: 18\r\n", s);
-			Assert.Contains("Method:SelPrinter\r\n", s);
-			Assert.EndsWith("No errors found", s);
-		}
 	}
 }

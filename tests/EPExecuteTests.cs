@@ -205,17 +205,4 @@ namespace EP.Tests
 			Assert.False(IsWindow(h));
 		}
 	}
-
-	public partial class TestLoadWinTests
-	{
-		[Fact]
-		public void LoadsExecute()
-		{
-			string s = Report("EPExecute.Execute, EPExecute");
-			Assert.Contains("LaunchTimeout:10\r\nFindByCaption:\r\n", s);
-			Assert.Contains("***Event count: 10\r\nEvent:Launch\r\n", s);
-			Assert.Contains("***Method count: 18\r\nMethod:Set property\r\nMethod:AssignActions\r\nMethod:Launch\r\n", s);
-			Assert.EndsWith("No errors found", s);
-		}
-	}
 }

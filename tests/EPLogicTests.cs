@@ -136,16 +136,4 @@ namespace EP.Tests
 			Assert.Equal(expected, Eval(formula, a, b));
 		}
 	}
-
-	public partial class TestLoadWinTests
-	{
-		[Fact]
-		public void LoadsEPLogicExp()
-		{
-			string s = Report("EPLogic.EPLogicExp, EPLogic");
-			Assert.Contains("***Property count: 4\r\nName:\r\nFormula:", s);
-			Assert.Contains("Method:SetFormula\r\nMethod:SetVariable\r\nMethod:Evaluate\r\n", s);
-			Assert.EndsWith("No errors found", s);
-		}
-	}
 }

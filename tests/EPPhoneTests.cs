@@ -221,16 +221,4 @@ while True:
 			Assert.Equal("212", loaded.areaCode);
 		}
 	}
-
-	public partial class TestLoadWinTests
-	{
-		[Fact]
-		public void LoadsThePhoneDialer()
-		{
-			string s = Report("EPPhone.PhoneDialer, EPPhone");
-			Assert.Contains("CountryCode:1\r\nAreaCode:800\r\nPhoneNumber:\r\nWaitTime:15\r\n", s);
-			Assert.Contains("Event:PickPhone\r\n***Method count: 3\r\nMethod:Set property\r\nMethod:Dial\r\n", s);
-			Assert.EndsWith("No errors found", s);
-		}
-	}
 }

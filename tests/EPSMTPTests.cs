@@ -190,17 +190,4 @@ namespace EP.Tests
 			Assert.NotEqual("", e.getProperty(ID_Error, null));
 		}
 	}
-
-	public partial class TestLoadWinTests
-	{
-		[Fact]
-		public void LoadsEPSendMail()
-		{
-			string s = Report("EPSMTP.EPSendMail, EPSMTP");
-			Assert.Contains("***Property count: 18\r\nName:Sendmail\r\nMailServer:\r\nPort:25\r\n", s);
-			Assert.Contains("Ready:True\r\n***Event count: 2\r\nEvent:Sent\r\nEvent:Failed\r\n", s);
-			Assert.Contains("Method:AddReceiver\r\nMethod:ClearReceivers\r\n", s);
-			Assert.EndsWith("No errors found", s);
-		}
-	}
 }

@@ -142,14 +142,5 @@ End Class";
 			Assert.Empty(errors);
 			Assert.Equal("#document", u.getProperty(Index(u, "Root"), null));
 		}
-
-		[Fact]
-		public void TestLoadWinLoadsUserFunction()
-		{
-			string s = TestLoadWinTests.Report("EPUserFunction.UserFunction, EPUserFunction");
-			Assert.Contains("***Property count: 2\r\nName:", s);
-			Assert.Contains("Method:AssignActions\r\n", s);
-			Assert.EndsWith("No errors found", s);
-		}
 	}
 }

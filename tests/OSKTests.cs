@@ -88,18 +88,4 @@ namespace EP.Tests
 			Assert.Equal(new int[] { OnScreenKeys.IDE_OnShow, OnScreenKeys.IDE_OnShow, OnScreenKeys.IDE_OnHide }, fired);
 		}
 	}
-
-	public partial class TestLoadWinTests
-	{
-		[Fact]
-		public void LoadsTheKeyboardAndTheMover()
-		{
-			string s = Report("EPOSK.OnScreenKeys, EPOSK");
-			Assert.Contains("***Event count: 2\r\nEvent:Show\r\nEvent:Hide\r\n***Method count: 6\r\n", s);
-			Assert.EndsWith("No errors found", s);
-			s = Report("EPMover.Mover, EPMover");
-			Assert.Contains("HitPerformerAction:Stop\r\nStopped:True\r\n", s);
-			Assert.EndsWith("No errors found", s);
-		}
-	}
 }

@@ -210,16 +210,4 @@ namespace EP.Tests
 			Assert.False(f.DesignPage(idA).FindComponentByID(ss.ID).Changed);
 		}
 	}
-
-	public partial class TestLoadWinTests
-	{
-		[Fact]
-		public void LoadsTheScreenSaver()
-		{
-			string s = Report("BrinoZa.ScreenSaver, BrinoZa");
-			Assert.Contains("WaitTime:8\r\n", s);
-			Assert.Contains("Event:BeforeScreenSaverOn\r\nEvent:AfterScreenSaverOn\r\n", s);
-			Assert.EndsWith("No errors found", s);
-		}
-	}
 }

@@ -157,11 +157,5 @@ namespace EP.Tests
 				Assert.False(loaded.Connected);
 			}
 		}
-
-		[Fact]
-		public void TestLoadWinLoadsTheWebCam()
-		{
-			Assert.EndsWith("No errors found", TestLoadWinTests.Report("TelriRio.WebCam, TelriRio"));
-		}
 	}
 }

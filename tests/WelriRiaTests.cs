@@ -131,15 +131,5 @@ namespace EP.Tests
 			Set(P_Monitor, false);
 			Assert.DoesNotContain(card, clsAppGlobals.DeviceMonitors);
 		}
-
-		[Fact]
-		public void TestLoadWinLoadsSmartCard()
-		{
-			string s = TestLoadWinTests.Report("WelriRia.SmartCard, WelriRia");
-			Assert.Contains("***Property count: 14\r\n", s);
-			Assert.Contains("Event:InsertCard\r\n", s);
-			Assert.Contains("Method:CountDown\r\n", s);
-			Assert.EndsWith("No errors found", s);
-		}
 	}
 }

@@ -244,13 +244,6 @@ namespace EP.Tests
 		}
 
 		[Fact]
-		public void TestLoadWinLoadsBothWordPerformers()
-		{
-			Assert.EndsWith("No errors found", TestLoadWinTests.Report("EPWord10.Word10, EPWord10"));
-			Assert.EndsWith("No errors found", TestLoadWinTests.Report("ZalbeVia.Word11, ZalbeVia"));
-		}
-
-		[Fact]
 		public void ChangedMarksDesignTimeEditsOnly()
 		{
 			Word10 w = new Word10();

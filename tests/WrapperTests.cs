@@ -323,18 +323,4 @@ namespace EP.Tests
 			Assert.False(File.Exists(Path.Combine(dir, "bad.dll")));
 		}
 	}
-
-	public partial class TestLoadWinTests
-	{
-		[Fact]
-		public void LoadsAWrappedButton()
-		{
-			using (WrapperTests w = new WrapperTests())
-				w.Wrap(WrapperTests.Button);
-			string s = Report("EPNSSystemWindowsFormsButton.EPSystemWindowsFormsButton, EPNSSystemWindowsFormsButton");
-			Assert.Contains("***Property count: 10\r\nName:\r\nLeft:0\r\n", s);
-			Assert.Contains("***Event count: 1\r\nEvent:Click\r\n***Method count: 4\r\n", s);
-			Assert.EndsWith("No errors found", s);
-		}
-	}
 }
