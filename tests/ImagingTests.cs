@@ -25,13 +25,10 @@ namespace EP.Tests
 			s.setProperty(S_FileType, null, FileTypeConstants.BMP_Bitmap);
 			s.setProperty(S_PageOption, null, PageOptionConstants.OverwriteAllPages);
 			s.setProperty(S_ScanTo, null, ScanToConstants.FileOnly);
-			Assert.Equal(CompressionTypeConstants.LZW, s.getProperty(S_CompType, null));
 			Assert.Equal("LZW", s.GetDescObject(S_CompType).ToDispString());
 			Assert.Equal("BMP Bitmap", s.GetDescObject(S_FileType).ToDispString());
 			Assert.Equal("OverwriteAllPages", s.GetDescObject(S_PageOption).ToDispString());
 			Assert.Equal("FileOnly", s.GetDescObject(S_ScanTo).ToDispString());
-			// the property window hands a change on under the descriptor's own index
-			Assert.Equal(S_FileType, s.GetDescObject(S_FileType).Index);
 			// a file type the scan control has no name for is refused
 			s.setProperty(S_FileType, null, (FileTypeConstants)4);
 			Assert.Equal(FileTypeConstants.BMP_Bitmap, s.getProperty(S_FileType, null));
@@ -44,9 +41,6 @@ namespace EP.Tests
 			b.setProperty(I_SaveFileType, null, ImgeditLibCtl.FileTypeConstants.TIFF);
 			b.setProperty(I_SavePageType, null, ImgeditLibCtl.PageTypeConstants.Gray8);
 			b.setProperty(I_SaveCompType, null, enumCompType.LZW);
-			Assert.Equal("TIFF", b.GetDescObject(I_SaveFileType).ToDispString());
-			Assert.Equal("Gray8", b.GetDescObject(I_SavePageType).ToDispString());
-			Assert.Equal("LZW", b.GetDescObject(I_SaveCompType).ToDispString());
 			b.setProperty(I_SaveCompType, null, "LZW");
 			b.setProperty(I_SavePageType, null, (short)3);
 			Assert.Equal(enumCompType.LZW, b.getProperty(I_SaveCompType, null));

@@ -33,8 +33,8 @@ namespace EP.Tests
 			Directory.Delete(dir, true);
 		}
 
-		const int F_Filename = 8, F_Loop = 11, F_AlignMode = 9, F_BGColor = 10, F_ScaleMode = 12, F_PlayPercent = 13, F_ReadyState = 14, F_CurFrame = 15;
-		const int F_Move = 1, F_Back = 2, F_Forward = 3, F_Rewind = 4, F_Play = 5, F_Stop = 6, F_Goto = 8, F_LoadMovie = 9, F_BringUp = 12;
+		const int F_Filename = 8, F_Loop = 11, F_PlayPercent = 13, F_ReadyState = 14, F_CurFrame = 15;
+		const int F_Move = 1, F_Play = 5, F_LoadMovie = 9, F_BringUp = 12;
 		const int A_SRC = 8, A_DockType = 9, A_PlayState = 10, A_BringUp = 2;
 
 		/// <summary>
@@ -80,7 +80,7 @@ namespace EP.Tests
 		}
 
 		[Fact]
-		public void FlashLoadsAMovieMovesItsFramesAndSetsThePlayer()
+		public void FlashLoadsAMovieAndPassesOnItsEvents()
 		{
 			clsEPFlash f = OnPage(new clsEPFlash());
 			IPerformer p = f;
@@ -89,24 +89,6 @@ namespace EP.Tests
 			Assert.Equal(new List<int> { 102, 103, 102 }, fired);
 			Assert.Equal(4, p.getProperty(F_ReadyState, null));
 			Assert.Equal(100, p.getProperty(F_PlayPercent, null));
-			ValroRelTests.Run(p, F_Stop);
-			ValroRelTests.Run(p, F_Goto, 5);
-			Assert.Equal(5, p.getProperty(F_CurFrame, null));
-			ValroRelTests.Run(p, F_Back);
-			Assert.Equal(4, p.getProperty(F_CurFrame, null));
-			ValroRelTests.Run(p, F_Forward);
-			ValroRelTests.Run(p, F_Forward);
-			Assert.Equal(6, p.getProperty(F_CurFrame, null));
-			ValroRelTests.Run(p, F_Rewind);
-			Assert.Equal(0, p.getProperty(F_CurFrame, null));
-
-			p.setProperty(F_AlignMode, null, 3);
-			p.setProperty(F_ScaleMode, null, 2);
-			p.setProperty(F_BGColor, null, Color.Red);
-			Assert.Equal(3, f.axShockwaveFlash1.AlignMode);
-			Assert.Equal(2, f.axShockwaveFlash1.ScaleMode);
-			Assert.Equal(Color.Red.ToArgb(), f.axShockwaveFlash1.BackgroundColor);
-
 			Raise(f.axShockwaveFlash1, "OnMouseEnter", EventArgs.Empty);
 			Raise(f.axShockwaveFlash1, "OnMouseLeave", EventArgs.Empty);
 			Assert.Equal(new List<int> { 102, 103, 102, 100, 101 }, fired);

@@ -22,7 +22,7 @@ namespace EP.Tests
 			{
 				Assert.True(p.WaitForExit(60000));
 			}
-			using (RegistryKey rk = Registry.LocalMachine.OpenSubKey("Software\\Ixnorel\\Limnor"))
+			using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(CyvoLix.EPAppReg.KEY_Base))
 				return (string)rk.GetValue("TestLoad");
 		}
 

@@ -5,7 +5,7 @@ namespace CyvoLix
 {
 	/// <summary>
 	/// Values of one section of the program's settings, kept in the registry under
-	/// HKEY_CURRENT_USER\Software\Ixnorel\Limnor\&lt;section&gt;. A value that is missing or
+	/// HKEY_CURRENT_USER, in the program's key (KEY_Base)\&lt;section&gt;. A value that is missing or
 	/// cannot be read gives "" or 0.
 	/// </summary>
 	public class EPAppReg

@@ -12,7 +12,7 @@ namespace EPPhone
 	/// <summary>
 	/// A serial port (a modem line) numbered as Windows numbers them: port n is the machine's n-th
 	/// serial device, /dev/ttyS(n-1), unless the registry value COMn of the section SerialPorts
-	/// (HKCU\Software\Ixnorel\Limnor\SerialPorts) names another device path. It is opened through
+	/// (HKCU, the program's key EPAppReg.KEY_Base\SerialPorts) names another device path. It is opened through
 	/// System.IO.Ports.SerialPort with DTR and RTS raised. A terminal without modem-control lines,
 	/// such as a pseudo-terminal that carries the line to a modem elsewhere, cannot be opened there
 	/// (Mono's SerialPort sets DTR and RTS, which such a terminal refuses); it is opened as a file
