@@ -20,173 +20,20 @@ namespace EP.Tests
 	/// The EP program driven in-process as a user drives it: its main window, its menus and the
 	/// windows they open.
 	/// </summary>
-	public class EPProgramTests : IDisposable
+	public class EPProgramTests : ProgramTest
 	{
-		readonly string dir = Path.Combine(Path.GetTempPath(), "ep-" + Guid.NewGuid().ToString("N"));
-		readonly frmMain f;
 		const int W_Filename = 1, F_ScaleMode = 12, Q_Filename = 1, Q_Duration = 8, Q_Loop = 11, C_Title = 37, S_String = 1;
 
 		public EPProgramTests()
+			: base(typeof(TextFileWriter), typeof(Chart))
 		{
-			Directory.CreateDirectory(dir);
-			FRMToolbox.Types.AddAssembly(typeof(TextFileWriter).Assembly);
-			FRMToolbox.Types.AddAssembly(typeof(Chart).Assembly);
-			f = new frmMain();
-			frmMain.objMainForm = f;
-			f.Show();
-			f.OpenProject(Path.Combine(dir, "p.eprj"));
 		}
-		public void Dispose()
-		{
-			f.Close();
-			f.Dispose();
-			clsTask.OnExecuteTask = clsTask.ExecuteTask;
-			clsAppGlobals.RequestFindPerformer = null;
-			clsAppGlobals.OnNotifyInfo = null;
-			Directory.Delete(dir, true);
-		}
-		internal static void Click(Menu m, string text)
-		{
-			foreach (MenuItem mi in m.MenuItems)
-			{
-				if (mi.Text == text)
-				{
-					mi.PerformClick();
-					return;
-				}
-				if (mi.MenuItems.Count > 0 && Find(mi, text) != null)
-				{
-					Find(mi, text).PerformClick();
-					return;
-				}
-			}
-			throw new Exception("no menu " + text);
-		}
-		static MenuItem Find(Menu m, string text)
-		{
-			foreach (MenuItem mi in m.MenuItems)
-			{
-				if (mi.Text == text)
-					return mi;
-			}
-			return null;
-		}
-		/// <summary>
-		/// Runs act on the dialog of type T once it shows.
-		/// </summary>
-		static void OnDialog<T>(Action<T> act) where T : Form
-		{
-			Timer t = new Timer();
-			t.Interval = 50;
-			t.Tick += delegate
-			{
-				foreach (Form x in Application.OpenForms)
-				{
-					if (x is T && x.Visible)
-					{
-						t.Stop();
-						act((T)x);
-						return;
-					}
-				}
-			};
-			t.Start();
-		}
-		/// <summary>
-		/// A performer of a type of the toolbox dropped on the page being designed, as the page's
-		/// drag and drop does.
-		/// </summary>
-		internal static IPerformer Put(Type tp)
-		{
-			EPForm page = clsAppGlobals.frmActive;
-			Point p = page.PointToScreen(new Point(20, 20));
-			DataObject drag = new DataObject(clsControlType.CONTROLTYPE, FRMToolbox.Types.GetAllTypes().First(t => t.PerformerType == tp));
-			Raise(page, "OnDragDrop", new DragEventArgs(drag, 0, p.X, p.Y, DragDropEffects.Copy, DragDropEffects.Copy));
-			return page.FindComponentByID(page.designer.GetMaxID());
-		}
-
-		static T Child<T>(Control c) where T : Control
-		{
-			foreach (Control x in c.Controls)
-			{
-				T t = x as T ?? Child<T>(x);
-				if (t != null)
-					return t;
-			}
-			return null;
-		}
-		static void Raise(object target, string method, EventArgs e)
-		{
-			target.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(target, new object[] { e });
-		}
-		/// <summary>
-		/// The tree node of a method of a performer of the page.
-		/// </summary>
-		TreeNode MethodNode(EPForm page, IPerformer p, string method)
-		{
-			TreeView tv = Child<TreeView>(f);
-			foreach (TreeNode np in tv.Nodes[0].Nodes)
-			{
-				clsPageHeader h = np.Tag as clsPageHeader;
-				if (h == null || h.pageID != ((Iepid)page).ID)
-					continue;
-				np.Expand();
-				foreach (TreeNode nc in np.Nodes)
-				{
-					foreach (TreeNode nm in nc.Nodes)
-					{
-						if (((clsControlHeader)nc.Tag).owner == p && ((MethodHeader)nm.Tag).sName == method)
-							return nm;
-					}
-				}
-			}
-			return null;
-		}
-		/// <summary>
-		/// "New action..." on a method's node, with the given parameter values.
-		/// </summary>
-		void NewAction(EPForm page, IPerformer p, string method, params string[] args)
-		{
-			TreeView tv = Child<TreeView>(f);
-			tv.SelectedNode = MethodNode(page, p, method);
-			Raise(tv.ContextMenu, "OnPopup", EventArgs.Empty);
-			OnDialog<dlgAction>(d =>
-			{
-				int i = 0;
-				foreach (Control c in Child<TableLayoutPanel>(d).Controls)
-				{
-					if (c is TextBox)
-						c.Text = args[i++];
-				}
-				((Button)d.AcceptButton).PerformClick();
-			});
-			Click(tv.ContextMenu, "New action...");
-		}
-
-		/// <summary>
-		/// Double-click on an event in the property window, ticking every action.
-		/// </summary>
-		static void Assign(IPerformer p, int eventID)
-		{
-			clsEPDesignTools.showPerformer(p);
-			clsEventWnd events = Child<clsEventWnd>(clsEPDesignTools.frmProperty);
-			events.SelectedItem = p.getEventByID(eventID);
-			OnDialog<dlgActions>(d =>
-			{
-				foreach (TreeNode nd in Child<TreeView>(d).Nodes[0].Nodes)
-					nd.Checked = true;
-				((Button)d.AcceptButton).PerformClick();
-			});
-			events.SelectTask();
-		}
-
 		[Fact]
 		public void PagesPerformersAndValuesComeBackAfterSaveAndReopen()
 		{
 			FRMToolbox.Types.AddAssembly(typeof(clsEPFlash).Assembly);
 			FRMToolbox.Types.AddAssembly(typeof(clsEPQuartz).Assembly);
-			Click(f.Menu, "&New page");
-			EPForm page = clsAppGlobals.frmActive;
+			EPForm page = NewPage();
 			int id = ((Iepid)page).ID;
 			IPerformer w = Put(typeof(TextFileWriter));
 			IPerformer s = Put(typeof(EPString));
@@ -243,8 +90,7 @@ namespace EP.Tests
 		[Fact]
 		public void EventOfAPageRunsTheTaskOfItsActionsInRunMode()
 		{
-			Click(f.Menu, "&New page");
-			EPForm page = clsAppGlobals.frmActive;
+			EPForm page = NewPage();
 			int id = ((Iepid)page).ID;
 			IPerformer w = Put(typeof(TextFileWriter));
 			string log = Path.Combine(dir, "log.txt");
@@ -267,8 +113,7 @@ namespace EP.Tests
 		[Fact]
 		public void CtrlCAndCtrlVOnAPageGiveACopyOfTheSelectedPerformer()
 		{
-			Click(f.Menu, "&New page");
-			EPForm page = clsAppGlobals.frmActive;
+			EPForm page = NewPage();
 			// clear of the toolbox and the property window
 			page.Location = new Point(600, 40);
 			X.Pump();
@@ -286,8 +131,7 @@ namespace EP.Tests
 		[Fact]
 		public void RightClickOnAPageShowsItsMenuWithTheProgramsCommands()
 		{
-			Click(f.Menu, "&New page");
-			EPForm page = clsAppGlobals.frmActive;
+			EPForm page = NewPage();
 			clsEPDesignTools.closeToolbox();
 			// at the foot of the screen the menu opens above the mouse, its last items just above
 			// it: Paste, then the program's Toolbox
@@ -301,8 +145,7 @@ namespace EP.Tests
 		[Fact]
 		public void ADeletedPerformersActionsAreGoneAfterSaveAndReopen()
 		{
-			Click(f.Menu, "&New page");
-			EPForm page = clsAppGlobals.frmActive;
+			EPForm page = NewPage();
 			int id = ((Iepid)page).ID;
 			IPerformer s = Put(typeof(EPString));
 			NewAction(page, s, "Trim");
@@ -342,8 +185,7 @@ namespace EP.Tests
 		[Fact]
 		public void ASetPropertyActionMadeInTheDialogSetsThePropertyInRunMode()
 		{
-			Click(f.Menu, "&New page");
-			EPForm page = clsAppGlobals.frmActive;
+			EPForm page = NewPage();
 			IPerformer s = Put(typeof(EPString));
 			TreeView tv = Child<TreeView>(f);
 			tv.SelectedNode = MethodNode(page, s, "Set property");
@@ -393,8 +235,7 @@ namespace EP.Tests
 		[Fact]
 		public void MapShowsEventLinksZoomsToThePageAndKeepsPositions()
 		{
-			Click(f.Menu, "&New page");
-			EPForm page = clsAppGlobals.frmActive;
+			EPForm page = NewPage();
 			IPerformer r = Put(typeof(TextFileReader));
 			IPerformer w = Put(typeof(TextFileWriter));
 			NewAction(page, w, "WriteLine");

@@ -187,7 +187,7 @@ namespace EP.Tests
 						page.Close();
 				f.Close();
 				f.Dispose();
-				clsTask.OnExecuteTask = clsTask.ExecuteTask;
+				clsTask.OnExecuteTask = null;
 				clsAppGlobals.OnNotifyInfo = null;
 				Directory.Delete(dir, true);
 			}

@@ -42,7 +42,7 @@ namespace EP.Tests
 			Cursor.Position = pointer;
 			f.Close();
 			f.Dispose();
-			clsTask.OnExecuteTask = clsTask.ExecuteTask;
+			clsTask.OnExecuteTask = null;
 			clsAppGlobals.RequestFindPerformer = null;
 			clsAppGlobals.RunMode = false;
 			Directory.Delete(dir, true);

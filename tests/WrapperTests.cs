@@ -50,7 +50,7 @@ namespace EP.Tests
 			f.Close();
 			f.Dispose();
 			new EPAppReg("Toolbox").SetRegValue("Count", nToolbox);
-			clsTask.OnExecuteTask = clsTask.ExecuteTask;
+			clsTask.OnExecuteTask = null;
 			clsAppGlobals.RequestFindPerformer = null;
 			clsAppGlobals.OnNotifyInfo = null;
 			Directory.Delete(dir, true);

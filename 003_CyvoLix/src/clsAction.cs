@@ -54,26 +54,9 @@ namespace CyvoLix
 		}
 
 		/// <summary>
-		/// How a fired event runs its task; the host may put its own runner here.
+		/// How a fired event runs its task: the host puts its runner here.
 		/// </summary>
-		public static fnExecuteTask OnExecuteTask = new fnExecuteTask(ExecuteTask);
-
-		/// <summary>
-		/// Runs each action on the performer it names, found through RequestFindPerformer.
-		/// </summary>
-		public static void ExecuteTask(clsTask task, object sender, EPSTDEventArgs e, int nEventID)
-		{
-			if (task == null || task.objActions == null || clsAppGlobals.RequestFindPerformer == null)
-				return;
-			foreach (clsAction act in task.objActions)
-			{
-				if (act == null)
-					continue;
-				IPerformer p = clsAppGlobals.RequestFindPerformer(act.nPageID, act.nPerformerID, true, false);
-				if (p != null)
-					p.DO(act, sender, e);
-			}
-		}
+		public static fnExecuteTask OnExecuteTask = null;
 	}
 
 	/// <summary>
