@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.Common;
 using System.Drawing;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using CyvoLix;
 using ValroRel;
@@ -14,72 +13,21 @@ namespace EP.Tests
 {
 	/// <summary>
 	/// The core at run time: a page (EPForm) and the core performers, driven as the program drives
-	/// them, under Xvfb. Errors the code reports go to a list instead of a message box.
+	/// them, under Xvfb. Errors the code reports show in the program's status bar.
 	/// </summary>
-	public class CoreRunTests : IDisposable
+	public class CoreRunTests : ProgramTest
 	{
-		readonly List<string> errors = new List<string>();
-		readonly string dir = Path.Combine(Path.GetTempPath(), "corerun-" + Guid.NewGuid().ToString("N"));
-		readonly Dictionary<int, IPerformer> performers = new Dictionary<int, IPerformer>();
-		readonly Dictionary<int, clsTask> tasks = new Dictionary<int, clsTask>();
-
 		public CoreRunTests()
+			: base(typeof(TextFileWriter))
 		{
-			Directory.CreateDirectory(dir);
-			clsAppGlobals.RunMode = true;
-			clsAppGlobals.OnNotifyInfo = delegate (object s, string msg, string title) { errors.Add(msg); };
-			clsAppGlobals.RequestFindPerformer = delegate (int page, int id, bool create, bool show) { return performers.ContainsKey(id) ? performers[id] : null; };
-			clsAppGlobals.OnLoadEventHandler = delegate (bool isAction, int id) { return tasks[id]; };
-		}
-		public void Dispose()
-		{
-			clsAppGlobals.OnNotifyInfo = null;
-			clsAppGlobals.RequestFindPerformer = null;
-			clsAppGlobals.OnLoadEventHandler = null;
-			foreach (IPerformer p in performers.Values)
-				if (p is Form)
-					((Form)p).Dispose();
-			Directory.Delete(dir, true);
 		}
 
-		T Add<T>(int id, T p) where T : IPerformer
-		{
-			p.ID = id;
-			performers[id] = p;
-			return p;
-		}
-		static clsAction Act(int performer, int method, params object[] args)
-		{
-			clsAction a = new clsAction();
-			a.nPerformerID = performer;
-			a.nMethodID = method;
-			a.methodParams = new clsProperty[args.Length];
-			for (int i = 0; i < args.Length; i++)
-				a.methodParams[i] = new clsProperty(args[i]);
-			return a;
-		}
-		clsTask Task(int id, params clsAction[] acts)
-		{
-			clsTask t = new clsTask();
-			t.nTaskID = id;
-			t.objActions = acts;
-			tasks[id] = t;
-			return t;
-		}
 		/// <summary>
-		/// AssignActions (method 3 of a TextFileReader, 32 of a page): the task of that ID to the event.
+		/// The last error the program was told of.
 		/// </summary>
-		static void Assign(IPerformer p, int method, int eventID, int taskID)
+		string Error()
 		{
-			clsEventID ev = new clsEventID();
-			ev.EventID = eventID;
-			clsPerformerActions acts = new clsPerformerActions();
-			acts.ActionID = taskID;
-			ValroRelTests.Run(p, method, ev, acts);
-		}
-		static void Raise(Control c, string method, EventArgs e)
-		{
-			c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { e.GetType() }, null).Invoke(c, new object[] { e });
+			return Child<StatusBar>(f).Text;
 		}
 		static T Find<T>(Control parent, Func<T, bool> match) where T : Control
 		{
@@ -89,33 +37,32 @@ namespace EP.Tests
 			return null;
 		}
 
-		const int P_Show = 20, P_SetText = 26, P_Circle = 3, P_Line = 2, P_Text = 7, P_SaveBmp = 29, P_Print = 13, P_Assign = 32;
-		const int W_SetText = 2, W_WriteLine = 1, W_Close = 3, W_Filename = 1;
+		const int P_Circle = 3, P_Line = 2, P_Text = 7, P_SaveBmp = 29, P_Print = 13;
+		const int W_Close = 3, W_Filename = 1;
 
 		[Fact]
 		public void PagePropertiesChangeTheWindowAndDrawingsAreSavedToBmp()
 		{
-			EPForm page = Add(1, new EPForm());
+			EPForm page = f.RunPage(((Iepid)NewPage()).ID);
 			IPerformer p = page;
 			p.setProperty(EPForm.ID_Text, null, "Run page");
+			p.setProperty(EPForm.ID_Border, null, FormBorderStyle.FixedSingle);
 			p.setProperty(EPForm.ID_Width, null, 200);
 			p.setProperty(EPForm.ID_Height, null, 150);
 			p.setProperty(EPForm.ID_BKcolor, null, Color.White);
-			p.setProperty(EPForm.ID_Border, null, FormBorderStyle.FixedSingle);
 			p.setProperty(EPForm.ID_Opacity, null, 50);
 			Assert.Equal("Run page", page.Text);
 			Assert.Equal(new Size(200, 150), page.ClientSize);
 			Assert.Equal(Color.White, page.BackColor);
 			Assert.Equal(FormBorderStyle.FixedSingle, page.FormBorderStyle);
 			Assert.Equal(0.5, page.Opacity, 2);
-			ValroRelTests.Run(p, P_Show);
 			ValroRelTests.Run(p, P_Circle, "c", new Point(50, 50), 20, 1f, Color.Red, true, Color.Red, true);
 			ValroRelTests.Run(p, P_Line, "l", new Point(0, 120), new Point(199, 120), 3f, Color.Blue, true);
 			ValroRelTests.Run(p, P_Text, "t", "EP", new Point(120, 10), new clsEPFont(new Font("DejaVu Sans", 20f, FontStyle.Bold), Color.Green), true);
 			Application.DoEvents();
 			string bmp = Path.Combine(dir, "p.bmp");
 			ValroRelTests.Run(p, P_SaveBmp, true, bmp);
-			Assert.Empty(errors);
+			Assert.Equal("", Error());
 			using (Bitmap b = new Bitmap(bmp))
 			{
 				Assert.Equal(page.ClientSize, b.Size);
@@ -130,42 +77,13 @@ namespace EP.Tests
 			}
 			// no printer here: the stand-in says so, and the page reports it
 			ValroRelTests.Run(p, P_Print, true, enumPrintOption.BestFit, 1d, 1d, "job", true);
-			Assert.Contains("printing returned 5", Assert.Single(errors));
-		}
-
-		[Fact]
-		public void EventsRunTheirAssignedTasksOnceAndInOrder()
-		{
-			EPForm page = Add(1, new EPForm());
-			TextFileWriter w = Add(2, new TextFileWriter());
-			TextFileReader r = Add(3, new TextFileReader());
-			string log = Path.Combine(dir, "log.txt");
-			w.setProperty(W_Filename, null, log);
-			Task(10, Act(2, W_SetText, "click"), Act(2, W_WriteLine));
-			Task(11, Act(2, W_SetText, "key up"), Act(2, W_WriteLine));
-			Task(12, Act(2, W_SetText, "end of file"), Act(2, W_WriteLine), Act(1, P_SetText, "done"));
-			Assign(page, P_Assign, 108, 10);
-			Assign(page, P_Assign, 4, 11);
-			Assign(r, 3, 101, 12);
-			ValroRelTests.Run(page, P_Show);
-
-			Raise(page, "OnClick", EventArgs.Empty);
-			Raise(page, "OnKeyUp", new KeyEventArgs(Keys.A));
-			string one = Path.Combine(dir, "one.txt");
-			File.WriteAllText(one, "x\n");
-			r.setProperty(1, null, one);
-			ValroRelTests.Run(r, 1);
-			ValroRelTests.Run(r, 1);
-			ValroRelTests.Run(w, W_Close);
-			Assert.Empty(errors);
-			Assert.Equal(new[] { "click", "key up", "end of file" }, File.ReadAllLines(log));
-			Assert.Equal("done", page.Text);
+			Assert.Contains("printing returned 5", Error());
 		}
 
 		[Fact]
 		public void KeyDownOfARunOnlyPageCallsTheScheduleHookOnF2()
 		{
-			EPForm page = new EPForm();
+			EPForm page = f.RunPage(((Iepid)NewPage()).ID);
 			int n = 0;
 			clsAppGlobals.bRunOnly = true;
 			clsAppGlobals.OnSetDeltaSchedule = delegate { n++; };
@@ -177,7 +95,6 @@ namespace EP.Tests
 			{
 				clsAppGlobals.bRunOnly = false;
 				clsAppGlobals.OnSetDeltaSchedule = null;
-				page.Dispose();
 			}
 			Assert.Equal(1, n);
 		}
@@ -197,14 +114,21 @@ namespace EP.Tests
 			s.ID = 7;
 			s.setProperty(1, null, "hello");
 			page.AddChildPerformer(s);
-			p.getEventByID(108).getBaseEvent().setTask(Task(3, Act(7, 2, "x")));
+			clsAction act = new clsAction();
+			act.nPerformerID = 7;
+			act.nMethodID = 2;
+			act.methodParams = new clsProperty[] { new clsProperty("x") };
+			clsTask task = new clsTask();
+			task.nTaskID = 3;
+			task.objActions = new clsAction[] { act };
+			p.getEventByID(108).getBaseEvent().setTask(task);
 
 			byte[] bs = page.CopyToMem();
 			EPForm back = EPForm.GetFromMem(bs, 2, 1, 9, "Copy", "Template");
 			Assert.True(clsAppGlobals.pageLoadBuffer.RemovePage(9));
 			((IPerformer)back).OnDeserialize();
 			IPerformer q = back;
-			Assert.Empty(errors);
+			Assert.Equal("", Error());
 			Assert.Equal(9, q.ID);
 			Assert.Equal("Copy", q.InstanceName);
 			Assert.Equal("Saved", back.Text);
@@ -261,32 +185,38 @@ namespace EP.Tests
 			s.setProperty(S_String, null, enc);
 			Assert.Equal("Hello World", s.getProperty(S_Dec, null));
 			Assert.Equal(44, ((string)s.getProperty(S_Enc, null)).Length);
-			Assert.Empty(errors);
+			Assert.Equal("", Error());
 		}
 
 		[Fact]
 		public void ChoosingAMenuItemFiresItsEvent()
 		{
-			EPForm page = Add(1, new EPForm());
-			clsMenuPerformer menu = Add(5, new clsMenuPerformer());
-			TextFileWriter w = Add(2, new TextFileWriter());
+			EPForm page = NewPage();
+			int id = ((Iepid)page).ID;
+			clsMenuPerformer menu = (clsMenuPerformer)Put(typeof(clsMenuPerformer));
+			IPerformer w = Put(typeof(TextFileWriter));
 			string log = Path.Combine(dir, "menu.txt");
 			w.setProperty(W_Filename, null, log);
 			clsEPMenuItem file = menu.AddNewItem(null, "File");
 			clsEPMenuItem open = menu.AddNewItem(file, "Open");
 			menu.AddNewItem(null, "Help");
 			Assert.Equal(3, ((IPerformer)menu).getEventCount());
-			((IPerformer)menu).getEventByID(open.ID).getBaseEvent().setTask(Task(20, Act(2, W_SetText, "open"), Act(2, W_WriteLine)));
+			NewAction(page, w, "SetText", "open");
+			NewAction(page, w, "WriteLine");
+			Assign(menu, open.ID);
 			clsPerformer mp = new clsPerformer();
-			mp.ControlID = 5;
+			mp.PageID = id;
+			mp.ControlID = ((IPerformer)menu).ID;
 			((IPerformer)page).setProperty(EPForm.ID_MainMenu, null, mp);
 			((IPerformer)page).setProperty(EPForm.ID_ContextMenu, null, mp);
-			Assert.Equal(new[] { "File", "Help" }, new[] { page.Menu.MenuItems[0].Text, page.Menu.MenuItems[1].Text });
-			Assert.Equal(2, page.ContextMenu.MenuItems.Count);
-			page.Menu.MenuItems[0].MenuItems[0].PerformClick();
-			page.ContextMenu.MenuItems[0].MenuItems[0].PerformClick();
-			ValroRelTests.Run(w, W_Close);
-			Assert.Empty(errors);
+
+			EPForm run = f.RunPage(id);
+			Assert.Equal(new[] { "File", "Help" }, new[] { run.Menu.MenuItems[0].Text, run.Menu.MenuItems[1].Text });
+			Assert.Equal(2, run.ContextMenu.MenuItems.Count);
+			run.Menu.MenuItems[0].MenuItems[0].PerformClick();
+			run.ContextMenu.MenuItems[0].MenuItems[0].PerformClick();
+			ValroRelTests.Run(run.FindComponentByID(w.ID), W_Close);
+			Assert.Equal("", Error());
 			Assert.Equal(new[] { "open", "open" }, File.ReadAllLines(log));
 		}
 
@@ -348,7 +278,7 @@ namespace EP.Tests
 			min.Name = "min";
 			ValroRelTests.Run(dt, 2, min, 2);
 			ValroRelTests.Run(dt, 1);
-			Assert.Empty(errors);
+			Assert.Equal("", Error());
 			Assert.Equal(new List<int> { 100, 101 }, fired);
 			Assert.Equal(new List<string> { "b=5", "c=7" }, Rows(cs, "SELECT name, qty FROM dst ORDER BY name"));
 			Assert.Equal(new DateTime(2024, 1, 3, 10, 0, 0), ((ClientDate)dt.getProperty(8, null)).dt);
@@ -361,7 +291,7 @@ namespace EP.Tests
 			}
 			ValroRelTests.Run(dt, 1);
 			Assert.Equal(new List<string> { "b=5", "c=7", "d=9" }, Rows(cs, "SELECT name, qty FROM dst ORDER BY name"));
-			Assert.Empty(errors);
+			Assert.Equal("", Error());
 		}
 
 		[Fact]

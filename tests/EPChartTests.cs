@@ -2,58 +2,120 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using CyvoLix;
 using EPChart;
+using ValroRel;
 using Xunit;
 
 namespace EP.Tests
 {
 	/// <summary>
-	/// The Chart performer on a page in run mode, on the stand-in of the MS Chart control: its data
-	/// source, the settings that change the drawing, and the events of clicks on its parts.
+	/// The Chart performer on a page the EP program runs, on the stand-in of the MS Chart control:
+	/// its data source, the settings that change the drawing, and the events of clicks on its
+	/// parts running their tasks.
 	/// </summary>
 	[Collection("clsAppGlobals")]
-	public class EPChartTests : IDisposable
+	public class EPChartTests : ProgramTest
 	{
-		readonly string dir = Path.Combine(Path.GetTempPath(), "epchart-" + Guid.NewGuid().ToString("N"));
-		readonly Form page = new Form();
-		readonly List<int> fired = new List<int>();
-		readonly List<string> errors = new List<string>();
-		readonly fnExecuteTask runner = clsTask.OnExecuteTask;
-
 		const int C_ChartType = 13, C_DataSource = 14, C_CurrentValue = 15, C_FootText = 18, C_Plot = 20, C_ColumnCount = 21,
 			C_ColumnLabel = 22, C_ColumnLabelLevel = 23, C_Column = 25, C_SeriesType = 26, C_Row = 27, C_RowCount = 28,
 			C_RowLabel = 29, C_ShowLegend = 32, C_TitleFont = 36, C_Title = 37, C_EventRow = 47, C_EventSeries = 48;
-		const int M_Stacking = 2;
+		const int M_AssignActions = 1, M_Stacking = 2;
+		const int W_Filename = 1, W_Text = 4, W_Flush = 5;
 
 		public EPChartTests()
+			: base(typeof(Chart), typeof(TextFileWriter))
 		{
-			Directory.CreateDirectory(dir);
-			clsAppGlobals.RunMode = true;
-			clsTask.OnExecuteTask = delegate (clsTask t, object s, EPSTDEventArgs e, int id) { fired.Add(id); };
-			clsAppGlobals.OnNotifyInfo = delegate (object s, string info, string msg) { errors.Add(msg); };
 		}
-		public void Dispose()
+		/// <summary>
+		/// No error was shown in the program's status bar.
+		/// </summary>
+		public override void Dispose()
 		{
-			clsTask.OnExecuteTask = runner;
-			clsAppGlobals.OnNotifyInfo = null;
-			Assert.Empty(errors);
-			clsAppGlobals.RequestFindPerformer = null;
-			page.Dispose();
-			Directory.Delete(dir, true);
+			string error = Child<StatusBar>(f).Text;
+			base.Dispose();
+			Assert.Equal("", error);
 		}
 
-		Chart OnPage()
+		/// <summary>
+		/// The chart of a new page being run, filling the page; with events, the page is first
+		/// designed with a writer, and each event is given the task of writing its ID to the log.
+		/// </summary>
+		Chart OnPage(params int[] events)
 		{
-			Chart c = new Chart();
-			page.ClientSize = new Size(400, 300);
+			EPForm page = NewPage();
+			Chart c = (Chart)Put(typeof(Chart));
+			if (events.Length > 0)
+			{
+				IPerformer w = Writer();
+				foreach (int id in events)
+					NewAction(page, w, "SetText", id.ToString());
+				NewAction(page, w, "WriteLine");
+				for (int i = 0; i < events.Length; i++)
+					Assign(c, events[i], i, events.Length);
+			}
+			return Running(page, c);
+		}
+		/// <summary>
+		/// Page > Run: the chart of the run page.
+		/// </summary>
+		Chart Running(EPForm page, Chart c)
+		{
+			EPForm run = f.RunPage(((Iepid)page).ID);
+			run.ClientSize = new Size(400, 300);
+			c = (Chart)run.FindComponentByID(c.ID);
 			c.Dock = DockStyle.Fill;
-			page.Controls.Add(c);
-			page.Show();
-			c.setDefault();
 			return c;
+		}
+		/// <summary>
+		/// A writer of the log on the page being designed, writing each line at once.
+		/// </summary>
+		IPerformer Writer()
+		{
+			IPerformer w = Put(typeof(TextFileWriter));
+			w.setProperty(W_Filename, null, log);
+			w.setProperty(W_Flush, null, true);
+			return w;
+		}
+		string log
+		{
+			get { return Path.Combine(dir, "fired.txt"); }
+		}
+		/// <summary>
+		/// The IDs of the events whose tasks ran, in order.
+		/// </summary>
+		List<int> Fired()
+		{
+			List<int> ids = new List<int>();
+			if (File.Exists(log))
+			{
+				using (StreamReader r = new StreamReader(new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+				{
+					for (string l = r.ReadLine(); l != null; l = r.ReadLine())
+						ids.Add(int.Parse(l));
+				}
+			}
+			return ids;
+		}
+		/// <summary>
+		/// Double-click on an event in the property window, ticking the actions at the given
+		/// places of the list: they become the event's task, in the list's order.
+		/// </summary>
+		static void Assign(IPerformer p, int eventID, params int[] places)
+		{
+			clsEPDesignTools.showPerformer(p);
+			clsEventWnd events = Child<clsEventWnd>(clsEPDesignTools.frmProperty);
+			events.SelectedItem = p.getEventByID(eventID);
+			OnDialog<dlgActions>(d =>
+			{
+				foreach (int i in places)
+					Child<TreeView>(d).Nodes[0].Nodes[i].Checked = true;
+				((Button)d.AcceptButton).PerformClick();
+			});
+			events.SelectTask();
 		}
 		ChartDSFile FileSource(string text, short columnLabelLevels, short rowLabelLevels)
 		{
@@ -108,11 +170,6 @@ namespace EP.Tests
 			foreach (string m in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
 				typeof(Control).GetMethod(m, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c.Controls[0], new object[] { e });
 		}
-		void Assign(Chart c, params int[] ids)
-		{
-			foreach (int id in ids)
-				c.getEventByID(id).getBaseEvent().setTask(new clsTask());
-		}
 
 		[Fact]
 		public void FileDataIsShownWithItsRowAndColumnLabels()
@@ -132,23 +189,27 @@ namespace EP.Tests
 		[Fact]
 		public void TableDataIsShownAndFollowsTheTablesRequery()
 		{
-			string f = Path.Combine(dir, "t.csv");
-			File.WriteAllText(f, "Name,Apples,Pears\nAnn,3,4\nBob,5,6\n");
-			EPTable t = new EPTable();
+			string file = Path.Combine(dir, "t.csv");
+			File.WriteAllText(file, "Name,Apples,Pears\nAnn,3,4\nBob,5,6\n");
+			EPForm page = NewPage();
+			IPerformer t = Put(typeof(EPTable));
+			Chart c = (Chart)Put(typeof(Chart));
 			DataSourceTextFile src = new DataSourceTextFile();
-			src.FileName = f;
+			src.FileName = file;
 			t.setProperty(EPTable.ID_DataSource, null, src);
-			ValroRelTests.Run(t, 1);
-			clsAppGlobals.RequestFindPerformer = delegate (int pg, int id, bool create, bool show) { return t; };
+			clsPerformer table = new clsPerformer();
+			table.PageID = ((Iepid)page).ID;
+			table.ControlID = t.ID;
 			ChartDSGrid ds = new ChartDSGrid();
-			ds.SetQuery(new clsPerformer());
-			Chart c = new Chart();
+			ds.SetQuery(table);
 			c.setProperty(C_DataSource, null, ds);
-			c.OnDeserialize();
+			c = Running(page, c);
+			t = f.GetPage(table.PageID).FindComponentByID(t.ID);
+			ValroRelTests.Run(t, 1);
 			Assert.Equal("Pears", ColumnLabel(c, 2, 1));
 			Assert.Equal("Bob", RowLabel(c, 2));
 			Assert.Equal("6", Cell(c, 2, 2));
-			File.WriteAllText(f, "Name,Apples,Pears\nAnn,3,4\nBob,5,6\nCy,7,8\n");
+			File.WriteAllText(file, "Name,Apples,Pears\nAnn,3,4\nBob,5,6\nCy,7,8\n");
 			ValroRelTests.Run(t, 1);
 			Assert.Equal(3, clsProperty.ToInt(c.getProperty(C_RowCount, null)));
 		}
@@ -179,11 +240,10 @@ namespace EP.Tests
 		[Fact]
 		public void ClicksOnSeriesPointsAndTitleFireTheirEvents()
 		{
-			Chart c = OnPage();
+			Chart c = OnPage(114, 125, 127, 129);
 			c.setProperty(C_DataSource, null, FileSource("x,A,B\nr1,1,2\nr2,3,4\n", 1, 1));
 			c.setProperty(C_ChartType, null, MSChart20Lib.VtChChartType.VtChChartType2dBar);
 			c.setProperty(C_Title, null, "Fruit");
-			Assign(c, 114, 125, 127, 129);
 			// the highest bar is the second series' (B) in the second row; the legend on the right
 			// shows the same colour
 			Bitmap b = Snap(c);
@@ -200,22 +260,34 @@ namespace EP.Tests
 					}
 			Click(c, bar);
 			Click(c, legend);
-			Assert.Equal(new List<int> { 125, 114 }, fired);
+			Assert.Equal(new List<int> { 125, 114 }, Fired());
 			Assert.Equal(2, clsProperty.ToInt(c.getProperty(C_EventSeries, null)));
 			c.setProperty(11, null, false);
 			Click(c, bar);
 			Click(c, new Point(b.Width / 2, 10));
-			Assert.Equal(new List<int> { 125, 114, 129, 127 }, fired);
+			Assert.Equal(new List<int> { 125, 114, 129, 127 }, Fired());
 			Assert.Equal(2, clsProperty.ToInt(c.getProperty(C_EventRow, null)));
 		}
 
 		[Fact]
 		public void KeyPressFiresTheEventOfTheKeyAtRunTime()
 		{
-			Chart c = OnPage();
-			Assign(c, 1000 + (int)Keys.A);
+			// the property window lists no event of a single key: the chart's AssignActions gives
+			// it the action at run time
+			EPForm page = NewPage();
+			Chart c = (Chart)Put(typeof(Chart));
+			IPerformer w = Writer();
+			w.setProperty(W_Text, null, (1000 + (int)Keys.A).ToString());
+			NewAction(page, w, "WriteLine");
+			clsPerformerActions act = new clsPerformerActions();
+			act.bIsTask = false;
+			act.ActionID = f.objPrj.GetActions(((Iepid)page).ID, w.ID).Single().nID;
+			c = Running(page, c);
+			clsEventID ev = new clsEventID();
+			ev.EventID = 1000 + (int)Keys.A;
+			ValroRelTests.Run(c, M_AssignActions, ev, act);
 			typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c.Controls[0], new object[] { new KeyEventArgs(Keys.A) });
-			Assert.Equal(new List<int> { 1000 + (int)Keys.A }, fired);
+			Assert.Equal(new List<int> { 1000 + (int)Keys.A }, Fired());
 		}
 
 		[Fact]

@@ -10,22 +10,14 @@ namespace EP.Tests
 	/// <summary>
 	/// The text-file performers, driven as the program drives them: properties set through
 	/// IProperties, methods run through DO with the action the program builds from getMethod,
-	/// events running the task assigned to them.
+	/// events running the task assigned to them in the EP program.
 	/// </summary>
 	[Collection("clsAppGlobals")]
-	public class ValroRelTests : IDisposable
+	public class ValroRelTests : ProgramTest
 	{
-		readonly string dir = Path.Combine(Path.GetTempPath(), "valrorel-" + Guid.NewGuid().ToString("N"));
-
 		public ValroRelTests()
+			: base(typeof(TextFileReader))
 		{
-			Directory.CreateDirectory(dir);
-			clsAppGlobals.RunMode = true;
-		}
-		public void Dispose()
-		{
-			clsAppGlobals.RequestFindPerformer = null;
-			Directory.Delete(dir, true);
 		}
 
 		internal static void Run(IPerformer p, int method, params object[] args)
@@ -170,26 +162,20 @@ namespace EP.Tests
 		[Fact]
 		public void EventRunsItsTaskOnAnotherPerformer()
 		{
-			TextFileReader r = new TextFileReader();
-			TextFileWriter w = new TextFileWriter();
+			EPForm page = NewPage();
+			IPerformer r = Put(typeof(TextFileReader));
+			IPerformer w = Put(typeof(TextFileWriter));
 			string log = Path.Combine(dir, "log.txt");
 			w.setProperty(W_Filename, null, log);
-			clsAppGlobals.RequestFindPerformer = delegate (int page, int id, bool create, bool show) { return id == 2 ? (IPerformer)w : r; };
-			clsAction setText = new clsAction();
-			setText.nPerformerID = 2;
-			setText.nMethodID = W_SetText;
-			setText.methodParams = new clsProperty[] { new clsProperty("end reached") };
-			clsAction write = new clsAction();
-			write.nPerformerID = 2;
-			write.nMethodID = W_WriteLine;
-			clsTask task = new clsTask();
-			task.objActions = new clsAction[] { setText, write };
-			r.getEventByID(101).getBaseEvent().setTask(task);
-
 			r.setProperty(R_Filename, null, NewFile("x\n"));
-			Run(r, R_ReadLine);
-			Run(r, R_ReadLine);
-			Run(w, W_Close);
+			NewAction(page, w, "SetText", "end reached");
+			NewAction(page, w, "WriteLine");
+			Assign(r, 101);
+
+			EPForm run = f.RunPage(((Iepid)page).ID);
+			Run(run.FindComponentByID(r.ID), R_ReadLine);
+			Run(run.FindComponentByID(r.ID), R_ReadLine);
+			Run(run.FindComponentByID(w.ID), W_Close);
 			Assert.Equal(new[] { "end reached" }, File.ReadAllLines(log));
 		}
 	}
