@@ -12,10 +12,11 @@ using Xunit;
 namespace EP.Tests
 {
 	/// <summary>
-	/// The Execute performer launching real programs (Process) and working on their main window in
-	/// the user32 stand-in's window table, where the test makes the window a program would show.
+	/// The Execute performer on a running page of the program, launching real programs (Process)
+	/// and working on their main window in the user32 stand-in's window table, where the test makes
+	/// the window a program would show.
 	/// </summary>
-	public class EPExecuteTests : IDisposable
+	public class EPExecuteTests : ProgramTest
 	{
 		[DllImport("libuser32.so")]
 		static extern IntPtr CreateWindowEx(int exStyle, string cls, string title, int style, int x, int y, int cx, int cy, IntPtr parent, IntPtr menu, IntPtr inst, IntPtr param);
@@ -35,34 +36,36 @@ namespace EP.Tests
 		const int WS_VISIBLE = 0x10000000, WS_MINIMIZEBOX = 0x20000, WS_MAXIMIZEBOX = 0x10000, WS_EX_TOPMOST = 8;
 
 		readonly string cwd = Environment.CurrentDirectory;
-		readonly EPForm page = new EPForm();
-		readonly List<Execute> made = new List<Execute>();
+		EPForm run;
 		readonly List<int> fired = new List<int>();
 		readonly List<string> errors = new List<string>();
 		int exitThread = 0;
 
 		public EPExecuteTests()
+			: base(typeof(Execute))
 		{
-			clsAppGlobals.RunMode = true;
-			clsAppGlobals.RequestFindPerformer = delegate (int pg, int id, bool create, bool show) { return page; };
 			clsAppGlobals.OnNotifyInfo = delegate (object s, string msg, string title) { errors.Add(title); };
-			page.Show();
 		}
-		public void Dispose()
+		public override void Dispose()
 		{
-			foreach (Execute x in made)
-				x.OnClosing();
-			clsAppGlobals.RequestFindPerformer = null;
-			clsAppGlobals.OnNotifyInfo = null;
-			page.Close();
 			// Launch makes the program's folder the working folder of the host
 			Environment.CurrentDirectory = cwd;
+			// closing the running page ends the performer's program
+			base.Dispose();
 		}
 
+		/// <summary>
+		/// An Execute put on a new page with its file and parameters, the page run: the performer
+		/// of the running page.
+		/// </summary>
 		Execute New(string file, string args)
 		{
-			Execute x = new Execute();
-			made.Add(x);
+			EPForm page = NewPage();
+			IPerformer put = Put(typeof(Execute));
+			put.setProperty(P_File, null, file);
+			put.setProperty(P_Param, null, args);
+			run = f.RunPage(((Iepid)page).ID);
+			Execute x = (Execute)run.FindComponentByID(put.ID);
 			for (int i = 0; i < x.getEventCount(); i++)
 			{
 				IEvent ev = x.getEventByIndex(i);
@@ -73,8 +76,6 @@ namespace EP.Tests
 						exitThread = Thread.CurrentThread.ManagedThreadId;
 				});
 			}
-			x.setProperty(P_File, null, file);
-			x.setProperty(P_Param, null, args);
 			return x;
 		}
 		static object Get(IPerformer p, int index)
@@ -174,7 +175,9 @@ namespace EP.Tests
 			IntPtr h = CreateWindowEx(0, "TestApp", caption, WS_VISIBLE | WS_MINIMIZEBOX | WS_MAXIMIZEBOX, 0, 0, 300, 200, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
 			Assert.True(WaitFor(() => fired.Count == 2, 3000));
 			Assert.Equal(new[] { 100, 104 }, fired);
-			ValroRelTests.Run(x, M_SetParent, new clsPerformer());
+			clsPerformer host = new clsPerformer();
+			host.PageID = ((Iepid)run).ID;
+			ValroRelTests.Run(x, M_SetParent, host);
 			Assert.Equal(IntPtr.Zero, FindWindow(null, caption));
 			Assert.True(IsWindow(h));
 

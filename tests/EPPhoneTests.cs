@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
-using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using System.Windows.Forms;
 using CyvoLix;
@@ -14,12 +13,12 @@ using Xunit;
 namespace EP.Tests
 {
 	/// <summary>
-	/// The phone dialer on a page, dialing through a serial line: a pseudo-terminal pair made by
-	/// socat, COM7 pointed at one end (registry section SerialPorts), and at the other a plain modem
-	/// that echoes what it gets, answers ATDT with the reply the test gives and other commands with
-	/// OK, and prints each command.
+	/// The phone dialer on a page of the program, dialing through a serial line: a pseudo-terminal
+	/// pair made by socat, COM7 pointed at one end (registry section SerialPorts), and at the other
+	/// a plain modem that echoes what it gets, answers ATDT with the reply the test gives and other
+	/// commands with OK, and prints each command.
 	/// </summary>
-	public class EPPhoneTests : IDisposable
+	public class EPPhoneTests : ProgramTest
 	{
 		const string Modem = @"
 import os, sys
@@ -37,27 +36,29 @@ while True:
 		const int P_Settings = 1, P_Country = 2, P_Area = 3, P_Number = 4, P_Wait = 5;
 		const int M_Dial = 1;
 
-		readonly string dir = Path.Combine(Path.GetTempPath(), "phone-" + Guid.NewGuid().ToString("N"));
-		readonly EPForm page = new EPForm();
+		EPForm page;
 		readonly List<string> errors = new List<string>();
 		readonly List<Process> procs = new List<Process>();
 		readonly List<string> commands = new List<string>();
 		readonly EPAppReg ports = new EPAppReg("SerialPorts");
 
 		public EPPhoneTests()
+			: base(typeof(PhoneDialer))
 		{
-			Directory.CreateDirectory(dir);
-			clsAppGlobals.RunMode = true;
-			clsAppGlobals.RequestFindPerformer = delegate (int pg, int id, bool create, bool show) { return page; };
 			clsAppGlobals.OnNotifyInfo = delegate (object s, string msg, string title) { errors.Add(title); };
-			page.Show();
 		}
-		public void Dispose()
+		public override void Dispose()
 		{
 			foreach (Process p in procs)
 			{
-				if (!p.HasExited)
+				try
+				{
 					p.Kill();
+				}
+				catch (Exception) when (p.HasExited)
+				{
+					// it ended on its own
+				}
 				p.WaitForExit();
 			}
 			using (RegistryKey k = Registry.CurrentUser.OpenSubKey(EPAppReg.KEY_Base + "\\SerialPorts", true))
@@ -65,10 +66,7 @@ while True:
 					k.DeleteValue("COM7", false);
 			using (RegistryKey k = Registry.CurrentUser.OpenSubKey(EPAppReg.KEY_Base, true))
 				k.DeleteSubKeyTree("PortSettings", false);
-			clsAppGlobals.RequestFindPerformer = null;
-			clsAppGlobals.OnNotifyInfo = null;
-			page.Close();
-			Directory.Delete(dir, true);
+			base.Dispose();
 		}
 
 		Process Start(string file, string args, bool output)
@@ -95,11 +93,13 @@ while True:
 			m.BeginOutputReadLine();
 			ports.SetRegValue("COM7", line);
 		}
-		PhoneDialer NewDialer(string country, string area, string number)
+		/// <summary>
+		/// A dialer put on a new page with its settings and number.
+		/// </summary>
+		IPerformer PutDialer(string country, string area, string number)
 		{
-			PhoneDialer d = new PhoneDialer();
-			IPerformer p = d;
-			p.OnDeserialize();
+			page = NewPage();
+			IPerformer p = Put(typeof(PhoneDialer));
 			EPPortSettings s = new EPPortSettings();
 			s.port = 7;
 			s.countryCode = "1";
@@ -108,7 +108,15 @@ while True:
 			p.setProperty(P_Country, null, country);
 			p.setProperty(P_Area, null, area);
 			p.setProperty(P_Number, null, number);
-			return d;
+			return p;
+		}
+		/// <summary>
+		/// A dialer put on a new page, the page run: the dialer of the running page.
+		/// </summary>
+		PhoneDialer NewDialer(string country, string area, string number)
+		{
+			IPerformer p = PutDialer(country, area, number);
+			return (PhoneDialer)f.RunPage(((Iepid)page).ID).FindComponentByID(p.ID);
 		}
 		static List<int> Fired(IPerformer p)
 		{
@@ -175,16 +183,15 @@ while True:
 		[Fact]
 		public void SettingsDialogKeepsThePortSettingsOnThisComputerAndInTheProject()
 		{
-			PhoneDialer d = NewDialer("1", "212", "5551234");
-			IPerformer p = d;
+			IPerformer p = PutDialer("1", "212", "5551234");
 			System.Windows.Forms.Timer user = new System.Windows.Forms.Timer();
 			user.Interval = 100;
 			List<string> shown = new List<string>();
 			user.Tick += delegate
 			{
-				foreach (Form f in Application.OpenForms)
+				foreach (Form x in Application.OpenForms)
 				{
-					dlgPropPort dlg = f as dlgPropPort;
+					dlgPropPort dlg = x as dlgPropPort;
 					if (dlg == null)
 						continue;
 					user.Stop();
@@ -211,11 +218,10 @@ while True:
 			Assert.Equal("212", saved.areaCode);
 
 			p.setProperty(P_Settings, null, s);
-			BinaryFormatter bf = new BinaryFormatter();
-			MemoryStream m = new MemoryStream();
-			bf.Serialize(m, d);
-			m.Position = 0;
-			EPPortSettings loaded = (EPPortSettings)((IPerformer)bf.Deserialize(m)).getProperty(P_Settings, null);
+			Click(f.Menu, "&Save project");
+			f.CloseProject();
+			f.OpenProject(Path.Combine(dir, "p.eprj"));
+			EPPortSettings loaded = (EPPortSettings)f.GetPage(((Iepid)page).ID).FindComponentByID(p.ID).getProperty(P_Settings, null);
 			Assert.Equal(3, loaded.port);
 			Assert.Equal(19200, loaded.rate);
 			Assert.Equal("212", loaded.areaCode);

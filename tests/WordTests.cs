@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using CyvoLix;
@@ -12,77 +13,110 @@ using WordApp = Microsoft.Office.Interop.Word.ApplicationClass;
 namespace EP.Tests
 {
 	/// <summary>
-	/// The Word performers on a page, with the Word stand-in (stubs/Word): documents in its plain
-	/// form, opened, merged, filled and saved through the performers' methods; the user's own
-	/// actions in Word (a new or opened document, closing it, quitting) through Word's object model.
+	/// The Word performers on a page of the program, with the Word stand-in (stubs/Word): documents
+	/// in its plain form, opened, merged, filled and saved through the performers' methods on the
+	/// running page; the user's own actions in Word (a new or opened document, closing it,
+	/// quitting) through Word's object model.
 	/// </summary>
-	public class WordTests : IDisposable
+	public class WordTests : ProgramTest
 	{
-		readonly string dir = Path.Combine(Path.GetTempPath(), "word-" + Guid.NewGuid().ToString("N"));
-		readonly Form page = new Form();
 		readonly List<string> errors = new List<string>();
-		readonly Dictionary<int, IPerformer> performers = new Dictionary<int, IPerformer>();
+		readonly EPForm page;
+		EPForm run;
 
 		const int M_OpenFile = 1, M_SaveFile = 2, M_Print = 3, M_MergeField = 4, M_MergeQuote = 5, M_CellPic = 6,
 			M_CellText = 7, M_CopyGrid = 8, M_Reload = 9, M_Execute = 11, M_SaveAs = 12;
 		const int P_File = 9, P_WorkFile = 10, P_Cancel = 12, P_CurrentFile = 14, P_ClosedFile = 15, P_DocCount = 16, P_Index = 17;
 
 		public WordTests()
+			: base(typeof(Word11), typeof(Word10))
 		{
-			Directory.CreateDirectory(dir);
-			clsAppGlobals.RunMode = true;
 			clsAppGlobals.OnNotifyInfo = delegate (object s, string info, string msg) { errors.Add(msg); };
-			clsAppGlobals.RequestFindPerformer = delegate (int pg, int id, bool create, bool show) { return performers[id]; };
-			page.Show();
+			page = NewPage();
 		}
-		public void Dispose()
+		public override void Dispose()
 		{
-			object no = false, m = Missing.Value;
-			foreach (IPerformer p in performers.Values)
+			List<WordApp> apps = new List<WordApp>();
+			if (run != null && !run.IsDisposed)
 			{
-				WordApp app = p is Word11 ? WordOf((Word11)p) : null;
-				p.OnClosing();
-				if (app != null)
-					app.Quit(ref no, ref m, ref m);
+				foreach (Word11 w in run.Controls.OfType<Word11>())
+				{
+					if (WordOf(w) != null)
+						apps.Add(WordOf(w));
+				}
 			}
-			page.Close();
-			clsAppGlobals.RequestFindPerformer = null;
-			clsAppGlobals.OnNotifyInfo = null;
-			clsAppGlobals.OnLoadEventHandler = null;
-			Directory.Delete(dir, true);
+			// closing the page closes the performers' documents; Word itself is then quit
+			base.Dispose();
+			object no = false, m = Missing.Value;
+			foreach (WordApp app in apps)
+				app.Quit(ref no, ref m, ref m);
 		}
 
-		T Place<T>(T p, int id) where T : Control, IPerformer
+		/// <summary>
+		/// Page > Run on the page being designed.
+		/// </summary>
+		void Run()
 		{
-			p.ID = id;
-			performers[id] = p;
-			page.Controls.Add(p);
-			p.OnDeserialize();
-			return p;
+			run = f.RunPage(((Iepid)page).ID);
+		}
+		/// <summary>
+		/// The performer of the running page that was put on the page being designed.
+		/// </summary>
+		T Running<T>(IPerformer p) where T : IPerformer
+		{
+			return (T)run.FindComponentByID(p.ID);
 		}
 		string Doc(string name, params string[] lines)
 		{
-			string f = Path.Combine(dir, name);
-			File.WriteAllText(f, string.Join("\n", lines));
-			return f;
+			string file = Path.Combine(dir, name);
+			File.WriteAllText(file, string.Join("\n", lines));
+			return file;
 		}
 		string[] Lines(string name)
 		{
 			return File.ReadAllText(Path.Combine(dir, name)).Split('\n');
 		}
 		/// <summary>
-		/// A data table read from a comma-separated file.
+		/// A data table put on the page, its data source a comma-separated file.
 		/// </summary>
-		clsPerformer Table(int id, params string[] csv)
+		IPerformer Table(params string[] csv)
 		{
-			EPTable t = Place(new EPTable(), id);
+			IPerformer t = Put(typeof(EPTable));
 			DataSourceTextFile src = new DataSourceTextFile();
-			src.FileName = Doc("t" + id + ".csv", csv);
+			src.FileName = Doc("t" + t.ID + ".csv", csv);
 			t.setProperty(EPTable.ID_DataSource, null, src);
-			ValroRelTests.Run(t, 1);
+			return t;
+		}
+		/// <summary>
+		/// The table on the running page queried, named as a performer parameter names it.
+		/// </summary>
+		clsPerformer Query(IPerformer t)
+		{
+			ValroRelTests.Run(Running<EPTable>(t), 1);
 			clsPerformer p = new clsPerformer();
-			p.ControlID = id;
+			p.PageID = ((Iepid)run).ID;
+			p.ControlID = t.ID;
 			return p;
+		}
+		/// <summary>
+		/// "New task..." on the project's Tasks node, with every action ticked.
+		/// </summary>
+		void NewTask()
+		{
+			TreeView tv = Child<TreeView>(f);
+			foreach (TreeNode nd in tv.Nodes[0].Nodes)
+			{
+				if (nd.Tag is enumProjectIcons)
+					tv.SelectedNode = nd;
+			}
+			Raise(tv.ContextMenu, "OnPopup", EventArgs.Empty);
+			OnDialog<dlgActions>(d =>
+			{
+				foreach (TreeNode nd in Child<TreeView>(d).Nodes[0].Nodes)
+					nd.Checked = true;
+				((Button)d.AcceptButton).PerformClick();
+			});
+			Click(tv.ContextMenu, "New task...");
 		}
 		static void Pump(int ms)
 		{
@@ -110,8 +144,11 @@ namespace EP.Tests
 		[Fact]
 		public void Word11OpensSavesAsReloadsAndPrints()
 		{
-			Word11 w = Place(new Word11(), 1);
+			IPerformer put = Put(typeof(Word11));
+			Run();
+			Word11 w = Running<Word11>(put);
 			string a = Doc("a.doc", "To {MERGEFIELD Name}", "| x | y |");
+			// File opens the document when it is set on the running page
 			w.setProperty(P_File, null, a);
 			ValroRelTests.Run(w, M_CellText, "new", 1, 1, 2);
 			ValroRelTests.Run(w, M_SaveAs, Path.Combine(dir, "b.doc"));
@@ -132,12 +169,15 @@ namespace EP.Tests
 		[Fact]
 		public void Word10MergesFieldsFromTheCurrentRowAndQuotesIntoAWorkCopy()
 		{
-			Word10 w = Place(new Word10(), 1);
-			clsPerformer people = Table(2, "Name,Amount", "Ann,12", "Bob,7");
-			clsPerformer quotes = Table(3, "Key,Value", "Sender,The office", "Other,x");
-			performers[2].setProperty(EPTable.ID_RowIndex, null, 1);
+			IPerformer put = Put(typeof(Word10));
+			IPerformer t1 = Table("Name,Amount", "Ann,12", "Bob,7");
+			IPerformer t2 = Table("Key,Value", "Sender,The office", "Other,x");
 			string a = Doc("a.doc", "Dear {MERGEFIELD Name},", "you owe {MERGEFIELD Amount} ({MERGEFIELD Unknown}).", "| {QUOTE \"Sender\"} |");
-			w.setProperty(P_File, null, a);
+			put.setProperty(P_File, null, a);
+			Run();
+			Word10 w = Running<Word10>(put);
+			clsPerformer people = Query(t1), quotes = Query(t2);
+			Running<EPTable>(t1).setProperty(EPTable.ID_RowIndex, null, 1);
 			ValroRelTests.Run(w, M_MergeField, people);
 			ValroRelTests.Run(w, M_MergeQuote, quotes);
 			ValroRelTests.Run(w, M_SaveFile);
@@ -151,13 +191,16 @@ namespace EP.Tests
 		[Fact]
 		public void Word10FillsCellsAndCopiesAGridGrowingTheTable()
 		{
-			Word10 w = Place(new Word10(), 1);
-			clsPerformer grid = Table(2, "Name,Qty,Price", "Ann,2,1.50", "Bob,5,0.20");
+			IPerformer put = Put(typeof(Word10));
+			IPerformer t = Table("Name,Qty,Price", "Ann,2,1.50", "Bob,5,0.20");
 			// a hidden grid that shows Qty and Price only
-			performers[2].setProperty(EPTable.ID_Visible, null, false);
-			((EPTable)performers[2]).TableStyles[0].GridColumnStyles.RemoveAt(0);
+			t.setProperty(EPTable.ID_Visible, null, false);
+			put.setProperty(P_File, null, Doc("a.doc", "| Name | Photo |", "| | |", "", "| a |"));
+			Run();
+			Word10 w = Running<Word10>(put);
+			clsPerformer grid = Query(t);
+			Running<EPTable>(t).TableStyles[0].GridColumnStyles.RemoveAt(0);
 			string pic = Doc("p.png", "");
-			w.setProperty(P_File, null, Doc("a.doc", "| Name | Photo |", "| | |", "", "| a |"));
 			ValroRelTests.Run(w, M_CellText, "Ann", 1, 2, 1);
 			ValroRelTests.Run(w, M_CellPic, pic, 1, 2, 2);
 			ValroRelTests.Run(w, M_CopyGrid, grid, 2, 1, 2);
@@ -171,7 +214,9 @@ namespace EP.Tests
 		[Fact]
 		public void Word11FollowsTheDocumentsOfWordWithItsEvents()
 		{
-			Word11 w = Place(new Word11(), 1);
+			IPerformer put = Put(typeof(Word11));
+			Run();
+			Word11 w = Running<Word11>(put);
 			List<int> fired = Fired(w);
 			List<object> closed = new List<object>();
 			bool cancel = true;
@@ -196,10 +241,10 @@ namespace EP.Tests
 			Assert.Equal(new[] { 100, 100, 103, 104 }, fired.ToArray());
 
 			// then closes b's window, and quits Word
-			foreach (Form f in Application.OpenForms)
-				if (f is frmDocOwner && ((frmDocOwner)f).DocID == b.ToString())
+			foreach (Form d in Application.OpenForms)
+				if (d is frmDocOwner && ((frmDocOwner)d).DocID == b.ToString())
 				{
-					f.Close();
+					d.Close();
 					break;
 				}
 			Pump(1500);
@@ -214,24 +259,19 @@ namespace EP.Tests
 		[Fact]
 		public void Word11BatchExecuteRunsTheActionsOnEachDocument()
 		{
-			Word11 w = Place(new Word11(), 1);
+			IPerformer put = Put(typeof(Word11));
+			NewAction(page, put, "CellText", "done", "1", "1", "1");
+			NewAction(page, put, "SaveFile");
+			NewTask();
+			clsPerformerActions acts = new clsPerformerActions();
+			acts.ActionID = Convert.ToInt32(f.objPrj.GetTasks().Single()[0]);
+			Run();
+			Word11 w = Running<Word11>(put);
 			string a = Doc("a.doc", "| a |"), b = Doc("b.doc", "| b |");
 			ValroRelTests.Run(w, M_OpenFile, a);
 			object m = Missing.Value, ob = b;
 			WordOf(w).Documents.Open(ref ob, ref m, ref m, ref m, ref m, ref m, ref m, ref m, ref m, ref m, ref m, ref m, ref m, ref m, ref m, ref m);
 			Pump(400);
-			clsAction fill = new clsAction();
-			fill.nPerformerID = 1;
-			fill.nMethodID = M_CellText;
-			fill.methodParams = new clsProperty[] { new clsProperty("done"), new clsProperty(1), new clsProperty(1), new clsProperty(1) };
-			clsAction save = new clsAction();
-			save.nPerformerID = 1;
-			save.nMethodID = M_SaveFile;
-			clsTask task = new clsTask();
-			task.objActions = new clsAction[] { fill, save };
-			clsAppGlobals.OnLoadEventHandler = delegate (bool isAction, int id) { return id == 7 ? task : null; };
-			clsPerformerActions acts = new clsPerformerActions();
-			acts.ActionID = 7;
 
 			clsAction batch = new clsAction();
 			batch.nMethodID = M_Execute;
