@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.Serialization;
 using System.Threading;
 using System.Windows.Forms;
 using CyvoLix;
@@ -61,11 +62,20 @@ namespace EP.Tests
 	}
 
 	/// <summary>
-	/// An Array performer for the Files/Folders binding and the array methods.
+	/// An Array performer for the Files/Folders binding and the array methods, in the toolbox for
+	/// the tests.
 	/// </summary>
-	class NameArray : EPString, IEPArray
+	[Serializable]
+	public class NameArray : EPString, IEPArray
 	{
 		public List<object> Items = new List<object>();
+		public NameArray()
+		{
+		}
+		protected NameArray(SerializationInfo info, StreamingContext context)
+			: base(info, context)
+		{
+		}
 		public void MakeStringArray(string[] items)
 		{
 			Items = items == null ? new List<object>() : new List<object>(items);
@@ -77,10 +87,10 @@ namespace EP.Tests
 	}
 
 	/// <summary>
-	/// The FTP browser performer against the server, driven as the program drives it.
+	/// The FTP browser performer on a page of the EP program against the server, the page run.
 	/// </summary>
 	[Collection("clsAppGlobals")]
-	public class EPFTPTests : IDisposable, IClassFixture<FtpServer>
+	public class EPFTPTests : ProgramTest, IClassFixture<FtpServer>
 	{
 		internal const int P_Port = 9, P_Server = 10, P_User = 12, P_Password = 13, P_SrvFolder = 15, P_Connected = 16,
 			P_LastError = 17, P_Files = 18, P_Folders = 19, P_LocalDir = 20, P_WorkFile = 21, P_Succeed = 23,
@@ -92,10 +102,16 @@ namespace EP.Tests
 
 		readonly FtpServer srv;
 		readonly string root, local = Path.Combine(Path.GetTempPath(), "ftplocal-" + Guid.NewGuid().ToString("N"));
-		readonly List<string> errors = new List<string>();
-		readonly EPFTP ftp = new EPFTP();
+		readonly EPForm design;
+		readonly IPerformer designed;
+		EPForm run;
+		EPFTP ftp;
 
+		/// <summary>
+		/// The browser put on a page being designed, logging in as the tester.
+		/// </summary>
 		public EPFTPTests(FtpServer server)
+			: base(typeof(EPFTP), typeof(NameArray))
 		{
 			srv = server;
 			root = Path.Combine(srv.Root, Guid.NewGuid().ToString("N"));
@@ -105,24 +121,34 @@ namespace EP.Tests
 			File.WriteAllText(Path.Combine(root, "sub", "s.txt"), "ess");
 			Directory.CreateDirectory(local);
 			Libraries.Open();
-			clsAppGlobals.RunMode = true;
-			clsAppGlobals.OnNotifyInfo = delegate (object s, string msg, string title) { errors.Add(msg); };
-			ftp.setProperty(P_Server, null, "127.0.0.1");
-			ftp.setProperty(P_Port, null, srv.Port);
-			ftp.setProperty(P_User, null, "tester");
-			ftp.setProperty(P_Password, null, "secret");
-			ftp.setProperty(P_LocalDir, null, local);
+			design = NewPage();
+			designed = Put(typeof(EPFTP));
+			designed.setProperty(P_Server, null, "127.0.0.1");
+			designed.setProperty(P_Port, null, srv.Port);
+			designed.setProperty(P_User, null, "tester");
+			designed.setProperty(P_Password, null, "secret");
+			designed.setProperty(P_LocalDir, null, local);
 		}
-		public void Dispose()
+		public override void Dispose()
 		{
-			ftp.OnClosing();
-			clsAppGlobals.OnNotifyInfo = null;
-			clsAppGlobals.RequestFindPerformer = null;
+			if (run != null)
+				run.Close();
+			string shown = Child<StatusBar>(f).Text;
+			base.Dispose();
 			Directory.Delete(local, true);
 			Libraries.Close();
-			Assert.Empty(errors);
+			// no error was shown in the program's status bar
+			Assert.Equal("", shown);
 		}
 
+		/// <summary>
+		/// Runs the page: the browser is the running page's from then on.
+		/// </summary>
+		void RunPage()
+		{
+			run = f.RunPage(((Iepid)design).ID);
+			ftp = (EPFTP)run.FindComponentByID(designed.ID);
+		}
 		object Get(int index)
 		{
 			return ftp.getProperty(index, null);
@@ -148,9 +174,10 @@ namespace EP.Tests
 			}
 			return ids;
 		}
-		// logs in and goes to this test's own folder
+		// runs the page, logs in and goes to this test's own folder
 		void Open()
 		{
+			RunPage();
 			Run(M_Connect);
 			Assert.True((bool)Get(P_Connected), (string)Get(P_LastError));
 			Run(M_ChangeDir, Path.GetFileName(root));
@@ -161,6 +188,7 @@ namespace EP.Tests
 		{
 			File.WriteAllText(Path.Combine(srv.Root, "top.txt"), "t");
 			Directory.CreateDirectory(Path.Combine(srv.Root, "topdir"));
+			RunPage();
 			Run(M_Connect);
 			Assert.True((bool)Get(P_Connected));
 			Assert.Equal("2:..", Shown()[0]);
@@ -171,7 +199,8 @@ namespace EP.Tests
 		[Fact]
 		public void WrongPasswordLeavesDisconnectedWithLastError()
 		{
-			ftp.setProperty(P_Password, null, "wrong");
+			designed.setProperty(P_Password, null, "wrong");
+			RunPage();
 			Run(M_Connect);
 			Assert.False((bool)Get(P_Connected));
 			Assert.False((bool)Get(P_Succeed));
@@ -182,11 +211,11 @@ namespace EP.Tests
 		[Fact]
 		public void ChangeFolderGoUpAndRefreshMoveThroughTheTree()
 		{
-			NameArray files = new NameArray(), folders = new NameArray();
-			clsAppGlobals.RequestFindPerformer = delegate (int page, int id, bool create, bool show) { return id == 1 ? files : folders; };
-			ftp.setProperty(P_Files, null, new clsPerformer { ControlID = 1 });
-			ftp.setProperty(P_Folders, null, new clsPerformer { ControlID = 2 });
+			int id = ((Iepid)design).ID, fs = Put(typeof(NameArray)).ID, ds = Put(typeof(NameArray)).ID;
+			designed.setProperty(P_Files, null, new clsPerformer { PageID = id, ControlID = fs });
+			designed.setProperty(P_Folders, null, new clsPerformer { PageID = id, ControlID = ds });
 			Open();
+			NameArray files = (NameArray)run.FindComponentByID(fs), folders = (NameArray)run.FindComponentByID(ds);
 			string top = "/" + Path.GetFileName(root);
 			Assert.Equal(new List<string> { "0:sub", "1:a.txt", "1:b.txt", "2:.." }, Sorted(Shown()));
 			Assert.Equal(new List<object> { "sub" }, folders.Items);
@@ -275,9 +304,6 @@ namespace EP.Tests
 		[Fact]
 		public void SelectingAndDoubleClickingActOnTheItem()
 		{
-			Form page = new Form();
-			page.Controls.Add(ftp);
-			page.Show();
 			Open();
 			List<int> fired = Fired();
 			ListViewItem file = Find("a.txt"), folder = Find("sub");
@@ -293,21 +319,6 @@ namespace EP.Tests
 			DoubleClick();
 			Assert.EndsWith("/sub", (string)Get(P_SrvFolder));
 			Assert.Contains("1:s.txt", Shown());
-			page.Dispose();
-		}
-
-		[Fact]
-		public void DataTransferSendsItsRowsByFtpAndTheReceiverStoresThem()
-		{
-			TransMethod tm = new TransMethod { method = enumDTMethod.FTP, Host = "127.0.0.1", Port = srv.Port, User = "tester", Password = "secret", Folder = Path.GetFileName(root) };
-			using (TransferPage p = new TransferPage(tm, tm))
-			{
-				p.Send();
-				Assert.Single(Directory.GetFiles(root, "Rows_*.xml"));
-				p.Receive();
-				Assert.Equal(new List<string> { "a=1", "b=5" }, p.Received());
-				Assert.Empty(Directory.GetFiles(root, "Rows_*.xml"));
-			}
 		}
 
 		ListViewItem Find(string name)

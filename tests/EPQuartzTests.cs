@@ -12,38 +12,26 @@ using Xunit;
 namespace EP.Tests
 {
 	/// <summary>
-	/// The media player performer on a page, loaded as the program loads it (OnDeserialize), on the
-	/// stand-in of DirectShow's filter graph.
+	/// The media player performer on a page of the EP program, run (the page loads it as the
+	/// program loads it), on the stand-in of DirectShow's filter graph.
 	/// </summary>
-	public class EPQuartzTests : IDisposable
+	public class EPQuartzTests : ProgramTest
 	{
-		readonly string dir = Path.Combine(Path.GetTempPath(), "quartz-" + Guid.NewGuid().ToString("N"));
-		readonly EPForm page = new EPForm();
+		readonly EPForm page;
+		readonly IPerformer q;
 
 		public EPQuartzTests()
+			: base(typeof(clsEPQuartz))
 		{
-			Directory.CreateDirectory(dir);
-			clsAppGlobals.RunMode = true;
-			clsAppGlobals.RequestFindPerformer = delegate (int pg, int id, bool create, bool show) { return page; };
-			page.Show();
-		}
-		public void Dispose()
-		{
-			clsAppGlobals.RequestFindPerformer = null;
-			page.Close();
-			page.Dispose();
-			Directory.Delete(dir, true);
+			int id = ((Iepid)NewPage()).ID;
+			int qid = Put(typeof(clsEPQuartz)).ID;
+			page = f.RunPage(id);
+			q = page.FindComponentByID(qid);
 		}
 
 		const int P_VideoWin = 2, P_Allign = 3, P_ManualPos = 4, P_UseManPos = 5, P_ManualSize = 6, P_UseManSize = 7, P_Duration = 8, P_CurPos = 9, P_AutoPlay = 10, P_Loop = 11;
 		const int M_Open = 1, M_Play = 2, M_Stop = 3, M_Next = 4, M_Back = 5, M_Pause = 6, M_Begin = 7, M_End = 8;
 
-		IPerformer NewPlayer()
-		{
-			IPerformer q = new clsEPQuartz();
-			q.OnDeserialize();
-			return q;
-		}
 		string File(string name, byte[] b)
 		{
 			string f = Path.Combine(dir, name);
@@ -118,7 +106,6 @@ namespace EP.Tests
 		[Fact]
 		public void OpensAndPlaysToTheEndFiresFinishLoopsAndAutoPlays()
 		{
-			IPerformer q = NewPlayer();
 			List<int> fired = Fired(q);
 			ValroRelTests.Run(q, M_Open, Wav(0.4));
 			Assert.Equal(0.4, q.getProperty(P_Duration, null));
@@ -148,7 +135,6 @@ namespace EP.Tests
 		[Fact]
 		public void StopPauseBeginEndNextAndBackMoveThePosition()
 		{
-			IPerformer q = NewPlayer();
 			ValroRelTests.Run(q, M_Open, Wav(5));
 			Assert.Equal(5.0, q.getProperty(P_Duration, null));
 			ValroRelTests.Run(q, M_Next);
@@ -179,7 +165,6 @@ namespace EP.Tests
 		[Fact]
 		public void AnUnreadableFileFiresErrorAndTheVideoIsPlacedInItsWindow()
 		{
-			IPerformer q = NewPlayer();
 			List<object> errors = new List<object>();
 			q.getEventByID(201).getBaseEvent().Plug(delegate (object s, EPSTDEventArgs e) { errors.Add(e[0].getCoreValue()); });
 			ValroRelTests.Run(q, M_Open, File("bad.wav", new byte[] { 1, 2, 3 }));
@@ -187,7 +172,7 @@ namespace EP.Tests
 			Assert.Equal(((clsEPQuartz)q).sErrMsg, errors[0]);
 			Assert.NotEqual("", errors[0]);
 
-			q.setProperty(P_VideoWin, null, new clsPerformer());
+			q.setProperty(P_VideoWin, null, new clsPerformer { PageID = ((Iepid)page).ID });
 			q.setProperty(P_Allign, null, ContentAlignment.BottomRight);
 			ValroRelTests.Run(q, M_Open, Avi());
 			Assert.Equal(2.0, q.getProperty(P_Duration, null));

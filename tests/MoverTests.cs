@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
-using System.IO;
 using System.Windows.Forms;
 using CyvoLix;
 using EPMover;
@@ -11,63 +10,73 @@ using Xunit;
 namespace EP.Tests
 {
 	/// <summary>
-	/// The Mover on a page moving a data table performer (or the page itself over the screen):
-	/// properties through IProperties, Start and Stop through DO, the hit events as they fire.
+	/// The Mover on a page of the EP program moving a data table performer (or the page itself over
+	/// the screen): properties through IProperties, the page run, Start and Stop through DO, the hit
+	/// events as they fire.
 	/// </summary>
-	public class MoverTests : IDisposable
+	public class MoverTests : ProgramTest
 	{
-		readonly EPForm page = new EPForm();
-		readonly EPTable target = new EPTable();
-		readonly Mover mover = new Mover();
+		readonly int pageID;
 		readonly List<int> fired = new List<int>();
+		EPForm page;
+		IPerformer mover;
+		Control target;
 
 		const int P_Performer = 1, P_Direction = 2, P_Speed = 3, P_Refresh = 4, P_AutoStart = 5, P_Stopped = 11, P_ObjectHit = 12;
 		const int M_Start = 1, M_Stop = 2;
 		const int E_HitObject = 100, E_HitRight = 103;
-		const int TargetID = 7;
+		const int T_Width = 3, T_Height = 4;
 
+		/// <summary>
+		/// A page with a data table of 40 x 30 and a Mover, being designed.
+		/// </summary>
 		public MoverTests()
+			: base(typeof(Mover))
 		{
-			clsAppGlobals.RunMode = true;
-			clsAppGlobals.RequestFindPerformer = delegate (int pg, int id, bool create, bool show) { return id == TargetID ? (IPerformer)target : page; };
-			target.Size = new Size(40, 30);
-			page.Controls.Add(target);
+			page = NewPage();
+			pageID = ((Iepid)page).ID;
 			// a tool window, which the window manager leaves where it is put and as large as it is made
-			page.FormBorderStyle = FormBorderStyle.FixedToolWindow;
-			page.StartPosition = FormStartPosition.Manual;
-			page.Bounds = new Rectangle(100, 300, 400, 300);
-			page.Show();
-			Pump(200, () => false);
-			for (int i = 0; i < mover.getEventCount(); i++)
-			{
-				IEvent ev = mover.getEventByIndex(i);
-				ev.getBaseEvent().Plug(delegate (object s, EPSTDEventArgs e) { fired.Add(ev.ID); });
-			}
+			Place(page, FormBorderStyle.FixedToolWindow, 100, 300, 400, 280);
+			target = (Control)Put(typeof(EPTable));
+			((IPerformer)target).setProperty(T_Width, null, 40);
+			((IPerformer)target).setProperty(T_Height, null, 30);
+			mover = Put(typeof(Mover));
 		}
-		public void Dispose()
+		static void Place(EPForm page, FormBorderStyle border, int left, int top, int width, int height)
 		{
-			mover.OnClosing();
-			page.Close();
-			clsAppGlobals.RequestFindPerformer = null;
-			clsAppGlobals.FindPageByHandle = null;
+			IProperties p = page;
+			p.setProperty(EPForm.ID_Border, null, border);
+			p.setProperty(EPForm.ID_Left, null, left);
+			p.setProperty(EPForm.ID_Top, null, top);
+			p.setProperty(EPForm.ID_Width, null, width);
+			p.setProperty(EPForm.ID_Height, null, height);
 		}
 		object Get(int index)
 		{
 			return mover.getProperty(index, null);
 		}
 		/// <summary>
-		/// Sets what moves and how, then loads the Mover as its page loads it.
+		/// Sets what moves (0: the page) and how, then runs the page: from then on the page, the
+		/// Mover and the table are those of the running page.
 		/// </summary>
 		void Load(int performerID, double direction, double speed, long rate)
 		{
 			clsPerformer p = new clsPerformer();
+			p.PageID = pageID;
 			p.ControlID = performerID;
 			mover.setProperty(P_Performer, null, p);
 			mover.setProperty(P_Direction, null, direction);
 			mover.setProperty(P_Speed, null, speed);
 			mover.setProperty(P_Refresh, null, rate);
-			mover.OnDeserialize();
-			mover.OnDeserialize2();
+			page = f.RunPage(pageID);
+			mover = page.FindComponentByID(mover.ID);
+			target = (Control)page.FindComponentByID(((IPerformer)target).ID);
+			Pump(200, () => false);
+			for (int i = 0; i < mover.getEventCount(); i++)
+			{
+				IEvent ev = mover.getEventByIndex(i);
+				ev.getBaseEvent().Plug(delegate (object s, EPSTDEventArgs e) { fired.Add(ev.ID); });
+			}
 		}
 		static void Pump(int ms, Func<bool> done)
 		{
@@ -80,11 +89,11 @@ namespace EP.Tests
 		}
 
 		[Fact]
-		public void StartMovesToTheEdgeAnotherControlIsHitStopStopsAndAutoStartStarts()
+		public void StartMovesToTheEdgeAnotherControlIsHitAndStopStops()
 		{
+			Load(((IPerformer)target).ID, 0, 400, 20);
 			Size cs = page.ClientSize;
 			target.Location = new Point(cs.Width - 100, 100);
-			Load(TargetID, 0, 400, 20);
 			ValroRelTests.Run(mover, M_Start);
 			Assert.False((bool)Get(P_Stopped));
 			Pump(3000, () => fired.Count > 0);
@@ -113,92 +122,42 @@ namespace EP.Tests
 			Assert.True(stopped.Y > 100);
 			Pump(200, () => false);
 			Assert.Equal(stopped, target.Location);
-
-			mover.setProperty(P_AutoStart, null, true);
-			mover.OnDeserialize2();
-			Assert.False((bool)Get(P_Stopped));
 		}
 
 		[Fact]
 		public void APageAsPerformerMovesOverTheScreenUpToAnotherPage()
 		{
-			EPForm other = new EPForm();
-			try
-			{
-				clsAppGlobals.FindPageByHandle = frmMain.FindPageByHandle;
-				other.FormBorderStyle = FormBorderStyle.FixedToolWindow;
-				other.StartPosition = FormStartPosition.Manual;
-				other.Bounds = new Rectangle(page.Right + 40, 300, 120, 80);
-				other.Show();
-				Pump(300, () => false);
-				int right0 = page.Right;
-				Load(0, 0, 400, 20);
-				ValroRelTests.Run(mover, M_Start);
-				Pump(5000, () => fired.Count > 0);
-				Assert.Equal(new int[] { E_HitObject }, fired);
-				Assert.Same(other, Get(P_ObjectHit));
-				// it stops where it meets the other page (the window manager may frame either a pixel off)
-				Assert.InRange(page.Right, right0 + 1, other.Left + 3);
-			}
-			finally
-			{
-				other.Close();
-			}
+			int id = ((Iepid)NewPage()).ID;
+			Place(clsAppGlobals.frmActive, FormBorderStyle.FixedToolWindow, 0, 300, 120, 60);
+			Load(0, 0, 400, 20);
+			EPForm other = f.RunPage(id);
+			other.Left = page.Right + 40;
+			Pump(300, () => false);
+			int right0 = page.Right;
+			ValroRelTests.Run(mover, M_Start);
+			Pump(5000, () => fired.Count > 0);
+			Assert.Equal(new int[] { E_HitObject }, fired);
+			Assert.Same(other, Get(P_ObjectHit));
+			// it stops where it meets the other page (the window manager may frame either a pixel off)
+			Assert.InRange(page.Right, right0 + 1, other.Left + 3);
 		}
 
-		/// <summary>
-		/// In the EP program: put on a page with a data table, saved, then the page run.
-		/// </summary>
 		[Fact]
-		public void InTheProgramAutoStartMovesThePerformerWhenThePageRuns()
+		public void AutoStartMovesThePerformerWhenThePageRuns()
 		{
-			string dir = Path.Combine(Path.GetTempPath(), "mover-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(dir);
-			FRMToolbox.Types.AddAssembly(typeof(Mover).Assembly);
-			frmMain f = new frmMain();
-			try
-			{
-				f.Show();
-				f.OpenProject(Path.Combine(dir, "p.eprj"));
-				int id = f.objPrj.NewPage("Page1");
-				EPForm design = f.DesignPage(id);
-				IPerformer table = EPProgramTests.Put(typeof(EPTable)), m = EPProgramTests.Put(typeof(Mover));
-				clsPerformer p = new clsPerformer();
-				p.PageID = id;
-				p.ControlID = table.ID;
-				m.setProperty(P_Performer, null, p);
-				m.setProperty(P_Direction, null, 90);
-				m.setProperty(P_Speed, null, 200);
-				m.setProperty(P_AutoStart, null, true);
-				f.SaveProject();
-
-				EPForm run = f.RunPage(id);
-				Control moved = (Control)run.FindComponentByID(table.ID);
-				int top = moved.Top;
-				Pump(2000, () => moved.Top > top + 20);
-				Assert.True(moved.Top > top + 20);
-				f.DesignPage(id);
-			}
-			finally
-			{
-				// the pages the program opened stay open after its main window in a test process
-				foreach (Form page in new System.Collections.Generic.List<Form>(System.Linq.Enumerable.OfType<Form>(Application.OpenForms)))
-					if (page is EPForm)
-						page.Close();
-				f.Close();
-				f.Dispose();
-				clsTask.OnExecuteTask = null;
-				clsAppGlobals.OnNotifyInfo = null;
-				Directory.Delete(dir, true);
-			}
+			int top = target.Top;
+			mover.setProperty(P_AutoStart, null, true);
+			Load(((IPerformer)target).ID, 90, 200, 300);
+			Pump(2000, () => target.Top > top + 20);
+			Assert.True(target.Top > top + 20);
 		}
 
 		[Fact]
 		public void TicksFasterThanTheClockMoveOnlyAsFarAsTheTimePassed()
 		{
-			target.Location = new Point(10, 100);
 			// 1000 px/s, a tick each millisecond: many ticks see no time passed
-			Load(TargetID, 0, 1000, 1);
+			Load(((IPerformer)target).ID, 0, 1000, 1);
+			target.Location = new Point(10, 100);
 			Stopwatch w = Stopwatch.StartNew();
 			ValroRelTests.Run(mover, M_Start);
 			Pump(150, () => false);
@@ -210,7 +169,7 @@ namespace EP.Tests
 		[Fact]
 		public void ANearlyVerticalMoveKeepsItsRefreshRate()
 		{
-			Load(TargetID, 89, 100, 300);
+			Load(((IPerformer)target).ID, 89, 100, 300);
 			Assert.Equal(300L, Get(P_Refresh));
 		}
 
@@ -230,10 +189,10 @@ namespace EP.Tests
 		[MemberData(nameof(Hits))]
 		public void EachHitActionAtEachEdge(enmBounceType type, int edge)
 		{
+			mover.setProperty(actionProp[edge], null, type);
+			Load(((IPerformer)target).ID, toward[edge], 400, 20);
 			Size cs = page.ClientSize;
 			Point[] at = { new Point(cs.Width - target.Width - 5, cs.Height / 2), new Point(cs.Width / 2, cs.Height - target.Height - 5), new Point(3, cs.Height / 2), new Point(cs.Width / 2, 3) };
-			mover.setProperty(actionProp[edge], null, type);
-			Load(TargetID, toward[edge], 400, 20);
 			// a random direction is drawn anew at each hit
 			for (int n = 0; n < (type == enmBounceType.Random ? 8 : 1); n++)
 			{

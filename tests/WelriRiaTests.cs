@@ -13,24 +13,27 @@ namespace EP.Tests
 	/// in the reader, "code@address:units". A full card (21064 units) is worth 30 with the default
 	/// settings.
 	/// </summary>
-	public class WelriRiaTests : IDisposable
+	public class WelriRiaTests : ProgramTest
 	{
-		readonly List<string> errors = new List<string>();
 		readonly List<int> fired = new List<int>();
-		SmartCard card;
+		readonly EPForm page;
+		readonly SmartCard card;
 
 		const int P_Period = 3, P_TimePrice = 4, P_UsePrice = 5, P_MinValue = 6, P_LowValue = 7, P_CurValue = 8,
 			P_TotalValue = 9, P_CurrCode = 12, P_Monitor = 13, P_Settings = 2;
 		const int M_Start = 1, M_Pause = 2, M_Resume = 3, M_Stop = 4, M_CountDown = 5, M_Reset = 6;
 
+		/// <summary>
+		/// The card put on a page of the program, and the page run.
+		/// </summary>
 		public WelriRiaTests()
+			: base(typeof(SmartCard))
 		{
-			clsAppGlobals.RunMode = true;
-			clsAppGlobals.OnNotifyInfo = delegate (object sender, string info, string msg) { errors.Add(info); };
-			clsAppGlobals.RequestFindPerformer = delegate (int page, int id, bool create, bool show) { return null; };
-			card = new SmartCard();
+			int id = ((Iepid)NewPage()).ID;
+			int cid = Put(typeof(SmartCard)).ID;
+			page = f.RunPage(id);
+			card = (SmartCard)page.FindComponentByID(cid);
 			IPerformer p = card;
-			p.OnDeserialize();
 			for (int i = 0; i < p.getEventCount(); i++)
 			{
 				IEvent ev = p.getEventByIndex(i);
@@ -38,13 +41,14 @@ namespace EP.Tests
 			}
 			Run(M_Reset);
 		}
-		public void Dispose()
+		public override void Dispose()
 		{
-			((IPerformer)card).OnClosing();
-			clsAppGlobals.OnNotifyInfo = null;
-			clsAppGlobals.RequestFindPerformer = null;
+			page.Close();
+			string shown = Child<StatusBar>(f).Text;
+			base.Dispose();
 			Environment.SetEnvironmentVariable("GEMCORE_CARD", null);
-			Assert.Empty(errors);
+			// no error was shown in the program's status bar
+			Assert.Equal("", shown);
 		}
 
 		void Run(int method)
