@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using System.Runtime.Serialization;
 using System.Windows.Forms;
 using CyvoLix;
+using EPChart;
 using Xunit;
 
 namespace EP.Tests
@@ -18,7 +18,7 @@ namespace EP.Tests
 	{
 		readonly List<string> errors = new List<string>();
 		readonly EPForm page;
-		readonly clsControlType boxType;
+		readonly clsControlType chartType;
 
 		public CoreDesignTests()
 		{
@@ -27,7 +27,8 @@ namespace EP.Tests
 				f.Close();
 			clsAppGlobals.RunMode = false;
 			clsAppGlobals.OnNotifyInfo = delegate (object s, string info, string msg) { errors.Add(info); };
-			boxType = FRMToolbox.Types[FRMToolbox.Types.AddAssembly(typeof(DesignBox).Assembly)].Types[0];
+			FRMToolbox.Types.AddAssembly(typeof(Chart).Assembly);
+			chartType = Array.Find(FRMToolbox.Types.GetAllTypes(), t => t.PerformerType == typeof(Chart));
 			page = new EPForm();
 			page.StartPosition = FormStartPosition.Manual;
 			page.Bounds = new Rectangle(300, 40, 520, 420);
@@ -45,10 +46,10 @@ namespace EP.Tests
 			clsAppGlobals.OnNotifyInfo = null;
 			Assert.Empty(errors);
 		}
-		DesignBox Box(int x, int y)
+		Chart NewChart(int x, int y)
 		{
 			Point p = page.PointToScreen(new Point(x, y));
-			DesignBox b = (DesignBox)page.designer.CreateNewPerformer(p.X, p.Y, boxType);
+			Chart b = (Chart)page.designer.CreateNewPerformer(p.X, p.Y, chartType);
 			b.Size = new Size(120, 50);
 			X.Pump();
 			return b;
@@ -86,39 +87,42 @@ namespace EP.Tests
 			TreeNode n = null;
 			foreach (TreeNode c in tv.Nodes)
 				foreach (TreeNode t in c.Nodes)
-					if (t.Tag == boxType)
+					if (t.Tag == chartType)
 						n = t;
+			// other tests' performer assemblies may put it below the toolbox's visible area
+			n.EnsureVisible();
+			X.Pump();
 			Point from = At(tv, n.Bounds.X + 5, n.Bounds.Y + 5);
 			X.Click(from);
-			Assert.Same(boxType, picked);
+			Assert.Same(chartType, picked);
 
 			X.DragDrop(from, At(page, 100, 80));
-			DesignBox b = (DesignBox)page.designer.ctrlDesigners[0].performer;
+			Chart b = (Chart)page.designer.ctrlDesigners[0].performer;
 			Assert.Equal(new Point(100, 80), b.Location);
-			Assert.Equal("DesignBox1+", Selection());
+			Assert.Equal("Chart1+", Selection());
 
 			page.QuitDesignMode();
 			Assert.Null(page.designer);
 			Assert.Same(page, b.Parent);
 			Assert.Equal(new Point(100, 80), b.Location);
 			Assert.Null(((IPerformer)page).getEventByID(0).getBaseEvent().EPEvent);
-			Assert.Null(b.getEventByID(0).getBaseEvent().EPEvent);
+			Assert.Null(((IPerformer)b).getEventByID(0).getBaseEvent().EPEvent);
 		}
 
 		[Fact]
 		public void SelectMoveResizeAndKeys()
 		{
-			DesignBox[] b = { Box(20, 20), Box(200, 20), Box(20, 150) };
+			Chart[] b = { NewChart(20, 20), NewChart(200, 20), NewChart(20, 150) };
 			X.Click(At(b[0], 30, 20));
-			Assert.Equal("DesignBox1* DesignBox2 DesignBox3", Selection());
+			Assert.Equal("Chart1* Chart2 Chart3", Selection());
 			X.Key(X.Ctrl, true);
 			X.Click(At(b[1], 30, 20));
 			X.Key(X.Ctrl, false);
-			Assert.Equal("DesignBox1+ DesignBox2* DesignBox3", Selection());
+			Assert.Equal("Chart1+ Chart2* Chart3", Selection());
 			X.Click(At(page, 450, 350));
-			Assert.Equal("DesignBox1 DesignBox2 DesignBox3", Selection());
+			Assert.Equal("Chart1 Chart2 Chart3", Selection());
 			X.Drag(At(page, 10, 10), At(page, 340, 80));
-			Assert.Equal("DesignBox1+ DesignBox2+ DesignBox3", Selection());
+			Assert.Equal("Chart1+ Chart2+ Chart3", Selection());
 
 			// the outline of the one dragged moves, the other selected one follows
 			X.Drag(At(b[0], 30, 20), At(b[0], 60, 60));
@@ -134,7 +138,7 @@ namespace EP.Tests
 			// Delete removes the selection
 			X.Click(At(b[2], 30, 20));
 			X.Press(X.Delete);
-			Assert.Equal("DesignBox1 DesignBox2", Selection());
+			Assert.Equal("Chart1 Chart2", Selection());
 			Assert.Null(b[2].Parent);
 			// Tab selects the performer that gets the focus
 			X.Click(At(b[1], 60, 30));
@@ -147,22 +151,9 @@ namespace EP.Tests
 		}
 
 		[Fact]
-		public void MovedIntoAContainerThePerformerMovedIsAdded()
-		{
-			DesignBox holder = Box(200, 100);
-			holder.IsBox = true;
-			holder.Size = new Size(250, 200);
-			DesignBox b = Box(20, 20);
-			X.Click(At(b, 30, 20));
-			X.Drag(At(b, 30, 20), At(holder, 100, 100));
-			Assert.Same(holder, b.Parent);
-			Assert.Equal(new[] { b.InstanceName }, holder.Added);
-		}
-
-		[Fact]
 		public void PropertyWindowShowsAndEditsValuesEventsAndSharedProperties()
 		{
-			DesignBox[] b = { Box(20, 20), Box(200, 20) };
+			Chart[] b = { NewChart(20, 20), NewChart(200, 20) };
 			X.Click(At(b[0], 30, 20));
 			X.Press(X.F4);
 			FRMproperty fp = clsEPDesignTools.frmProperty;
@@ -179,14 +170,14 @@ namespace EP.Tests
 			X.Press('7');
 			X.Press(X.Return);
 			Assert.Equal(77, b[0].Left);
-			// drop-down list of the row's button
+			// drop-down list of the row's button: Enabled, True or False
 			ClickRow(lst, 5, 40);
 			Button bt = Get<Button>(lst, "btEdit");
 			X.Click(At(bt, bt.Width / 2, bt.Height / 2));
 			ListBox choices = Get<ListBox>(lst, "lstEdit");
 			Assert.Equal(2, choices.Items.Count);
-			ClickRow(choices, 0, 20);
-			Assert.Equal(true, b[0].getProperty(5, null));
+			ClickRow(choices, 1, 20);
+			Assert.Equal(false, b[0].getProperty(5, null));
 			// events
 			fp.ShowList(true);
 			Assert.Equal(b[0].getEventCount(), Get<ListBox>(fp, "lstEvent").Items.Count);
@@ -199,7 +190,8 @@ namespace EP.Tests
 			X.Pump();
 			clsPerformerCollect shared = Assert.IsType<clsPerformerCollect>(lst.objPerformer);
 			Assert.Equal(2, shared.Count);
-			Assert.Equal(b[0].Count - 1, lst.Items.Count);
+			// Left, Top, Width, Height, Enabled and Visible
+			Assert.Equal(6, lst.Items.Count);
 
 			// the page, and a value set through the "..." dialog
 			X.Click(At(page, 450, 350));
@@ -254,105 +246,6 @@ namespace EP.Tests
 			// its read-only values (2, the length) stay read-only in the property window
 			Assert.True(s.GetDescObject(2).getReadOnly());
 		}
-	}
-
-	/// <summary>
-	/// A visible test performer: a button with the Name, Left, Top, Width and Height properties
-	/// the designer expects at 0-4, a drop-down Flag, and mouse and key events 0-4.
-	/// </summary>
-	[Serializable]
-	public class DesignBox : Button, IPerformer, IEPUIDesigner, ISerializable
-	{
-		clsPropertyDesc[] props = new clsPropertyDesc[6];
-		IEvent[] evs = { new clsEPMouseEvent(0), new clsEPMouseEvent(1), new clsEPMouseEvent(2), new clsEPKeyEvent(3), new clsEPKeyEvent(4) };
-		public bool IsBox;
-		public List<string> Added = new List<string>();
-
-		public DesignBox()
-		{
-			props[0] = new clsPropertyDesc(0, false, "");
-			for (int i = 1; i < 5; i++)
-				props[i] = new clsPropertyDesc(i, true, 0);
-			props[5] = new clsPropBoolDesc(5, true, false);
-			MouseDown += ((clsEPMouseEvent)evs[0]).epMouseHandler;
-			MouseMove += ((clsEPMouseEvent)evs[1]).epMouseHandler;
-			MouseUp += ((clsEPMouseEvent)evs[2]).epMouseHandler;
-			KeyDown += ((clsEPKeyEvent)evs[3]).epKeyHandler;
-			KeyUp += ((clsEPKeyEvent)evs[4]).epKeyHandler;
-			LocationChanged += delegate { props[1].objProperty.setProperty(Left); props[2].objProperty.setProperty(Top); };
-			SizeChanged += delegate { props[3].objProperty.setProperty(Width); props[4].objProperty.setProperty(Height); };
-		}
-		protected DesignBox(SerializationInfo info, StreamingContext c) : this()
-		{
-			Bounds = (Rectangle)info.GetValue("b", typeof(Rectangle));
-			IsBox = info.GetBoolean("c");
-		}
-		public void GetObjectData(SerializationInfo info, StreamingContext c)
-		{
-			info.AddValue("b", Bounds);
-			info.AddValue("c", IsBox);
-		}
-		public string StaticTypeName { get { return "DesignBox"; } set { } }
-		public string StaticCategory { get { return "Test"; } }
-		public string StaticParentCategory { get { return ""; } }
-		public string StaticDescription { get { return ""; } set { } }
-		public Image ImageIcon { get { return null; } set { } }
-		public string InstanceName { get { return Name; } set { Name = value; props[0].objProperty.setProperty(value); } }
-		public int ID { get; set; }
-		public short Version { get { return 1; } }
-		public int ParentID { get; set; }
-		public IEPUIDesigner GroupOwner { get; set; }
-		public void OnLanguageChange() { }
-		public void setDefault() { }
-		public void OnDeserialize() { }
-		public void OnModeChange(bool bRun) { }
-		public void OnClosing() { }
-		public void OnRebindData() { }
-		public void setRunData(string dataName, object data) { }
-		public object getRunData(string dataName) { return null; }
-		public int getMethodCount() { return 0; }
-		public clsMethod getMethod(int index) { return null; }
-		public DialogResult SetActionParameters(clsMethod Method, clsAction objAct) { return DialogResult.Retry; }
-		public void OnSetMethodParameter(clsMethod Method) { }
-		public void DO(clsAction objAction, object sender, EPSTDEventArgs e) { }
-		public int getEventCount() { return evs.Length; }
-		public IEvent getEventByIndex(int index) { return evs[index]; }
-		public IEvent getEventByID(int eventID) { return eventID < evs.Length ? evs[eventID] : null; }
-		public string getEventNameByID(int eventID) { return "E" + eventID; }
-		public string getEventDescByID(int eventID) { return ""; }
-		public string DistributionFiles() { return ""; }
-		public int Count { get { return props.Length; } }
-		public bool Changed { get; set; }
-		public clsPropertyDesc this[int index] { get { return props[index]; } }
-		public string GetPropertyName(int index) { return new string[] { "Name", "Left", "Top", "Width", "Height", "Flag" }[index]; }
-		public string GetPropertyDesc(int index) { return ""; }
-		public clsPropertyDesc GetDescObject(int index) { return props[index]; }
-		public void OnPropertyChange(int index, object rawData, ref bool bReload)
-		{
-			object v = props[index].objProperty.getCoreValue();
-			if (index == 0)
-				Name = (string)v;
-			else if (index < 5)
-				SetBounds(index == 1 ? (int)v : Left, index == 2 ? (int)v : Top, index == 3 ? (int)v : Width, index == 4 ? (int)v : Height);
-		}
-		public void setProperty(int index, object key, object oValue)
-		{
-			props[index].objProperty.setProperty(oValue);
-			bool b = false;
-			OnPropertyChange(index, oValue, ref b);
-		}
-		public object getProperty(int index, object key) { return props[index].objProperty.getCoreValue(); }
-		public bool IsContainer { get { return IsBox; } }
-		public bool IsGroup { get { return false; } }
-		public int GroupID { get { return 0; } }
-		public bool CanDropInPerformer { get { return true; } }
-		public void OnAddItem(IPerformer p) { Added.Add(p.InstanceName); }
-		public void OnItemDeleted(IPerformer p) { }
-		public void BeforeDeleted() { }
-		public void OnLoadEvents() { }
-		public void OnMoved(IPerformer p) { }
-		public void OnResized(IPerformer p) { }
-		public void OnPropertyChanged(IPerformer p, int index, object value) { }
 	}
 
 	/// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -16,10 +15,8 @@ namespace EP.Tests
 	/// (in the schedule dialog), A and C run. Mouse moves are real pointer moves on the display,
 	/// which the ss.dll stand-in passes to the watcher.
 	/// </summary>
-	public class ScreenSaverTests : IDisposable
+	public class ScreenSaverTests : ProgramTest
 	{
-		readonly string dir = Path.Combine(Path.GetTempPath(), "ss-" + Guid.NewGuid().ToString("N"));
-		readonly frmMain f;
 		const int IDM_Enable = 1, IDM_Disable = 2, IDM_Test = 3;
 		readonly int day = (int)DateTime.Now.DayOfWeek;
 		int idA, idB;
@@ -28,37 +25,18 @@ namespace EP.Tests
 		readonly Point pointer = Cursor.Position;
 
 		public ScreenSaverTests()
+			: base(typeof(ScreenSaver))
 		{
-			Directory.CreateDirectory(dir);
-			FRMToolbox.Types.AddAssembly(typeof(ScreenSaver).Assembly);
-			f = new frmMain();
-			frmMain.objMainForm = f;
-			f.Show();
-			f.OpenProject(Path.Combine(dir, "p.eprj"));
 		}
-		public void Dispose()
+		public override void Dispose()
 		{
 			// the pointer goes back: windows made later under it would get its moves
 			Cursor.Position = pointer;
-			f.Close();
-			f.Dispose();
-			clsTask.OnExecuteTask = null;
-			clsAppGlobals.RequestFindPerformer = null;
-			clsAppGlobals.RunMode = false;
-			Directory.Delete(dir, true);
-		}
-		static T Child<T>(Control c) where T : Control
-		{
-			return c.Controls.OfType<T>().FirstOrDefault();
+			base.Dispose();
 		}
 		static object Field(object o, string name)
 		{
 			return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-		}
-		EPForm NewPage()
-		{
-			f.Menu.MenuItems[1].MenuItems[0].PerformClick();
-			return clsAppGlobals.frmActive;
 		}
 		/// <summary>
 		/// Designs the pages, edits the schedule in its dialog (today: B, wait 1 minute), saves, then
@@ -67,7 +45,7 @@ namespace EP.Tests
 		ScreenSaver Start(bool closeAll, bool enabled)
 		{
 			idA = ((Iepid)NewPage()).ID;
-			IPerformer ss = EPProgramTests.Put(typeof(ScreenSaver));
+			IPerformer ss = Put(typeof(ScreenSaver));
 			idB = ((Iepid)NewPage()).ID;
 			int idC = ((Iepid)NewPage()).ID;
 			ss.setProperty(ScreenSaver.ID_Unload, null, closeAll);

@@ -12,14 +12,13 @@ using Xunit;
 namespace EP.Tests
 {
 	/// <summary>
-	/// .NET types wrapped as performers by the EP program (Performers > Wrap a .NET type...) and used
-	/// on its pages.
+	/// .NET types wrapped as performers by the wrapper's example (036_AXWrapperSupport/example),
+	/// put into the EP program's toolbox with "Add performers from file..." and used on its pages.
 	/// </summary>
-	public class WrapperTests : IDisposable
+	public class WrapperTests : ProgramTest
 	{
-		readonly string dir = Path.Combine(Path.GetTempPath(), "wrap-" + Guid.NewGuid().ToString("N"));
-		readonly frmMain f;
-		readonly int nToolbox;
+		// read before the program starts: the toolbox list it keeps in the registry is put back
+		readonly int nToolbox = new EPAppReg("Toolbox").GetRegValueInt("Count");
 		/// <summary>
 		/// The wrapped performer types, each made once a run (a loaded DLL is not written again).
 		/// </summary>
@@ -36,34 +35,10 @@ namespace EP.Tests
 			{ Process, new[] { new[] { "StartInfo" }, new[] { "Exited" }, new[] { "Boolean Start()" } } },
 		};
 
-		public WrapperTests()
+		public override void Dispose()
 		{
-			Directory.CreateDirectory(dir);
-			nToolbox = new EPAppReg("Toolbox").GetRegValueInt("Count");
-			f = new frmMain();
-			frmMain.objMainForm = f;
-			f.Show();
-			f.OpenProject(Path.Combine(dir, "p.eprj"));
-		}
-		public void Dispose()
-		{
-			f.Close();
-			f.Dispose();
+			base.Dispose();
 			new EPAppReg("Toolbox").SetRegValue("Count", nToolbox);
-			clsTask.OnExecuteTask = null;
-			clsAppGlobals.RequestFindPerformer = null;
-			clsAppGlobals.OnNotifyInfo = null;
-			Directory.Delete(dir, true);
-		}
-		static T Child<T>(Control c) where T : Control
-		{
-			foreach (Control x in c.Controls)
-			{
-				T t = x as T ?? Child<T>(x);
-				if (t != null)
-					return t;
-			}
-			return null;
 		}
 		/// <summary>
 		/// Runs act on each form shown of type T (until act gives false or the timer is stopped).
@@ -86,40 +61,16 @@ namespace EP.Tests
 			t.Start();
 			return t;
 		}
-		static MenuItem Menu(Menu m, string text)
-		{
-			foreach (MenuItem mi in m.MenuItems)
-			{
-				MenuItem r = mi.Text == text ? mi : Menu(mi, text);
-				if (r != null)
-					return r;
-			}
-			return null;
-		}
 		/// <summary>
-		/// Performers > Wrap a .NET type...: the type's name, then in each of the three dialogs only
-		/// the members of its picks ticked (by name or signature), or Cancel at the dialog cancelAt.
-		/// Gives the titles of the dialogs shown; a message box shown is closed and named.
+		/// The example's wrap of a type: in each of the three dialogs only the members of its picks
+		/// ticked (by name or signature), or Cancel at the dialog cancelAt. Gives the titles of the
+		/// dialogs shown and the example's DLL (null, msg its errors or null, when none is made).
 		/// </summary>
-		internal List<string> WrapByMenu(string typeName, string[][] names, int cancelAt = -1)
+		static List<string> WrapByExample(string typeName, string[][] names, out string dll, out string msg, int cancelAt = -1)
 		{
 			List<string> titles = new List<string>();
-			Timer t = OnDialogs<Form>(d =>
+			Timer t = OnDialogs<dlgSelItems>(d =>
 			{
-				if (d.GetType().Name == "MessageBoxForm")
-				{
-					titles.Add("MessageBox");
-					d.Close();
-					return true;
-				}
-				if (d.Text == "Wrap a .NET type")
-				{
-					Child<TextBox>(d).Text = typeName;
-					((Button)d.AcceptButton).PerformClick();
-					return true;
-				}
-				if (!(d is dlgSelItems))
-					return true;
 				titles.Add(d.Controls.OfType<Label>().First(l => l.Name == "lblTitle").Text);
 				if (titles.Count - 1 == cancelAt)
 					d.Controls.OfType<Button>().First(b => b.Text == "&Cancel").PerformClick();
@@ -135,13 +86,30 @@ namespace EP.Tests
 				}
 				return true;
 			});
-			Menu(f.Menu, "&Wrap a .NET type...").PerformClick();
+			dll = WrapType.Program.Wrap(Type.GetType(typeName), out msg);
 			t.Stop();
 			return titles;
 		}
-
 		/// <summary>
-		/// The performer type of a wrapped type, wrapped through the menu the first time.
+		/// The toolbox's "Add performers from file...", the file named in its file dialog.
+		/// </summary>
+		static void AddFromFile(string file)
+		{
+			clsEPDesignTools.showToolbox(null, null);
+			OnDialogs<Form>(d =>
+			{
+				if (d.Text != "Add performers from file")
+					return true;
+				// the file name box of Mono's file dialog (its file type box is a drop-down list)
+				d.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+				((Button)d.AcceptButton).PerformClick();
+				return false;
+			});
+			Click(Child<TreeView>(clsEPDesignTools.frmToolbox).ContextMenu, "Add performers from file...");
+		}
+		/// <summary>
+		/// The performer type of a wrapped type, wrapped by the example and added to the toolbox
+		/// the first time.
 		/// </summary>
 		internal Type Wrap(string typeName)
 		{
@@ -150,7 +118,10 @@ namespace EP.Tests
 			{
 				string ns = "EPNS" + Type.GetType(typeName).ToString().Replace(".", "");
 				File.Delete(Bin(ns + ".cs"));
-				titles[typeName] = WrapByMenu(typeName, picks[typeName]);
+				string dll, msg;
+				titles[typeName] = WrapByExample(typeName, picks[typeName], out dll, out msg);
+				Assert.Equal(Bin(ns + ".dll"), dll);
+				AddFromFile(dll);
 				t = FRMToolbox.Types.GetAllTypes().Select(c => c.PerformerType).Single(x => x.Namespace == ns);
 				wrapped[typeName] = t;
 			}
@@ -189,9 +160,8 @@ namespace EP.Tests
 			Type t = Wrap(Button);
 			clsControlType ct = FRMToolbox.Types.GetAllTypes().First(c => c.PerformerType == t);
 			Assert.Equal(new[] { "System.Windows.Forms.Button", "Others" }, new[] { ct.Name, ct.Category });
-			Menu(f.Menu, "&New page").PerformClick();
-			EPForm page = clsAppGlobals.frmActive;
-			IPerformer p = EPProgramTests.Put(t);
+			EPForm page = NewPage();
+			IPerformer p = Put(t);
 			clsEPDesignTools.showPerformer(p);
 			clsPropertyWnd pw = Child<clsPropertyWnd>(clsEPDesignTools.frmProperty);
 			Assert.Same(p, pw.objPerformer);
@@ -201,32 +171,8 @@ namespace EP.Tests
 			Assert.Equal("Go", ((Control)p).Text);
 
 			// an action of the chosen overload SetBounds(x, y, width, height, Location), run by Click
-			TreeView tv = Child<TreeView>(f);
-			TreeNode np = tv.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Tag is clsPageHeader && ((clsPageHeader)n.Tag).pageID == ((Iepid)page).ID);
-			np.Expand();
-			TreeNode nm = np.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).First(n => ((MethodHeader)n.Tag).OwnerPerformer == p && ((MethodHeader)n.Tag).sName == "SetBounds");
-			tv.SelectedNode = nm;
-			tv.ContextMenu.GetType().GetMethod("OnPopup", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tv.ContextMenu, new object[] { EventArgs.Empty });
-			string[] args = { "5", "6", "70", "30", ((int)BoundsSpecified.Location).ToString() };
-			OnDialogs<dlgAction>(d =>
-			{
-				int i = 0;
-				foreach (TextBox c in Child<TableLayoutPanel>(d).Controls.OfType<TextBox>())
-					c.Text = args[i++];
-				((Button)d.AcceptButton).PerformClick();
-				return false;
-			});
-			Menu(tv.ContextMenu, "New action...").PerformClick();
-			clsEventWnd events = Child<clsEventWnd>(clsEPDesignTools.frmProperty);
-			events.SelectedItem = p.getEventByID(100);
-			OnDialogs<dlgActions>(d =>
-			{
-				foreach (TreeNode nd in Child<TreeView>(d).Nodes[0].Nodes)
-					nd.Checked = true;
-				((Button)d.AcceptButton).PerformClick();
-				return false;
-			});
-			events.SelectTask();
+			NewAction(page, p, "SetBounds", "5", "6", "70", "30", ((int)BoundsSpecified.Location).ToString());
+			Assign(p, 100);
 
 			// saved with the page and made anew in run mode
 			EPForm run = f.RunPage(((Iepid)page).ID);
@@ -240,21 +186,24 @@ namespace EP.Tests
 		[Fact]
 		public void TimerPerformerKeepsTheDataOfEachElapsedEvent()
 		{
-			IPerformer p = (IPerformer)Activator.CreateInstance(Wrap(Timer));
-			p.setDefault();
+			// on a page, Elapsed (100) runs the task of the timer's Stop action
+			EPForm page = NewPage();
+			IPerformer p = Put(Wrap(Timer));
 			p.setProperty(Prop(p, "Interval"), null, 20);
+			NewAction(page, p, "Stop");
+			Assign(p, 100);
+			IPerformer r = f.RunPage(((Iepid)page).ID).FindComponentByID(p.ID);
+			System.Timers.Timer tm = (System.Timers.Timer)r;
+			System.Collections.IDictionary ld = (System.Collections.IDictionary)r.getProperty(Prop(r, "EventData"), null);
 			List<DateTime> times = new List<DateTime>();
-			System.Collections.IDictionary ld = (System.Collections.IDictionary)p.getProperty(Prop(p, "EventData"), null);
-			// the task of Elapsed, run by the host: it reads the event's data
-			clsTask task = new clsTask();
-			p.getEventByIndex(0).getBaseEvent().setTask(task);
-			clsTask.OnExecuteTask = delegate (clsTask tk, object s, EPSTDEventArgs e, int id) { lock (times) times.Add((DateTime)ld["e.SignalTime"]); };
-			ValroRelTests.Run(p, 2);
-			for (int i = 0; i < 100 && times.Count < 3; i++)
-				System.Threading.Thread.Sleep(20);
-			ValroRelTests.Run(p, 3);
-			((IDisposable)p).Dispose();
-			Assert.True(times.Count >= 3);
+			for (int n = 0; n < 3; n++)
+			{
+				ValroRelTests.Run(r, 2);
+				for (int i = 0; i < 100 && tm.Enabled; i++)
+					System.Threading.Thread.Sleep(20);
+				Assert.False(tm.Enabled);
+				times.Add((DateTime)ld["e.SignalTime"]);
+			}
 			Assert.True(times[2] > times[0]);
 		}
 
@@ -262,8 +211,8 @@ namespace EP.Tests
 		public void StartInfoOfAProcessIsEditedInItsDialogAndStartRunsIt()
 		{
 			Type t = Wrap(Process);
-			Menu(f.Menu, "&New page").PerformClick();
-			IPerformer p = EPProgramTests.Put(t);
+			NewPage();
+			IPerformer p = Put(t);
 			string outFile = Path.Combine(dir, "out.txt");
 			clsEPDesignTools.showPerformer(p);
 			clsPropertyWnd pw = Child<clsPropertyWnd>(clsEPDesignTools.frmProperty);
@@ -301,14 +250,16 @@ namespace EP.Tests
 		}
 
 		[Fact]
-		public void CancelledChoiceWritesNoSourceAndAddsNothing()
+		public void CancelledChoiceWritesNoSourceAndMakesNoDll()
 		{
 			string src = Bin("EPNSSystemWindowsFormsLabel.cs");
 			File.Delete(src);
-			int n = FRMToolbox.Types.GetAllTypes().Length;
-			Assert.Equal(2, WrapByMenu("System.Windows.Forms.Label, System.Windows.Forms", new[] { new[] { "Text" } }, 1).Count);
+			string dll, msg;
+			Assert.Equal(2, WrapByExample("System.Windows.Forms.Label, System.Windows.Forms", new[] { new[] { "Text" } }, out dll, out msg, 1).Count);
+			Assert.Null(dll);
+			Assert.Null(msg);
 			Assert.False(File.Exists(src));
-			Assert.Equal(n, FRMToolbox.Types.GetAllTypes().Length);
+			Assert.False(File.Exists(Bin("EPNSSystemWindowsFormsLabel.dll")));
 		}
 
 		[Fact]

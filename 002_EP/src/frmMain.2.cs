@@ -99,8 +99,7 @@ namespace EP
 				new MenuItem("&Toolbox", new EventHandler(clsEPDesignTools.showToolbox)),
 				new MenuItem(objUIText.GetText(objUIMenu, (ushort)main.cmProperty), new EventHandler(mnuProperties)),
 				new MenuItem("Performer &reference", new EventHandler(createPerformerReference)),
-				new MenuItem("&Library", new EventHandler(mnuLibrary)),
-				new MenuItem("&Wrap a .NET type...", new EventHandler(mnuWrapType)) });
+				new MenuItem("&Library", new EventHandler(mnuLibrary)) });
 			mm.MenuItems.Add("&Window", new MenuItem[] { new MenuItem("&Minimize", new EventHandler(onMinimizeApp)) });
 			Menu = mm;
 			Controls.Add(tvPrj);
@@ -698,56 +697,6 @@ namespace EP
 		private void mnuLibrary(object sender, EventArgs e)
 		{
 			clsAppGlobals.ShowNonModule(new frmLibrary());
-		}
-		/// <summary>
-		/// The members picked when a type was last wrapped, checked again when it is wrapped anew.
-		/// </summary>
-		private AXWrapperSupport.PME wrapPicks = new AXWrapperSupport.PME();
-		/// <summary>
-		/// Asks for the name of a .NET type (such as "System.Timers.Timer, System") and wraps it.
-		/// </summary>
-		private void mnuWrapType(object sender, EventArgs e)
-		{
-			Form dlg = new Form();
-			dlg.Text = "Wrap a .NET type";
-			dlg.Height = 90;
-			TextBox txt = new TextBox() { Dock = DockStyle.Top };
-			Button ok = new Button() { Text = "OK", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
-			dlg.Controls.Add(txt);
-			dlg.Controls.Add(ok);
-			dlg.AcceptButton = ok;
-			if (clsAppGlobals.ShowModule(dlg, this) != DialogResult.OK || txt.Text.Length == 0)
-				return;
-			Type tp = Type.GetType(txt.Text, false);
-			string msg = "Type not found: " + txt.Text;
-			if (tp == null || WrapType(tp, out msg) == null && msg != null)
-				clsAppGlobals.MsgBox(this, msg, dlg.Text, MessageBoxButtons.OK);
-		}
-		/// <summary>
-		/// Makes a performer of a type: its properties, events and methods are picked in the
-		/// wrapper's dialogs, its source (EPNS&lt;type&gt;.cs) is written and compiled beside the
-		/// program, and the performer is added to the toolbox. Gives the DLL; null when the choice
-		/// is cancelled or the compiler fails (msg then holds its errors).
-		/// </summary>
-		public string WrapType(Type tp, out string msg)
-		{
-			msg = null;
-			string dir = AppDomain.CurrentDomain.BaseDirectory;
-			string name = Path.Combine(dir, "EPNS" + tp.ToString().Replace(".", ""));
-			List<string> files = new List<string>();
-			files.Add("WrapperSupport.dll");
-			if (!tp.Assembly.GlobalAssemblyCache)
-				files.Add(Path.GetFileName(tp.Assembly.Location));
-			if (AXWrapperSupport.WrapperUtil.GeneratePerformer(tp, name + ".cs", files.ToArray(), wrapPicks, this) != DialogResult.OK)
-				return null;
-			if (!AXWrapperSupport.WrapperUtil.Compile(name + ".cs", name + ".dll", dir, new string[] { tp.Assembly.Location }, false, out msg))
-				return null;
-			msg = null;
-			FRMToolbox.Types.AddAssembly(System.Reflection.Assembly.LoadFrom(name + ".dll"));
-			saveAssemblies(FRMToolbox.Types.Assemblies);
-			if (clsEPDesignTools.frmToolbox != null && !clsEPDesignTools.frmToolbox.IsDisposed)
-				clsEPDesignTools.frmToolbox.LoadTypes();
-			return name + ".dll";
 		}
 		/// <summary>
 		/// A library item dropped on a page being designed: copies of its performers.
