@@ -22,13 +22,6 @@ namespace EP.Tests
 		{
 		}
 
-		/// <summary>
-		/// The last error the program was told of.
-		/// </summary>
-		string Error()
-		{
-			return Child<StatusBar>(f).Text;
-		}
 		static T Find<T>(Control parent, Func<T, bool> match) where T : Control
 		{
 			foreach (Control c in parent.Controls)
@@ -62,7 +55,7 @@ namespace EP.Tests
 			Application.DoEvents();
 			string bmp = Path.Combine(dir, "p.bmp");
 			ValroRelTests.Run(p, P_SaveBmp, true, bmp);
-			Assert.Equal("", Error());
+			Assert.Equal("", Status);
 			using (Bitmap b = new Bitmap(bmp))
 			{
 				Assert.Equal(page.ClientSize, b.Size);
@@ -77,7 +70,7 @@ namespace EP.Tests
 			}
 			// no printer here: the stand-in says so, and the page reports it
 			ValroRelTests.Run(p, P_Print, true, enumPrintOption.BestFit, 1d, 1d, "job", true);
-			Assert.Contains("printing returned 5", Error());
+			Assert.Contains("printing returned 5", Status);
 		}
 
 		[Fact]
@@ -128,7 +121,7 @@ namespace EP.Tests
 			Assert.True(clsAppGlobals.pageLoadBuffer.RemovePage(9));
 			((IPerformer)back).OnDeserialize();
 			IPerformer q = back;
-			Assert.Equal("", Error());
+			Assert.Equal("", Status);
 			Assert.Equal(9, q.ID);
 			Assert.Equal("Copy", q.InstanceName);
 			Assert.Equal("Saved", back.Text);
@@ -185,7 +178,7 @@ namespace EP.Tests
 			s.setProperty(S_String, null, enc);
 			Assert.Equal("Hello World", s.getProperty(S_Dec, null));
 			Assert.Equal(44, ((string)s.getProperty(S_Enc, null)).Length);
-			Assert.Equal("", Error());
+			Assert.Equal("", Status);
 		}
 
 		[Fact]
@@ -216,7 +209,7 @@ namespace EP.Tests
 			run.Menu.MenuItems[0].MenuItems[0].PerformClick();
 			run.ContextMenu.MenuItems[0].MenuItems[0].PerformClick();
 			ValroRelTests.Run(run.FindComponentByID(w.ID), W_Close);
-			Assert.Equal("", Error());
+			Assert.Equal("", Status);
 			Assert.Equal(new[] { "open", "open" }, File.ReadAllLines(log));
 		}
 
@@ -278,7 +271,7 @@ namespace EP.Tests
 			min.Name = "min";
 			ValroRelTests.Run(dt, 2, min, 2);
 			ValroRelTests.Run(dt, 1);
-			Assert.Equal("", Error());
+			Assert.Equal("", Status);
 			Assert.Equal(new List<int> { 100, 101 }, fired);
 			Assert.Equal(new List<string> { "b=5", "c=7" }, Rows(cs, "SELECT name, qty FROM dst ORDER BY name"));
 			Assert.Equal(new DateTime(2024, 1, 3, 10, 0, 0), ((ClientDate)dt.getProperty(8, null)).dt);
@@ -291,7 +284,7 @@ namespace EP.Tests
 			}
 			ValroRelTests.Run(dt, 1);
 			Assert.Equal(new List<string> { "b=5", "c=7", "d=9" }, Rows(cs, "SELECT name, qty FROM dst ORDER BY name"));
-			Assert.Equal("", Error());
+			Assert.Equal("", Status);
 		}
 
 		[Fact]

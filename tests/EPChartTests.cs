@@ -35,7 +35,7 @@ namespace EP.Tests
 		/// </summary>
 		public override void Dispose()
 		{
-			string error = Child<StatusBar>(f).Text;
+			string error = Status;
 			base.Dispose();
 			Assert.Equal("", error);
 		}

@@ -38,13 +38,11 @@ namespace EP.Tests
 		readonly string cwd = Environment.CurrentDirectory;
 		EPForm run;
 		readonly List<int> fired = new List<int>();
-		readonly List<string> errors = new List<string>();
 		int exitThread = 0;
 
 		public EPExecuteTests()
 			: base(typeof(Execute))
 		{
-			clsAppGlobals.OnNotifyInfo = delegate (object s, string msg, string title) { errors.Add(title); };
 		}
 		public override void Dispose()
 		{
@@ -203,7 +201,7 @@ namespace EP.Tests
 					Assert.Equal(true, Get(x, P_Minimized));
 			}
 			Assert.Equal(new[] { 100, 104, 105, 106, 107, 108, 109 }, fired);
-			Assert.Empty(errors);
+			Assert.Equal("", Status);
 			ValroRelTests.Run(x, M_Kill);
 			Assert.False(IsWindow(h));
 		}

@@ -133,7 +133,7 @@ namespace EP.Tests
 		{
 			if (run != null)
 				run.Close();
-			string shown = Child<StatusBar>(f).Text;
+			string shown = Status;
 			base.Dispose();
 			Directory.Delete(local, true);
 			Libraries.Close();

@@ -37,7 +37,6 @@ while True:
 		const int M_Dial = 1;
 
 		EPForm page;
-		readonly List<string> errors = new List<string>();
 		readonly List<Process> procs = new List<Process>();
 		readonly List<string> commands = new List<string>();
 		readonly EPAppReg ports = new EPAppReg("SerialPorts");
@@ -45,7 +44,6 @@ while True:
 		public EPPhoneTests()
 			: base(typeof(PhoneDialer))
 		{
-			clsAppGlobals.OnNotifyInfo = delegate (object s, string msg, string title) { errors.Add(title); };
 		}
 		public override void Dispose()
 		{
@@ -151,7 +149,7 @@ while True:
 			Stopwatch w = Stopwatch.StartNew();
 			ValroRelTests.Run(d, M_Dial);
 			Assert.Equal(new[] { 200 }, fired);
-			Assert.Empty(errors);
+			Assert.Equal("", Status);
 			Assert.Equal(new[] { "ATDT01144205551234" }, Commands());
 			// WaitTime 0 is raised to 10 s; the hang-up is handed to the page's thread
 			Assert.True(WaitFor(() => Commands().Length == 2, 15000));
@@ -167,7 +165,7 @@ while True:
 			List<int> fired = Fired(d);
 			ValroRelTests.Run(d, M_Dial);
 			Assert.Empty(fired);
-			Assert.Equal(new[] { "BUSY" }, errors);
+			Assert.Equal("BUSY", Status);
 			Assert.True(WaitFor(() => Commands().Length == 2, 5000));
 			Assert.Equal(new[] { "ATDT14155551234", "ATH0" }, Commands());
 		}
@@ -177,7 +175,7 @@ while True:
 		{
 			ports.SetRegValue("COM7", Path.Combine(dir, "none"));
 			ValroRelTests.Run(NewDialer("1", "212", "5551234"), M_Dial);
-			Assert.Equal(new[] { "Cannot open serial port" }, errors);
+			Assert.Equal("Cannot open serial port", Status);
 		}
 
 		[Fact]

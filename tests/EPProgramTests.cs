@@ -73,7 +73,7 @@ namespace EP.Tests
 				Put(t);
 				Application.DoEvents();
 			}
-			Assert.Equal("", Child<StatusBar>(f).Text);
+			Assert.Equal("", Status);
 			Assert.Equal(3, clsAppGlobals.frmActive.Controls.OfType<EPTable>().Count());
 			Assert.IsType<SmartCard>(clsAppGlobals.frmActive.Children.Single());
 		}
@@ -273,12 +273,9 @@ namespace EP.Tests
 		[Fact]
 		public void UnhandledExceptionIsNotified()
 		{
-
-			string msg = null;
-			clsAppGlobals.OnNotifyInfo = (sender, info, user) => msg = user;
 			typeof(frmMain).GetMethod("currentDomain_UnhandledException", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
 				.Invoke(null, new object[] { this, new UnhandledExceptionEventArgs(new InvalidOperationException("lost"), false) });
-			Assert.Equal("lost", msg);
+			Assert.Equal("lost", Status);
 		}
 	
 		/// <summary>
@@ -350,8 +347,6 @@ namespace EP.Tests
 		[Fact]
 		public void SetupPackageMakesTheCabinetAndRemembersTheChoices()
 		{
-			string err = null;
-			clsAppGlobals.OnNotifyInfo = (sender, info, user) => err = user;
 			Setup(d =>
 			{
 				if (d is dlgSetupWizard1)
@@ -362,7 +357,7 @@ namespace EP.Tests
 					Next(d);
 			});
 			// no installer beside the program: the cabinet is made, then the wizard stops
-			Assert.Equal("File not found: " + Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Install.exe"), err);
+			Assert.Equal("File not found: " + Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Install.exe"), Status);
 			Assert.Equal(new[] { Path.Combine(work, "p.cab") }, Directory.GetFiles(work));
 			System.Diagnostics.Process p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("gcab", "-t " + Path.Combine(work, "p.cab")) { UseShellExecute = false, RedirectStandardOutput = true });
 			Assert.Equal(new[] { "ValroRel.dll", "p.eprj" }, p.StandardOutput.ReadToEnd().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).OrderBy(x => x, StringComparer.Ordinal));

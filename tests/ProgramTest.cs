@@ -45,6 +45,13 @@ namespace EP.Tests
 			Directory.Delete(dir, true);
 		}
 		/// <summary>
+		/// What the program shows in its status bar: the last error it was told of.
+		/// </summary>
+		protected string Status
+		{
+			get { return Child<StatusBar>(f).Text; }
+		}
+		/// <summary>
 		/// Page > New page: the new page, being designed.
 		/// </summary>
 		protected EPForm NewPage()

@@ -44,7 +44,7 @@ namespace EP.Tests
 		public override void Dispose()
 		{
 			page.Close();
-			string shown = Child<StatusBar>(f).Text;
+			string shown = Status;
 			base.Dispose();
 			Environment.SetEnvironmentVariable("GEMCORE_CARD", null);
 			// no error was shown in the program's status bar

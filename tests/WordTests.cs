@@ -20,7 +20,6 @@ namespace EP.Tests
 	/// </summary>
 	public class WordTests : ProgramTest
 	{
-		readonly List<string> errors = new List<string>();
 		readonly EPForm page;
 		EPForm run;
 
@@ -31,7 +30,6 @@ namespace EP.Tests
 		public WordTests()
 			: base(typeof(Word11), typeof(Word10))
 		{
-			clsAppGlobals.OnNotifyInfo = delegate (object s, string info, string msg) { errors.Add(msg); };
 			page = NewPage();
 		}
 		public override void Dispose()
@@ -160,10 +158,10 @@ namespace EP.Tests
 			ValroRelTests.Run(w, M_CellText, "z", 1, 1, 1);
 			ValroRelTests.Run(w, M_SaveFile);
 			Assert.Equal(new[] { "To {MERGEFIELD Name}", "| z | y |" }, Lines("a.doc"));
-			Assert.Empty(errors);
+			Assert.Equal("", Status);
 
 			ValroRelTests.Run(w, M_Print);
-			Assert.Equal(new[] { "No printers are installed." }, errors);
+			Assert.Equal("No printers are installed.", Status);
 		}
 
 		[Fact]
@@ -185,7 +183,7 @@ namespace EP.Tests
 			Assert.Equal(new[] { "Dear Bob,", "you owe 7 ({MERGEFIELD Unknown}).", "| The office |" }, Lines("a_merge.doc"));
 			Assert.Equal(Path.Combine(dir, "a_merge.doc"), Path.GetFullPath(w.getProperty(P_WorkFile, null).ToString().Replace('\\', '/')));
 			Assert.Equal("Dear {MERGEFIELD Name},", Lines("a.doc")[0]);
-			Assert.Empty(errors);
+			Assert.Equal("", Status);
 		}
 
 		[Fact]
@@ -208,7 +206,7 @@ namespace EP.Tests
 
 			Assert.Equal(new[] { "| Name | Photo |", "| Ann | {PICTURE " + pic + "} |", "",
 				"|  | Qty | Price |", "|  | 2 | 1.50 |", "|  | 5 | 0.20 |" }, Lines("a_merge.doc"));
-			Assert.Empty(errors);
+			Assert.Equal("", Status);
 		}
 
 		[Fact]
@@ -253,7 +251,7 @@ namespace EP.Tests
 			Pump(1500);
 			Assert.Equal(new[] { 100, 100, 103, 104, 101, 102, 101, 101, 106, 102, 102 }, fired.ToArray());
 			Assert.Equal(new object[] { b, a, "Document1" }, closed.ToArray());
-			Assert.Empty(errors);
+			Assert.Equal("", Status);
 		}
 
 		[Fact]
@@ -280,7 +278,7 @@ namespace EP.Tests
 			Assert.Equal("| done |", File.ReadAllText(a));
 			Assert.Equal("| done |", File.ReadAllText(b));
 			Assert.Equal(1, w.getProperty(P_Index, null));
-			Assert.Empty(errors);
+			Assert.Equal("", Status);
 		}
 
 		[Fact]
