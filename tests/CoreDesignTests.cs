@@ -12,45 +12,49 @@ namespace EP.Tests
 {
 	/// <summary>
 	/// The page designer, toolbox, property window and non-UI window, driven through real X
-	/// mouse and key events (XTest) on a page in design mode.
+	/// mouse and key events (XTest) on a new page of the program, in design mode.
 	/// </summary>
-	public class CoreDesignTests : IDisposable
+	public class CoreDesignTests : ProgramTest
 	{
-		readonly List<string> errors = new List<string>();
 		readonly EPForm page;
 		readonly clsControlType chartType;
 
-		public CoreDesignTests()
+		public CoreDesignTests() : base(typeof(Chart))
 		{
 			// windows that earlier tests left open must not lie over the page the mouse clicks on
-			foreach (Form f in new List<Form>(System.Linq.Enumerable.OfType<Form>(Application.OpenForms)))
-				f.Close();
-			clsAppGlobals.RunMode = false;
-			clsAppGlobals.OnNotifyInfo = delegate (object s, string info, string msg) { errors.Add(info); };
-			FRMToolbox.Types.AddAssembly(typeof(Chart).Assembly);
+			foreach (Form w in new List<Form>(System.Linq.Enumerable.OfType<Form>(Application.OpenForms)))
+			{
+				if (w != f)
+					w.Close();
+			}
 			chartType = Array.Find(FRMToolbox.Types.GetAllTypes(), t => t.PerformerType == typeof(Chart));
-			page = new EPForm();
-			page.StartPosition = FormStartPosition.Manual;
+			// the program's window below, clear of the page
+			f.Location = new Point(220, 500);
+			page = NewPage();
 			page.Bounds = new Rectangle(300, 40, 520, 420);
-			page.Show();
-			page.EnterDesignMode(null, new clsFormGrid());
+			clsEPDesignTools.frmProperty.Bounds = new Rectangle(860, 40, 300, 420);
 			X.Pump();
 		}
-		public void Dispose()
+		public override void Dispose()
 		{
-			clsEPDesignTools.closeToolbox();
-			clsEPDesignTools.closePropertyWindow();
-			page.Close();
-			page.Dispose();
-			X.Pump();
-			clsAppGlobals.OnNotifyInfo = null;
-			Assert.Empty(errors);
+			try
+			{
+				clsEPDesignTools.closeToolbox();
+				clsEPDesignTools.closePropertyWindow();
+				foreach (EPForm p in new List<EPForm>(System.Linq.Enumerable.OfType<EPForm>(Application.OpenForms)))
+					p.Close();
+				X.Pump();
+				Assert.Equal("", Status);
+			}
+			finally
+			{
+				base.Dispose();
+			}
 		}
 		Chart NewChart(int x, int y)
 		{
-			Point p = page.PointToScreen(new Point(x, y));
-			Chart b = (Chart)page.designer.CreateNewPerformer(p.X, p.Y, chartType);
-			b.Size = new Size(120, 50);
+			Chart b = (Chart)Put(typeof(Chart));
+			b.Bounds = new Rectangle(x, y, 120, 50);
 			X.Pump();
 			return b;
 		}
@@ -80,8 +84,6 @@ namespace EP.Tests
 		{
 			clsControlType picked = null;
 			page.designer.ehToolbox = delegate (object s, ToolSelectChangeEventArgs e) { picked = e.ControlType; };
-			clsEPDesignTools.showToolbox(null, null);
-			clsEPDesignTools.frmToolbox.Location = new Point(20, 40);
 			X.Click(At(page, 400, 300));
 			TreeView tv = (TreeView)clsEPDesignTools.frmToolbox.Controls[0];
 			TreeNode n = null;
@@ -101,6 +103,7 @@ namespace EP.Tests
 			Assert.Equal(new Point(100, 80), b.Location);
 			Assert.Equal("Chart1+", Selection());
 
+			// as the page does when it closes
 			page.QuitDesignMode();
 			Assert.Null(page.designer);
 			Assert.Same(page, b.Parent);
@@ -112,6 +115,9 @@ namespace EP.Tests
 		[Fact]
 		public void SelectMoveResizeAndKeys()
 		{
+			// with the property window closed: a performer shown there is selected anew from its
+			// list, which leaves none of them current
+			clsEPDesignTools.closePropertyWindow();
 			Chart[] b = { NewChart(20, 20), NewChart(200, 20), NewChart(20, 150) };
 			X.Click(At(b[0], 30, 20));
 			Assert.Equal("Chart1* Chart2 Chart3", Selection());
@@ -223,11 +229,11 @@ namespace EP.Tests
 		[Fact]
 		public void NonVisualPerformerIsListedAndSelectedInTheNonUIWindow()
 		{
-			clsControlType stringType = Array.Find(FRMToolbox.Types.GetAllTypes(), t => t.PerformerType == typeof(EPString));
-			Point p = page.PointToScreen(new Point(50, 50));
-			EPString s = (EPString)page.designer.CreateNewPerformer(p.X, p.Y, stringType);
+			EPString s = (EPString)Put(typeof(EPString));
 			X.Pump();
 			frmNonUI w = page.designer.frmNonUIComponents;
+			// clear of the toolbox, which stays on top
+			w.Location = new Point(860, 480);
 			ListView lv = (ListView)w.Controls[0];
 			Assert.True(w.Visible);
 			Assert.Single(lv.Items);
@@ -235,8 +241,6 @@ namespace EP.Tests
 			X.Click(At(page, 450, 350));
 			Assert.Equal(-1, page.designer.nSelectedNonUIChild);
 
-			clsEPDesignTools.setPropertyWindow(page, true);
-			clsEPDesignTools.showPropertyWindow();
 			w.Activate();
 			X.Pump();
 			Rectangle r = lv.GetItemRect(0);
