@@ -10,48 +10,48 @@ using Xunit;
 namespace EP.Tests
 {
 	/// <summary>
-	/// The print watch on the stand-in spooler (stubs/PrnMan): a printer is a folder below
-	/// $PRNMAN_SPOOL, a file put into it a print job.
+	/// The print watch on a page of the EP program, the page run, with the stand-in spooler
+	/// (stubs/PrnMan): a printer is a folder below $PRNMAN_SPOOL, a file put into it a print job.
 	/// </summary>
-	public class DralaRexTests : IDisposable
+	public class DralaRexTests : ProgramTest
 	{
 		readonly string root = Path.Combine(Path.GetTempPath(), "prnman-" + Guid.NewGuid().ToString("N"));
-		readonly List<PrintWatch> watches = new List<PrintWatch>();
-		readonly List<string> errors = new List<string>();
 
 		const int P_Printer = 1, P_Status = 4, P_Enabled = 5, P_PageSum = 6, P_JobCount = 7, P_JobID = 10, P_JobStatus = 11,
 			P_JobUser = 12, P_JobDoc = 13, P_JobPrinted = 14, P_JobPages = 15, P_PortName = 17;
 		const int M_Start = 2, M_Stop = 3, M_Delete = 4, M_DeleteAll = 5, M_GetAttrs = 7, M_SetPort = 8;
 
 		public DralaRexTests()
+			: base(typeof(PrintWatch))
 		{
 			Environment.SetEnvironmentVariable("PRNMAN_SPOOL", root);
 			Environment.SetEnvironmentVariable("PRNMAN_TICK_MS", "100");
-			clsAppGlobals.RunMode = true;
-			clsAppGlobals.OnNotifyInfo = delegate (object sender, string info, string msg) { errors.Add(info); };
 		}
-		public void Dispose()
+		public override void Dispose()
 		{
-			clsAppGlobals.OnNotifyInfo = null;
-			foreach (PrintWatch w in watches)
-				w.OnClosing();
+			// closing the run page stops its watch
+			base.Dispose();
 			if (Directory.Exists(root))
 				Directory.Delete(root, true);
 		}
 
+		/// <summary>
+		/// A print watch of the printer put on a new page, the page run: the running page's watch.
+		/// </summary>
 		PrintWatch Watch(string printer, List<int> fired)
 		{
 			Directory.CreateDirectory(Path.Combine(root, printer));
-			PrintWatch w = new PrintWatch();
-			watches.Add(w);
+			EPForm page = NewPage();
+			IPerformer designed = Put(typeof(PrintWatch));
+			PrinterName p = new PrinterName();
+			p.sPrinterName = printer;
+			designed.setProperty(P_Printer, null, p);
+			PrintWatch w = (PrintWatch)f.RunPage(((Iepid)page).ID).FindComponentByID(designed.ID);
 			for (int i = 0; i < w.getEventCount(); i++)
 			{
 				IEvent ev = w.getEventByIndex(i);
 				ev.getBaseEvent().Plug(delegate (object s, EPSTDEventArgs e) { fired.Add(ev.ID); });
 			}
-			PrinterName p = new PrinterName();
-			p.sPrinterName = printer;
-			w.setProperty(P_Printer, null, p);
 			return w;
 		}
 		static void Pump(Func<bool> done)
@@ -75,7 +75,7 @@ namespace EP.Tests
 			List<int> fired = new List<int>();
 			PrintWatch w = Watch("P1", fired);
 			ValroRelTests.Run(w, M_Start);
-			Assert.Empty(errors);
+			Assert.Equal("", Status);
 			Assert.True((bool)Get(w, P_Enabled));
 			File.WriteAllText(Path.Combine(root, "P1", "report.txt"), "one\ftwo\fthree");
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Windows.Forms;
 using CyvoLix;
 using EPUserFunction;
 using Xunit;
@@ -8,12 +9,13 @@ using Xunit;
 namespace EP.Tests
 {
 	/// <summary>
-	/// The user function performer compiling the user's class with the framework's CodeDOM providers
-	/// (C# through mcs, VB through the vbnc stand-in in bin/vbnc, put on PATH here).
+	/// The user function performer on a page of the EP program compiling the user's class with the
+	/// framework's CodeDOM providers (C# through mcs, VB through the vbnc stand-in in bin/vbnc, put
+	/// on PATH here).
 	/// </summary>
-	public class EPUserFunctionTests : IDisposable
+	public class EPUserFunctionTests : ProgramTest
 	{
-		readonly List<string> errors = new List<string>();
+		readonly EPForm page;
 
 		const string CSharp = @"using System;
 public class Counter
@@ -48,29 +50,33 @@ Public Class Counter
 End Class";
 
 		public EPUserFunctionTests()
+			: base(typeof(UserFunction))
 		{
-			clsAppGlobals.RunMode = true;
-			clsAppGlobals.OnNotifyInfo = delegate (object sender, string info, string msg) { errors.Add(info); };
+			page = NewPage();
 			string vbnc = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "vbnc");
 			string path = Environment.GetEnvironmentVariable("PATH");
 			if (!path.StartsWith(vbnc))
 				Environment.SetEnvironmentVariable("PATH", vbnc + ":" + path);
 		}
-		public void Dispose()
-		{
-			clsAppGlobals.OnNotifyInfo = null;
-		}
-
+		/// <summary>
+		/// A user function put on the page being designed, its Code set as the property window does.
+		/// </summary>
 		static UserFunction Make(string source, enumLang lang, params string[] references)
 		{
-			UserFunction u = new UserFunction();
-			u.setDefault();
+			UserFunction u = (UserFunction)Put(typeof(UserFunction));
 			SourceCode sc = new SourceCode();
 			sc.code = source;
 			sc.lang = lang;
 			sc.References = references.Length > 0 ? references : null;
 			u.setProperty(1, null, sc);
 			return u;
+		}
+		/// <summary>
+		/// The status bar emptied, so that only an error told from then on shows in it.
+		/// </summary>
+		void ClearStatus()
+		{
+			Child<StatusBar>(f).Text = "";
 		}
 		static int Index(UserFunction u, string name)
 		{
@@ -93,7 +99,7 @@ End Class";
 		public void CodeCompilesIntoPropertiesMethodsAndEvents(enumLang lang)
 		{
 			UserFunction u = Make(lang == enumLang.CSharp ? CSharp : VB, lang);
-			Assert.Empty(errors);
+			Assert.Equal("", Status);
 			Assert.Equal(lang == enumLang.CSharp ? 5 : 4, u.Count);
 			Assert.True(Index(u, "Amount") >= 2 && Index(u, "Value") >= 2);
 			Assert.Equal(lang == enumLang.CSharp ? 4 : 3, u.getMethodCount());
@@ -105,11 +111,12 @@ End Class";
 		[Fact]
 		public void MethodsRunOnTheOneInstanceWhosePropertiesAreSetAndRead()
 		{
-			UserFunction u = Make(CSharp, enumLang.CSharp);
+			UserFunction designed = Make(CSharp, enumLang.CSharp);
+			int amount = Index(designed, "Amount"), value = Index(designed, "Value");
+			designed.setProperty(amount, null, 3);
+			UserFunction u = (UserFunction)f.RunPage(((Iepid)page).ID).FindComponentByID(designed.ID);
 			List<int> fired = new List<int>();
 			u.getEventByID(100).getBaseEvent().Plug(delegate (object s, EPSTDEventArgs e) { fired.Add(100); });
-			int amount = Index(u, "Amount"), value = Index(u, "Value");
-			u.setProperty(amount, null, 3);
 			ValroRelTests.Run(u, Method(u, "AddTimes"), 2);
 			Assert.Equal(6, u.getProperty(value, null));
 
@@ -123,7 +130,7 @@ End Class";
 			Assert.Equal(11, u.getProperty(value, null));
 			Assert.Equal(new List<int> { 100 }, fired);
 			Assert.Equal(1, u.getProperty(Index(u, "Made"), null));
-			Assert.Empty(errors);
+			Assert.Equal("", Status);
 		}
 
 		[Fact]
@@ -131,15 +138,15 @@ End Class";
 		{
 			const string xml = "public class X { public string Root { get { return new System.Xml.XmlDocument().Name; } } }";
 			UserFunction u = Make(xml, enumLang.CSharp);
-			Assert.Contains("System.Xml", Assert.Single(errors));
+			Assert.Contains("System.Xml", Status);
 			Assert.Equal("Name", u.GetPropertyName(0));
 
 			SourceCode sc = new SourceCode();
 			sc.code = xml;
 			sc.References = new[] { "System.Xml.dll" };
-			errors.Clear();
+			ClearStatus();
 			u.setProperty(1, null, sc);
-			Assert.Empty(errors);
+			Assert.Equal("", Status);
 			Assert.Equal("#document", u.getProperty(Index(u, "Root"), null));
 		}
 	}

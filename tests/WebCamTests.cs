@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
-using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using CyvoLix;
 using TelriRio;
@@ -12,35 +11,38 @@ using Xunit;
 namespace EP.Tests
 {
 	/// <summary>
-	/// The WebCam performer on a page, with the capture device stand-in (stubs/avicap32).
+	/// The WebCam performer on a page of the EP program, the page run, with the capture device
+	/// stand-in (stubs/avicap32).
 	/// </summary>
-	public class WebCamTests : IDisposable
+	public class WebCamTests : ProgramTest
 	{
-		readonly string dir = Path.Combine(Path.GetTempPath(), "webcam-" + Guid.NewGuid().ToString("N"));
-		readonly Form page = new Form();
-		readonly List<string> errors = new List<string>();
-		readonly WebCam cam = new WebCam();
+		readonly EPForm page;
+		readonly IPerformer designed;
+		EPForm run;
+		WebCam cam;
 
 		const int M_Move = 0, M_Size = 1, M_Image = 2, M_Print = 4, M_Capture = 6, M_StartAVI = 7, M_StopAVI = 8,
 			M_SelectDevice = 9, M_Connect = 12, M_Disconnect = 13, M_BringToFront = 14;
-		const int P_Image = 12, P_ImageFile = 15, P_VideoFile = 16, P_Connect = 17, P_Device = 18, P_VideoWidth = 22, P_VideoHeight = 23;
+		const int P_Image = 12, P_ImageFile = 15, P_VideoFile = 16, P_Connect = 17, P_Device = 18, P_VideoWidth = 22, P_VideoHeight = 23,
+			P_ZOrder = 24;
 
+		/// <summary>
+		/// A WebCam put on a page being designed, behind another WebCam of the page.
+		/// </summary>
 		public WebCamTests()
+			: base(typeof(WebCam))
 		{
-			Directory.CreateDirectory(dir);
-			clsAppGlobals.RunMode = true;
-			clsAppGlobals.OnNotifyInfo = delegate (object s, string info, string msg) { errors.Add(msg); };
-			page.Controls.Add(new Label());
-			page.Controls.Add(cam);
-			page.Show();
-			cam.OnDeserialize();
+			page = NewPage();
+			designed = Put(typeof(WebCam));
+			Put(typeof(WebCam)).setProperty(P_ZOrder, null, 1);
 		}
-		public void Dispose()
+		/// <summary>
+		/// Runs the page: the WebCam is the running page's from then on.
+		/// </summary>
+		void RunPage()
 		{
-			cam.OnClosing();
-			page.Close();
-			clsAppGlobals.OnNotifyInfo = null;
-			Directory.Delete(dir, true);
+			run = f.RunPage(((Iepid)page).ID);
+			cam = (WebCam)run.FindComponentByID(designed.ID);
 		}
 		object Get(int index)
 		{
@@ -56,6 +58,7 @@ namespace EP.Tests
 		[Fact]
 		public void SelectVideoDeviceListsTheDriverAndConnectsToTheChoice()
 		{
+			RunPage();
 			List<string> listed = new List<string>();
 			Timer user = new Timer();
 			user.Interval = 100;
@@ -87,15 +90,16 @@ namespace EP.Tests
 			Assert.Equal(true, Get(P_Connect));
 			cam.setProperty(P_Connect, null, false);
 			Assert.False(cam.Connected);
-			Assert.Empty(errors);
+			Assert.Equal("", Status);
 		}
 
 		[Fact]
 		public void CaptureImageSavesTheFrameAndCaptureVideoRecordsAnAvi()
 		{
 			string bmp = Path.Combine(dir, "snap.bmp"), avi = Path.Combine(dir, "clip.avi");
-			cam.setProperty(P_ImageFile, null, bmp);
-			cam.setProperty(P_VideoFile, null, avi);
+			designed.setProperty(P_ImageFile, null, bmp);
+			designed.setProperty(P_VideoFile, null, avi);
+			RunPage();
 			ValroRelTests.Run(cam, M_Capture);
 			Assert.False(File.Exists(bmp));
 
@@ -113,12 +117,13 @@ namespace EP.Tests
 			Assert.Equal("AVI ", System.Text.Encoding.ASCII.GetString(a, 8, 4));
 			Assert.Equal(a.Length - 8, BitConverter.ToInt32(a, 4));
 			Assert.True(a.Length > 320 * 240 * 3);
-			Assert.Empty(errors);
+			Assert.Equal("", Status);
 		}
 
 		[Fact]
 		public void MoveSizeShowImagePrintAndBringToFrontActOnTheControl()
 		{
+			RunPage();
 			Connect();
 			Assert.Equal(320, Get(P_VideoWidth));
 			Assert.Equal(240, Get(P_VideoHeight));
@@ -131,12 +136,13 @@ namespace EP.Tests
 				b.Save(png, System.Drawing.Imaging.ImageFormat.Png);
 			ValroRelTests.Run(cam, M_Image, png);
 			Assert.Equal(new Size(8, 6), cam.Image.Size);
+			Assert.NotEqual(0, run.Controls.GetChildIndex(cam));
 			ValroRelTests.Run(cam, M_BringToFront);
-			Assert.Equal(0, page.Controls.GetChildIndex(cam));
-			Assert.Empty(errors);
+			Assert.Equal(0, run.Controls.GetChildIndex(cam));
+			Assert.Equal("", Status);
 
 			ValroRelTests.Run(cam, M_Print, enumPrintOption.Scale, 0.5, 0.5, "WebCam", true);
-			Assert.Equal(new[] { "printing returned " + dibapi.ERR_NOPRINTER }, errors);
+			Assert.Equal("printing returned " + dibapi.ERR_NOPRINTER, Status);
 		}
 
 		[Fact]
@@ -145,17 +151,15 @@ namespace EP.Tests
 			string png = Path.Combine(dir, "p.png");
 			using (Bitmap b = new Bitmap(8, 6))
 				b.Save(png, System.Drawing.Imaging.ImageFormat.Png);
-			cam.setProperty(P_Image, null, png);
-			MemoryStream ms = new MemoryStream();
-			BinaryFormatter bf = new BinaryFormatter();
-			bf.Serialize(ms, cam);
-			ms.Position = 0;
-			using (WebCam loaded = (WebCam)bf.Deserialize(ms))
-			{
-				loaded.OnDeserialize();
-				Assert.Equal(new Size(8, 6), loaded.Image.Size);
-				Assert.False(loaded.Connected);
-			}
+			designed.setProperty(P_Image, null, png);
+			int id = ((Iepid)page).ID;
+			Click(f.Menu, "&Save project");
+			f.CloseProject();
+			f.OpenProject(Path.Combine(dir, "p.eprj"));
+			WebCam loaded = (WebCam)f.GetPage(id).FindComponentByID(designed.ID);
+			Assert.NotSame(designed, loaded);
+			Assert.Equal(new Size(8, 6), loaded.Image.Size);
+			Assert.False(loaded.Connected);
 		}
 	}
 }
