@@ -141,6 +141,8 @@ namespace CyvoLix
 			OpenFileDialog dlg = new OpenFileDialog();
 			dlg.Filter = "Assemblies (*.dll;*.exe)|*.dll;*.exe|All files|*.*";
 			dlg.Title = "Add performers from file";
+			// the program's folder, where the performer files are
+			dlg.InitialDirectory = AppDomain.CurrentDomain.BaseDirectory;
 			if (clsAppGlobals.ShowModule(dlg, this) != DialogResult.OK)
 				return;
 			string msg;
