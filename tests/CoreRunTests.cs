@@ -197,11 +197,8 @@ namespace EP.Tests
 			NewAction(page, w, "SetText", "open");
 			NewAction(page, w, "WriteLine");
 			Assign(menu, open.ID);
-			clsPerformer mp = new clsPerformer();
-			mp.PageID = id;
-			mp.ControlID = ((IPerformer)menu).ID;
-			((IPerformer)page).setProperty(EPForm.ID_MainMenu, null, mp);
-			((IPerformer)page).setProperty(EPForm.ID_ContextMenu, null, mp);
+			PropertyDialog<dlgPropSelect>(page, EPForm.ID_MainMenu, d => Pick(d, ((IPerformer)menu).InstanceName));
+			PropertyDialog<dlgPropSelect>(page, EPForm.ID_ContextMenu, d => Pick(d, ((IPerformer)menu).InstanceName));
 
 			EPForm run = f.RunPage(id);
 			Assert.Equal(new[] { "File", "Help" }, new[] { run.Menu.MenuItems[0].Text, run.Menu.MenuItems[1].Text });

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using CyvoLix;
 using EPChart;
 using ValroRel;
+using VBDialogs;
 using Xunit;
 
 namespace EP.Tests
@@ -197,14 +198,17 @@ namespace EP.Tests
 			DataSourceTextFile src = new DataSourceTextFile();
 			src.FileName = file;
 			t.setProperty(EPTable.ID_DataSource, null, src);
-			clsPerformer table = new clsPerformer();
-			table.PageID = ((Iepid)page).ID;
-			table.ControlID = t.ID;
-			ChartDSGrid ds = new ChartDSGrid();
-			ds.SetQuery(table);
-			c.setProperty(C_DataSource, null, ds);
+			// the data source's dialog: Data Table, the table picked, its labels as they are
+			OnDialog<dlgPropSelect>(d => Pick(d, t.InstanceName));
+			OnDialog<dlgPropChartLabels>(d => ((Button)d.AcceptButton).PerformClick());
+			PropertyDialog<dlgPropChartDS>(c, C_DataSource, d =>
+			{
+				ListBox types = Child<ListBox>(d);
+				types.SelectedIndex = types.FindStringExact("Data Table");
+				((Button)d.AcceptButton).PerformClick();
+			});
 			c = Running(page, c);
-			t = f.GetPage(table.PageID).FindComponentByID(t.ID);
+			t = f.GetPage(((Iepid)page).ID).FindComponentByID(t.ID);
 			ValroRelTests.Run(t, 1);
 			Assert.Equal("Pears", ColumnLabel(c, 2, 1));
 			Assert.Equal("Bob", RowLabel(c, 2));
@@ -270,24 +274,21 @@ namespace EP.Tests
 		}
 
 		[Fact]
-		public void KeyPressFiresTheEventOfTheKeyAtRunTime()
+		public void AssignActionsGivesClickTheActionPickedAtRunTime()
 		{
-			// the property window lists no event of a single key: the chart's AssignActions gives
-			// it the action at run time
 			EPForm page = NewPage();
 			Chart c = (Chart)Put(typeof(Chart));
 			IPerformer w = Writer();
-			w.setProperty(W_Text, null, (1000 + (int)Keys.A).ToString());
+			w.setProperty(W_Text, null, "100");
 			NewAction(page, w, "WriteLine");
-			clsPerformerActions act = new clsPerformerActions();
-			act.bIsTask = false;
-			act.ActionID = f.objPrj.GetActions(((Iepid)page).ID, w.ID).Single().nID;
+			// the event is fixed (Click)
+			NewAction(page, c, "AssignActions", null, "Text File Writer1.WriteLine");
 			c = Running(page, c);
-			clsEventID ev = new clsEventID();
-			ev.EventID = 1000 + (int)Keys.A;
-			ValroRelTests.Run(c, M_AssignActions, ev, act);
-			typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c.Controls[0], new object[] { new KeyEventArgs(Keys.A) });
-			Assert.Equal(new List<int> { 1000 + (int)Keys.A }, Fired());
+			Click(c, new Point(5, 5));
+			Assert.Empty(Fired());
+			RunAction("Chart1.AssignActions");
+			Click(c, new Point(5, 5));
+			Assert.Equal(new List<int> { 100 }, Fired());
 		}
 
 		[Fact]

@@ -32,7 +32,7 @@ namespace EP.Tests
 		const int P_File = 1, P_Param = 2, P_Forever = 3, P_Timeout = 4, P_AutoKill = 5, P_Fail = 7, P_Error = 8, P_Exited = 9,
 			P_ExitCode = 11, P_ExitTime = 12, P_StartTime = 13, P_PrcName = 15, P_WinTimeout = 17, P_Caption = 18, P_Minimized = 19;
 		const int M_Launch = 2, M_Close = 3, M_Kill = 4, M_WaitExit = 5, M_WaitIdle = 6, M_ToFront = 7, M_TopMost = 8, M_DelMinBox = 9,
-			M_DelMaxBox = 10, M_SetParent = 11, M_Move = 12, M_Hide = 13, M_Show = 14, M_Mini = 15, M_Maxi = 16, M_Restore = 17;
+			M_DelMaxBox = 10, M_Move = 12, M_Hide = 13, M_Show = 14, M_Mini = 15, M_Maxi = 16, M_Restore = 17;
 		const int WS_VISIBLE = 0x10000000, WS_MINIMIZEBOX = 0x20000, WS_MAXIMIZEBOX = 0x10000, WS_EX_TOPMOST = 8;
 
 		readonly string cwd = Environment.CurrentDirectory;
@@ -53,15 +53,17 @@ namespace EP.Tests
 		}
 
 		/// <summary>
-		/// An Execute put on a new page with its file and parameters, the page run: the performer
-		/// of the running page.
+		/// An Execute put on a new page with its file and parameters (and the actions design makes),
+		/// the page run: the performer of the running page.
 		/// </summary>
-		Execute New(string file, string args)
+		Execute New(string file, string args, Action<EPForm, IPerformer> design = null)
 		{
 			EPForm page = NewPage();
 			IPerformer put = Put(typeof(Execute));
 			put.setProperty(P_File, null, file);
 			put.setProperty(P_Param, null, args);
+			if (design != null)
+				design(page, put);
 			run = f.RunPage(((Iepid)page).ID);
 			Execute x = (Execute)run.FindComponentByID(put.ID);
 			for (int i = 0; i < x.getEventCount(); i++)
@@ -166,16 +168,15 @@ namespace EP.Tests
 		public void WindowMethodsWorkOnTheProgramsWindowAndItsStateChangesFireEvents()
 		{
 			string caption = "Program " + Guid.NewGuid().ToString("N");
-			Execute x = New("/bin/sleep", "30");
+			// the parent page picked in the action editor
+			Execute x = New("/bin/sleep", "30", (page, put) => NewAction(page, put, "SetParent", ((Iepid)page).InstanceName));
 			x.setProperty(P_Caption, null, caption);
 			ValroRelTests.Run(x, M_Launch, false);
 			// the program shows its window later; the helper form's timer looks for it once a second
 			IntPtr h = CreateWindowEx(0, "TestApp", caption, WS_VISIBLE | WS_MINIMIZEBOX | WS_MAXIMIZEBOX, 0, 0, 300, 200, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
 			Assert.True(WaitFor(() => fired.Count == 2, 3000));
 			Assert.Equal(new[] { 100, 104 }, fired);
-			clsPerformer host = new clsPerformer();
-			host.PageID = ((Iepid)run).ID;
-			ValroRelTests.Run(x, M_SetParent, host);
+			RunAction(x.InstanceName + ".SetParent");
 			Assert.Equal(IntPtr.Zero, FindWindow(null, caption));
 			Assert.True(IsWindow(h));
 

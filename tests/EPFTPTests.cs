@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Runtime.Serialization;
 using System.Threading;
 using System.Windows.Forms;
 using CyvoLix;
@@ -62,31 +61,6 @@ namespace EP.Tests
 	}
 
 	/// <summary>
-	/// An Array performer for the Files/Folders binding and the array methods, in the toolbox for
-	/// the tests.
-	/// </summary>
-	[Serializable]
-	public class NameArray : EPString, IEPArray
-	{
-		public List<object> Items = new List<object>();
-		public NameArray()
-		{
-		}
-		protected NameArray(SerializationInfo info, StreamingContext context)
-			: base(info, context)
-		{
-		}
-		public void MakeStringArray(string[] items)
-		{
-			Items = items == null ? new List<object>() : new List<object>(items);
-		}
-		public void AppendItem(object item)
-		{
-			Items.Add(item);
-		}
-	}
-
-	/// <summary>
 	/// The FTP browser performer on a page of the EP program against the server, the page run.
 	/// </summary>
 	[Collection("clsAppGlobals")]
@@ -111,7 +85,7 @@ namespace EP.Tests
 		/// The browser put on a page being designed, logging in as the tester.
 		/// </summary>
 		public EPFTPTests(FtpServer server)
-			: base(typeof(EPFTP), typeof(NameArray))
+			: base(typeof(EPFTP))
 		{
 			srv = server;
 			root = Path.Combine(srv.Root, Guid.NewGuid().ToString("N"));
@@ -211,14 +185,17 @@ namespace EP.Tests
 		[Fact]
 		public void ChangeFolderGoUpAndRefreshMoveThroughTheTree()
 		{
-			int id = ((Iepid)design).ID, fs = Put(typeof(NameArray)).ID, ds = Put(typeof(NameArray)).ID;
-			designed.setProperty(P_Files, null, new clsPerformer { PageID = id, ControlID = fs });
-			designed.setProperty(P_Folders, null, new clsPerformer { PageID = id, ControlID = ds });
+			// the program's Array performers: one bound to Files and one to Folders in the property
+			// window, the second also picked for the SelectedFolders action
+			IPerformer fs = Put(typeof(EPArray)), ds = Put(typeof(EPArray));
+			PropertyDialog<dlgPropSelect>(designed, P_Files, d => Pick(d, fs.InstanceName));
+			PropertyDialog<dlgPropSelect>(designed, P_Folders, d => Pick(d, ds.InstanceName));
+			NewAction(design, designed, "SelectedFolders", ds.InstanceName);
 			Open();
-			NameArray files = (NameArray)run.FindComponentByID(fs), folders = (NameArray)run.FindComponentByID(ds);
+			IPerformer files = run.FindComponentByID(fs.ID), folders = run.FindComponentByID(ds.ID);
 			string top = "/" + Path.GetFileName(root);
 			Assert.Equal(new List<string> { "0:sub", "1:a.txt", "1:b.txt", "2:.." }, Sorted(Shown()));
-			Assert.Equal(new List<object> { "sub" }, folders.Items);
+			Assert.Equal("sub", folders.getProperty(EPArray.ID_Items, null));
 			Run(M_ChangeDir, "sub");
 			Run(M_ChangeDir, "deeper");
 			Assert.Equal(top + "/sub/deeper", Get(P_SrvFolder));
@@ -226,12 +203,16 @@ namespace EP.Tests
 			Assert.Equal(0, Get(P_FileCount));
 			Run(M_GoUp);
 			Assert.Equal(top + "/sub", Get(P_SrvFolder));
-			Assert.Equal(new List<object> { "s.txt" }, files.Items);
+			Assert.Equal("s.txt", files.getProperty(EPArray.ID_Items, null));
 			Assert.Equal(1, Get(P_DirCount));
 			File.WriteAllText(Path.Combine(root, "sub", "new.txt"), "n");
 			Run(M_Refresh);
 			Assert.Equal(2, Get(P_FileCount));
-			Assert.Equal(new List<object> { "new.txt", "s.txt" }, Sorted(files.Items));
+			Assert.Equal(2, files.getProperty(EPArray.ID_Count, null));
+			Assert.Contains("new.txt", (string)files.getProperty(EPArray.ID_Items, null));
+			// nothing selected: the array is emptied
+			RunAction(designed.InstanceName + ".SelectedFolders");
+			Assert.Equal(0, folders.getProperty(EPArray.ID_Count, null));
 		}
 
 		[Fact]

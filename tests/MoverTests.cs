@@ -56,15 +56,12 @@ namespace EP.Tests
 			return mover.getProperty(index, null);
 		}
 		/// <summary>
-		/// Sets what moves (0: the page) and how, then runs the page: from then on the page, the
-		/// Mover and the table are those of the running page.
+		/// Picks what moves (the page or the table) in the property window, sets how, then runs the
+		/// page: from then on the page, the Mover and the table are those of the running page.
 		/// </summary>
-		void Load(int performerID, double direction, double speed, long rate)
+		void Load(IPerformer performer, double direction, double speed, long rate)
 		{
-			clsPerformer p = new clsPerformer();
-			p.PageID = pageID;
-			p.ControlID = performerID;
-			mover.setProperty(P_Performer, null, p);
+			PropertyDialog<dlgPropSelect>(mover, P_Performer, d => Pick(d, performer.InstanceName));
 			mover.setProperty(P_Direction, null, direction);
 			mover.setProperty(P_Speed, null, speed);
 			mover.setProperty(P_Refresh, null, rate);
@@ -91,7 +88,7 @@ namespace EP.Tests
 		[Fact]
 		public void StartMovesToTheEdgeAnotherControlIsHitAndStopStops()
 		{
-			Load(((IPerformer)target).ID, 0, 400, 20);
+			Load((IPerformer)target, 0, 400, 20);
 			Size cs = page.ClientSize;
 			target.Location = new Point(cs.Width - 100, 100);
 			ValroRelTests.Run(mover, M_Start);
@@ -129,7 +126,7 @@ namespace EP.Tests
 		{
 			int id = ((Iepid)NewPage()).ID;
 			Place(clsAppGlobals.frmActive, FormBorderStyle.FixedToolWindow, 0, 300, 120, 60);
-			Load(0, 0, 400, 20);
+			Load(page, 0, 400, 20);
 			EPForm other = f.RunPage(id);
 			other.Left = page.Right + 40;
 			Pump(300, () => false);
@@ -147,7 +144,7 @@ namespace EP.Tests
 		{
 			int top = target.Top;
 			mover.setProperty(P_AutoStart, null, true);
-			Load(((IPerformer)target).ID, 90, 200, 300);
+			Load((IPerformer)target, 90, 200, 300);
 			Pump(2000, () => target.Top > top + 20);
 			Assert.True(target.Top > top + 20);
 		}
@@ -156,7 +153,7 @@ namespace EP.Tests
 		public void TicksFasterThanTheClockMoveOnlyAsFarAsTheTimePassed()
 		{
 			// 1000 px/s, a tick each millisecond: many ticks see no time passed
-			Load(((IPerformer)target).ID, 0, 1000, 1);
+			Load((IPerformer)target, 0, 1000, 1);
 			target.Location = new Point(10, 100);
 			Stopwatch w = Stopwatch.StartNew();
 			ValroRelTests.Run(mover, M_Start);
@@ -169,7 +166,7 @@ namespace EP.Tests
 		[Fact]
 		public void ANearlyVerticalMoveKeepsItsRefreshRate()
 		{
-			Load(((IPerformer)target).ID, 89, 100, 300);
+			Load((IPerformer)target, 89, 100, 300);
 			Assert.Equal(300L, Get(P_Refresh));
 		}
 
@@ -190,7 +187,7 @@ namespace EP.Tests
 		public void EachHitActionAtEachEdge(enmBounceType type, int edge)
 		{
 			mover.setProperty(actionProp[edge], null, type);
-			Load(((IPerformer)target).ID, toward[edge], 400, 20);
+			Load((IPerformer)target, toward[edge], 400, 20);
 			Size cs = page.ClientSize;
 			Point[] at = { new Point(cs.Width - target.Width - 5, cs.Height / 2), new Point(cs.Width / 2, cs.Height - target.Height - 5), new Point(3, cs.Height / 2), new Point(cs.Width / 2, 3) };
 			// a random direction is drawn anew at each hit

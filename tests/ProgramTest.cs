@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using CyvoLix;
 
@@ -157,7 +158,9 @@ namespace EP.Tests
 			return null;
 		}
 		/// <summary>
-		/// "New action..." on a method's node, with the given parameter values.
+		/// "New action..." on a method's node, a value for each parameter row as the user gives it:
+		/// typed into its text, picked by name from its list, or ticked by name in the actions
+		/// dialog of its "..." (names parted by |); null leaves the row as it is.
 		/// </summary>
 		protected void NewAction(EPForm page, IPerformer p, string method, params string[] args)
 		{
@@ -166,32 +169,86 @@ namespace EP.Tests
 			Raise(tv.ContextMenu, "OnPopup", EventArgs.Empty);
 			OnDialog<dlgAction>(d =>
 			{
-				int i = 0;
-				foreach (Control c in Child<TableLayoutPanel>(d).Controls)
+				TableLayoutPanel tbl = Child<TableLayoutPanel>(d);
+				for (int i = 0; i < args.Length; i++)
 				{
-					if (c is TextBox)
-						c.Text = args[i++];
+					Control c = tbl.GetControlFromPosition(1, i);
+					string arg = args[i];
+					if (arg == null)
+						continue;
+					if (c is ComboBox)
+						((ComboBox)c).SelectedIndex = ((ComboBox)c).FindStringExact(arg);
+					else if (!((TextBox)c).ReadOnly)
+					{
+						c.Text = arg;
+						Raise(c, "OnLeave", EventArgs.Empty);
+					}
+					else
+					{
+						OnDialog<dlgActions>(a => Tick(a, arg.Split('|')));
+						((Button)tbl.GetControlFromPosition(2, i)).PerformClick();
+					}
+					// a row set makes the rows anew
+					Application.DoEvents();
 				}
 				((Button)d.AcceptButton).PerformClick();
 			});
 			Click(tv.ContextMenu, "New action...");
 		}
+		/// <summary>
+		/// Ticks the actions and tasks of the given names (none: all) and presses OK.
+		/// </summary>
+		static void Tick(dlgActions d, params string[] names)
+		{
+			foreach (TreeNode g in Child<TreeView>(d).Nodes)
+			{
+				foreach (TreeNode nd in g.Nodes)
+					nd.Checked = names.Length == 0 && g.Index == 0 || names.Contains(nd.Text);
+			}
+			((Button)d.AcceptButton).PerformClick();
+		}
+		/// <summary>
+		/// The action of the project of that name run by the program's task runner.
+		/// </summary>
+		protected void RunAction(string name)
+		{
+			clsAction act = f.objPrj.GetActions(0, -1).Single(a => a.sName == name);
+			f.ExecuteTask(f.LoadEventHandler(true, act.nID), null, new EPSTDEventArgs(), 0);
+		}
 
 		/// <summary>
-		/// Double-click on an event in the property window, ticking every action.
+		/// Double-click on an event in the property window, ticking the actions of the given names
+		/// (none: every action).
 		/// </summary>
-		internal static void Assign(IPerformer p, int eventID)
+		internal static void Assign(IPerformer p, int eventID, params string[] names)
 		{
 			clsEPDesignTools.showPerformer(p);
 			clsEventWnd events = Child<clsEventWnd>(clsEPDesignTools.frmProperty);
 			events.SelectedItem = p.getEventByID(eventID);
-			OnDialog<dlgActions>(d =>
-			{
-				foreach (TreeNode nd in Child<TreeView>(d).Nodes[0].Nodes)
-					nd.Checked = true;
-				((Button)d.AcceptButton).PerformClick();
-			});
+			OnDialog<dlgActions>(d => Tick(d, names));
 			events.SelectTask();
+		}
+		/// <summary>
+		/// The "..." of a property in the property window, its dialog answered by answer.
+		/// </summary>
+		internal static void PropertyDialog<T>(IPerformer p, int index, Action<T> answer) where T : Form
+		{
+			clsEPDesignTools.showPerformer(p);
+			clsPropertyWnd pw = Child<clsPropertyWnd>(clsEPDesignTools.frmProperty);
+			object btEdit = typeof(clsPropertyWnd).GetField("btEdit", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pw);
+			btEdit.GetType().GetField("m_nIndex").SetValue(btEdit, index);
+			OnDialog<T>(answer);
+			pw.CellButtonClick(null, EventArgs.Empty);
+		}
+		/// <summary>
+		/// Picks the item of that name in a selection dialog.
+		/// </summary>
+		internal static void Pick(dlgPropSelect d, string name)
+		{
+			ListBox lst = Child<ListBox>(d);
+			lst.SelectedIndex = lst.FindStringExact(name);
+			// none of that name: cancelled
+			((Button)(lst.SelectedIndex < 0 ? d.CancelButton : d.AcceptButton)).PerformClick();
 		}
 	}
 }

@@ -178,5 +178,26 @@ namespace EP.Tests
 			Run(run.FindComponentByID(w.ID), W_Close);
 			Assert.Equal(new[] { "end reached" }, File.ReadAllLines(log));
 		}
+
+		[Fact]
+		public void AssignActionsMadeInTheActionEditorGivesTheEventTheActionsPicked()
+		{
+			EPForm page = NewPage();
+			IPerformer r = Put(typeof(TextFileReader));
+			IPerformer w = Put(typeof(TextFileWriter));
+			string log = Path.Combine(dir, "log.txt");
+			w.setProperty(W_Filename, null, log);
+			r.setProperty(R_Filename, null, NewFile("x\n"));
+			NewAction(page, w, "SetText", "opened");
+			NewAction(page, w, "WriteLine");
+			// the event is fixed (Open); the two actions picked become a task
+			NewAction(page, r, "AssignActions", null, "Text File Writer1.SetText|Text File Writer1.WriteLine");
+
+			EPForm run = f.RunPage(((Iepid)page).ID);
+			RunAction("Text File Reader1.AssignActions");
+			Run(run.FindComponentByID(r.ID), R_ReadLine);
+			Run(run.FindComponentByID(w.ID), W_Close);
+			Assert.Equal(new[] { "opened" }, File.ReadAllLines(log));
+		}
 	}
 }

@@ -23,8 +23,8 @@ namespace EP.Tests
 		readonly EPForm page;
 		EPForm run;
 
-		const int M_OpenFile = 1, M_SaveFile = 2, M_Print = 3, M_MergeField = 4, M_MergeQuote = 5, M_CellPic = 6,
-			M_CellText = 7, M_CopyGrid = 8, M_Reload = 9, M_Execute = 11, M_SaveAs = 12;
+		const int M_OpenFile = 1, M_SaveFile = 2, M_Print = 3, M_CellPic = 6,
+			M_CellText = 7, M_Reload = 9, M_SaveAs = 12;
 		const int P_File = 9, P_WorkFile = 10, P_Cancel = 12, P_CurrentFile = 14, P_ClosedFile = 15, P_DocCount = 16, P_Index = 17;
 
 		public WordTests()
@@ -86,15 +86,11 @@ namespace EP.Tests
 			return t;
 		}
 		/// <summary>
-		/// The table on the running page queried, named as a performer parameter names it.
+		/// The table on the running page queried.
 		/// </summary>
-		clsPerformer Query(IPerformer t)
+		void Query(IPerformer t)
 		{
 			ValroRelTests.Run(Running<EPTable>(t), 1);
-			clsPerformer p = new clsPerformer();
-			p.PageID = ((Iepid)run).ID;
-			p.ControlID = t.ID;
-			return p;
 		}
 		/// <summary>
 		/// "New task..." on the project's Tasks node, with every action ticked.
@@ -143,6 +139,8 @@ namespace EP.Tests
 		public void Word11OpensSavesAsReloadsAndPrints()
 		{
 			IPerformer put = Put(typeof(Word11));
+			IPerformer t = Table("Name", "Ann");
+			NewAction(page, put, "MergeField", t.InstanceName);
 			Run();
 			Word11 w = Running<Word11>(put);
 			string a = Doc("a.doc", "To {MERGEFIELD Name}", "| x | y |");
@@ -158,6 +156,10 @@ namespace EP.Tests
 			ValroRelTests.Run(w, M_CellText, "z", 1, 1, 1);
 			ValroRelTests.Run(w, M_SaveFile);
 			Assert.Equal(new[] { "To {MERGEFIELD Name}", "| z | y |" }, Lines("a.doc"));
+			Query(t);
+			RunAction(put.InstanceName + ".MergeField");
+			ValroRelTests.Run(w, M_SaveFile);
+			Assert.Equal(new[] { "To Ann", "| z | y |" }, Lines("a_merge.doc"));
 			Assert.Equal("", Status);
 
 			ValroRelTests.Run(w, M_Print);
@@ -172,12 +174,16 @@ namespace EP.Tests
 			IPerformer t2 = Table("Key,Value", "Sender,The office", "Other,x");
 			string a = Doc("a.doc", "Dear {MERGEFIELD Name},", "you owe {MERGEFIELD Amount} ({MERGEFIELD Unknown}).", "| {QUOTE \"Sender\"} |");
 			put.setProperty(P_File, null, a);
+			// the tables picked in the action editor
+			NewAction(page, put, "MergeField", t1.InstanceName);
+			NewAction(page, put, "MergeQuote", t2.InstanceName);
 			Run();
 			Word10 w = Running<Word10>(put);
-			clsPerformer people = Query(t1), quotes = Query(t2);
+			Query(t1);
+			Query(t2);
 			Running<EPTable>(t1).setProperty(EPTable.ID_RowIndex, null, 1);
-			ValroRelTests.Run(w, M_MergeField, people);
-			ValroRelTests.Run(w, M_MergeQuote, quotes);
+			RunAction(put.InstanceName + ".MergeField");
+			RunAction(put.InstanceName + ".MergeQuote");
 			ValroRelTests.Run(w, M_SaveFile);
 
 			Assert.Equal(new[] { "Dear Bob,", "you owe 7 ({MERGEFIELD Unknown}).", "| The office |" }, Lines("a_merge.doc"));
@@ -194,14 +200,15 @@ namespace EP.Tests
 			// a hidden grid that shows Qty and Price only
 			t.setProperty(EPTable.ID_Visible, null, false);
 			put.setProperty(P_File, null, Doc("a.doc", "| Name | Photo |", "| | |", "", "| a |"));
+			NewAction(page, put, "CopyDataGrid", t.InstanceName, "2", "1", "2");
 			Run();
 			Word10 w = Running<Word10>(put);
-			clsPerformer grid = Query(t);
+			Query(t);
 			Running<EPTable>(t).TableStyles[0].GridColumnStyles.RemoveAt(0);
 			string pic = Doc("p.png", "");
 			ValroRelTests.Run(w, M_CellText, "Ann", 1, 2, 1);
 			ValroRelTests.Run(w, M_CellPic, pic, 1, 2, 2);
-			ValroRelTests.Run(w, M_CopyGrid, grid, 2, 1, 2);
+			RunAction(put.InstanceName + ".CopyDataGrid");
 			ValroRelTests.Run(w, M_SaveFile);
 
 			Assert.Equal(new[] { "| Name | Photo |", "| Ann | {PICTURE " + pic + "} |", "",
@@ -261,8 +268,7 @@ namespace EP.Tests
 			NewAction(page, put, "CellText", "done", "1", "1", "1");
 			NewAction(page, put, "SaveFile");
 			NewTask();
-			clsPerformerActions acts = new clsPerformerActions();
-			acts.ActionID = Convert.ToInt32(f.objPrj.GetTasks().Single()[0]);
+			NewAction(page, put, "BatchExecute", "Task1");
 			Run();
 			Word11 w = Running<Word11>(put);
 			string a = Doc("a.doc", "| a |"), b = Doc("b.doc", "| b |");
@@ -271,10 +277,7 @@ namespace EP.Tests
 			WordOf(w).Documents.Open(ref ob, ref m, ref m, ref m, ref m, ref m, ref m, ref m, ref m, ref m, ref m, ref m, ref m, ref m, ref m, ref m);
 			Pump(400);
 
-			clsAction batch = new clsAction();
-			batch.nMethodID = M_Execute;
-			batch.methodParams = new clsProperty[] { new clsProperty(acts) };
-			w.DO(batch, null, new EPSTDEventArgs());
+			RunAction(put.InstanceName + ".BatchExecute");
 			Assert.Equal("| done |", File.ReadAllText(a));
 			Assert.Equal("| done |", File.ReadAllText(b));
 			Assert.Equal(1, w.getProperty(P_Index, null));

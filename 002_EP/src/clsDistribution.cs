@@ -40,7 +40,7 @@ namespace EP
 				{
 					EPForm page = frmMain.objMainForm.GetPage(Convert.ToInt32(r[0]));
 					List<IPerformer> ps = new List<IPerformer>();
-					addPerformers(page, ps);
+					clsPropPerformerDesc.AddPerformers(page, ps);
 					if (page.Children != null)
 						ps.AddRange(page.Children);
 					foreach (IPerformer p in ps)
@@ -69,15 +69,6 @@ namespace EP
 				return DialogResult.Retry;
 			}
 			return DialogResult.OK;
-		}
-		private static void addPerformers(Control ctrl, List<IPerformer> lst)
-		{
-			foreach (Control c in ctrl.Controls)
-			{
-				if (c is IPerformer)
-					lst.Add((IPerformer)c);
-				addPerformers(c, lst);
-			}
 		}
 		/// <summary>
 		/// Packs the files of a folder (its sub-folders too) into a cabinet file with gcab; 0 when

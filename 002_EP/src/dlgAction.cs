@@ -94,7 +94,9 @@ namespace EP
 				{
 					TextBox tb = new TextBox();
 					tb.Text = d.ToDispString();
-					tb.Leave += new EventHandler(param_Changed);
+					tb.ReadOnly = !d.allowInPlaceEditing();
+					if (!tb.ReadOnly)
+						tb.Leave += new EventHandler(param_Changed);
 					c = tb;
 				}
 				c.Tag = i;
@@ -153,7 +155,7 @@ namespace EP
 			{
 				foreach (Control c in tbl.Controls)
 				{
-					if (c is TextBox)
+					if (c is TextBox && !((TextBox)c).ReadOnly)
 						setParameter((int)c.Tag, c);
 				}
 				action.sName = txtName.Text;

@@ -65,6 +65,8 @@ namespace EP
 			clsAppGlobals.OnAddPageMenus = new fnAddPageMenus(addPageMenus);
 			clsAppGlobals.OnDeleteComponent = new fnNotifyFramework(deleteComponent);
 			clsAppGlobals.OnHideAllNonUIWindow = new fnPageWork(hideAllNonUIWindow);
+			clsAppGlobals.OnRequestActions = new fnRequestActions(requestActions);
+			clsAppGlobals.GetProjectPages = new fnGetPerformers(getProjectPages);
 			loadAssemblies();
 			InitializeComponent();
 		}
@@ -188,7 +190,7 @@ namespace EP
 			e.Node.Nodes.Clear();
 			List<IPerformer> lst = new List<IPerformer>();
 			lst.Add(page);
-			addPerformers(page, lst);
+			clsPropPerformerDesc.AddPerformers(page, lst);
 			if (page.Children != null)
 				lst.AddRange(page.Children);
 			foreach (IPerformer p in lst)
@@ -221,17 +223,6 @@ namespace EP
 					nc.Nodes.Add(nm);
 				}
 				e.Node.Nodes.Add(nc);
-			}
-		}
-		private static void addPerformers(Control ctrl, List<IPerformer> lst)
-		{
-			foreach (Control c in ctrl.Controls)
-			{
-				if (c is IPerformer)
-				{
-					lst.Add((IPerformer)c);
-					addPerformers(c, lst);
-				}
 			}
 		}
 		private TreeNode actionNode(MethodHeader m, clsAction act)
@@ -619,20 +610,52 @@ namespace EP
 		/// </summary>
 		private bool selectEventHandler(IPerformer p, IEvent ev)
 		{
-			clsPerformerActions[] items = GetActions(null);
-			if (items == null || items.Length == 0)
+			clsPerformerActions item = pickActions(null, p.InstanceName + "." + p.getEventNameByID(ev.ID));
+			if (item == null)
 				return false;
-			clsTask task;
-			if (items.Length == 1)
-				task = LoadEventHandler(!items[0].bIsTask, items[0].ActionID);
-			else
-			{
-				task = objPrj.FillTask(objPrj.NewTask(p.InstanceName + "." + p.getEventNameByID(ev.ID), items));
-				loadTree();
-			}
-			ev.getBaseEvent().setTask(task);
+			ev.getBaseEvent().setTask(LoadEventHandler(!item.bIsTask, item.ActionID));
 			p.Changed = true;
 			return true;
+		}
+		/// <summary>
+		/// The action or task the user picks; several picks become a new task of the given name.
+		/// </summary>
+		private clsPerformerActions pickActions(Form caller, string taskName)
+		{
+			clsPerformerActions[] items = GetActions(caller);
+			if (items == null || items.Length == 0)
+				return null;
+			if (items.Length == 1)
+				return items[0];
+			clsPerformerActions task = new clsPerformerActions();
+			task.ActionID = objPrj.NewTask(taskName, items);
+			loadTree();
+			return task;
+		}
+		/// <summary>
+		/// An actions parameter or property asks for its action or task.
+		/// </summary>
+		private bool requestActions(Form owner, clsPropActionsDesc prop, ref object retValue)
+		{
+			clsPerformerActions item = objPrj == null ? null : pickActions(owner, "Task" + (objPrj.GetTasks().Count + 1).ToString());
+			if (item == null)
+				return false;
+			retValue = item;
+			return true;
+		}
+		/// <summary>
+		/// The pages of the project, each named by its page ID.
+		/// </summary>
+		private clsPerformer[] getProjectPages(Form caller)
+		{
+			List<clsPerformer> lst = new List<clsPerformer>();
+			foreach (object[] r in objPrj == null ? new List<object[]>() : objPrj.GetPages())
+			{
+				clsPerformer p = new clsPerformer();
+				p.PageID = Convert.ToInt32(r[0]);
+				lst.Add(p);
+			}
+			return lst.ToArray();
 		}
 		/// <summary>
 		/// The user picks actions and tasks of the project.
@@ -662,7 +685,8 @@ namespace EP
 			if (m == null)
 				return null;
 			DialogResult r = p.SetActionParameters(m, action);
-			if (r == DialogResult.Retry)
+			// Retry or None: the performer has no editor of its own for the method
+			if (r == DialogResult.Retry || r == DialogResult.None)
 			{
 				dlgAction dlg = new dlgAction();
 				dlg.LoadData(p, m, action);
@@ -742,7 +766,7 @@ namespace EP
 			List<IPerformer> lst = new List<IPerformer>();
 			lst.Add(p);
 			if (p is Control)
-				addPerformers((Control)p, lst);
+				clsPropPerformerDesc.AddPerformers((Control)p, lst);
 			foreach (IPerformer x in lst)
 				objPrj.DeleteActions(((Iepid)page).ID, x.ID);
 		}

@@ -69,6 +69,12 @@ namespace CyvoLix
 		/// </summary>
 		public static fnRequestPage OnRequestPage = null;
 		public static fnRequestPerformer OnRequestPerformer = null;
+		/// <summary>
+		/// The host's picker of an action or a task of the project, and its pages (each named by
+		/// its page ID) that a performer property of a page type offers.
+		/// </summary>
+		public static fnRequestActions OnRequestActions = null;
+		public static fnGetPerformers GetProjectPages = null;
 		public static fnBoolNotify SetupScreenSaver = null;
 		public static fnSimpleNotify ExitScreenSaver = null;
 		/// <summary>

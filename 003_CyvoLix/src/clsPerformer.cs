@@ -80,6 +80,127 @@ namespace CyvoLix
 		{
 			objProperty = new clsPropPerformer();
 		}
+		public override bool allowInPlaceEditing()
+		{
+			return false;
+		}
+		public override bool useSelectionDialog()
+		{
+			return true;
+		}
+		/// <summary>
+		/// The name of the performer chosen.
+		/// </summary>
+		public override string ToDispString()
+		{
+			IPerformer p = ((clsPropPerformer)objProperty).Performer;
+			if (p != null)
+				return p.InstanceName;
+			clsPerformer v = objProperty.getValue() as clsPerformer;
+			return v == null || v.ControlID == 0 ? "" : "Performer " + v.ControlID.ToString();
+		}
+		/// <summary>
+		/// The page of a performer: the page itself, the form a control is on, else the page of
+		/// its ParentID.
+		/// </summary>
+		public static EPForm OwnerPage(IPerformer p)
+		{
+			EPForm page = p as EPForm;
+			if (page == null && p is Control)
+				page = ((Control)p).FindForm() as EPForm;
+			if (page == null && p != null)
+				page = clsPropPage.FindPage(p.ParentID);
+			return page;
+		}
+		/// <summary>
+		/// Adds the performers among the controls of ctrl, and those within them, to lst.
+		/// </summary>
+		public static void AddPerformers(Control ctrl, List<IPerformer> lst)
+		{
+			foreach (Control c in ctrl.Controls)
+			{
+				if (c is IPerformer)
+					lst.Add((IPerformer)c);
+				AddPerformers(c, lst);
+			}
+		}
+		/// <summary>
+		/// "(none)", then the performers that fit tpPerformer (null: any): the project's pages
+		/// where tpPerformer is a page type, else the owner's page, its controls and its
+		/// performers without a window.
+		/// </summary>
+		public override stPropertySelection[] GetSelectionList()
+		{
+			List<IPerformer> ps = new List<IPerformer>();
+			EPForm page = OwnerPage(objProperty.owner);
+			if (tpPerformer != null && typeof(EPForm).IsAssignableFrom(tpPerformer))
+			{
+				if (clsAppGlobals.GetProjectPages != null)
+				{
+					foreach (clsPerformer pg in clsAppGlobals.GetProjectPages(null))
+						ps.Add(pg.Owner);
+				}
+			}
+			else if (page != null)
+			{
+				ps.Add(page);
+				AddPerformers(page, ps);
+				if (page.Children != null)
+					ps.AddRange(page.Children);
+			}
+			List<stPropertySelection> lst = new List<stPropertySelection>();
+			stPropertySelection none = new stPropertySelection();
+			none.DisplayText = "(none)";
+			none.Value = new clsPerformer();
+			lst.Add(none);
+			foreach (IPerformer p in ps)
+			{
+				if (p == null || tpPerformer != null && !tpPerformer.IsInstanceOfType(p))
+					continue;
+				clsPerformer v = new clsPerformer();
+				v.PageID = p is EPForm ? p.ID : ((Iepid)page).ID;
+				v.ControlID = p is EPForm ? 0 : p.ID;
+				stPropertySelection s = new stPropertySelection();
+				s.DisplayText = p.InstanceName;
+				s.Value = v;
+				lst.Add(s);
+			}
+			return lst.ToArray();
+		}
+		/// <summary>
+		/// The host picks the performer when it has a hook for it; otherwise one of the selection
+		/// list is picked, or none.
+		/// </summary>
+		public override bool showSelectionDialog(Form owner, ref object newVal)
+		{
+			if (clsAppGlobals.OnRequestPerformer != null)
+			{
+				object v = newVal;
+				if (!clsAppGlobals.OnRequestPerformer(owner, this, tpPerformer, ref v))
+					return false;
+				objProperty.setProperty(v);
+				newVal = objProperty.getValue();
+				return true;
+			}
+			stPropertySelection[] ss = GetSelectionList();
+			string[] names = new string[ss.Length];
+			int sel = 0;
+			clsPerformer cur = objProperty.getValue() as clsPerformer;
+			for (int i = 0; i < ss.Length; i++)
+			{
+				names[i] = ss[i].DisplayText;
+				clsPerformer v = (clsPerformer)ss[i].Value;
+				if (cur != null && i > 0 && cur.PageID == v.PageID && cur.ControlID == v.ControlID)
+					sel = i;
+			}
+			dlgPropSelect dlg = new dlgPropSelect();
+			dlg.LoadData("Select performer", names, sel);
+			if (clsAppGlobals.ShowModule(dlg, owner) != DialogResult.OK)
+				return false;
+			objProperty.setProperty(ss[dlg.nRet].Value);
+			newVal = ss[dlg.nRet].Value;
+			return true;
+		}
 	}
 
 	[Serializable]
@@ -173,6 +294,39 @@ namespace CyvoLix
 		{
 			objProperty = new clsPropEvent();
 		}
+		public override bool allowInPlaceEditing()
+		{
+			return false;
+		}
+		/// <summary>
+		/// The name of the event, an event of the owner.
+		/// </summary>
+		public override string ToDispString()
+		{
+			clsEventID v = objProperty.getValue() as clsEventID;
+			IPerformer p = objProperty.owner;
+			return v == null || p == null ? base.ToDispString() : p.getEventNameByID(v.EventID);
+		}
+		/// <summary>
+		/// The owner's events by name, when the event may be changed.
+		/// </summary>
+		public override stPropertySelection[] GetSelectionList()
+		{
+			IPerformer p = objProperty.owner;
+			if (!bWritableEvent || p == null)
+				return null;
+			clsEventID cur = objProperty.getValue() as clsEventID;
+			stPropertySelection[] lst = new stPropertySelection[p.getEventCount()];
+			for (int i = 0; i < lst.Length; i++)
+			{
+				clsEventID v = new clsEventID();
+				v.EventID = p.getEventByIndex(i).ID;
+				v.EventOwner = cur == null ? null : cur.EventOwner;
+				lst[i].DisplayText = p.getEventNameByID(v.EventID);
+				lst[i].Value = v;
+			}
+			return lst;
+		}
 	}
 
 	[Serializable]
@@ -193,6 +347,35 @@ namespace CyvoLix
 		protected override void clsInit()
 		{
 			objProperty = new clsPropActions();
+		}
+		public override bool allowInPlaceEditing()
+		{
+			return false;
+		}
+		public override bool useSelectionDialog()
+		{
+			return true;
+		}
+		/// <summary>
+		/// The name of the action or task chosen, as the host loads it.
+		/// </summary>
+		public override string ToDispString()
+		{
+			clsPerformerActions v = objProperty.getValue() as clsPerformerActions;
+			clsTask t = v == null || v.ActionID == 0 || clsAppGlobals.OnLoadEventHandler == null ? null : clsAppGlobals.OnLoadEventHandler(!v.bIsTask, v.ActionID);
+			return t == null ? "" : t.sTaskName;
+		}
+		/// <summary>
+		/// The host picks an action or a task of the project.
+		/// </summary>
+		public override bool showSelectionDialog(Form owner, ref object newVal)
+		{
+			object v = newVal;
+			if (clsAppGlobals.OnRequestActions == null || !clsAppGlobals.OnRequestActions(owner, this, ref v))
+				return false;
+			objProperty.setProperty(v);
+			newVal = objProperty.getValue();
+			return true;
 		}
 	}
 
