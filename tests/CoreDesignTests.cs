@@ -5,7 +5,9 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using CyvoLix;
+using EPAuthorware;
 using EPChart;
+using EPFlash;
 using Xunit;
 
 namespace EP.Tests
@@ -227,6 +229,35 @@ namespace EP.Tests
 		}
 
 		[Fact]
+		public void PlayersOverlaysFollowAMoveByKeyOrPropertyWindowAndTakeTheirOwnClicks()
+		{
+			FRMToolbox.Types.AddAssembly(typeof(clsEPFlash).Assembly);
+			FRMToolbox.Types.AddAssembly(typeof(EPAuthorwarePlayer).Assembly);
+			Control fl = (Control)Put(typeof(clsEPFlash));
+			EPAuthorwarePlayer aw = (EPAuthorwarePlayer)Put(typeof(EPAuthorwarePlayer));
+			X.Pump();
+			X.Click(At(aw, 30, 20));
+			X.Press(X.Left);
+			Assert.Equal(19, aw.Left);
+			Assert.Equal(page.RectangleToScreen(aw.Bounds), aw.desiner.Bounds);
+			X.Press(X.F4);
+			clsEPDesignTools.frmProperty.Bounds = new Rectangle(860, 40, 300, 420);
+			X.Pump();
+			ClickRow(clsEPDesignTools.frmProperty.lstProperty, 1, 20);
+			X.Press('2');
+			X.Press('2');
+			X.Press('0');
+			X.Press(X.Return);
+			Assert.Equal(220, aw.Left);
+			Assert.Equal(page.RectangleToScreen(aw.Bounds), aw.desiner.Bounds);
+
+			X.Click(At(fl, 30, 20));
+			Assert.Equal("1+ 2", Selection());
+			X.Click(At(aw, 30, 20));
+			Assert.Equal("1 2+", Selection());
+		}
+
+		[Fact]
 		public void NonVisualPerformerIsListedAndSelectedInTheNonUIWindow()
 		{
 			EPString s = (EPString)Put(typeof(EPString));
@@ -265,7 +296,7 @@ namespace EP.Tests
 		[DllImport("libXtst.so.6")] static extern int XTestFakeButtonEvent(IntPtr d, uint button, bool down, ulong delay);
 		[DllImport("libXtst.so.6")] static extern int XTestFakeKeyEvent(IntPtr d, uint keycode, bool down, ulong delay);
 		static readonly IntPtr dpy = XOpenDisplay(IntPtr.Zero);
-		public const int Ctrl = 0xffe3, Alt = 0xffe9, Delete = 0xffff, F4 = 0xffc1, Tab = 0xff09, Return = 0xff0d;
+		public const int Ctrl = 0xffe3, Alt = 0xffe9, Delete = 0xffff, F4 = 0xffc1, Tab = 0xff09, Return = 0xff0d, Left = 0xff51;
 
 		public static void Pump(int n = 8)
 		{

@@ -136,15 +136,17 @@ namespace CyvoLix
 						string tmp = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
 						Directory.CreateDirectory(tmp);
 						File.WriteAllBytes(Path.Combine(tmp, file), data);
-						clsCSFTP c = ftp();
+						clsCSFTP c = null;
 						try
 						{
+							c = ftp();
 							if (!c.putFile(Path.Combine(tmp, file)))
 								throw new Exception(c.LastErrorMsg);
 						}
 						finally
 						{
-							c.Disconnect();
+							if (c != null)
+								c.Disconnect();
 							Directory.Delete(tmp, true);
 						}
 						return true;

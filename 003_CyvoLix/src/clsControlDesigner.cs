@@ -261,6 +261,9 @@ namespace CyvoLix
 		}
 		private void ctrl_BoundsChanged(object sender, EventArgs e)
 		{
+			IEPDesign ds = sender as IEPDesign;
+			if (ds != null)
+				ds.OnMoveSize();
 			if (!bSelected || frmSelector == null || frmSelector.IsDisposed)
 				return;
 			// While an outline is out, the marks wait for the end of the move or resize.
