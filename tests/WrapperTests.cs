@@ -214,9 +214,7 @@ namespace EP.Tests
 			NewPage();
 			IPerformer p = Put(t);
 			string outFile = Path.Combine(dir, "out.txt");
-			clsEPDesignTools.showPerformer(p);
-			clsPropertyWnd pw = Child<clsPropertyWnd>(clsEPDesignTools.frmProperty);
-			OnDialogs<dlgPropStruct>(d =>
+			PropertyDialog<dlgPropStruct>(p, Prop(p, "StartInfo"), d =>
 			{
 				DataGrid dg = Child<DataGrid>(d);
 				DataTable tbl = ((DataSet)dg.DataSource).Tables[0];
@@ -237,11 +235,7 @@ namespace EP.Tests
 				dg.Controls.OfType<Button>().First(x => x.Visible).PerformClick();
 				Assert.Equal("False", tbl.Rows[row("UseShellExecute")][1]);
 				d.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
-				return false;
 			});
-			object btEdit = typeof(clsPropertyWnd).GetField("btEdit", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pw);
-			btEdit.GetType().GetField("m_nIndex").SetValue(btEdit, Prop(p, "StartInfo"));
-			pw.CellButtonClick(null, EventArgs.Empty);
 			Assert.Equal("/bin/sh", ((System.Diagnostics.Process)p).StartInfo.FileName);
 
 			ValroRelTests.Run(p, 2);

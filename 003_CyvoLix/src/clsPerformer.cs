@@ -132,7 +132,7 @@ namespace CyvoLix
 		public override stPropertySelection[] GetSelectionList()
 		{
 			List<IPerformer> ps = new List<IPerformer>();
-			EPForm page = OwnerPage(objProperty.owner);
+			EPForm page = null;
 			if (tpPerformer != null && typeof(EPForm).IsAssignableFrom(tpPerformer))
 			{
 				if (clsAppGlobals.GetProjectPages != null)
@@ -141,7 +141,7 @@ namespace CyvoLix
 						ps.Add(pg.Owner);
 				}
 			}
-			else if (page != null)
+			else if ((page = OwnerPage(objProperty.owner)) != null)
 			{
 				ps.Add(page);
 				AddPerformers(page, ps);
