@@ -150,6 +150,8 @@ while True:
 			ValroRelTests.Run(d, M_Dial);
 			Assert.Equal(new[] { 200 }, fired);
 			Assert.Equal("", Status);
+			// the modem's output is read on a thread of its own
+			Assert.True(WaitFor(() => Commands().Length > 0, 5000));
 			Assert.Equal(new[] { "ATDT01144205551234" }, Commands());
 			// WaitTime 0 is raised to 10 s; the hang-up is handed to the page's thread
 			Assert.True(WaitFor(() => Commands().Length == 2, 15000));

@@ -45,11 +45,16 @@ namespace EP.Tests
 			string midi = EPQuartzTests.Midi(dir);
 			q.setProperty(Q_Filename, null, midi);
 			q.setProperty(Q_Loop, null, true);
+			((IProperties)page).setProperty(EPForm.ID_Width, null, 420);
+			((Control)fl).Location = new Point(20, 30);
 			Click(f.Menu, "&Save project");
 			f.CloseProject();
 			f.OpenProject(Path.Combine(dir, "p.eprj"));
 
 			EPForm p2 = f.GetPage(id);
+			// a page and its performers keep the size and places the user gave them
+			Assert.Equal(420, ((IProperties)p2).getProperty(EPForm.ID_Width, null));
+			Assert.Equal(new Point(20, 30), ((Control)p2.FindComponentByID(fl.ID)).Location);
 			Assert.NotSame(page, p2);
 			Assert.Equal("Hello", ((IProperties)p2).getProperty(EPForm.ID_Text, null));
 			Assert.Equal(Path.Combine(dir, "out.txt"), p2.FindComponentByID(w.ID).getProperty(W_Filename, null));
@@ -60,7 +65,8 @@ namespace EP.Tests
 			EPForm run = f.RunPage(id);
 			Assert.Equal(midi, run.FindComponentByID(q.ID).getProperty(Q_Filename, null));
 			Assert.Equal(1.25, run.FindComponentByID(q.ID).getProperty(Q_Duration, null));
-			f.DesignPage(id);
+			Assert.Equal(420, ((IProperties)run).getProperty(EPForm.ID_Width, null));
+			Assert.Equal(420, ((IProperties)f.DesignPage(id)).getProperty(EPForm.ID_Width, null));
 		}
 	
 		[Fact]

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using CyvoLix;
 using ValroRel;
 using Xunit;
@@ -192,6 +194,12 @@ namespace EP.Tests
 			NewAction(page, w, "WriteLine");
 			// the event is fixed (Open); the two actions picked become a task
 			NewAction(page, r, "AssignActions", null, "Text File Writer1.SetText|Text File Writer1.WriteLine");
+			// the tree keeps its place: the action under its method, the task under Tasks
+			TreeView tv = Child<TreeView>(f);
+			TreeNode nm = tv.SelectedNode;
+			Assert.Contains(nm.Parent.Parent, tv.Nodes[0].Nodes.Cast<TreeNode>());
+			Assert.Equal("Text File Reader1.AssignActions", ((ActionHeader)nm.LastNode.Tag).objAct.sName);
+			Assert.Equal("Task1", tv.Nodes[0].LastNode.LastNode.Text);
 
 			EPForm run = f.RunPage(((Iepid)page).ID);
 			RunAction("Text File Reader1.AssignActions");

@@ -629,7 +629,12 @@ namespace EP
 				return items[0];
 			clsPerformerActions task = new clsPerformerActions();
 			task.ActionID = objPrj.NewTask(taskName, items);
-			loadTree();
+			// the tree keeps its place; the task joins the Tasks node
+			foreach (TreeNode nd in tvPrj.Nodes[0].Nodes)
+			{
+				if (nd.Tag is enumProjectIcons)
+					nd.Nodes.Add(new TreeNode(taskName, (int)enumProjectIcons.Task, (int)enumProjectIcons.Task));
+			}
 			return task;
 		}
 		/// <summary>

@@ -3904,6 +3904,7 @@ namespace CyvoLix
 			// 
 			// EPForm
 			// 
+			this.AutoScale = false;
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.ClientSize = new System.Drawing.Size(292, 266);
 			this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
