@@ -220,6 +220,13 @@ namespace EP
                     }
                 }
             }
+            if (folder.subFolders != null)
+            {
+                for (int i = 0; i < folder.subFolders.Length; i++)
+                {
+                    writeComReg(folder.subFolders[i], ref n);
+                }
+            }
         }
         protected void writeComReg()
         {
