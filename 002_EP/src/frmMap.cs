@@ -418,6 +418,8 @@ namespace EP
 			// takes x 10 to 490; then x0 reaches 570, wraps to 30, and y0 becomes 90.
 			if(x < 0 || x > 6000 || y < this.treeView1.Height || y > 6000)
 			{
+				if(this.y0 < this.treeView1.Height)
+					this.y0 = this.treeView1.Height;
 				x = this.x0;
 				y = this.y0;
 				x0 += 80;

@@ -82,6 +82,10 @@ namespace EP
 			// the tree view's height. Rejected or missing positions fall back to automatic layout.
 			if (x < 0 || x > 6000 || y - 10 < this.treeView1.Height || y > 6000)
 			{
+				if (this.y0 < this.treeView1.Height)
+					this.y0 = this.treeView1.Height;
+				if (this.ControlY < this.treeView1.Height)
+					this.ControlY = this.treeView1.Height;
 				// A ControlID of 0 is placed in the page column, which is up to PagePanelSize
 				// wide. Other icons are placed in the control area to its right, which starts at
 				// 120.
