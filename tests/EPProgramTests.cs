@@ -46,6 +46,7 @@ namespace EP.Tests
 			q.setProperty(Q_Filename, null, midi);
 			q.setProperty(Q_Loop, null, true);
 			((IProperties)page).setProperty(EPForm.ID_Width, null, 420);
+			((IProperties)page).setProperty(EPForm.ID_Scale, null, true);
 			((Control)fl).Location = new Point(20, 30);
 			Click(f.Menu, "&Save project");
 			f.CloseProject();
@@ -66,6 +67,12 @@ namespace EP.Tests
 			Assert.Equal(midi, run.FindComponentByID(q.ID).getProperty(Q_Filename, null));
 			Assert.Equal(1.25, run.FindComponentByID(q.ID).getProperty(Q_Duration, null));
 			Assert.Equal(420, ((IProperties)run).getProperty(EPForm.ID_Width, null));
+			// Scale: the run page's performers keep their size when it shows, then grow as much as it
+			Control rf = (Control)run.FindComponentByID(fl.ID);
+			Size fs = rf.Size;
+			Assert.Equal(((Control)fl).Size, fs);
+			run.Size = new Size(run.Width * 2, run.Height * 2);
+			Assert.Equal(new Size(fs.Width * 2, fs.Height * 2), rf.Size);
 			Assert.Equal(420, ((IProperties)f.DesignPage(id)).getProperty(EPForm.ID_Width, null));
 		}
 	

@@ -2285,8 +2285,8 @@ namespace CyvoLix
 				//it is real size when loaded
 				this.Location = new System.Drawing.Point( this.nLeft, this.nTop );
 			}
-			this.fWidth0 = this.nWidth ;
-			this.fHeight0 = this.nHeight ;
+			this.fWidth0 = this.Width ;
+			this.fHeight0 = this.Height ;
 			//
 			bool bl0 = false ;
 			IPerformer p = this as IPerformer;
@@ -2788,7 +2788,7 @@ namespace CyvoLix
 						}
 						break ;
 					case ID_Opacity:
-						float opp = (float)this.propDescs[ ID_Opacity ].objProperty.getValue( ) ;
+						double opp = Convert.ToDouble( this.propDescs[ ID_Opacity ].objProperty.getValue( ) ) ;
 						base.Opacity = opp;
 						break ;
 					case ID_AllowDrop:
