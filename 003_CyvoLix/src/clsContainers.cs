@@ -17,7 +17,7 @@ namespace CyvoLix
             wndHandle = handle;
             // The screen rectangle is computed once here and is not refreshed if the control later
             // moves or resizes.
-            rc = ds.Ctrl.RectangleToScreen(ds.Ctrl.Bounds);
+            rc = ds.Ctrl.RectangleToScreen(ds.Ctrl.ClientRectangle);
         }
         public void AddSubWindow(int h)
         {
