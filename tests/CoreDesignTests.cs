@@ -174,6 +174,9 @@ namespace EP.Tests
 			// in place: the row's editor shows the value and takes the new one
 			ClickRow(lst, 1, 20);
 			Assert.Equal("20", Get<TextBox>(lst, "txtEdit").Text);
+			// an arrow key types nothing into it
+			X.Press(X.Left);
+			Assert.Equal("20", Get<TextBox>(lst, "txtEdit").Text);
 			X.Press('7');
 			X.Press('7');
 			X.Press(X.Return);

@@ -108,8 +108,8 @@ namespace CyvoLix
 			// indexing objPerformer.
 			txtEdit.m_nIndex = -1;
 			txtEdit.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.EditKeyPress);
-			// Leave and LostFocus both call EditDone; the bProcessingChange guard in EditDone
-			// stops the second call from applying the value again.
+			// Leave and LostFocus both call EditDone; EditDone skips text that already matches
+			// the stored value, so the second call does not apply the value again.
 			txtEdit.Leave += new System.EventHandler(this.EditDone);
 			txtEdit.LostFocus += new System.EventHandler(this.txtEdit_LostFocus);
 
@@ -315,7 +315,7 @@ namespace CyvoLix
 
 				// Printable ASCII range. The key code is cast straight to a character, so letter
 				// keys give uppercase letters whether or not Shift is held.
-				if (e.KeyValue>31 && e.KeyValue<127)
+				if (e.KeyValue>31 && e.KeyValue<127 && (e.KeyValue<33 || e.KeyValue>40) && e.KeyCode!=Keys.Delete)
 				{
 					txtEdit.Text = ((char)e.KeyValue).ToString();
 					txtEdit.Focus();
@@ -892,6 +892,8 @@ namespace CyvoLix
 					return;
 				if (txtEdit.m_nIndex>=Items.Count)
 					return;
+				if (txtEdit.Text == objPerformer[txtEdit.m_nIndex].ToDispString())
+					return;
 
 				bool bAllow = true, bChange = false;
 				string newName = txtEdit.Text;
@@ -1005,6 +1007,12 @@ namespace CyvoLix
         protected System.Threading.Timer tm = null;
         private void bringFormToFront(object state)
         {
+            if (this.InvokeRequired)
+            {
+                try { this.BeginInvoke(new TimerCallback(bringFormToFront), state); }
+                catch (InvalidOperationException) { }
+                return;
+            }
             Form frm = this.FindForm();
             if (frm != null)
             {
