@@ -407,7 +407,7 @@ namespace EPDllCaller
 					if( num > 0 )
 					{
 						//１個目要素のバイト配列に値を設定する
-						if( val != null )
+						if( val != null && (IntPtr)val != IntPtr.Zero )
 						{
 							// Copies exactly nSize bytes from the returned address, so nSize must
 							// not exceed the block the DLL allocated.
