@@ -157,6 +157,12 @@ namespace EP.Tests
 			ValroRelTests.Run(q, M_Play);
 			Pump(100, () => false);
 			Assert.True(Pos(q) > p);
+			// Play while playing starts again without an error
+			List<object> errors = new List<object>();
+			q.getEventByID(201).getBaseEvent().Plug(delegate (object s, EPSTDEventArgs e) { errors.Add(e[0].getCoreValue()); });
+			ValroRelTests.Run(q, M_Play);
+			Pump(100, () => errors.Count > 0);
+			Assert.Empty(errors);
 			ValroRelTests.Run(q, M_Stop);
 			Pump(100, () => false);
 			Assert.Equal(0.0, Pos(q));

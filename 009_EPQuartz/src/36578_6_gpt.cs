@@ -26,18 +26,20 @@ namespace EPQuartz
 
     public void Play()
     {
-      bCancel = false;
+      bCancel = true;
       if (th != null)
       {
         try
         {
           th.Abort();
+          th.Join();
         }
         catch
         {
         }
         th = null;
       }
+      bCancel = false;
       th = new Thread(onPlay);
       // The loop polls Finished() until the end, so the thread runs at lowest priority.
       th.Priority = ThreadPriority.Lowest;
