@@ -96,11 +96,8 @@ namespace WelriRia
         [DllImport("w32gcr40.dll")]
         public static extern short G4_CloseSession ( short ChannelNb );
 
-        /// <summary>
-        /// Voltage is passed by value, so this call cannot hand a result back through it.
-        /// </summary>
         [DllImport("w32gcr40.dll")]
-        public static extern short G4_ICCGetVoltage ( short ChannelNb, short Voltage );
+        public static extern short G4_ICCGetVoltage ( short ChannelNb, ref short Voltage );
 
         [DllImport("w32gcr40.dll")]
         public static extern short G4_ICCSetVoltage ( short ChannelNb, short Voltage );
