@@ -851,9 +851,9 @@ namespace EPOSK
 			}
 			set
 			{
-				// Writes take effect only in run mode; in design mode the flag is set by
-				// OnPropertyChange.
-				if (clsAppGlobals.RunMode)	
+				// Writes take effect only in design mode; run-time changes do not mark the
+				// object dirty.
+				if (!clsAppGlobals.RunMode)	
 					bDirty = value;
 			}
 		}
