@@ -413,6 +413,15 @@ namespace TalveNex
 				{
 					components.Dispose();
 				}
+				if (ctrlOwner != null)
+				{
+					ctrlOwner.Move -= new EventHandler(ctrlOwner_Move);
+					ctrlOwner.SizeChanged -= this.ctrlOwner_SizeChanged;
+				}
+				if (frmOwner != null)
+				{
+					frmOwner.Move -= new EventHandler(this.ctrlOwner_Move);
+				}
 			}
 			base.Dispose(disposing);
 		}
