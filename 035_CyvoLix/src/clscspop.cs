@@ -469,6 +469,7 @@ namespace CyvoLix
                 // the library is gone after PopUninitialize.
                 hPopClient = INVALID_CLIENT;
                 MIME_deinit();
+                bInitOK = false;
             }
             POP_clearMessages();
         }
@@ -917,6 +918,7 @@ namespace CyvoLix
             {
                 saveMIMEerror();
                 strLastErr = "err importing message. " + strLastErr;
+                bRet = false;
             }
             else
             {
@@ -929,6 +931,7 @@ namespace CyvoLix
                 {
                     saveMIMEerror();
                     strLastErr = "Error getting mail text. " + strLastErr;
+                    bRet = false;
                 }
                 else
                 {
