@@ -151,6 +151,7 @@ namespace AXWrapperSupport
 				sw.WriteLine("		}");
 				sw.WriteLine("		protected override void OnVisibleChanged(EventArgs e)");
 				sw.WriteLine("		{");
+				sw.WriteLine("			base.OnVisibleChanged(e);");
 				sw.WriteLine("			if( designer != null )");
 				sw.WriteLine("			{");
 				sw.WriteLine("				if( !designer.IsDisposed )");
