@@ -259,7 +259,7 @@ namespace AXWrapperSupport
                         // pifs0 holds the selection, while the out parameter pifs still holds the
                         // raw GetProperties result.
                         pifs0 = pifs2;
-                        selectedPME.pifs = pifs0;
+                        if (selectedPME != null) selectedPME.pifs = pifs0;
                         nPropCount = pifs2.Length;
 
                         // With no fields picked, the remembered field list is cleared rather than
@@ -278,12 +278,12 @@ namespace AXWrapperSupport
                                 }
                             }
                             fifs0 = fifs2;
-                            selectedPME.fifs = fifs0;
+                            if (selectedPME != null) selectedPME.fifs = fifs0;
                         }
                         else
                         {
                             fifs0 = null;
-                            selectedPME.fifs = null;
+                            if (selectedPME != null) selectedPME.fifs = null;
                         }
                     }
 
@@ -376,7 +376,7 @@ namespace AXWrapperSupport
                         {
                             eifs0[n] = (EventInfo)dlgEvents.objRet[n].GetInfoType();
                         }
-                        selectedPME.eifs = eifs0;
+                        if (selectedPME != null) selectedPME.eifs = eifs0;
                     }
 
                     // When no events dialog was shown, the count comes from the remembered
@@ -478,12 +478,12 @@ namespace AXWrapperSupport
                             mifs0[n] = (MethodInfo)dlgMethods.objRet[n].GetInfoType();
                         }
                         nMethodCount = mifs0.Length;
-                        selectedPME.mifs = mifs0;
+                        if (selectedPME != null) selectedPME.mifs = mifs0;
                     }
                     else
                     {
                         mifs0 = null;
-                        selectedPME.mifs = null;
+                        if (selectedPME != null) selectedPME.mifs = null;
                     }
 
                     // Reaching here means every shown dialog returned OK, so the whole selection
