@@ -85,6 +85,7 @@ namespace AXWrapperSupport
 			fr.WriteLine("\t\t}");
 			fr.WriteLine("\t\tprotected override void OnVisibleChanged(EventArgs e)");
 			fr.WriteLine("\t\t{");
+			fr.WriteLine("\t\t\tbase.OnVisibleChanged(e);");
 			fr.WriteLine("\t\t\tif( designer != null )");
 			fr.WriteLine("\t\t\t{");
 			fr.WriteLine("\t\t\t\tif( !designer.IsDisposed )");
@@ -541,7 +542,7 @@ namespace AXWrapperSupport
 						fr.WriteLine("\t\t}");
 						// The description text is placed inside a generated string literal, so
 						// quote characters are rewritten first.
-						eventParamNames = eventParamNames.Replace("\"","\\\"");
+						eventParamNames = eventParamNames.Replace("\"","\"\"");
 						eventDescs+="\t\t\tEventDescs["+i.ToString()+"]=@\""+eventParamNames+"\";\r\n";
 					}
 					else
