@@ -862,16 +862,16 @@ namespace AXWrapperSupport
 				sw.WriteLine("									}");
 				sw.WriteLine("									if( mifs[i].ReturnType != typeof(void) )");
 				sw.WriteLine("									{");
-				// Invoke is given this wrapper rather than the wrapped instance ax as its target.
+				// Invoke is given the wrapped instance ax as its target.
 				// Return values are stored in ld under the method's name.
-				sw.WriteLine("										object ret = mifs[i].Invoke(this,vs);");
+				sw.WriteLine("										object ret = mifs[i].Invoke(ax,vs);");
 				sw.WriteLine("										//save ret");
 				sw.WriteLine("										System.Type[] tps = null;");
 				sw.WriteLine("										AXWrapperSupport.WrapperUtil.SaveValues(ld,mifs[i].Name,ret,ref tps);");
 				sw.WriteLine("									}");
 				sw.WriteLine("									else");
 				sw.WriteLine("									{");
-				sw.WriteLine("										mifs[i].Invoke(this,vs);");
+				sw.WriteLine("										mifs[i].Invoke(ax,vs);");
 				sw.WriteLine("									}");
 				sw.WriteLine("									break;");
 				sw.WriteLine("								}");
