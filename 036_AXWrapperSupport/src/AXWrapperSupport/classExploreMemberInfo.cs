@@ -325,7 +325,7 @@ namespace AXWrapperSupport
 					this.val = CyvoLix.clsProperty.ToDateTime(v);
 					break;
 				case TypeCode.Decimal:
-					this.val = CyvoLix.clsProperty.ToDouble(v);
+					this.val = Convert.ToDecimal(CyvoLix.clsProperty.ToDouble(v));
 					break;
 				case TypeCode.Double:
 					this.val = CyvoLix.clsProperty.ToDouble(v);
