@@ -131,6 +131,7 @@ namespace AXWrapperSupport
 		{
 			this.objRet = v;
 			this.txtValue.Text = CyvoLix.clsProperty.ToString(v);
+			this.chkNoValue.Checked = v is Missing;
 		}
 
 		private void chkNoValue_CheckedChanged(object sender, System.EventArgs e)
