@@ -234,6 +234,17 @@ namespace AXWrapperSupport
 		/// </summary>
 		private bool hasNextLevel(Type tp)
 		{
+			// tp is listed while its members are searched, so a member type that leads back to
+			// it is not searched again; the list is restored afterwards.
+			Type [] saved = typesUsed;
+			int nSaved = saved==null ? 0 : saved.Length;
+			Type [] grown = new Type[nSaved+1];
+			if(nSaved>0)
+				Array.Copy(saved, grown, nSaved);
+			grown[nSaved] = tp;
+			typesUsed = grown;
+			try
+			{
 			MemberInfo [] meifs = tp.GetMembers();
 			if(meifs!=null && meifs.Length>0)
 			{
@@ -272,6 +283,11 @@ namespace AXWrapperSupport
 				}
 			}
 			return false;
+			}
+			finally
+			{
+				typesUsed = saved;
+			}
 		}
 
 		/// <summary>
@@ -313,7 +329,7 @@ namespace AXWrapperSupport
 					else if(meifs[i].MemberType==MemberTypes.Property)
 					{
 						PropertyInfo pif = meifs[i] as PropertyInfo;
-						if(pif!=null && pif.CanWrite)
+						if(pif!=null && pif.CanWrite && pif.CanRead && pif.GetIndexParameters().Length==0)
 						{
 							v = pif.GetValue(val, new object [] {});
 							if(WrapperUtil.IsBaseType(pif.PropertyType))
