@@ -197,7 +197,7 @@ namespace CyvoLix
 				info.AddValue("HasData", true);
 				Type tp0=data.GetType();
 				info.AddValue("tp0", tp0.AssemblyQualifiedName);
-				if(data is ISerializable)
+				if(data is ISerializable || (!tp0.IsValueType && tp0.GetConstructor(Type.EmptyTypes)==null))
 				{
 					info.AddValue("is", true);
 					info.AddValue("data", data, tp0);
