@@ -76,6 +76,8 @@ namespace CyvoLix
 					oCur.SetData(oVal2.GetData());
 					return true;
 				}
+				else if(!oVal2.HasType)
+					return false;
 				else if(oCur.GetValueType().Equals(oVal2.GetValueType()))
 				{
 					oCur.SetDataOnly(oVal2.GetData());
