@@ -824,9 +824,9 @@ namespace AXWrapperSupport
 							}
 						}
 						sw.WriteLine("		}");
-						// The verbatim string with escaped quotes goes into the generated source.
-						// A description that holds a quote or backslash may not survive unchanged.
-						sNames+="			EventDescs["+k.ToString()+"]=@\""+sDS.Replace("\"","\\\"")+"\";\r\n";
+						// The description goes into the generated source as a verbatim string, its
+						// quotes doubled.
+						sNames+="			EventDescs["+k.ToString()+"]=@\""+sDS.Replace("\"","\"\"")+"\";\r\n";
 					}
 					else
 					{

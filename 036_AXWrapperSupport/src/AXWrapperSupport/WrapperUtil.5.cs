@@ -525,8 +525,8 @@ namespace AXWrapperSupport
                         }
                         sw.WriteLine("\t\t}");
                         // A verbatim string is used so backslashes in type names stay literal. The
-                        // quote is escaped as \" inside a verbatim literal.
-                        str3 = str3 + "\t\t\tEventDescs[" + i.ToString() + "]=@\"" + str1.Replace("\"", "\\\"") + "\";\r\n";
+                        // quote is doubled inside a verbatim literal.
+                        str3 = str3 + "\t\t\tEventDescs[" + i.ToString() + "]=@\"" + str1.Replace("\"", "\"\"") + "\";\r\n";
                     }
                     else
                     {

@@ -507,7 +507,7 @@ namespace AXWrapperSupport
 							sw.WriteLine("		}");
 							// The description is emitted as a verbatim string, so quotes are
 							// doubled by the Replace call rather than backslash-escaped.
-							sEventDefCode += "			EventDescs["+iEvent.ToString()+"]=@\""+sEventCode.Replace("\"","\\\"")+"\";\r\n";
+							sEventDefCode += "			EventDescs["+iEvent.ToString()+"]=@\""+sEventCode.Replace("\"","\"\"")+"\";\r\n";
 						}
 						else
 						{
