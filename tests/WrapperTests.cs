@@ -12,7 +12,7 @@ using Xunit;
 namespace EP.Tests
 {
 	/// <summary>
-	/// .NET types wrapped as performers by the wrapper's example (036_AXWrapperSupport/example),
+	/// .NET types wrapped as performers by the wrapper's example (AXWrapperSupport/example),
 	/// put into the EP program's toolbox with "Add performers from file..." and used on its pages.
 	/// </summary>
 	public class WrapperTests : ProgramTest

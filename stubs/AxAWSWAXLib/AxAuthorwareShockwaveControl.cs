@@ -1,7 +1,7 @@
 // Stand-in for the Authorware Web Player ActiveX (awswax.ocx, wrapped as
 // AxAuthorwareShockwaveControl), which Mono cannot host and which has no player here. It is
-// compiled into AxInterop.AWSWAXLib.dll with 001's generated code. It keeps the SRC it is given
-// and, as the player does, hands its ready-state notices to its event sink (001's multicaster):
+// compiled into AxInterop.AWSWAXLib.dll with AxAWSWAXLib's generated code. It keeps the SRC it is given
+// and, as the player does, hands its ready-state notices to its event sink (AxAWSWAXLib's multicaster):
 // 1 (loading) when SRC is set, then 4 (complete) once the file is read. It draws a placeholder
 // only: the name of the SRC file.
 using System;

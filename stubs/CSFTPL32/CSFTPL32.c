@@ -1,4 +1,4 @@
-/* Stand-in for CSFTPL32.DLL, the vendor FTP client library that clsCSFTP (020_CyvoLix/src/clsCS.cs)
+/* Stand-in for CSFTPL32.DLL, the vendor FTP client library that clsCSFTP (CyvoLix/src/clsCS.cs)
    calls. Only the functions clsCSFTP declares. The FTP work is done for real by libcurl: each client
    handle keeps one curl handle, so the server connection and login are reused between calls; the
    current remote folder is kept here as an absolute path and checked on the server when it changes;

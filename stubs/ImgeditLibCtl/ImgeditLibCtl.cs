@@ -1,5 +1,5 @@
 // Stand-in for the generated interop types of the image edit ActiveX control (IMGEDIT.OCX) that
-// AxInterop.ImgeditLibCtl (021) and TalveNex (033) use: the dispatch interface _DImgEdit, its event
+// AxInterop.ImgeditLibCtl (AxImgeditLibCtl) and TalveNex use: the dispatch interface _DImgEdit, its event
 // interface _DImgEditEvents and the enums, written as tlbimp writes them. Mono cannot create the
 // control, so nothing implements _DImgEdit here and AxImgEdit stays unattached.
 namespace ImgeditLibCtl {

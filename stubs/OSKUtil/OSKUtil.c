@@ -1,5 +1,5 @@
 /* Stand-in for OSKUtil.dll (fnOpenOSK) and OSK2k.dll (fnOpenOSK2k; EPOSK.dll.config maps it here), with
-   which the on-screen keyboard performer (026_EPOSK) starts Windows' on-screen keyboard program and
+   which the on-screen keyboard performer (EPOSK) starts Windows' on-screen keyboard program and
    gets the keyboard's window for its host form to hold. Both start the program named and wait for
    it; the name is a Windows one (the performer gives it in lower case, with '\' before "osk.exe"), so
    '\' is a separator and each part is found whatever its case. The program here (stubs/osk/osk.exe)

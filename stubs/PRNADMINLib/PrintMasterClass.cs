@@ -1,5 +1,5 @@
 // Stand-in for PRNADMINLib (prnadmin.dll, the Windows printer administration COM library), as PrintWatch
-// (008_DralaRex) uses it. Its printers are those of the stand-in spooler stubs/PrnMan: the folders below
+// (DralaRex) uses it. Its printers are those of the stand-in spooler stubs/PrnMan: the folders below
 // $PRNMAN_SPOOL (default /tmp/PrnMan); the default printer is the first of them in name order. The ports
 // and each printer's port are kept in memory for the process; a printer starts on LPT1:.
 using System;

@@ -1,4 +1,4 @@
-/* Stand-in for PrnMan.dll, the print-job monitor behind DralaRex's PrintWatch (008_DralaRex/src/FRMRES.cs).
+/* Stand-in for PrnMan.dll, the print-job monitor behind DralaRex's PrintWatch (DralaRex/src/FRMRES.cs).
    The Windows spooler and its printers are not here, so this library is a small spooler of its own:
    a printer is a folder below $PRNMAN_SPOOL (default /tmp/PrnMan), and a file put into that folder is a
    print job of that printer (user: the file's owner; document: the file name; pages: its parts separated

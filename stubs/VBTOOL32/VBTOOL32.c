@@ -1,5 +1,5 @@
 /* Stand-in for VBTOOL32.dll, GemPlus's helpers for filling the GemCore reader structures from Visual
-   Basic, as WelriRia's GemPlusCard (011_WelriRia) calls them. G4_ByteArrayToPtr names a byte buffer by a
+   Basic, as WelriRia's GemPlusCard (WelriRia) calls them. G4_ByteArrayToPtr names a byte buffer by a
    32-bit value the reader stand-in (libw32gcr40.so, linked here) resolves, since a 64-bit address does
    not fit the int fields it goes into. */
 #include <string.h>

@@ -1,4 +1,4 @@
-/* Stand-in for a webcam and the Windows parts the WebCam performer (023_TelriRio) reaches it through:
+/* Stand-in for a webcam and the Windows parts the WebCam performer (TelriRio) reaches it through:
    avicap32.dll (capGetDriverDescriptionA lists one capture driver, capCreateCaptureWindowA makes its
    capture window), user32.dll's SendMessage with the WM_CAP_* messages, SetWindowPos and DestroyWindow
    on that window, the clipboard the capture window copies a frame to (OpenClipboard, EmptyClipboard,

@@ -1,4 +1,4 @@
-/* Stand-in for csmsgL32.dll, the vendor MIME message library that clsCSPOP (035_CyvoLix/src/clscspop.cs)
+/* Stand-in for csmsgL32.dll, the vendor MIME message library that clsCSPOP (CyvoLix/src/clscspop.cs)
    calls, and that pop3vb.dll (stubs/pop3vb) reads header fields through. Only the functions they call.
    The work is done for real by own code: a message is imported from a file (header, empty line, body);
    part 0 is the message itself, and the parts of a multipart body follow from 1 on (the parts of a

@@ -1,4 +1,4 @@
-/* Stand-in for cspopL32.dll, the vendor POP3 client library that clsCSPOP (035_CyvoLix/src/clscspop.cs)
+/* Stand-in for cspopL32.dll, the vendor POP3 client library that clsCSPOP (CyvoLix/src/clscspop.cs)
    calls. Only the functions clsCSPOP calls on its paths. The POP3 work is done for real by libcurl, as
    the CSFTPL32 stand-in does FTP: PopConnect checks that a POP3 server answers (curl connects and reads
    its greeting, without logging in); PopLogin logs in on the client's own curl handle, which keeps the

@@ -1,5 +1,5 @@
 /* Stand-in for the Windows kernel32.dll: GetWindowsDirectory, which clsPathUtil and clsCSPOP
-   (035_CyvoLix) declare, GetTempPath, which the Word performers declare, and WritePrivateProfileString, with which EP's setup wizard writes
+   (CyvoLix) declare, GetTempPath, which the Word performers declare, and WritePrivateProfileString, with which EP's setup wizard writes
    autorun.inf (below), GetSystemDirectory and GetTickCount (at the end). GetWindowsDirectory's callers use the Windows folder as the last writable place for mail
    temp files and attachments (clsCSPOP.getTmpFilePath, verifyAttachPath, POP_Init's "<windir>\temp"),
    so the folder given is a writable one of this machine: $HOME, else /tmp. As the Windows call does,
@@ -124,7 +124,7 @@ int WritePrivateProfileString(const char *app, const char *key, const char *valu
 	return fclose(f) == 0;
 }
 
-/* GetTempPath, declared by the Word performers (016, 018): the folder for temporary files, with its
+/* GetTempPath, declared by the Word performers (EPWord10, ZalbeVia): the folder for temporary files, with its
    separator at the end as Windows gives it: $TMPDIR, else /tmp. Returns the length copied
    (without the NUL), or the size needed when the buffer is too small. */
 unsigned int GetTempPath(unsigned int size, char *buffer)
@@ -145,7 +145,7 @@ unsigned int GetTempPath(unsigned int size, char *buffer)
 	return (unsigned int)(len + 1);
 }
 
-/* GetSystemDirectory, declared by the on-screen keyboard performer (026_EPOSK), which looks there for
+/* GetSystemDirectory, declared by the on-screen keyboard performer (EPOSK), which looks there for
    the keyboard program: the folder of the system's stand-ins, that is of this library (and of
    the osk.exe stand-in). Returns the length copied, or the size needed when the buffer is too
    small. */
@@ -166,7 +166,7 @@ unsigned int GetSystemDirectory(char *buffer, unsigned int size)
 	return (unsigned int)len;
 }
 
-/* GetTickCount, declared by the Mover (027_EPMover): the milliseconds since the system started,
+/* GetTickCount, declared by the Mover (EPMover): the milliseconds since the system started,
    wrapping at 2^32 as Windows' count does. */
 unsigned int GetTickCount(void)
 {

@@ -1,4 +1,4 @@
-/* Stand-in for pop3vb.dll, the helper library that clsCSPOP (035_CyvoLix/src/clscspop.cs) calls to read
+/* Stand-in for pop3vb.dll, the helper library that clsCSPOP (CyvoLix/src/clscspop.cs) calls to read
    one header field of a MIME message into a .NET string (pop3vb_getHeader). The message is a handle of
    the MIME library, so the field is read by the csmsgL32 stand-in (MimeGetMessageHeader), which this
    library is linked against. A field the message lacks, or a call the MIME library refuses (not

@@ -9,9 +9,9 @@
    posted to a window goes straight to its window procedure, and WM_CLOSE to a window without one
    destroys it, as DefWindowProc does. Positions are kept relative to the parent (no screen). Windows of
    one thread at a time (the UI thread).
-   The on-screen keyboard performer (026_EPOSK) embeds the keyboard's window, which the OSKUtil
+   The on-screen keyboard performer (EPOSK) embeds the keyboard's window, which the OSKUtil
    stand-in makes here, in its host form the same way and has it repainted (InvalidateRect: nothing is
-   drawn). WindowFromPoint, for the Mover (027_EPMover), asks the X server the Windows Forms windows
+   drawn). WindowFromPoint, for the Mover (EPMover), asks the X server the Windows Forms windows
    are on, whose window IDs are Mono's handles of the controls; the table's windows are not there.
    The Execute performer (EPExecute) finds the main window of the program it launched by its title
    (FindWindow) and works on it: ShowWindow hides, shows, minimizes, maximizes and restores it (kept, as

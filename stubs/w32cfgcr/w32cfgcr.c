@@ -1,5 +1,5 @@
 /* Stand-in for w32cfgcr.dll, GemPlus's reader configuration library, as WelriRia's GemPlusCard
-   (011_WelriRia) calls it. No reader configuration is kept here (GCRSelectReader's dialog is not), so
+   (WelriRia) calls it. No reader configuration is kept here (GCRSelectReader's dialog is not), so
    the reader is the one the caller's channel names (the serial port of the card settings): reader 0. */
 typedef struct {
 	int IFDType, IFDBaudRate, IFDMode;

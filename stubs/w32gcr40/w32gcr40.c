@@ -1,5 +1,5 @@
 /* Stand-in for w32gcr40.dll, the GemCore card reader library of GemPlus that WelriRia's GemPlusCard
-   (011_WelriRia) calls: only the functions it calls. No reader is here, so this library is the reader,
+   (WelriRia) calls: only the functions it calls. No reader is here, so this library is the reader,
    and it holds one card in memory: a binary area of 256 bytes (READ BINARY, INS B0, offset P1P2) and 16
    records of 8 bytes (READ RECORD B2 / WRITE RECORD D2, record P1); other commands get status 6D00.
    The card in the reader is given by $GEMCORE_CARD as "CODE@ADDR:VALUE", e.g. "11.12.13.14@5:21064":
