@@ -136,8 +136,7 @@ namespace AXWrapperSupport
 				return true;
 			// A substring match on the full type name, so AccessibleObject and any type whose name
 			// contains it are excluded.
-			string sTypeName = tp.ToString();
-			if(sTypeName.IndexOf("AccessibleObject")>=0)
+			if(tp.ToString().IndexOf("AccessibleObject")>=0)
 				return true;
 			
 			return false;
@@ -1252,9 +1251,7 @@ namespace AXWrapperSupport
 								{
 									if(!IsUnsupportedType(df.FieldType))
 									{
-										object v;
-										v = df.GetValue(val);
-										s2 = ValueString(name+"."+mif[i].Name,v,ref typesUsed);
+										s2 = ValueString(name+"."+mif[i].Name,df.GetValue(val),ref typesUsed);
 										if(s2.Length>0)
 										{
 											if(sRet.Length>0)

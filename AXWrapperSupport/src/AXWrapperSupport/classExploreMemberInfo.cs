@@ -393,8 +393,7 @@ namespace AXWrapperSupport
 			EventInfo eif = (EventInfo)this.mif;
 			string s = eif.Name+new string(' ', nNameLength);
 			s = s.Substring(0, nNameLength)+"\t";
-			Type tp = eif.EventHandlerType;
-			s += tp.ToString()+"(";
+			s += eif.EventHandlerType.ToString()+"(";
 			MethodInfo mifRun = eif.EventHandlerType.GetMethod("Invoke");
 			if(mifRun!=null)
 			{

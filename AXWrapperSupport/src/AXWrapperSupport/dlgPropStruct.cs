@@ -259,8 +259,7 @@ namespace AXWrapperSupport
 								return true;
 							if(!checkTypeUsed(fif.FieldType))
 							{
-								bool bY = hasNextLevel(fif.FieldType);
-								if(bY)
+								if(hasNextLevel(fif.FieldType))
 									return true;
 							}
 						}
@@ -274,8 +273,7 @@ namespace AXWrapperSupport
 								return true;
 							if(!checkTypeUsed(pif.PropertyType))
 							{
-								bool bY = hasNextLevel(pif.PropertyType);
-								if(bY)
+								if(hasNextLevel(pif.PropertyType))
 									return true;
 							}
 						}
@@ -481,10 +479,9 @@ namespace AXWrapperSupport
 					if(this.dg.CurrentCell.ColumnNumber == 1)
 					{
 						ValueMember vm = this.GetMember(this.dg.CurrentCell.RowNumber);
-						string sNew = this.txtEdit.Text;
 						// Every keystroke goes through SetData, and the cell shows the converted
 						// result rather than the raw text.
-						vm.SetData(sNew);
+						vm.SetData(this.txtEdit.Text);
 						this.ds.Tables[0].Rows[this.dg.CurrentCell.RowNumber][1] = vm.DataString();
 					}
 				}

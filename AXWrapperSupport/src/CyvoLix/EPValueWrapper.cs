@@ -165,8 +165,7 @@ namespace CyvoLix
 						return false;
 					}
 				AXWrapperSupport.dlgPropStruct dlg=new AXWrapperSupport.dlgPropStruct();
-				string s=tp.ToString();
-				dlg.LoadData(s, data);
+				dlg.LoadData(tp.ToString(), data);
 				if(dlg.ShowDialog(frmOwner)==System.Windows.Forms.DialogResult.OK)
 				{
 					data=dlg.objRet;
@@ -216,13 +215,11 @@ namespace CyvoLix
 		{
 			if(info.GetBoolean("HasType"))
 			{
-				string ts=info.GetString("tp");
-				tp=Type.GetType(ts);
+				tp=Type.GetType(info.GetString("tp"));
 			}
 			if(info.GetBoolean("HasData"))
 			{
-				string ts=info.GetString("tp0");
-				Type tp0=Type.GetType(ts);
+				Type tp0=Type.GetType(info.GetString("tp0"));
 				if(info.GetBoolean("is"))
 					data=info.GetValue("data", tp0);
 				else

@@ -120,13 +120,11 @@ namespace CyvoLix
 
 		public override object getCoreValue()
 		{
-			EPValueWrapper oCur=(EPValueWrapper)this.oValue;
-			return oCur.GetData();
+			return ((EPValueWrapper)this.oValue).GetData();
 		}
 		public override string ToDispString()
 		{
-			EPValueWrapper oCur=(EPValueWrapper)this.oValue;
-			return oCur.ToString();
+			return ((EPValueWrapper)this.oValue).ToString();
 		}
 		public override void GetObjectData(SerializationInfo info, StreamingContext context)
 		{

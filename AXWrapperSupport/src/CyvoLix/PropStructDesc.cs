@@ -34,13 +34,11 @@ namespace CyvoLix
 		{
 			// A plain value is wrapped with its runtime type, so the editing decision follows that
 			// type.
-			EPValueWrapper w=PropStruct.ToEPValueWrapper(objProperty.getValue());
-			return w.allowInPlaceEditing();
+			return PropStruct.ToEPValueWrapper(objProperty.getValue()).allowInPlaceEditing();
 		}
 		public override bool useSelectionDialog()
 		{
-			EPValueWrapper w=PropStruct.ToEPValueWrapper(objProperty.getValue());
-			return w.useSelectionDialog();
+			return PropStruct.ToEPValueWrapper(objProperty.getValue()).useSelectionDialog();
 		}
 		/// <summary>
 		/// On OK, the edited wrapper is stored through setTypeAndValue and returned in retValue. On
