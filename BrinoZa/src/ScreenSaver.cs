@@ -548,7 +548,7 @@ namespace BrinoZa
 		static string TYPENAME = "ScreenSaver";
 		public string StaticCategory
 		{
-			get	{	return clsAppGlobals.objUIText.GetText(ep.objCtrlTypes, (ushort)8);}
+			get	{	return clsAppGlobals.objUIText.GetText(ep.objCtrlTypes, 8);}
 		}
 
 		public string StaticTypeName
@@ -864,12 +864,12 @@ namespace BrinoZa
 		/// </summary>
 		static void InitUIRes()
 		{
-			objUIType						= new clsUIMessages((ushort)2, (ushort)CatID, TYPENAME, (ushort)0, TYPENAME);
+			objUIType						= new clsUIMessages((ushort)2, CatID, TYPENAME, 0, TYPENAME);
 			objUIType.SetDefault(0, TYPENAME);
 			objUIType.SetDefault(1, sDesc);
 
-			objUIProperty					= new clsUIMessages((ushort)PropertyCount, (ushort)CatID, TYPENAME, (ushort)100, "Properties");
-			objUIPropertyDesc				= new clsUIMessages((ushort)PropertyCount, (ushort)CatID, TYPENAME, (ushort)300, "Property descriptions");
+			objUIProperty					= new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 100, "Properties");
+			objUIPropertyDesc				= new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 300, "Property descriptions");
 
 			ushort i;
 			for (i = 0; i < PropertyCount; i++)
@@ -878,16 +878,16 @@ namespace BrinoZa
 				objUIPropertyDesc.SetDefault(i, PROPDescs[i]);
 			}
 
-			objUIEvent						= new clsUIMessages((ushort)eventCount, (ushort)CatID, TYPENAME, (ushort)600, "Events");
-			objUIEventDesc					= new clsUIMessages((ushort)eventCount, (ushort)CatID, TYPENAME, (ushort)800, "Event descriptions");
+			objUIEvent						= new clsUIMessages((ushort)eventCount, CatID, TYPENAME, 600, "Events");
+			objUIEventDesc					= new clsUIMessages((ushort)eventCount, CatID, TYPENAME, 800, "Event descriptions");
 			for (i = 0; i < eventCount; i++)
 			{
 				objUIEvent.SetDefault(i, EventNames[i]);
 				objUIEventDesc.SetDefault(i, EventDescs[i]);
 			}
 
-			objUIMethod						= new clsUIMessages(MethodCount, (ushort)CatID, TYPENAME, (ushort)1000, "Method");
-			objUIMethodDesc					= new clsUIMessages(MethodCount, (ushort)CatID, TYPENAME, (ushort)1200, "Method descriptions");
+			objUIMethod						= new clsUIMessages(MethodCount, CatID, TYPENAME, 1000, "Method");
+			objUIMethodDesc					= new clsUIMessages(MethodCount, CatID, TYPENAME, 1200, "Method descriptions");
 			for (i = 0; i < MethodCount; i++)
 			{				
 				objUIMethod.SetDefault(i, objMethods[i].MethodName);
