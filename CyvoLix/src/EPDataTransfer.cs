@@ -182,7 +182,7 @@ namespace CyvoLix
 			EventDescs[1] = "Data transfer finished";
 			// In each entry the numeric arguments follow one pattern: the IDM_ index, then the
 			// number of parameters described below it.
-			objMethods[IDM_SetProp] = new clsMethodSetProp("Set property", "Change the property of this object", 0, 2);
+			objMethods[IDM_SetProp] = new clsMethodSetProp("Set property", "Change the property of this object", IDM_SetProp, 2);
 			objMethods[IDM_SetProp].setParamDesc(0, "Property", "The property to change");
 			clsPropPerformerPropDesc objPP = new clsPropPerformerPropDesc();
 			objPP.bRestrictToOwner = true;
@@ -191,16 +191,16 @@ namespace CyvoLix
 			objMethods[IDM_SetProp].setParamDesc(1, "Value", "The value to set the property to");
 			objMethods[IDM_SetProp].setParameterType(1, new clsPropertyDesc());
 
-			objMethods[IDM_Start] = new clsMethod("Start", "Start data transfer.", 1, 0);
+			objMethods[IDM_Start] = new clsMethod("Start", "Start data transfer.", IDM_Start, 0);
 
-			objMethods[IDM_SetParm] = new clsMethod("SetParameter", "Set value for the query parameter.", 2, 2);
+			objMethods[IDM_SetParm] = new clsMethod("SetParameter", "Set value for the query parameter.", IDM_SetParm, 2);
 			objMethods[IDM_SetParm].setParamDesc(0, "Parameter", "The parameter to set");
 			PropFieldDesc pparm = new PropFieldDesc();
 			objMethods[IDM_SetParm].setParameterType(0, pparm);
 			objMethods[IDM_SetParm].setParamDesc(1, "Value", "The value to be set to the parameter");
 			objMethods[IDM_SetParm].setParameterType(1, new clsPropertyDesc());
 
-			objMethods[IDM_AssignActs] = new clsMethod("AssignActions", "Assign actions to an event.", 3, 2);
+			objMethods[IDM_AssignActs] = new clsMethod("AssignActions", "Assign actions to an event.", IDM_AssignActs, 2);
 			objMethods[IDM_AssignActs].setParamDesc(0, "Event", "The event to assign the actions to.");
 			clsEventID objEID = new clsEventID();
 			clsPerformer objPerformer = new clsPerformer();
@@ -312,7 +312,7 @@ namespace CyvoLix
 			try
 			{
 				bool bRet = false;
-				for (short i = (short)1; i < PropertyCount; ++i)
+				for (short i = 1; i < PropertyCount; ++i)
 					((IProperties) this).OnPropertyChange(i, null, ref bRet);
 			}
 			catch
@@ -814,36 +814,36 @@ namespace CyvoLix
 
 		static void InitUIRes()
 		{
-			// Text IDs are offset from IDE_Start (100). Properties start at 100, property
+			// Text IDs: properties start at 100, property
 			// descriptions at 300, events at 600, event descriptions at 800, methods at 1000,
 			// method descriptions at 1200 and source types at 1400.
 			objUIType = new clsUIMessages(2, CatID, TYPENAME, 0, TYPENAME);
 			objUIType.SetDefault(0, TYPENAME);
 			objUIType.SetDefault(1, sDesc);
-			objUIProperty = new clsUIMessages(PropertyCount, CatID, TYPENAME, IDE_Start, "Properties");
-			objUIPropertyDesc = new clsUIMessages(PropertyCount, CatID, TYPENAME, IDE_Start+200, "Property descriptions");
+			objUIProperty = new clsUIMessages(PropertyCount, CatID, TYPENAME, 100, "Properties");
+			objUIPropertyDesc = new clsUIMessages(PropertyCount, CatID, TYPENAME, 300, "Property descriptions");
 			for (ushort i = 0; i < PropertyCount; i ++)
 			{
 				objUIProperty.SetDefault(i, PROPNames[i]);
 				objUIPropertyDesc.SetDefault(i, PROPDescs[i]);
 			}
 
-			objUIEvent = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, IDE_Start+500, "Events");
-			objUIEventDesc = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, IDE_Start+700, "Event descriptions");
+			objUIEvent = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, 600, "Events");
+			objUIEventDesc = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, 800, "Event descriptions");
 			for (ushort i = 0; i < eventCount; i ++)
 			{
 				objUIEvent.SetDefault(i, EventNames[i]);
 				objUIEventDesc.SetDefault(i, EventDescs[i]);
 			}
 
-			objUIMethod = new clsUIMessages(MethodCount, CatID, TYPENAME, IDE_Start+900, "Method");
-			objUIMethodDesc = new clsUIMessages(MethodCount, CatID, TYPENAME, IDE_Start+1100, "Method descriptions");
+			objUIMethod = new clsUIMessages(MethodCount, CatID, TYPENAME, 1000, "Method");
+			objUIMethodDesc = new clsUIMessages(MethodCount, CatID, TYPENAME, 1200, "Method descriptions");
 			for (ushort i = 0; i < MethodCount; i ++)
 			{
 				objUIMethod.SetDefault(i, objMethods[i].MethodName);
 				objUIMethodDesc.SetDefault(i, objMethods[i].MethodDesc);
 			}
-			objMsg = new clsUIMessages(2, CatID, TYPENAME, IDE_Start+1300, "Data source types");
+			objMsg = new clsUIMessages(2, CatID, TYPENAME, 1400, "Data source types");
 			objMsg.SetDefault(0, "DataQuery");
 			objMsg.SetDefault(1, "TextFile");
 		}

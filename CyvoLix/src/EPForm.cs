@@ -1347,7 +1347,7 @@ namespace CyvoLix
 		public void SetRansColor()
 		{
 			bool bReload = false ;
-			IPerformer p1 = (IPerformer)this ;
+			IPerformer p1 = this ;
 			p1.OnPropertyChange( ID_BKcolor, null, ref bReload ) ;
 			p1.OnPropertyChange( ID_TransColor, null, ref bReload ) ;
 		}
@@ -1576,28 +1576,28 @@ namespace CyvoLix
 		{
 			get
 			{
-				return clsProperty.ToInt( this.propDescs[1].objProperty.getCoreValue( ) ); 
+				return clsProperty.ToInt( this.propDescs[ID_Left].objProperty.getCoreValue( ) ); 
 			}
 		}
 		public int nTop
 		{
 			get
 			{
-				return clsProperty.ToInt( this.propDescs[2].objProperty.getCoreValue( ) );
+				return clsProperty.ToInt( this.propDescs[ID_Top].objProperty.getCoreValue( ) );
 			}
         }
 		public int nWidth
 		{
 			get
 			{
-				return clsProperty.ToInt( this.propDescs[3].objProperty.getCoreValue( ) );
+				return clsProperty.ToInt( this.propDescs[ID_Width].objProperty.getCoreValue( ) );
 			}
 		}
 		public int nHeight
 		{
 			get
 			{
-				return clsProperty.ToInt( this.propDescs[4].objProperty.getCoreValue( ) );
+				return clsProperty.ToInt( this.propDescs[ID_Height].objProperty.getCoreValue( ) );
 			}
 		}
 		public void ApplySizes( Control.ControlCollection cs )
@@ -1668,7 +1668,7 @@ namespace CyvoLix
 			set
 			{
 				this.sPageTemplateName = value ;
-				this.propDescs[0].objProperty.setProperty( this.sPageTemplateName ) ;
+				this.propDescs[ID_Name].objProperty.setProperty( this.sPageTemplateName ) ;
 			}
 		}
 		private void FormClosing( object sender, CancelEventArgs e )
@@ -2760,14 +2760,12 @@ namespace CyvoLix
 						break;
 					case ID_BKcolor:
 						//
-						Color bc1 = (Color)this.propDescs[ ID_BKcolor ].objProperty.getValue( );
-						this.BackColor = bc1;
+						this.BackColor = (Color)this.propDescs[ ID_BKcolor ].objProperty.getValue( );
 						//
 						break ;
 					case ID_Forecolor:
 						//
-						Color fc1 = (Color)this.propDescs[ ID_Forecolor ].objProperty.getValue( );
-						this.ForeColor = fc1;
+						this.ForeColor = (Color)this.propDescs[ ID_Forecolor ].objProperty.getValue( );
 						//
 						break ;
 					case ID_Security:
@@ -2788,8 +2786,7 @@ namespace CyvoLix
 						}
 						break ;
 					case ID_Opacity:
-						double opp = Convert.ToDouble( this.propDescs[ ID_Opacity ].objProperty.getValue( ) ) ;
-						base.Opacity = opp;
+						base.Opacity = Convert.ToDouble( this.propDescs[ ID_Opacity ].objProperty.getValue( ) ) ;
 						break ;
 					case ID_AllowDrop:
 						if ( clsAppGlobals.RunMode )
@@ -2887,8 +2884,7 @@ namespace CyvoLix
 						break ;
 					case ID_MaxSize:
 						//
-						Size s1 = (Size)this.propDescs[ ID_MaxSize ].objProperty.getValue( ) ;
-						this.MaximumSize = s1;
+						this.MaximumSize = (Size)this.propDescs[ ID_MaxSize ].objProperty.getValue( ) ;
 						break ;
 					case ID_MinBox:
 						if ( clsAppGlobals.RunMode )
@@ -2900,8 +2896,7 @@ namespace CyvoLix
 						if ( clsAppGlobals.RunMode )
 						{
 							//
-							Size s0 = (Size)this.propDescs[ ID_MinSize ].objProperty.getValue( );
-							this.MinimumSize = s0;
+							this.MinimumSize = (Size)this.propDescs[ ID_MinSize ].objProperty.getValue( );
 							//
 						}
 						break ;
@@ -3119,8 +3114,7 @@ namespace CyvoLix
 					{
 						try
 						{
-							bool bob = this.ControlsChanged( base.Controls[i] ) ;
-							if ( bob )
+							if ( this.ControlsChanged( base.Controls[i] ) )
 							{
 								return true;
 							}
@@ -3612,15 +3606,13 @@ namespace CyvoLix
 						break ;
 					case IDM_SetText:
 					{
-						object v = objAction.methodParams[0].getCoreValue( ) ;
-						this.Text = clsProperty.ToString( v ) ;
+						this.Text = clsProperty.ToString( objAction.methodParams[0].getCoreValue( ) ) ;
 					}
 						break ;
 					case IDM_Move:
 						try
 						{
-							Point pt = (Point)objAction.methodParams[0].getCoreValue( ) ;
-							base.Location = pt ;
+							base.Location = (Point)objAction.methodParams[0].getCoreValue( ) ;
 						}
 						catch
 						{
@@ -3629,8 +3621,7 @@ namespace CyvoLix
 					case IDM_Size:
 						try
 						{
-							Size sz = (Size)objAction.methodParams[0].getCoreValue( ) ;
-							base.Size = sz ;
+							base.Size = (Size)objAction.methodParams[0].getCoreValue( ) ;
 						}
 						catch
 						{
@@ -3782,8 +3773,7 @@ namespace CyvoLix
 		{
 			if ( eventID >= emKeyPress.BaseEventID )
 			{
-				int i = eventID - emKeyPress.BaseEventID;
-				return KeyEvents.GetKeyDescriptionByKeyCode( i );
+				return KeyEvents.GetKeyDescriptionByKeyCode( eventID - emKeyPress.BaseEventID );
 			}
 			int id = this.eventIDToIndex( eventID ) ;
 			return id >= 0 && id < EventDescs.Length ? clsAppGlobals.objUIText.GetText(objUIEventDesc, (ushort)id) : "";
@@ -4236,8 +4226,7 @@ namespace CyvoLix
 				}
 			}
 			stream.Close( ) ;
-			byte[] ret = stream.ToArray ();
-			return ret;
+			return stream.ToArray ();
 		}
 		private static void OnSetControlsParentID( Control ctrl, int pageID )
 		{

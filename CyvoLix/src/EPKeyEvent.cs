@@ -99,9 +99,7 @@ namespace CyvoLix
 		{
 			clsEPBaseEvent obje = objEvent == null ? null : ((ICloneable)objEvent).Clone() as clsEPBaseEvent;
 			EPKeyEventArgs args0 = args == null ? null : ((ICloneable)args).Clone() as EPKeyEventArgs;
-			clsEPKeyEvent  neweventobj = new clsEPKeyEvent(obje, args0);
-
-			return neweventobj;
+			return new clsEPKeyEvent(obje, args0);
 		}
 
 		/// <summary>

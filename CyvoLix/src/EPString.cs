@@ -175,8 +175,7 @@ namespace CyvoLix
 		/// </summary>
 		public static int EventIDtoIndex( int ID )
 		{
-			int indx = -1;
-			return indx;
+			return -1;
 		}
 
 		private void initEvents()
@@ -214,8 +213,7 @@ namespace CyvoLix
 
 		public void setDefault()
 		{
-			string ss = ((Iepid)this).InstanceName;
-			propDescs[ID_Name].objProperty.setProperty( ss );
+			propDescs[ID_Name].objProperty.setProperty( ((Iepid)this).InstanceName );
 		}
 
 
@@ -400,7 +398,7 @@ namespace CyvoLix
 		{
 			// The type name shown comes from the localized table, entry 0. The setter changes only
 			// TYPENAME, which InitUIRes reads once as the default.
-			get { return clsAppGlobals.objUIText.GetText( objUIType, (ushort) 0 ); }
+			get { return clsAppGlobals.objUIText.GetText( objUIType, 0 ); }
 			set { TYPENAME = value; }
 
 		}
@@ -428,7 +426,7 @@ namespace CyvoLix
 
 		public string  StaticCategory
 		{
-			get { return clsAppGlobals.objUIText.GetText( ep.objCtrlTypes, (ushort) 7 );  }
+			get { return clsAppGlobals.objUIText.GetText( ep.objCtrlTypes, 7 );  }
 		}
 
 
@@ -441,7 +439,7 @@ namespace CyvoLix
 		{
 			// The description shown comes from the localized table, entry 1. The setter changes
 			// only sDesc, which InitUIRes reads once as the default.
-			get { return clsAppGlobals.objUIText.GetText( objUIType, (ushort) 1 ); }
+			get { return clsAppGlobals.objUIText.GetText( objUIType, 1 ); }
 			set { sDesc = value; }
 		}
 
@@ -541,96 +539,96 @@ namespace CyvoLix
 		/// </summary>
 		private void initPropertyTypes()
 		{
-			propDescs[ID_Name] = new clsPropertyDesc(0, false, "" );
+			propDescs[ID_Name] = new clsPropertyDesc(ID_Name, false, "" );
 			propDescs[ID_Name].bRuntimeReadOnly = true;
 			propDescs[ID_Name].nAttributes = 1;
 
 			// String, StartIndex, Sub-length and Search use the run-data descriptor type, while
 			// the other properties use plain, bool or name descriptors.
-			propDescs[ID_String] = new clsPropRunData1Desc(  1, false, ""  );
+			propDescs[ID_String] = new clsPropRunData1Desc(  ID_String, false, ""  );
 
 
-			propDescs[ID_Size] = new clsPropertyDesc(2, false, 0 );
+			propDescs[ID_Size] = new clsPropertyDesc(ID_Size, false, 0 );
 			propDescs[ID_Size].bReadOnly = true;
 			propDescs[ID_Size].bRuntimeReadOnly = true;
 
-			propDescs[ID_StartIndex] = new clsPropRunData1Desc(  3, false, 0  );
+			propDescs[ID_StartIndex] = new clsPropRunData1Desc(  ID_StartIndex, false, 0  );
 
 
-			propDescs[ID_Length] = new clsPropRunData1Desc(  4, false, 0 );
+			propDescs[ID_Length] = new clsPropRunData1Desc(  ID_Length, false, 0 );
 
-			propDescs[ID_SubString] = new clsPropertyDesc(  5, false, ""  );
+			propDescs[ID_SubString] = new clsPropertyDesc(  ID_SubString, false, ""  );
 			propDescs[ID_SubString].bReadOnly = true;
 			propDescs[ID_SubString].bRuntimeReadOnly = true;
 
 
-			propDescs[ID_Search] = new clsPropRunData1Desc(  6, false, "" );
+			propDescs[ID_Search] = new clsPropRunData1Desc(  ID_Search, false, "" );
 
-			propDescs[ID_SearchLen] = new clsPropertyDesc(   7, false, 0  );
+			propDescs[ID_SearchLen] = new clsPropertyDesc(   ID_SearchLen, false, 0  );
 			propDescs[ID_SearchLen].bReadOnly = true;
 			propDescs[ID_SearchLen].bRuntimeReadOnly = true;
 
 
-			propDescs[ID_Found] = new clsPropBoolDesc( 8, false, false );
+			propDescs[ID_Found] = new clsPropBoolDesc( ID_Found, false, false );
 			propDescs[ID_Found].bReadOnly = true;
 			propDescs[ID_Found].bRuntimeReadOnly = true;
 
-			propDescs[ID_FoundNoCase] = new clsPropBoolDesc( 9, false, false );
+			propDescs[ID_FoundNoCase] = new clsPropBoolDesc( ID_FoundNoCase, false, false );
 			propDescs[ID_FoundNoCase].bReadOnly = true;
 			propDescs[ID_FoundNoCase].bRuntimeReadOnly = true;
 
 
-			propDescs[ID_Equal] = new clsPropBoolDesc( 10, false, false );
+			propDescs[ID_Equal] = new clsPropBoolDesc( ID_Equal, false, false );
 			propDescs[ID_Equal].bReadOnly = true;
 			propDescs[ID_Equal].bRuntimeReadOnly = true;
 
-			propDescs[ID_EqualNoCase] = new clsPropBoolDesc( 11, false, false );
+			propDescs[ID_EqualNoCase] = new clsPropBoolDesc( ID_EqualNoCase, false, false );
 			propDescs[ID_EqualNoCase].bReadOnly = true;
 			propDescs[ID_EqualNoCase].bRuntimeReadOnly = true;
 
 
-			propDescs[ID_BeginWith] = new clsPropBoolDesc( 12, false, false );
+			propDescs[ID_BeginWith] = new clsPropBoolDesc( ID_BeginWith, false, false );
 			propDescs[ID_BeginWith].bReadOnly = true;
 			propDescs[ID_BeginWith].bRuntimeReadOnly = true;
 
-			propDescs[ID_BeginWithI] = new clsPropBoolDesc( 13, false, false );
+			propDescs[ID_BeginWithI] = new clsPropBoolDesc( ID_BeginWithI, false, false );
 			propDescs[ID_BeginWithI].bReadOnly = true;
 			propDescs[ID_BeginWithI].bRuntimeReadOnly = true;
 
 
-			propDescs[ID_EndWith] = new clsPropBoolDesc( 14, false, false );
+			propDescs[ID_EndWith] = new clsPropBoolDesc( ID_EndWith, false, false );
 			propDescs[ID_EndWith].bReadOnly = true;
 			propDescs[ID_EndWith].bRuntimeReadOnly = true;
 
-			propDescs[ID_EndWithI] = new clsPropBoolDesc( 15, false, false );
+			propDescs[ID_EndWithI] = new clsPropBoolDesc( ID_EndWithI, false, false );
 			propDescs[ID_EndWithI].bReadOnly = true;
 			propDescs[ID_EndWithI].bRuntimeReadOnly = true;
 
 
-			propDescs[ID_Left] = new clsPropertyDesc( 16, false, "" );
+			propDescs[ID_Left] = new clsPropertyDesc( ID_Left, false, "" );
 			propDescs[ID_Left].bReadOnly = true;
 			propDescs[ID_Left].bRuntimeReadOnly = true;
 
-			propDescs[ID_Right] = new clsPropertyDesc( 17, false, ""  );
+			propDescs[ID_Right] = new clsPropertyDesc( ID_Right, false, ""  );
 			propDescs[ID_Right].bReadOnly = true;
 			propDescs[ID_Right].bRuntimeReadOnly = true;
 
 
-			propDescs[ID_Trim] = new clsPropertyDesc( 18, false, "" );
+			propDescs[ID_Trim] = new clsPropertyDesc( ID_Trim, false, "" );
 			propDescs[ID_Trim].bReadOnly = true;
 			propDescs[ID_Trim].bRuntimeReadOnly = true;
 
-			propDescs[ID_Result] = new clsPropertyDesc( 19, false, "" );
+			propDescs[ID_Result] = new clsPropertyDesc( ID_Result, false, "" );
 			propDescs[ID_Result].bReadOnly = true;
 			propDescs[ID_Result].bRuntimeReadOnly = true;
 
-			propDescs[ID_Key] = new clsPropertyDesc( 20, false, "" );
+			propDescs[ID_Key] = new clsPropertyDesc( ID_Key, false, "" );
 
-			propDescs[ID_Encryption] = new clsPropertyDesc( 21, false, "" );
+			propDescs[ID_Encryption] = new clsPropertyDesc( ID_Encryption, false, "" );
 			propDescs[ID_Encryption].bReadOnly = true;
 			propDescs[ID_Encryption].bRuntimeReadOnly = true;
 
-			propDescs[ID_Decryption] = new clsPropertyDesc( 22, false, "" );
+			propDescs[ID_Decryption] = new clsPropertyDesc( ID_Decryption, false, "" );
 			propDescs[ID_Decryption].bReadOnly = true;
 			propDescs[ID_Decryption].bRuntimeReadOnly = true;
 

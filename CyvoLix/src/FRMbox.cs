@@ -113,8 +113,7 @@ public bool bCancelMove = false;
 		{
 			// e is in this box's client coordinates, and that point becomes the new top-left. A
 			// box at (200,150) with e at (-5,3) moves to (195,153).
-			Point p = this.PointToScreen(new Point(e.X ,e.Y));
-			this.Location = p;
+			this.Location = this.PointToScreen(new Point(e.X ,e.Y));
 		}
 
 		public void setInitPos(int x, int y)

@@ -382,7 +382,7 @@ namespace CyvoLix
 				clsEPDesignTools.setCallback(fd.ehToolbox);
 			}
 			bool bAdd = (Control.ModifierKeys & (Keys.Control | Keys.Shift)) != Keys.None && btn == MouseButtons.Left;
-			clsEPDesigner top = fd != null ? (clsEPDesigner)fd : ParentDesigner;
+			clsEPDesigner top = fd != null ? fd : ParentDesigner;
 			if (bAdd)
 			{
 				// Only performers of one container are selected together.

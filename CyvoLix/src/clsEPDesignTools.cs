@@ -580,7 +580,7 @@ namespace CyvoLix
 			if(frmProperty != null)
 			{
 				frmProperty.addPerformer(objAPcollect);
-				frmProperty.showPerformer((IPerformer)objAPcollect);
+				frmProperty.showPerformer(objAPcollect);
 			}
 		}
 			

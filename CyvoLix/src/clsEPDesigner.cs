@@ -594,7 +594,7 @@ namespace CyvoLix
 					    {
                             if(clsAppGlobals.BeforeDeleteChild!=null)
                             {
-                                clsAppGlobals.BeforeDeleteChild(this.OwnerPage, ctrlDesigners[i].performer as IPerformer);
+                                clsAppGlobals.BeforeDeleteChild(this.OwnerPage, ctrlDesigners[i].performer);
                             }
                             DeleteControl(ctrlDesigners[i], b);
                             
@@ -800,8 +800,7 @@ namespace CyvoLix
             if (e != null)
             {
                 clsProperty p = e.getParameterByIndex(0);
-                object value = p.getValue();
-                Keys key = (Keys)value;
+                Keys key = (Keys)p.getValue();
                 if (key == Keys.Delete)
                 {
                     // Performers without IDesignKeyControl can always be deleted; the others only

@@ -166,13 +166,13 @@ namespace CyvoLix
 		///</summary>
 		public void designActivate(object sender, EPSTDEventArgs e)
 		{
-			clsAppGlobals.frmActive = frmOwner as EPForm;
+			clsAppGlobals.frmActive = frmOwner;
 			clsEPDesignTools.setCallback(ehToolbox);
 			if( clsEPDesignTools.PropertyOnShow )
 			{
 				ShowProperty();
 			}
-			clsAppGlobals.CurrentObject = this.performer as IPerformer;
+			clsAppGlobals.CurrentObject = this.performer;
 		}
 		private void designDragEnter(object sender,DragEventArgs e)
 		{
@@ -185,8 +185,8 @@ namespace CyvoLix
 		{
 			// Rounds to the nearest grid line, with exact halves rounding up. Example: grid 8,
 			// x=13 gives m=8, remainder 5 >= 4, so the result is 16; x=11 gives remainder 3, so 8.
-			double y = (double)x;
-			double z = (double)objFormGrid.btGridSize;
+			double y = x;
+			double z = objFormGrid.btGridSize;
 			// Values up to one grid size, including zero and negatives, snap to 0 or to a single
 			// grid step. Example: grid 8, x=5 gives 8, while x=-3 gives 0. A grid size of zero
 			// would divide by zero.

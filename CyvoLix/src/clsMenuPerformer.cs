@@ -78,8 +78,8 @@ namespace CyvoLix
             objUIType.SetDefault(0, TYPENAME);
             objUIType.SetDefault(1, sDesc);
 
-            objUIProperty = new clsUIMessages(2, CatID, TYPENAME, 80, "Properties");
-            objUIPropertyDesc = new clsUIMessages(2, CatID, TYPENAME, 160, "Property descriptions");
+            objUIProperty = new clsUIMessages(PropertyCount, CatID, TYPENAME, 80, "Properties");
+            objUIPropertyDesc = new clsUIMessages(PropertyCount, CatID, TYPENAME, 160, "Property descriptions");
 
             // The loop keeps each message index equal to the property index, so GetPropertyName(i)
             // and GetPropertyDesc(i) line up with ID_Name and ID_Menu.
@@ -97,13 +97,13 @@ namespace CyvoLix
         /// </summary>
         private void Init()
         {
-            propDescs[ID_Name] = new clsPropertyDesc(ID_Name, false, (object)"");
+            propDescs[ID_Name] = new clsPropertyDesc(ID_Name, false, "");
 
             // make this property read only at runtime
             propDescs[ID_Name].nAttributes = 1;
 
 
-            propDescs[ID_Menu] = new clsPropMenuDesc(ID_Menu, true, (object)"");
+            propDescs[ID_Menu] = new clsPropMenuDesc(ID_Menu, true, "");
 
             // tell properties this object is the owner
             clsProperty.AssignOwner(this);

@@ -133,7 +133,7 @@ namespace CyvoLix
 					// getEventByID relies on.
 					clsEPEvent obje = new clsEPEvent(i);
 
-					((IEvent)obje).getBaseEvent().setTask(p.getEventByIndex(i).getBaseEvent().getTask());
+					obje.getBaseEvent().setTask(p.getEventByIndex(i).getBaseEvent().getTask());
 
 					events[i] = obje;
 

@@ -89,7 +89,7 @@ namespace CyvoLix
 			{
 				int n = TagIndex(c);
 				if (n < ui.Count)
-					c.Text = GetText(ui, (ushort)n);
+					c.Text = GetText(ui, n);
 			}
 		}
 		static int TagIndex(Control c)

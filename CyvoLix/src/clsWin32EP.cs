@@ -43,8 +43,7 @@ namespace CyvoLix
 			}
 			if (top == null)
 				return 0;
-			Control c = childAt(top, pt);
-			return c.Handle.ToInt32();
+			return childAt(top, pt).Handle.ToInt32();
 		}
 		private static Control childAt(Control c, Point pt)
 		{

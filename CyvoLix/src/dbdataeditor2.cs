@@ -66,8 +66,7 @@ namespace CyvoLix
 		private void onButtonClick(object sender, EventArgs e)
 		{
 			dlgSelectDateTime diag = new dlgSelectDateTime();
-			DateTime dt = clsProperty.ToDateTime(currentValue);
-			diag.LoadData(dt);
+			diag.LoadData(clsProperty.ToDateTime(currentValue));
             // Only OK passes the chosen date on; cancelling leaves the value unchanged.
             if (clsAppGlobals.ShowModule(diag,form) == DialogResult.OK)
 			{
@@ -211,8 +210,7 @@ namespace CyvoLix
 			// instance.
 			if(val == null)
 				val = "void";
-			clsProperty prop = new clsProperty(val);
-			info.AddValue("v",prop, typeof(clsProperty));
+			info.AddValue("v",new clsProperty(val), typeof(clsProperty));
 		}
 
 		protected LookupConst(SerializationInfo info, StreamingContext context)

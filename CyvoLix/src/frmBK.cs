@@ -76,7 +76,7 @@ namespace CyvoLix
 			this.ctrlOwner = c;
 			// Only a control on an EPForm gets page visibility tracking and an owner; on any other
 			// form the overlay stays unowned.
-			Control clnc = c.FindForm() as Control;
+			Control clnc = c.FindForm();
 			if (clnc is EPForm)
 			{
 				((EPForm)clnc).OnPageWindowStateChange += new fnPageWindowStateChange(f_OnPageWindowStateChange);
