@@ -166,39 +166,39 @@ namespace DralaRex
 			EventNames[10] = "PrintedPages";
 			EventDescs[10] = "Occurs when the number of printed pages of a print job changes.";
 
-			objMethods[0] = new clsMethodSetProp("Set property", "Change the property of this object", IDM_SetProp, 2);
-			objMethods[0].setParamDesc(0, "Property", "The property to change");
+			objMethods[IDM_SetProp] = new clsMethodSetProp("Set property", "Change the property of this object", IDM_SetProp, 2);
+			objMethods[IDM_SetProp].setParamDesc(0, "Property", "The property to change");
 			clsPropPerformerPropDesc pd = new clsPropPerformerPropDesc();
 			pd.bRestrictToOwner = true; pd.nAttributes = 2; pd.bAllowInPlaceEdit = false;
-			objMethods[0].setParameterType(0, pd);
-			objMethods[0].setParamDesc(1, "Value", "The value to set the property to");
-			objMethods[0].setParameterType(1, new clsPropertyDesc());
+			objMethods[IDM_SetProp].setParameterType(0, pd);
+			objMethods[IDM_SetProp].setParamDesc(1, "Value", "The value to set the property to");
+			objMethods[IDM_SetProp].setParameterType(1, new clsPropertyDesc());
 
-			objMethods[1] = new clsMethod("AssignActions", "Assign actions to an event.", IDM_AssignActs, 2);
-			objMethods[1].setParamDesc(0, "Event", "The event to assign the actions to.");
+			objMethods[IDM_AssignActs] = new clsMethod("AssignActions", "Assign actions to an event.", IDM_AssignActs, 2);
+			objMethods[IDM_AssignActs].setParamDesc(0, "Event", "The event to assign the actions to.");
 			clsEventID ev = new clsEventID();
 			clsPerformer owner = new clsPerformer();
 			owner.ControlID = 0; owner.PageID = 0;
 			ev.EventID = IDE_PrinterName; ev.EventOwner = owner;
 			clsPropEventDesc pe = new clsPropEventDesc(0, false, ev);
 			pe.bWritableEvent = false;
-			objMethods[1].setParameterType(0, pe);
-			objMethods[1].setParamDesc(1, "Actions", "The action(s) to be assigned to the event.");
-			objMethods[1].setParameterType(1, new clsPropActionsDesc(1, false, null));
+			objMethods[IDM_AssignActs].setParameterType(0, pe);
+			objMethods[IDM_AssignActs].setParamDesc(1, "Actions", "The action(s) to be assigned to the event.");
+			objMethods[IDM_AssignActs].setParameterType(1, new clsPropActionsDesc(1, false, null));
 
-			objMethods[2] = new clsMethod("Start", "Start monitoring the printer.", IDM_Start, 0);
-			objMethods[3] = new clsMethod("Stop", "Stop monitoring the printer.", IDM_Stop, 0);
+			objMethods[IDM_Start] = new clsMethod("Start", "Start monitoring the printer.", IDM_Start, 0);
+			objMethods[IDM_Stop] = new clsMethod("Stop", "Stop monitoring the printer.", IDM_Stop, 0);
 
-			objMethods[4] = new clsMethod("Delete", "Delete the print job which fires the last print event.", IDM_Delete, 0);
-			objMethods[5] = new clsMethod("DeleteAll", "Delete all print jobs.", IDM_DeleteAll, 0);
+			objMethods[IDM_Delete] = new clsMethod("Delete", "Delete the print job which fires the last print event.", IDM_Delete, 0);
+			objMethods[IDM_DeleteAll] = new clsMethod("DeleteAll", "Delete all print jobs.", IDM_DeleteAll, 0);
 
-			objMethods[6] = new clsMethod("SelPrinter", "Select a printer to monitor.", IDM_SelPrinter, 0);
-			objMethods[7] = new clsMethod("GetJobAttributes", "Get the attributes for current print job.", IDM_GetAttrs, 0);
-			objMethods[8] = new clsMethod("SetPort", "This method re-directs all print jobs to the file or print port specified here. A new print job will overwrite the file created by the last print job. You may move the file when the print job is done (at JobDone event), or call this method again to specify another file name so that the next print job will not overwrite the existing file. Later, the file can be sent to a printer (with same printer driver) for printing out. For example, use the following command: COPY /b <filename> LPT1:", IDM_DirectFile, 2);
-			objMethods[8].setParamDesc(0, "PortName", "The print port to be used, for example LPT1:, or the full file path for receiving print jobs.");
-			objMethods[8].setParameterType(0, new clsPropertyDesc(0, false, ""));
-			objMethods[8].setParamDesc(1, "RemoveCurrentPort", "If this parameter is True (default) and the current print port is a file then the current print port will be deleted after setting the new print port.");
-			objMethods[8].setParameterType(1, new clsPropBoolDesc(1, false, true));
+			objMethods[IDM_SelPrinter] = new clsMethod("SelPrinter", "Select a printer to monitor.", IDM_SelPrinter, 0);
+			objMethods[IDM_GetAttrs] = new clsMethod("GetJobAttributes", "Get the attributes for current print job.", IDM_GetAttrs, 0);
+			objMethods[IDM_DirectFile] = new clsMethod("SetPort", "This method re-directs all print jobs to the file or print port specified here. A new print job will overwrite the file created by the last print job. You may move the file when the print job is done (at JobDone event), or call this method again to specify another file name so that the next print job will not overwrite the existing file. Later, the file can be sent to a printer (with same printer driver) for printing out. For example, use the following command: COPY /b <filename> LPT1:", IDM_DirectFile, 2);
+			objMethods[IDM_DirectFile].setParamDesc(0, "PortName", "The print port to be used, for example LPT1:, or the full file path for receiving print jobs.");
+			objMethods[IDM_DirectFile].setParameterType(0, new clsPropertyDesc(0, false, ""));
+			objMethods[IDM_DirectFile].setParamDesc(1, "RemoveCurrentPort", "If this parameter is True (default) and the current print port is a file then the current print port will be deleted after setting the new print port.");
+			objMethods[IDM_DirectFile].setParameterType(1, new clsPropBoolDesc(1, false, true));
 		}
 		///////////////////////////////////////////////////
 		public static int EventIDtoIndex(int ID)
@@ -1046,7 +1046,7 @@ namespace DralaRex
 			objUIType.SetDefault(0, TYPENAME);
 			objUIType.SetDefault(1, sDesc);
 			//
-			objUIProperty = new CyvoLix.clsUIMessages(PropertyCount, CatID, TYPENAME, IDE_PrinterName, "Properties");
+			objUIProperty = new CyvoLix.clsUIMessages(PropertyCount, CatID, TYPENAME, 100, "Properties");
 			objUIPropertyDesc = new CyvoLix.clsUIMessages(PropertyCount, CatID, TYPENAME, 300, "Property descriptions");
 			for (ushort i=0; i<PropertyCount; i++)
 			{	// get default text here
