@@ -31,7 +31,7 @@ namespace EP
 					EventLinkLine llink = this[i] as EventLinkLine;
 					// Entries with a null eventSource are skipped. vvalue.eventSource is read
 					// without a null check, so a new link must carry a source.
-					if (llink.eventSource != null && llink.eventSource.EventFirer.ParentID == vvalue.eventSource.EventFirer.ParentID && ((Iepid)llink.eventSource.EventFirer).ID == ((Iepid)vvalue.eventSource.EventFirer).ID && llink.eventSource.EventID == vvalue.eventSource.EventID)
+					if (llink.eventSource != null && llink.eventSource.EventFirer.ParentID == vvalue.eventSource.EventFirer.ParentID && llink.eventSource.EventFirer.ID == vvalue.eventSource.EventFirer.ID && llink.eventSource.EventID == vvalue.eventSource.EventID)
 						return i;
 				}
 				return base.Add(value);
@@ -177,7 +177,7 @@ namespace EP
 		{
 			string ret = "";
 			if (ActionOwner != null && ActionOwner.Performer != null)
-				ret += ((Iepid)ActionOwner.Performer).InstanceName + "::";
+				ret += ActionOwner.Performer.InstanceName + "::";
 			if (objAction != null)
 				ret += objAction.sName;
 			return ret;
@@ -301,8 +301,7 @@ namespace EP
 			frmMap parentForm = this.Parent as frmMap;
 			if (parentForm != null && e.Button == MouseButtons.Right && !parentForm.IsDisposed)
 			{
-				ContextMenu menu = parentForm.createMenu(this);
-				menu.Show(this, new Point(e.X, e.Y));
+				parentForm.createMenu(this).Show(this, new Point(e.X, e.Y));
 			}
 		}
 		//======================================

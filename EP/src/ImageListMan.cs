@@ -47,16 +47,16 @@ namespace EP
 				map = Map[i] as ImageIndexMap;
 				if(map == null)
 					continue;
-				if (map.PerformerType == ((Iepid)p).StaticTypeName)
+				if (map.PerformerType == p.StaticTypeName)
 				{//alreay exists
 					return map.ImageIndex;
 				}
 			}
 
 			// White pixels of the icon become transparent.
-			Int32 nNewIndex = ImgList.Images.Add(((Iepid)p).ImageIcon, System.Drawing.Color.White);
+			Int32 nNewIndex = ImgList.Images.Add(p.ImageIcon, System.Drawing.Color.White);
 
-			map = new ImageIndexMap(((Iepid)p).StaticTypeName, nNewIndex);
+			map = new ImageIndexMap(p.StaticTypeName, nNewIndex);
 			Map.Add(map);
 			return nNewIndex;
 		}

@@ -824,8 +824,7 @@ namespace EP
             System.IO.MemoryStream stream = new System.IO.MemoryStream();
             formatter.Serialize(stream, this);
             stream.Close();
-            byte[] buf = stream.ToArray();
-            return buf;
+            return stream.ToArray();
         }
         /// <summary>
         /// read TraceList from memory

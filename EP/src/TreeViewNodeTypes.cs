@@ -124,11 +124,7 @@ namespace EP
 		/// </summary>
 		public override string ToString()
 		{
-			string retVal;
-					
-			retVal = sName + " - " + sDesc;
-			
-			return retVal;
+			return sName + " - " + sDesc;
 		}
 
 		public IPerformer OwnerPerformer

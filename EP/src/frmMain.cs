@@ -274,8 +274,7 @@ namespace EP
 			else {
 				// Anything thrown that is not an Exception is turned into a string and wrapped, so
 				// NotifyException always receives an Exception.
-				string s =CyvoLix.clsProperty.ToString(e.ExceptionObject);
-				CyvoLix.clsAppGlobals.NotifyException(sender,new Exception(s));
+				CyvoLix.clsAppGlobals.NotifyException(sender,new Exception(CyvoLix.clsProperty.ToString(e.ExceptionObject)));
 			}
 		}
 		/// <summary>

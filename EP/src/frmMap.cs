@@ -301,7 +301,7 @@ namespace EP
 				map.EventID = e.ID;
 				map.LinkedObjs = new EventLinkDest(map, task);
 				map.ActionID = task.nTaskID;
-				map.sEventName = ((Iepid)p).InstanceName + "." + p.getEventNameByID(e.ID) +
+				map.sEventName = p.InstanceName + "." + p.getEventNameByID(e.ID) +
 					" - " + task.sTaskName;
 				map.LoadActionOwner();
 				caller.AddLink(map);
@@ -595,8 +595,7 @@ namespace EP
 			if(e.Button == MouseButtons.Right)
 			{
 				// Passing 0 (not a MapObject) leaves only the Reload item in the menu.
-				ContextMenu cm = createMenu(0);
-				cm.Show(this, new Point(e.X, e.Y));
+				createMenu(0).Show(this, new Point(e.X, e.Y));
 			}
 		}
 

@@ -26,9 +26,9 @@ namespace EP
 			{
 				MapObject obj = new MapObject();
 				obj.PageID = performer.ParentID;
-				obj.Image = ((Iepid)performer).ImageIcon;
-				obj.ControlID = ((Iepid)performer).ID;
-				obj.ObjName = ((Iepid)performer).InstanceName;
+				obj.Image = performer.ImageIcon;
+				obj.ControlID = performer.ID;
+				obj.ObjName = performer.InstanceName;
 				// ParentID has to be assigned before setObjLocation, because the saved position is
 				// looked up by it.
 				obj.ParentID = MapPageID;
