@@ -19,8 +19,7 @@ namespace EPAuthorware
         #region Constants
         private const short VERSION = 2;
         /// <summary>
-        /// Event ID for PlayStateChange. The Width and Height descriptors also use it as their
-        /// initial value (100), so changing it changes the default size.
+        /// Event ID for PlayStateChange.
         /// </summary>
         private const int IDE_PlayState = 100;
 
@@ -617,8 +616,8 @@ namespace EPAuthorware
 
             propDescs[ID_Left]		= new clsPropertyDesc(ID_Left, true, 0);
             propDescs[ID_Top]		= new clsPropertyDesc(ID_Top, true, 0);
-            propDescs[ID_Width]		= new clsPropertyDesc(ID_Width, true, IDE_PlayState);
-            propDescs[ID_Height]	= new clsPropertyDesc(ID_Height, true, IDE_PlayState);
+            propDescs[ID_Width]		= new clsPropertyDesc(ID_Width, true, 100);
+            propDescs[ID_Height]	= new clsPropertyDesc(ID_Height, true, 100);
             propDescs[ID_Visible]	= new clsPropBoolDesc(ID_Visible, true, true);
             propDescs[ID_Enabled]	= new clsPropBoolDesc(ID_Enabled, true, true);
 
