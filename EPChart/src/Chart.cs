@@ -238,13 +238,13 @@ namespace EPChart{
 		#endregion
 		private bool bDirty=false;
 		/// <summary>
-		/// These sizes are written as literals and must be kept equal to MethodCount and
+		/// These sizes are MethodCount and
 		/// PropertyCount.
 		/// </summary>
-		private static clsMethod[] objMethods = new clsMethod[4];
-		private static string[] PROPNames = new string[50];
-		private static string[] PROPDescs = new string[50];
-		private clsPropertyDesc[] propDescs = new clsPropertyDesc[50];
+		private static clsMethod[] objMethods = new clsMethod[MethodCount];
+		private static string[] PROPNames = new string[PropertyCount];
+		private static string[] PROPDescs = new string[PropertyCount];
+		private clsPropertyDesc[] propDescs = new clsPropertyDesc[PropertyCount];
 
 		#region UI text objects
 		private static clsUIMessages objUIType;
@@ -1188,7 +1188,7 @@ namespace EPChart{
 
 		public CyvoLix.clsMethod getMethod(int index)
 		{
-			if(index >= 0 && index < 4)
+			if(index >= 0 && index < MethodCount)
 			{
 				objMethods[index].owner = this;
 				for(int i = 0;i<objMethods[index].ParamCount;i++)
@@ -1198,7 +1198,7 @@ namespace EPChart{
 				// objMethods is static and shared by every Chart. Each call therefore rebinds the
 				// method and its parameter types to this instance and refreshes the localized
 				// texts before returning the method.
-				objMethods[index].SetDescription(clsAppGlobals.objUIText.GetText( objUIMethod,(ushort)index),clsAppGlobals.objUIText.GetText( objUIMethodDesc,(ushort)index));
+				objMethods[index].SetDescription(clsAppGlobals.objUIText.GetText( objUIMethod,index),clsAppGlobals.objUIText.GetText( objUIMethodDesc,index));
 				return objMethods[index];
 			}
 			return null;
@@ -1269,19 +1269,19 @@ namespace EPChart{
 				switch(mainID)
 				{
 					case 0:
-						return clsAppGlobals.objUIText.GetText( objUIEvent,(ushort)index);
+						return clsAppGlobals.objUIText.GetText( objUIEvent,index);
 					case IDE_AxisActivated:
-						return clsAppGlobals.objUIText.GetText( objUIEventAxisActivated,(ushort)index);
+						return clsAppGlobals.objUIText.GetText( objUIEventAxisActivated,index);
 					case IDE_AxisSelected:
-						return clsAppGlobals.objUIText.GetText( objUIEventAxisSelected,(ushort)index);
+						return clsAppGlobals.objUIText.GetText( objUIEventAxisSelected,index);
 					case IDE_AxisLabelActivated:
-						return clsAppGlobals.objUIText.GetText( objUIEventAxisLabelActivated,(ushort)index);
+						return clsAppGlobals.objUIText.GetText( objUIEventAxisLabelActivated,index);
 					case IDE_AxisLabelSelected:
-						return clsAppGlobals.objUIText.GetText( objUIEventAxisLabelSelected,(ushort)index);
+						return clsAppGlobals.objUIText.GetText( objUIEventAxisLabelSelected,index);
 					case IDE_AxisTitleActivated:
-						return clsAppGlobals.objUIText.GetText( objUIEventAxisTitleActivated,(ushort)index);
+						return clsAppGlobals.objUIText.GetText( objUIEventAxisTitleActivated,index);
 					case IDE_AxisTitleSelected:
-						return clsAppGlobals.objUIText.GetText( objUIEventAxisTitleSelected,(ushort)index);
+						return clsAppGlobals.objUIText.GetText( objUIEventAxisTitleSelected,index);
 				}
 			}
 			return "";
@@ -1306,19 +1306,19 @@ namespace EPChart{
 				switch(mainID)
 				{
 					case 0:
-						return clsAppGlobals.objUIText.GetText( objUIEventDesc,(ushort)index);
+						return clsAppGlobals.objUIText.GetText( objUIEventDesc,index);
 					case IDE_AxisActivated:
-						return clsAppGlobals.objUIText.GetText( objEventDCAxisActivated,(ushort)index);
+						return clsAppGlobals.objUIText.GetText( objEventDCAxisActivated,index);
 					case IDE_AxisSelected:
-						return clsAppGlobals.objUIText.GetText( objEventDCAxisSelected,(ushort)index);
+						return clsAppGlobals.objUIText.GetText( objEventDCAxisSelected,index);
 					case IDE_AxisLabelActivated:
-						return clsAppGlobals.objUIText.GetText( objEventDCAxisLabelActivated,(ushort)index);
+						return clsAppGlobals.objUIText.GetText( objEventDCAxisLabelActivated,index);
 					case IDE_AxisLabelSelected:
-						return clsAppGlobals.objUIText.GetText( objEventDCAxisLabelSelected,(ushort)index);
+						return clsAppGlobals.objUIText.GetText( objEventDCAxisLabelSelected,index);
 					case IDE_AxisTitleActivated:
-						return clsAppGlobals.objUIText.GetText( objEventDCAxisTitleActivated,(ushort)index);
+						return clsAppGlobals.objUIText.GetText( objEventDCAxisTitleActivated,index);
 					case IDE_AxisTitleSelected:
-						return clsAppGlobals.objUIText.GetText( objEventDCAxisTitleSelected,(ushort)index);
+						return clsAppGlobals.objUIText.GetText( objEventDCAxisTitleSelected,index);
 				}
 			}
 			return "";
@@ -1450,7 +1450,7 @@ namespace EPChart{
 
 		public int getMethodCount()
 		{
-			return 4;
+			return MethodCount;
 		}
 
 		public void DO(clsAction objAction, object sender, EPSTDEventArgs e)
@@ -1566,144 +1566,144 @@ namespace EPChart{
 		{
 			get
 			{
-				object a = propDescs[0].objProperty.getCoreValue();
+				object a = propDescs[ID_Name].objProperty.getCoreValue();
 				if(a==null)
 					return "";
 				return a.ToString();
 			}
 			// Renaming marks the control as changed but does not run OnPropertyChange.
-			set{propDescs[0].objProperty.setProperty( value ); Changed = true;}
+			set{propDescs[ID_Name].objProperty.setProperty( value ); Changed = true;}
 		}
 
 		private static void initPropertyNames()
 		{
-            PROPNames[0] = "Name";
-			PROPDescs[0] = "The name";
-			PROPNames[1] = "Left";
-			PROPDescs[1] = "Left side position";
-			PROPNames[2] = "Top";
-			PROPDescs[2] = "Top side position";
-			PROPNames[3] = "Width";
-			PROPDescs[3] = "Width";
-			PROPNames[4] = "Height";
-			PROPDescs[4] = "Height";
-			PROPNames[5] = "Enabled";
-			PROPDescs[5] = "Indicates whether it is enabled.";
-			PROPNames[6] = "Visible";
-			PROPDescs[6] = "Determines whether it is visible or hidden";
-			PROPNames[7] = "ActiveSeriesCount";
-			PROPDescs[7] = "Returns the number of series that appear on a chart based on the number of columns in the DataGrid object and the type of chart being drawn.";
-			PROPNames[8] = "AllowDithering ";
-			PROPDescs[8] = "Returns or sets a value that determines whether to disable color dithering for charts on 8-bit color monitors in order to enable use of MSChart control's own color palette and enhance the chart display. True: Color dithering is allowed. False: (Default) MSChart control's color palette is used for enhanced color matching and display. ";	
-			PROPNames[9] = "AllowDynamicRotation ";
-			PROPDescs[9] = "Returns or sets a value that indicates whether users can interactively rotate three-dimensional charts by holding down the control key to display the rotation cursor. True: (Default) The user can interactively rotate the chart with the cursor. False: The user cannot interactively rotate the chart with the cursor. ";
-			PROPNames[10] = "AllowSelections ";
-			PROPDescs[10] = "Returns or sets a value that indicates whether or not users can select chart objects. True: (Default) The user can interactively select chart objects. False: The user cannot select chart objects. ";
-			PROPNames[11] = "AllowSeriesSelection ";
-			PROPDescs[11] = "Returns or sets a value that indicates whether a series is selected when a user clicks on an individual chart data point. True: (Default) Users can select a series by clicking a data point. False: Clicking a data point selects only that data point, not the entire series. ";
-			PROPNames[12] = "Chart3d ";
-			PROPDescs[12] = "Returns a value that specifies whether or not a chart is three dimensional.";	
-			PROPNames[13] = "ChartType ";
-			PROPDescs[13] = "Returns or sets the chart type being used to display a chart.";
-			PROPNames[14] = "DataSource";
-			PROPDescs[14] = "Specifies the data to be used in the chart. The data can be from a database query, a data grid, or a text file.";
-			PROPNames[15] = "CurrentValue";
-			PROPDescs[15] = "Returns or sets a value that is inserted into the current data point in the data grid of a chart.";
-			PROPNames[16] = "DrawMode";
-			PROPDescs[16] = "Returns or sets a value that determines when and how a chart is repainted. It can be in Draw mode or Blit mode. For Draw mode, it draws directly to the display device. For Blit mode, it blits an offscreen drawing to the display device.";
-			PROPNames[17] = "FootNoteFont";
-			PROPDescs[17] = "Determines the font of the foot note.";
-			PROPNames[18] = "FootNoteText";
-			PROPDescs[18] = "Returns or sets the text used as the footnote";
-			PROPNames[19] = "MousePointer";
-			PROPDescs[19] = "Returns or sets a value indicating the type of mouse pointer displayed when the mouse is over a particular part of an object at run time.";
-			PROPNames[20] = "PlotSettings";
-			PROPDescs[20] = "Determines how the chart will plot";
-			PROPNames[21] = "ColumnCount";
-			PROPDescs[21] = "Returns or sets the number of columns in the current data grid associated with a chart.";
-			PROPNames[22] = "ColumnLabel";
-			PROPDescs[22] = "Returns or sets the label text associated with a column in the data grid of a chart.";
-			PROPNames[23] = "ColumnLabelLevel";
-			PROPDescs[23] = "Returns or sets a specific level of column labels associated with a chart.";
-			PROPNames[24] = "ColumnLabelCount";
-			PROPDescs[24] = "Returns or sets the number of levels of labels on the columns in the data grid associated with a chart. Column label levels are numbered from bottom to top, beginning at 1. Levels are added or subtracted from the top.";
-			PROPNames[25] = "Column";
-			PROPDescs[25] = "Returns or sets the current data column in the data grid.";
-			PROPNames[26] = "SeriesType";
-			PROPDescs[26] = "Returns or sets the type used to display the current series.";	
-			PROPNames[27] = "Row";
-			PROPDescs[27] = "Returns or sets a specific row in the current column of a data grid associated with a chart.";
-			PROPNames[28] = "RowCount";
-			PROPDescs[28] = "Returns or sets how many rows there are in each column of a data grid associated with a chart.";	
-			PROPNames[29] = "RowLabel";
-			PROPDescs[29] = "Returns or sets a data label that can be used to identify the current data point in a chart. The label you specify sets the label for the data points identified by the Row property. This label appears along the category axis for most chart types and is used as the label for each individual pie in a pie chart. Label text may not be displayed if it is too long to fit on a chart.";	
-			PROPNames[30] = "RowLabelLevelCount";
-			PROPDescs[30] = "Returns or sets the number of levels of labels on the rows in a data grid associated with a chart. The number of label levels. Set this property to add or delete levels of labels from data grid rows. Row label levels are numbered from right to left, beginning at 1. Levels are added or subtracted from the left.";
-			PROPNames[31] = "RowLabelLevel";
-			PROPDescs[31] = "Returns or sets a value that specifies a level of row labels. To set a label on a row with more than one level of labels, or to return the current value for a label, you must first identify which level you want to affect. Row label levels are numbered from right to left, beginning at 1.";	
-			PROPNames[32] = "ShowLegend";
-			PROPDescs[32] = "Returns or sets a value that indicates whether a legend is visible for a chart.";	
-			PROPNames[33] = "TabStop";
-			PROPDescs[33] = "Returns or sets a value indicating whether a user can use the TAB key to give the focus to an object.";	
-            PROPNames[34] = "TabOrder";
-			PROPDescs[34] ="Determines the order it gets focus when the user press TAB key.";
-			PROPNames[35] = "TextLengthType";
-			PROPDescs[35] = "Returns or sets a value that specifies how text is drawn to optimize the appearance either on the screen or printed page.";
-			PROPNames[36] = "TitleFont";
-			PROPDescs[36] = "Determines the font of the title.";
-			PROPNames[37] = "TitleText";
-			PROPDescs[37] = "Returns or sets the text displayed as the chart title.";
-			PROPNames[38] = "Menu";
-			PROPDescs[38] = "The context menu associated with it.";
-			PROPNames[39] = "AllowDrop";
-			PROPDescs[39] = "Determines if the performer will receive drag-drop notifications and generate related events";
-			PROPNames[40] = "DropTypes";
-			PROPDescs[40] = "It includes the data types this performer will accept when the data is dropped to it. A Drop event will be fired when an accepted data is dropped.";
-			PROPNames[41] = "DropData";
-			PROPDescs[41] = "This is the data dragged over or dropped to this performer. You may only use this property in drag/drop events.";
-			PROPNames[42] = "AllowDrag";
-			PROPDescs[42] = "Determines if the performer can be dragged. If it is true, hold down left mouse button and move the mouse will start dragging this performer.";
-			PROPNames[43] = "DragCursor";
-			PROPDescs[43] = "This is the cursor you want to use when this performer is dragged over an object and that object will accept the drop of this performer.";
-			PROPNames[44] = "NoDropCursor";
-			PROPDescs[44] = "This is the cursor you want to use when this performer is dragged over an object and that object will accept the drop of this performer.";
-			PROPNames[45] = "ShiftKeyDown";
-			PROPDescs[45] = "Indicates wether the shift key is pressed down for the events caused by mouse key press.";
-			PROPNames[46] = "ControlKeyDown";
-			PROPDescs[46] = "Indicates wether the Ctrl key is pressed down for the events caused by mouse key press.";
-			PROPNames[47] = "EventRow";
-			PROPDescs[47] = "Indicates the row number for the following events: PointActivated, PointSelected, PointLabelActivated, PointLabelSelected";
-			PROPNames[48] = "EventSeries";
-			PROPDescs[48] = "Indicates the column number for the following events: PointActivated, PointSelected, PointLabelActivated, PointLabelSelected, SeriesActivated, SeriesSelected";
-			PROPNames[49] = "Z-Order";
-			PROPDescs[49] = "Z-position of this control. The control with larger z-order number is on the front of other controls with smaller z-order numbers.";
+            PROPNames[ID_Name] = "Name";
+			PROPDescs[ID_Name] = "The name";
+			PROPNames[ID_Left] = "Left";
+			PROPDescs[ID_Left] = "Left side position";
+			PROPNames[ID_Top] = "Top";
+			PROPDescs[ID_Top] = "Top side position";
+			PROPNames[ID_Width] = "Width";
+			PROPDescs[ID_Width] = "Width";
+			PROPNames[ID_Height] = "Height";
+			PROPDescs[ID_Height] = "Height";
+			PROPNames[ID_Enabled] = "Enabled";
+			PROPDescs[ID_Enabled] = "Indicates whether it is enabled.";
+			PROPNames[ID_Visible] = "Visible";
+			PROPDescs[ID_Visible] = "Determines whether it is visible or hidden";
+			PROPNames[ID_ActiveSeriesCount] = "ActiveSeriesCount";
+			PROPDescs[ID_ActiveSeriesCount] = "Returns the number of series that appear on a chart based on the number of columns in the DataGrid object and the type of chart being drawn.";
+			PROPNames[ID_AllowDithering] = "AllowDithering ";
+			PROPDescs[ID_AllowDithering] = "Returns or sets a value that determines whether to disable color dithering for charts on 8-bit color monitors in order to enable use of MSChart control's own color palette and enhance the chart display. True: Color dithering is allowed. False: (Default) MSChart control's color palette is used for enhanced color matching and display. ";	
+			PROPNames[ID_AllowDynamicRotation] = "AllowDynamicRotation ";
+			PROPDescs[ID_AllowDynamicRotation] = "Returns or sets a value that indicates whether users can interactively rotate three-dimensional charts by holding down the control key to display the rotation cursor. True: (Default) The user can interactively rotate the chart with the cursor. False: The user cannot interactively rotate the chart with the cursor. ";
+			PROPNames[ID_AllowSelections] = "AllowSelections ";
+			PROPDescs[ID_AllowSelections] = "Returns or sets a value that indicates whether or not users can select chart objects. True: (Default) The user can interactively select chart objects. False: The user cannot select chart objects. ";
+			PROPNames[ID_AllowSeriesSelection] = "AllowSeriesSelection ";
+			PROPDescs[ID_AllowSeriesSelection] = "Returns or sets a value that indicates whether a series is selected when a user clicks on an individual chart data point. True: (Default) Users can select a series by clicking a data point. False: Clicking a data point selects only that data point, not the entire series. ";
+			PROPNames[ID_Chart3d] = "Chart3d ";
+			PROPDescs[ID_Chart3d] = "Returns a value that specifies whether or not a chart is three dimensional.";	
+			PROPNames[ID_ChartType] = "ChartType ";
+			PROPDescs[ID_ChartType] = "Returns or sets the chart type being used to display a chart.";
+			PROPNames[ID_DataSource] = "DataSource";
+			PROPDescs[ID_DataSource] = "Specifies the data to be used in the chart. The data can be from a database query, a data grid, or a text file.";
+			PROPNames[ID_CurrentValue] = "CurrentValue";
+			PROPDescs[ID_CurrentValue] = "Returns or sets a value that is inserted into the current data point in the data grid of a chart.";
+			PROPNames[ID_DrawMode] = "DrawMode";
+			PROPDescs[ID_DrawMode] = "Returns or sets a value that determines when and how a chart is repainted. It can be in Draw mode or Blit mode. For Draw mode, it draws directly to the display device. For Blit mode, it blits an offscreen drawing to the display device.";
+			PROPNames[ID_FootNoteFont] = "FootNoteFont";
+			PROPDescs[ID_FootNoteFont] = "Determines the font of the foot note.";
+			PROPNames[ID_FootNoteText] = "FootNoteText";
+			PROPDescs[ID_FootNoteText] = "Returns or sets the text used as the footnote";
+			PROPNames[ID_MousePointer] = "MousePointer";
+			PROPDescs[ID_MousePointer] = "Returns or sets a value indicating the type of mouse pointer displayed when the mouse is over a particular part of an object at run time.";
+			PROPNames[ID_Plot] = "PlotSettings";
+			PROPDescs[ID_Plot] = "Determines how the chart will plot";
+			PROPNames[ID_ColumnCount] = "ColumnCount";
+			PROPDescs[ID_ColumnCount] = "Returns or sets the number of columns in the current data grid associated with a chart.";
+			PROPNames[ID_ColumnLabel] = "ColumnLabel";
+			PROPDescs[ID_ColumnLabel] = "Returns or sets the label text associated with a column in the data grid of a chart.";
+			PROPNames[ID_ColumnLabelLevel] = "ColumnLabelLevel";
+			PROPDescs[ID_ColumnLabelLevel] = "Returns or sets a specific level of column labels associated with a chart.";
+			PROPNames[ID_ColumnLabelCount] = "ColumnLabelCount";
+			PROPDescs[ID_ColumnLabelCount] = "Returns or sets the number of levels of labels on the columns in the data grid associated with a chart. Column label levels are numbered from bottom to top, beginning at 1. Levels are added or subtracted from the top.";
+			PROPNames[ID_Column] = "Column";
+			PROPDescs[ID_Column] = "Returns or sets the current data column in the data grid.";
+			PROPNames[ID_SeriesType] = "SeriesType";
+			PROPDescs[ID_SeriesType] = "Returns or sets the type used to display the current series.";	
+			PROPNames[ID_Row] = "Row";
+			PROPDescs[ID_Row] = "Returns or sets a specific row in the current column of a data grid associated with a chart.";
+			PROPNames[ID_RowCount] = "RowCount";
+			PROPDescs[ID_RowCount] = "Returns or sets how many rows there are in each column of a data grid associated with a chart.";	
+			PROPNames[ID_RowLabel] = "RowLabel";
+			PROPDescs[ID_RowLabel] = "Returns or sets a data label that can be used to identify the current data point in a chart. The label you specify sets the label for the data points identified by the Row property. This label appears along the category axis for most chart types and is used as the label for each individual pie in a pie chart. Label text may not be displayed if it is too long to fit on a chart.";	
+			PROPNames[ID_RowLabelLevelCount] = "RowLabelLevelCount";
+			PROPDescs[ID_RowLabelLevelCount] = "Returns or sets the number of levels of labels on the rows in a data grid associated with a chart. The number of label levels. Set this property to add or delete levels of labels from data grid rows. Row label levels are numbered from right to left, beginning at 1. Levels are added or subtracted from the left.";
+			PROPNames[ID_RowLabelLevel] = "RowLabelLevel";
+			PROPDescs[ID_RowLabelLevel] = "Returns or sets a value that specifies a level of row labels. To set a label on a row with more than one level of labels, or to return the current value for a label, you must first identify which level you want to affect. Row label levels are numbered from right to left, beginning at 1.";	
+			PROPNames[ID_ShowLegend] = "ShowLegend";
+			PROPDescs[ID_ShowLegend] = "Returns or sets a value that indicates whether a legend is visible for a chart.";	
+			PROPNames[ID_TabStop] = "TabStop";
+			PROPDescs[ID_TabStop] = "Returns or sets a value indicating whether a user can use the TAB key to give the focus to an object.";	
+            PROPNames[ID_TabIndex] = "TabOrder";
+			PROPDescs[ID_TabIndex] ="Determines the order it gets focus when the user press TAB key.";
+			PROPNames[ID_TextLengthType] = "TextLengthType";
+			PROPDescs[ID_TextLengthType] = "Returns or sets a value that specifies how text is drawn to optimize the appearance either on the screen or printed page.";
+			PROPNames[ID_TitleFont] = "TitleFont";
+			PROPDescs[ID_TitleFont] = "Determines the font of the title.";
+			PROPNames[ID_TitleText] = "TitleText";
+			PROPDescs[ID_TitleText] = "Returns or sets the text displayed as the chart title.";
+			PROPNames[ID_Menu] = "Menu";
+			PROPDescs[ID_Menu] = "The context menu associated with it.";
+			PROPNames[ID_AllowDrop] = "AllowDrop";
+			PROPDescs[ID_AllowDrop] = "Determines if the performer will receive drag-drop notifications and generate related events";
+			PROPNames[ID_DropTypes] = "DropTypes";
+			PROPDescs[ID_DropTypes] = "It includes the data types this performer will accept when the data is dropped to it. A Drop event will be fired when an accepted data is dropped.";
+			PROPNames[ID_DropData] = "DropData";
+			PROPDescs[ID_DropData] = "This is the data dragged over or dropped to this performer. You may only use this property in drag/drop events.";
+			PROPNames[ID_AllowDrag] = "AllowDrag";
+			PROPDescs[ID_AllowDrag] = "Determines if the performer can be dragged. If it is true, hold down left mouse button and move the mouse will start dragging this performer.";
+			PROPNames[ID_DragCursor] = "DragCursor";
+			PROPDescs[ID_DragCursor] = "This is the cursor you want to use when this performer is dragged over an object and that object will accept the drop of this performer.";
+			PROPNames[ID_NoDropCurs] = "NoDropCursor";
+			PROPDescs[ID_NoDropCurs] = "This is the cursor you want to use when this performer is dragged over an object and that object will accept the drop of this performer.";
+			PROPNames[ID_ShiftKeyDown] = "ShiftKeyDown";
+			PROPDescs[ID_ShiftKeyDown] = "Indicates wether the shift key is pressed down for the events caused by mouse key press.";
+			PROPNames[ID_ControlKeyDown] = "ControlKeyDown";
+			PROPDescs[ID_ControlKeyDown] = "Indicates wether the Ctrl key is pressed down for the events caused by mouse key press.";
+			PROPNames[ID_EventRow] = "EventRow";
+			PROPDescs[ID_EventRow] = "Indicates the row number for the following events: PointActivated, PointSelected, PointLabelActivated, PointLabelSelected";
+			PROPNames[ID_EventSeries] = "EventSeries";
+			PROPDescs[ID_EventSeries] = "Indicates the column number for the following events: PointActivated, PointSelected, PointLabelActivated, PointLabelSelected, SeriesActivated, SeriesSelected";
+			PROPNames[ID_ZOrder] = "Z-Order";
+			PROPDescs[ID_ZOrder] = "Z-position of this control. The control with larger z-order number is on the front of other controls with smaller z-order numbers.";
 		}
 		private void initPropertyTypes()
 		{
-			this.propDescs[ID_Name] = new clsPropertyDesc((int)ID_Name, false,"");
+			this.propDescs[ID_Name] = new clsPropertyDesc(ID_Name, false,"");
 			this.propDescs[ID_Name].bRuntimeReadOnly = true;
 			// Per the note, attributes must be set before any value is assigned to Name.
 			this.propDescs[ID_Name].nAttributes = 1; // Must set before assigning value.
-			this.propDescs[ID_Left] = new clsPropertyDesc((int)ID_Left, true, 0);
-			this.propDescs[ID_Top] = new clsPropertyDesc((int)ID_Top, true, 0);
-			this.propDescs[ID_Width] = new clsPropertyDesc((int)ID_Width, true, 100);
-			this.propDescs[ID_Height] = new clsPropertyDesc((int)ID_Height, true, 100);
-			this.propDescs[ID_Enabled] = new clsPropBoolDesc((int)ID_Enabled, true, true);
-			this.propDescs[ID_Visible] = new clsPropBoolDesc((int)ID_Visible, true, true);
+			this.propDescs[ID_Left] = new clsPropertyDesc(ID_Left, true, 0);
+			this.propDescs[ID_Top] = new clsPropertyDesc(ID_Top, true, 0);
+			this.propDescs[ID_Width] = new clsPropertyDesc(ID_Width, true, 100);
+			this.propDescs[ID_Height] = new clsPropertyDesc(ID_Height, true, 100);
+			this.propDescs[ID_Enabled] = new clsPropBoolDesc(ID_Enabled, true, true);
+			this.propDescs[ID_Visible] = new clsPropBoolDesc(ID_Visible, true, true);
 
-			this.propDescs[ID_ActiveSeriesCount] = new clsPropertyDesc((int)ID_ActiveSeriesCount, false,0);
+			this.propDescs[ID_ActiveSeriesCount] = new clsPropertyDesc(ID_ActiveSeriesCount, false,0);
 			this.propDescs[ID_ActiveSeriesCount].bReadOnly=true;
 			this.propDescs[ID_ActiveSeriesCount].bRuntimeReadOnly=true;
-			this.propDescs[ID_AllowDithering] = new clsPropBoolDesc((int)ID_AllowDithering, false,false);
-			this.propDescs[ID_AllowDynamicRotation] = new clsPropBoolDesc((int)ID_AllowDynamicRotation, false,true);
-			this.propDescs[ID_AllowSelections] = new clsPropBoolDesc((int)ID_AllowSelections, false,true);
-			this.propDescs[ID_AllowSeriesSelection] = new clsPropBoolDesc((int)ID_AllowSeriesSelection, false,true);
-			this.propDescs[ID_Chart3d] = new clsPropBoolDesc((int)ID_Chart3d, false,true);
+			this.propDescs[ID_AllowDithering] = new clsPropBoolDesc(ID_AllowDithering, false,false);
+			this.propDescs[ID_AllowDynamicRotation] = new clsPropBoolDesc(ID_AllowDynamicRotation, false,true);
+			this.propDescs[ID_AllowSelections] = new clsPropBoolDesc(ID_AllowSelections, false,true);
+			this.propDescs[ID_AllowSeriesSelection] = new clsPropBoolDesc(ID_AllowSeriesSelection, false,true);
+			this.propDescs[ID_Chart3d] = new clsPropBoolDesc(ID_Chart3d, false,true);
 			this.propDescs[ID_Chart3d].bReadOnly = true;
 			this.propDescs[ID_Chart3d].bRuntimeReadOnly=true;
 			this.propDescs[ID_ChartType] = new PropChartTypeDesc(ID_ChartType,false,MSChart20Lib.VtChChartType.VtChChartType3dBar);
 			this.propDescs[ID_DataSource] = new PropChartDataSourceDesc(ID_DataSource,false,null);
-			this.propDescs[ID_CurrentValue] = new clsPropertyDesc((int)ID_CurrentValue, false,"");
+			this.propDescs[ID_CurrentValue] = new clsPropertyDesc(ID_CurrentValue, false,"");
 			this.propDescs[ID_CurrentValue].bReadOnly=true;
 			this.propDescs[ID_CurrentValue].bRuntimeReadOnly=true;
 			
@@ -2111,14 +2111,14 @@ namespace EPChart{
 		public string GetPropertyName(int index)
 		{
 			if(index>=0 && index < PROPNames.Length)
-				return clsAppGlobals.objUIText.GetText( objUIProperty, (ushort)index );
+				return clsAppGlobals.objUIText.GetText( objUIProperty, index );
 			return "";
 		}
 
 		public string GetPropertyDesc(int index)
 		{
 			if(index>=0 && index < PROPDescs.Length)
-				return clsAppGlobals.objUIText.GetText( objUIPropertyDesc, (ushort)index );
+				return clsAppGlobals.objUIText.GetText( objUIPropertyDesc, index );
 			return "";
 		}
 
@@ -2155,8 +2155,8 @@ namespace EPChart{
 			// 300, 600, 800, 1000, 1200, then 1400 to 1950 in steps of 50 for the axis tables. New
 			// tables need a base that does not collide with these.
 			objUIType = new clsUIMessages((ushort)2, CatID, TYPENAME, (ushort)0, TYPENAME );
-			objUIType.SetDefault( (ushort)0,TYPENAME);
-			objUIType.SetDefault( (ushort)1,sDesc);
+			objUIType.SetDefault( 0,TYPENAME);
+			objUIType.SetDefault( 1,sDesc);
 
 			objUIProperty = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, (ushort)100, "Properties" );
 			objUIPropertyDesc = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, (ushort)300, "Property descriptions" );

@@ -166,10 +166,10 @@ namespace EPChart
 			{
 				EPTable tbl = query.Owner as EPTable;
 				// Only the first table of the DataSet is charted.
-				DataSet ds = tbl != null ? tbl.DS as DataSet : null;
+				DataSet ds = tbl != null ? tbl.DS : null;
 				if( ds != null && ds.Tables.Count>0 )
 				{
-					DataTable dt = ds.Tables[0] as DataTable;
+					DataTable dt = ds.Tables[0];
 					if( dt != null )
 					{
 						if( dt.Columns.Count > 0 )

@@ -53,81 +53,81 @@ namespace EPChart
 			// on it.
 			selects =new stPropertySelection[37];
 			selects[0].sName="2dArea";
-			selects[0].Value=(VtChSeriesType)8;
+			selects[0].Value=VtChSeriesType.VtChSeriesType2dArea;
 			selects[1].sName="2dBar";
-			selects[1].Value=(VtChSeriesType)1;
+			selects[1].Value=VtChSeriesType.VtChSeriesType2dBar;
 			selects[2].sName="2dBarHiLo";
-			selects[2].Value=(VtChSeriesType)28;
+			selects[2].Value=VtChSeriesType.VtChSeriesType2dBarHiLo;
 			selects[3].sName="2dBubble";
-			selects[3].Value=(VtChSeriesType)15;
+			selects[3].Value=VtChSeriesType.VtChSeriesType2dBubble;
 			selects[4].sName="2dContour";
-			selects[4].Value=(VtChSeriesType)33;
+			selects[4].Value=VtChSeriesType.VtChSeriesType2dContour;
 			selects[5].sName="2dDates";
-            selects[5].Value = (VtChSeriesType)26;
+            selects[5].Value = VtChSeriesType.VtChSeriesType2dDates;
             selects[6].sName="2dGantt";
-            selects[6].Value = (VtChSeriesType)21;
+            selects[6].Value = VtChSeriesType.VtChSeriesType2dGantt;
 			selects[7].sName="2dHiLo";
-			selects[7].Value=(VtChSeriesType)16;
+			selects[7].Value=VtChSeriesType.VtChSeriesType2dHiLo;
 			selects[8].sName="2dHLC";
-			selects[8].Value=(VtChSeriesType)17;
+			selects[8].Value=VtChSeriesType.VtChSeriesType2dHLC;
 			selects[9].sName="2dHLCRight";
-			selects[9].Value=(VtChSeriesType)18;
+			selects[9].Value=VtChSeriesType.VtChSeriesType2dHLCRight;
 			selects[10].sName="2dHorizontalBar";
-			selects[10].Value=(VtChSeriesType)3;
+			selects[10].Value=VtChSeriesType.VtChSeriesType2dHorizontalBar;
             selects[11].sName="2dHorizontalBarHiLo";
-            selects[11].Value = (VtChSeriesType)30;
+            selects[11].Value = VtChSeriesType.VtChSeriesType2dHorizontalBarHiLo;
             selects[12].sName="2dLine";
-			selects[12].Value=(VtChSeriesType)6;
+			selects[12].Value=VtChSeriesType.VtChSeriesType2dLine;
 			selects[13].sName="2dOHLC";
-			selects[13].Value=(VtChSeriesType)19;
+			selects[13].Value=VtChSeriesType.VtChSeriesType2dOHLC;
 			selects[14].sName="2dOHLCBar";
-			selects[14].Value=(VtChSeriesType)20;
+			selects[14].Value=VtChSeriesType.VtChSeriesType2dOHLCBar;
 			selects[15].sName="2dPie";
-			selects[15].Value=(VtChSeriesType)24;
+			selects[15].Value=VtChSeriesType.VtChSeriesType2dPie;
 			selects[16].sName="2dPolar";
-			selects[16].Value=(VtChSeriesType)12;
+			selects[16].Value=VtChSeriesType.VtChSeriesType2dPolar;
 			selects[17].sName="2dRadarArea";
-			selects[17].Value= (VtChSeriesType)14;
+			selects[17].Value= VtChSeriesType.VtChSeriesType2dRadarArea;
 			selects[18].sName="2dRadarLine";
-			selects[18].Value=(VtChSeriesType)13;
+			selects[18].Value=VtChSeriesType.VtChSeriesType2dRadarLine;
             selects[19].sName="2dStep";
-            selects[19].Value = (VtChSeriesType)10;
+            selects[19].Value = VtChSeriesType.VtChSeriesType2dStep;
             selects[20].sName="2dXY";
-            selects[20].Value = (VtChSeriesType)11;
+            selects[20].Value = VtChSeriesType.VtChSeriesType2dXY;
             selects[21].sName="3dArea";
-            selects[21].Value = (VtChSeriesType)7;
+            selects[21].Value = VtChSeriesType.VtChSeriesType3dArea;
             selects[22].sName="3dBar";
-            selects[22].Value = (VtChSeriesType)0;
+            selects[22].Value = VtChSeriesType.VtChSeriesType3dBar;
             selects[23].sName="3dBarHiLo";
-            selects[23].Value = (VtChSeriesType)27;
+            selects[23].Value = VtChSeriesType.VtChSeriesType3dBarHiLo;
             selects[24].sName="3dClusteredBar";
-			selects[24].Value=(VtChSeriesType)4;
+			selects[24].Value=VtChSeriesType.VtChSeriesType3dClusteredBar;
             selects[25].sName="3dClusteredBarHiLo";
-            selects[25].Value = (VtChSeriesType)31;
+            selects[25].Value = VtChSeriesType.VtChSeriesType3dClusteredBarHiLo;
             selects[26].sName="3dDoughnut";
-			selects[26].Value=(VtChSeriesType)25;
+			selects[26].Value=VtChSeriesType.VtChSeriesType3dDoughnut;
 			selects[27].sName="3dGantt";
-			selects[27].Value=(VtChSeriesType)22;
+			selects[27].Value=VtChSeriesType.VtChSeriesType3dGantt;
 			selects[28].sName="3dHorizontalBar";
-			selects[28].Value=(VtChSeriesType)2;
+			selects[28].Value=VtChSeriesType.VtChSeriesType3dHorizontalBar;
 			selects[29].sName="3dHorizontalBarHiLo";
-			selects[29].Value=(VtChSeriesType)29;
+			selects[29].Value=VtChSeriesType.VtChSeriesType3dHorizontalBarHiLo;
 			selects[30].sName="3dLine";
-			selects[30].Value=(VtChSeriesType)5;
+			selects[30].Value=VtChSeriesType.VtChSeriesType3dLine;
 			selects[31].sName="3dPie";
-			selects[31].Value=(VtChSeriesType)23;
+			selects[31].Value=VtChSeriesType.VtChSeriesType3dPie;
 			selects[32].sName="3dStep";
-			selects[32].Value=(VtChSeriesType)9;
+			selects[32].Value=VtChSeriesType.VtChSeriesType3dStep;
 			selects[33].sName="3dSurface";
-			selects[33].Value=(VtChSeriesType)32;
+			selects[33].Value=VtChSeriesType.VtChSeriesType3dSurface;
 			selects[34].sName="3dXYZ";
-			selects[34].Value=(VtChSeriesType)34;
+			selects[34].Value=VtChSeriesType.VtChSeriesType3dXYZ;
 			selects[35].sName="Default";
 			// The negative values lie outside the chart type numbering and stand as list entries,
 			// so IsValidValue accepts them.
-			selects[35].Value=(VtChSeriesType)(-1);
+			selects[35].Value=VtChSeriesType.VtChSeriesTypeDefault;
 			selects[36].sName="Varies";
-            selects[36].Value = (VtChSeriesType)(-2);
+            selects[36].Value = VtChSeriesType.VtChSeriesTypeVaries;
         }
 		
 		
@@ -207,7 +207,7 @@ namespace EPChart
 		/// </summary>
 		public override string ToDispString()
 		{
-			return ToString((object)objProperty.getCoreValue());
+			return ToString(objProperty.getCoreValue());
 		}
 	}
 }

@@ -50,59 +50,59 @@ namespace EPChart
 			selects =new stPropertySelection[27];
 
 			selects[0].sName="2dArea";
-			selects[0].Value=(VtChChartType)5;
+			selects[0].Value=VtChChartType.VtChChartType2dArea;
 			selects[1].sName="2dBar";
-			selects[1].Value=(VtChChartType)1;
+			selects[1].Value=VtChChartType.VtChChartType2dBar;
 			selects[2].sName="2dBubble";
-			selects[2].Value=(VtChChartType)19;
+			selects[2].Value=VtChChartType.VtChChartType2dBubble;
 			selects[3].sName="2dCombination";
-			selects[3].Value=(VtChChartType)9;
+			selects[3].Value=VtChChartType.VtChChartType2dCombination;
 			selects[4].sName="2dContour";
-			selects[4].Value=(VtChChartType)24;
+			selects[4].Value=VtChChartType.VtChChartType2dContour;
 			selects[5].sName="2dGantt";
-			selects[5].Value=(VtChChartType)21;
+			selects[5].Value=VtChChartType.VtChChartType2dGantt;
 			selects[6].sName="2dHiLo";
-			selects[6].Value=(VtChChartType)20;
+			selects[6].Value=VtChChartType.VtChChartType2dHiLo;
 			selects[7].sName="2dHorizontalBar";
-			selects[7].Value=(VtChChartType)11;
+			selects[7].Value=VtChChartType.VtChChartType2dHorizontalBar;
 			selects[8].sName="2dLine";
-			selects[8].Value=(VtChChartType)3;
+			selects[8].Value=VtChChartType.VtChChartType2dLine;
 			selects[9].sName="2dPie";
-			selects[9].Value=(VtChChartType)14;
+			selects[9].Value=VtChChartType.VtChChartType2dPie;
 			selects[10].sName="2dPolar";
-			selects[10].Value=(VtChChartType)17;
+			selects[10].Value=VtChChartType.VtChChartType2dPolar;
 			selects[11].sName="2dRadar";
-			selects[11].Value=(VtChChartType)18;
+			selects[11].Value=VtChChartType.VtChChartType2dRadar;
 			selects[12].sName="2dStep";
-			selects[12].Value=(VtChChartType)7;
+			selects[12].Value=VtChChartType.VtChChartType2dStep;
 			selects[13].sName="2dXY";
-			selects[13].Value=(VtChChartType)16;
+			selects[13].Value=VtChChartType.VtChChartType2dXY;
 			selects[14].sName="3dArea";
-			selects[14].Value=(VtChChartType)4;
+			selects[14].Value=VtChChartType.VtChChartType3dArea;
 			selects[15].sName="3dBar";
-			selects[15].Value=(VtChChartType)0;
+			selects[15].Value=VtChChartType.VtChChartType3dBar;
 			selects[16].sName="3dClusteredBar";
-			selects[16].Value=(VtChChartType)12;
+			selects[16].Value=VtChChartType.VtChChartType3dClusteredBar;
 			selects[17].sName="3dCombination";
-			selects[17].Value=(VtChChartType)8;
+			selects[17].Value=VtChChartType.VtChChartType3dCombination;
 			selects[18].sName="3dDoughnut";
-			selects[18].Value=(VtChChartType)15;
+			selects[18].Value=VtChChartType.VtChChartType3dDoughnut;
 			selects[19].sName="3dGantt";
-			selects[19].Value=(VtChChartType)22;
+			selects[19].Value=VtChChartType.VtChChartType3dGantt;
 			selects[20].sName="3dHorizontalBar";
-			selects[20].Value=(VtChChartType)10;
+			selects[20].Value=VtChChartType.VtChChartType3dHorizontalBar;
 			selects[21].sName="3dLine";
-			selects[21].Value=(VtChChartType)2;
+			selects[21].Value=VtChChartType.VtChChartType3dLine;
 			selects[22].sName="3dPie";
-			selects[22].Value=(VtChChartType)13;
+			selects[22].Value=VtChChartType.VtChChartType3dPie;
 			selects[23].sName="3dScatter";
-			selects[23].Value=(VtChChartType)25;
+			selects[23].Value=VtChChartType.VtChChartType3dScatter;
 			selects[24].sName="3dStep";
-			selects[24].Value=(VtChChartType)6;
+			selects[24].Value=VtChChartType.VtChChartType3dStep;
 			selects[25].sName="3dSurface";
-			selects[25].Value=(VtChChartType)23;
+			selects[25].Value=VtChChartType.VtChChartType3dSurface;
 			selects[26].sName="3dXYZ";
-			selects[26].Value=(VtChChartType)26;
+			selects[26].Value=VtChChartType.VtChChartType3dXYZ;
 		}
 		
 		protected override void clsInit()
@@ -174,7 +174,7 @@ namespace EPChart
 
 		public override string ToDispString()
 		{
-			return ToString((object)objProperty.getCoreValue());
+			return ToString(objProperty.getCoreValue());
 		}
 	}
 }

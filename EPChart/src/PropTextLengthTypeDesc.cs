@@ -46,9 +46,9 @@ namespace EPChart
 		{
 			selects =new stPropertySelection[2];
 			selects[0].sName="Device";
-			selects[0].Value=(VtTextLengthType)1;
+			selects[0].Value=VtTextLengthType.VtTextLengthTypeDevice;
 			selects[1].sName="Virtual";
-			selects[1].Value=(VtTextLengthType) 0;
+			selects[1].Value=VtTextLengthType.VtTextLengthTypeVirtual;
 		}
 		
 		
@@ -121,7 +121,7 @@ namespace EPChart
         }
 		public override string ToDispString()
 		{
-			return ToString((object)objProperty.getCoreValue());
+			return ToString(objProperty.getCoreValue());
 		}
 	}
 }

@@ -197,8 +197,7 @@ namespace EPChart {
         public IUIText[] GetAllUI() {
             // Exposes both text sets for localization: the form's own control texts and the
             // message list used for the combo items.
-            IUIText[] textArray1 = new IUIText[] { this, this.objMsg };
-            return textArray1;
+            return new IUIText[] { this, this.objMsg };
         }
 
         private void InitializeComponent() {
@@ -433,8 +432,7 @@ namespace EPChart {
             // The text-editing menu opens only outside run mode, on a right click, and only when
             // the UI text is editable.
             if (!clsAppGlobals.RunMode && ((e.Button == MouseButtons.Right) && !clsAppGlobals.objUIText.ReadOnly)) {
-                IUIText[] textArray1 = new IUIText[] { this };
-                ContextMenu menu = clsAppGlobals.objUIText.CreateUIMenu(textArray1, this);
+                ContextMenu menu = clsAppGlobals.objUIText.CreateUIMenu(new IUIText[] { this }, this);
                 menu.Show(this, new Point(e.X, e.Y));
             }
         }
@@ -574,11 +572,11 @@ namespace EPChart {
         }
 
         /// <summary>
-        /// Returns the same value as nSubsetID, so the two must change together.
+        /// Returns nSubsetID.
         /// </summary>
         public ushort SubsetID {
             get {
-                return 0x1450;
+                return nSubsetID;
             }
         }
     }
