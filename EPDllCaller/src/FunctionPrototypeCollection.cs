@@ -74,8 +74,7 @@ namespace EPDllCaller
 
 		public override string ToString()
 		{
-			int num = Count;
-			return "Functions declared: " + num;
+			return "Functions declared: " + Count;
 		}
 
 		public FunctionPrototype[] Collections

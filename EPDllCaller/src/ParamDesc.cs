@@ -169,7 +169,7 @@ namespace EPDllCaller
 				case enumParamType.USHORT :
 					return new CyvoLix.clsPropertyDesc( i, false, (UInt16)0 );
 				case enumParamType.INT :
-					return new CyvoLix.clsPropertyDesc( i, false, (Int32)0 );
+					return new CyvoLix.clsPropertyDesc( i, false, 0 );
 				case enumParamType.UINT :
 					return new CyvoLix.clsPropertyDesc( i, false, (UInt32)0 );
 				case enumParamType.LONG :
@@ -186,8 +186,7 @@ namespace EPDllCaller
 					return new CyvoLix.clsPropertyDesc( i, false, "" );
 				case enumParamType.MEMORY :
 				{
-					CyvoLix.clsPropertyDesc p = new PropMemDesc( i, false, this.MemoryItems );
-					return p;
+					return new PropMemDesc( i, false, this.MemoryItems );
 				}
 				case enumParamType.POINTER :
 					return new CyvoLix.clsPropertyDesc( i, false, "" );
@@ -226,7 +225,7 @@ namespace EPDllCaller
 						}
 						if( !Exist )
 						{
-							this.Value = new CyvoLix.clsProperty( (bool)false );
+							this.Value = new CyvoLix.clsProperty( false );
 						}
 						break;
 					case enumParamType.CHAR :
@@ -286,7 +285,7 @@ namespace EPDllCaller
 						}
 						if( !Exist )
 						{
-							this.Value = new CyvoLix.clsProperty( (Int32)0 );
+							this.Value = new CyvoLix.clsProperty( 0 );
 						}
 						break;
 					case enumParamType.UINT :
