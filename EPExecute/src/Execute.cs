@@ -154,7 +154,7 @@ namespace EPExecute
 				{
 					// A non-empty FindByCaption always wins over the process's own main window
 					// handle, so a wrong caption keeps the search going until it times out.
-					string sCaption = clsProperty.ToString(propDescs[(int)ID_WinCaption].objProperty.getCoreValue());
+					string sCaption = clsProperty.ToString(propDescs[ID_WinCaption].objProperty.getCoreValue());
 					if(sCaption.Length > 0)
 					{
 						hwndMain = FindWindow(null,sCaption);
@@ -209,7 +209,7 @@ namespace EPExecute
 			{
 				if(hwndMain == IntPtr.Zero)
 				{
-					string sCaption = clsProperty.ToString(propDescs[(int)ID_WinCaption].objProperty.getCoreValue());
+					string sCaption = clsProperty.ToString(propDescs[ID_WinCaption].objProperty.getCoreValue());
 					if(sCaption.Length > 0)
 					{
 						hwndMain = FindWindow(null,sCaption);
@@ -457,7 +457,7 @@ namespace EPExecute
 						prc.StartInfo = new ProcessStartInfo(filename,sParam);
 						try
 						{
-							string sCaption = clsProperty.ToString(propDescs[(int)ID_WinCaption].objProperty.getCoreValue());
+							string sCaption = clsProperty.ToString(propDescs[ID_WinCaption].objProperty.getCoreValue());
 							string sDir = Path.GetDirectoryName(filename);
 							// Changes the working directory of the whole host process to the
 							// program's folder, so relative paths in the host are affected too.
@@ -668,7 +668,7 @@ namespace EPExecute
 			o2.bWritableEvent = false;
 			objMethods[IDM_AssignActs].setParameterType(0,o2);
 			objMethods[IDM_AssignActs].setParamDesc(1,"Actions","The action(s) to be assigned to the event.");
-			objMethods[IDM_AssignActs].setParameterType(1,new clsPropActionsDesc(IDM_AssignActs,false,null));
+			objMethods[IDM_AssignActs].setParameterType(1,new clsPropActionsDesc(1,false,null));
 
 			objMethods[IDM_Launch] = new clsMethod("Launch","Launch the program.",IDM_Launch,1);
 			objMethods[IDM_Launch].setParamDesc(0,"WaitForInputIdle","If this parameter is true then the system will wait for the program launched by this performer to finish backend processing and get into a state of waiting for user input. This may give the program more CPU time to work and give the system better control of the program. But for some programs doing the waiting may stop the responding of the system. You may need to try this parameter both ways to see which one is better.");
@@ -836,11 +836,11 @@ namespace EPExecute
 					{
 						if(prc.HasExited)
 						{
-							propDescs[(int)ID_Fail].objProperty.setProperty(true);
-							propDescs[(int)ID_Error].objProperty.setProperty("The Executable is not running.");
+							propDescs[ID_Fail].objProperty.setProperty(true);
+							propDescs[ID_Error].objProperty.setProperty("The Executable is not running.");
 							eError.epHandler(this,new EventArgs());
 						}
-						else if(clsProperty.ToBool(propDescs[(int)ID_Forever].objProperty.getCoreValue()))
+						else if(clsProperty.ToBool(propDescs[ID_Forever].objProperty.getCoreValue()))
 						{
 							// Blocks the host with no limit when WaitForever is true. Otherwise
 							// Timeout is read as milliseconds.
@@ -849,7 +849,7 @@ namespace EPExecute
 						else
 						{
 							// A Timeout of 0 returns at once.
-							prc.WaitForExit(clsProperty.ToInt(propDescs[(int)ID_Timeout].objProperty.getCoreValue()));
+							prc.WaitForExit(clsProperty.ToInt(propDescs[ID_Timeout].objProperty.getCoreValue()));
 						}
 					}
 					break;
@@ -858,17 +858,17 @@ namespace EPExecute
 					{
 						if(prc.HasExited)
 						{
-							propDescs[(int)ID_Fail].objProperty.setProperty(true);
-							propDescs[(int)ID_Error].objProperty.setProperty("The Executable is not running.");
+							propDescs[ID_Fail].objProperty.setProperty(true);
+							propDescs[ID_Error].objProperty.setProperty("The Executable is not running.");
 							eError.epHandler(this,new EventArgs());
 						}
-						else if(clsProperty.ToBool(propDescs[(int)ID_Forever].objProperty.getCoreValue()))
+						else if(clsProperty.ToBool(propDescs[ID_Forever].objProperty.getCoreValue()))
 						{
 							prc.WaitForInputIdle();
 						}
 						else
 						{
-							prc.WaitForInputIdle(clsProperty.ToInt(propDescs[(int)ID_Timeout].objProperty.getCoreValue()));
+							prc.WaitForInputIdle(clsProperty.ToInt(propDescs[ID_Timeout].objProperty.getCoreValue()));
 						}
 					}
 					break;
@@ -877,8 +877,8 @@ namespace EPExecute
 					{
 						if (prc.HasExited)
 						{
-							propDescs[(int)ID_Fail].objProperty.setProperty(true);
-							propDescs[(int)ID_Error].objProperty.setProperty("The Executable is not running.");
+							propDescs[ID_Fail].objProperty.setProperty(true);
+							propDescs[ID_Error].objProperty.setProperty("The Executable is not running.");
 							eError.epHandler(this,new EventArgs());
 						}
 						else
@@ -893,8 +893,8 @@ namespace EPExecute
 	                        }
 	                        catch (Exception err)
 	                        {
-	                            propDescs[(int)ID_Fail].objProperty.setProperty(true);
-	                            propDescs[(int)ID_Error].objProperty.setProperty(err.Message);
+	                            propDescs[ID_Fail].objProperty.setProperty(true);
+	                            propDescs[ID_Error].objProperty.setProperty(err.Message);
 	                            eError.epHandler(this, new EventArgs());
 	                        }
 						}
@@ -987,7 +987,7 @@ namespace EPExecute
 		private static short eventCount = 10;
 		private static string[] EventNames = new string[eventCount];
 		private static string[] EventDescs = new string[eventCount];
-		private CyvoLix.IEvent[] EPevents = new CyvoLix.IEvent[(int)eventCount];
+		private CyvoLix.IEvent[] EPevents = new CyvoLix.IEvent[eventCount];
 		private CyvoLix.clsEPEvent eLaunch = new CyvoLix.clsEPEvent(IDE_Lauch);
 		private CyvoLix.clsEPEvent eError = new CyvoLix.clsEPEvent(IDE_Error);
 		private CyvoLix.clsEPEvent eExit = new CyvoLix.clsEPEvent(IDE_Exit);
@@ -1056,7 +1056,7 @@ namespace EPExecute
 			int i = EventIDtoIndex(eventID);
 			if(i >= 0 && i < EPevents.Length)
 			{
-				return (CyvoLix.IEvent)EPevents[i];
+				return EPevents[i];
 			}
 			return null;
 		}
@@ -1086,7 +1086,7 @@ namespace EPExecute
 		{
 			get
 			{
-				return clsAppGlobals.objUIText.GetText(objUIType,(ushort)0);
+				return clsAppGlobals.objUIText.GetText(objUIType,0);
 			}
 			set
 			{
@@ -1098,7 +1098,7 @@ namespace EPExecute
 		{
 			get
 			{
-				return clsAppGlobals.objUIText.GetText(ep.objCtrlTypes,(ushort)8);
+				return clsAppGlobals.objUIText.GetText(ep.objCtrlTypes,8);
 			}
 		}
 		public string StaticParentCategory
@@ -1113,7 +1113,7 @@ namespace EPExecute
 		{
 			get
 			{
-				return clsAppGlobals.objUIText.GetText(objUIType,(ushort)1);
+				return clsAppGlobals.objUIText.GetText(objUIType,1);
 			}
 			set
 			{
@@ -1283,57 +1283,57 @@ namespace EPExecute
 		
 		private void initPropertyTypes()
 		{
-			propDescs[ID_Name] = new clsPropertyDesc((int)ID_Name,false,"");
+			propDescs[ID_Name] = new clsPropertyDesc(ID_Name,false,"");
 			propDescs[ID_Name].bRuntimeReadOnly = true;
 			propDescs[ID_Name].nAttributes = 1;
-			propDescs[ID_File] = new clsPropRunData1Desc((int)ID_File,false,"");
-			propDescs[ID_Param] = new clsPropRunData1Desc((int)ID_Param,false,"");
-			propDescs[ID_Forever] = new clsPropBoolDesc((int)ID_Forever,false,true);
-			propDescs[ID_Timeout] = new clsPropertyDesc((int)ID_Timeout,false,0);
-			propDescs[ID_AutoKill] = new clsPropBoolDesc((int)ID_AutoKill,false,false);
-			propDescs[ID_Priority] = new PropProcessPriorityDesc((int)ID_Priority,false,0);
-			propDescs[ID_Fail] = new clsPropBoolDesc((int)ID_Fail,false,false);
+			propDescs[ID_File] = new clsPropRunData1Desc(ID_File,false,"");
+			propDescs[ID_Param] = new clsPropRunData1Desc(ID_Param,false,"");
+			propDescs[ID_Forever] = new clsPropBoolDesc(ID_Forever,false,true);
+			propDescs[ID_Timeout] = new clsPropertyDesc(ID_Timeout,false,0);
+			propDescs[ID_AutoKill] = new clsPropBoolDesc(ID_AutoKill,false,false);
+			propDescs[ID_Priority] = new PropProcessPriorityDesc(ID_Priority,false,0);
+			propDescs[ID_Fail] = new clsPropBoolDesc(ID_Fail,false,false);
 			propDescs[ID_Fail].bReadOnly = true;
 			propDescs[ID_Fail].bRuntimeReadOnly = true;
-			propDescs[ID_Error] = new clsPropertyDesc((int)ID_Error,false,"");
+			propDescs[ID_Error] = new clsPropertyDesc(ID_Error,false,"");
 			propDescs[ID_Error].bRuntimeReadOnly = true;
 			propDescs[ID_Error].bReadOnly = true;
 			
-			propDescs[ID_Exited] = new clsPropBoolDesc((int)ID_Exited,false,false);
+			propDescs[ID_Exited] = new clsPropBoolDesc(ID_Exited,false,false);
 			propDescs[ID_Exited].bReadOnly = true;
 			propDescs[ID_Exited].bRuntimeReadOnly = true;
-			propDescs[ID_Title] = new clsPropertyDesc((int)ID_Title,false,"");
+			propDescs[ID_Title] = new clsPropertyDesc(ID_Title,false,"");
 			propDescs[ID_Title].bRuntimeReadOnly = true;
 			propDescs[ID_Title].bReadOnly = true;
-			propDescs[ID_ExitCode] = new clsPropertyDesc((int)ID_ExitCode,false,0);
+			propDescs[ID_ExitCode] = new clsPropertyDesc(ID_ExitCode,false,0);
 			propDescs[ID_ExitCode].bRuntimeReadOnly = true;
 			propDescs[ID_ExitCode].bReadOnly = true;
-			propDescs[ID_ExitTime] = new clsPropertyDesc((int)ID_ExitTime,false,System.DateTime.Now);
+			propDescs[ID_ExitTime] = new clsPropertyDesc(ID_ExitTime,false,System.DateTime.Now);
 			propDescs[ID_ExitTime].bRuntimeReadOnly = true;
 			propDescs[ID_ExitTime].bReadOnly = true;
-			propDescs[ID_StartTime] = new clsPropertyDesc((int)ID_StartTime,false,System.DateTime.Now);
+			propDescs[ID_StartTime] = new clsPropertyDesc(ID_StartTime,false,System.DateTime.Now);
 			propDescs[ID_StartTime].bRuntimeReadOnly = true;
 			propDescs[ID_StartTime].bReadOnly = true;
-			propDescs[ID_MachineName] = new clsPropertyDesc((int)ID_MachineName,false,"");
+			propDescs[ID_MachineName] = new clsPropertyDesc(ID_MachineName,false,"");
 			propDescs[ID_MachineName].bRuntimeReadOnly = true;
 			propDescs[ID_MachineName].bReadOnly = true;
-			propDescs[ID_PrcName] = new clsPropertyDesc((int)ID_PrcName,false,"");
+			propDescs[ID_PrcName] = new clsPropertyDesc(ID_PrcName,false,"");
 			propDescs[ID_PrcName].bRuntimeReadOnly = true;
 			propDescs[ID_PrcName].bReadOnly = true;
-			propDescs[ID_Respond] =  new clsPropBoolDesc((int)ID_Respond,false,false);
+			propDescs[ID_Respond] =  new clsPropBoolDesc(ID_Respond,false,false);
 			propDescs[ID_Respond].bReadOnly = true;
 			propDescs[ID_Respond].bRuntimeReadOnly = true;
 			// Read in launchPrc as a count of timer ticks, described as seconds.
-			propDescs[ID_WinTimeout] = new clsPropertyDesc((int)ID_WinTimeout,false,10); //10 seconds
-			propDescs[ID_WinCaption] = new clsPropRunData1Desc((int)ID_WinCaption,false,"");
-			propDescs[ID_Minimized] = new clsPropBoolDesc((int)ID_Minimized,false,false);
+			propDescs[ID_WinTimeout] = new clsPropertyDesc(ID_WinTimeout,false,10); //10 seconds
+			propDescs[ID_WinCaption] = new clsPropRunData1Desc(ID_WinCaption,false,"");
+			propDescs[ID_Minimized] = new clsPropBoolDesc(ID_Minimized,false,false);
 			propDescs[ID_Minimized].bRuntimeReadOnly = true;
 			propDescs[ID_Minimized].bReadOnly = true;
-			propDescs[ID_TopMost] = new clsPropBoolDesc((int)ID_TopMost,false,false);
-			propDescs[ID_Maximized] = new clsPropBoolDesc((int)ID_Maximized,false,false);
+			propDescs[ID_TopMost] = new clsPropBoolDesc(ID_TopMost,false,false);
+			propDescs[ID_Maximized] = new clsPropBoolDesc(ID_Maximized,false,false);
 			propDescs[ID_Maximized].bRuntimeReadOnly = true;
 			propDescs[ID_Maximized].bReadOnly = true;
-			propDescs[ID_WatchState] = new clsPropBoolDesc((int)ID_WatchState,false,true);
+			propDescs[ID_WatchState] = new clsPropBoolDesc(ID_WatchState,false,true);
 			clsProperty.AssignOwner(this);
 		}
 		public int Count
@@ -1371,7 +1371,7 @@ namespace EPExecute
 				if(index >=0 && index < propDescs.Length)
 				{
 					p = propDescs[index];
-					switch((int)index)
+					switch(index)
 					{
 						case ID_Exited:
 							p.objProperty.setProperty(exited());
@@ -1451,7 +1451,7 @@ namespace EPExecute
 		}
 		public void OnPropertyChange(int index, object rawData, ref bool bReload)
 		{
-			if(index >=0 && index < (int)PropertyCount)
+			if(index >=0 && index < PropertyCount)
 			{
 				try
 				{
@@ -1480,7 +1480,7 @@ namespace EPExecute
 		}
 		public void setProperty(int index, object key, object oValue)
 		{
-			if(index >=0 && index < (int)PropertyCount)
+			if(index >=0 && index < PropertyCount)
 			{
 				bool b = false;
 				if(propDescs[index].objProperty.IsMultipleValued())
@@ -1631,30 +1631,30 @@ namespace EPExecute
 		/// </summary>
 		private static void InitUIRes()
 		{
-			objUIType = new clsUIMessages((ushort)2,CatID,TYPENAME,(ushort)0,TYPENAME);
-			objUIType.SetDefault((ushort)0,TYPENAME);
-			objUIType.SetDefault((ushort)1,sDesc);
+			objUIType = new clsUIMessages((ushort)2,CatID,TYPENAME,0,TYPENAME);
+			objUIType.SetDefault(0,TYPENAME);
+			objUIType.SetDefault(1,sDesc);
 
-			// The table of property names is based on IDE_Lauch, 100. The other tables use 300,
+			// The table of property names is based at 100. The other tables use 300,
 			// 600, 800, 1000 and 1200, so each range of 200 must hold its count of entries.
-			objUIProperty = new clsUIMessages((ushort)PropertyCount,CatID,TYPENAME,(ushort)IDE_Lauch,"Properties");
-			objUIPropertyDesc = new clsUIMessages((ushort)PropertyCount,CatID,TYPENAME,(ushort)300,"Property descriptions");
+			objUIProperty = new clsUIMessages((ushort)PropertyCount,CatID,TYPENAME,100,"Properties");
+			objUIPropertyDesc = new clsUIMessages((ushort)PropertyCount,CatID,TYPENAME,300,"Property descriptions");
 			for(ushort i=0; i<PropertyCount; i++)
 			{
 				objUIProperty.SetDefault(i,PROPNames[i]);
 				objUIPropertyDesc.SetDefault(i,PROPDescs[i]);
 			}
 
-			objUIEvent = new clsUIMessages((ushort)eventCount,CatID,TYPENAME,(ushort)600,"Events");
-			objUIEventDesc = new clsUIMessages((ushort)eventCount,CatID,TYPENAME,(ushort)800,"Event descriptions");
+			objUIEvent = new clsUIMessages((ushort)eventCount,CatID,TYPENAME,600,"Events");
+			objUIEventDesc = new clsUIMessages((ushort)eventCount,CatID,TYPENAME,800,"Event descriptions");
 			for(ushort i=0; i<eventCount; i++)
 			{
 				objUIEvent.SetDefault(i,EventNames[i]);
 				objUIEventDesc.SetDefault(i,EventDescs[i]);
 			}
 			
-			objUIMethod = new clsUIMessages((ushort)MethodCount,CatID,TYPENAME,(ushort)1000,"Method");
-			objUIMethodDesc = new clsUIMessages((ushort)MethodCount,CatID,TYPENAME,(ushort)1200,"Method descriptions");
+			objUIMethod = new clsUIMessages((ushort)MethodCount,CatID,TYPENAME,1000,"Method");
+			objUIMethodDesc = new clsUIMessages((ushort)MethodCount,CatID,TYPENAME,1200,"Method descriptions");
 			for(ushort i=0; i<MethodCount; i++)
 			{
 				objUIMethod.SetDefault(i,objMethods[i].MethodName);
