@@ -109,8 +109,8 @@ namespace EPFlash
                 #region defs
                 private static short eventCount=5;
                 IEvent[] EPevents = new IEvent[eventCount];
-                private static string [] EventNames = new string[(int)eventCount];
-                private static string [] EventDescs = new string[(int)eventCount];
+                private static string [] EventNames = new string[eventCount];
+                private static string [] EventDescs = new string[eventCount];
 
                 private clsEPMouseEvent eMouseDown = new clsEPMouseEvent(0);
                 private clsEPMouseEvent eMouseMove = new clsEPMouseEvent(1);
@@ -329,14 +329,14 @@ namespace EPFlash
         {
             get
             {
-                return clsAppGlobals.objUIText.GetText(ep.objCtrlTypes, (ushort)2);		
+                return clsAppGlobals.objUIText.GetText(ep.objCtrlTypes, 2);		
             }
         }
     	string Iepid.StaticTypeName
     	{
     		get
     		{
-    		      return clsAppGlobals.objUIText.GetText(objUIType, (ushort)0);
+    		      return clsAppGlobals.objUIText.GetText(objUIType, 0);
     		}
     		set
     		{
@@ -379,7 +379,7 @@ namespace EPFlash
         {
             get
             {
-                return clsAppGlobals.objUIText.GetText(objUIType, (ushort)1);		
+                return clsAppGlobals.objUIText.GetText(objUIType, 1);		
             }
             set
             {
@@ -410,15 +410,15 @@ namespace EPFlash
             EventNames[4]="Finish";
             EventDescs[4]="Finished playing.";
             //methods
-            objMethods[0]=new clsMethodSetProp("Set property","Change the property of this object",0, 2);
-            objMethods[0].setParamDesc(0,"Property","The property to change");
+            objMethods[IDM_SetProp]=new clsMethodSetProp("Set property","Change the property of this object",IDM_SetProp, 2);
+            objMethods[IDM_SetProp].setParamDesc(0,"Property","The property to change");
 			clsPropPerformerPropDesc pp=new clsPropPerformerPropDesc();
 			pp.bRestrictToOwner=true;
 			pp.nAttributes=2;
 			pp.bAllowInPlaceEdit=false;
-            objMethods[0].setParameterType(0, pp);
-            objMethods[0].setParamDesc(1,"Value","The value to set the property to");
-            objMethods[0].setParameterType(1, new clsPropertyDesc());
+            objMethods[IDM_SetProp].setParameterType(0, pp);
+            objMethods[IDM_SetProp].setParamDesc(1,"Value","The value to set the property to");
+            objMethods[IDM_SetProp].setParameterType(1, new clsPropertyDesc());
             //===========
             objMethods[IDM_Move]=new clsMethod("Move", "Move it to a new position.", IDM_Move, 1);
             objMethods[IDM_Move].setParamDesc(0, "Point", "The new location.");
@@ -608,12 +608,12 @@ namespace EPFlash
 		void IPerformer.OnRebindData()
 		{
             bool b = false;
-            ((IProperties)this).OnPropertyChange((int)ID_DataBind, null, ref b);
+            ((IProperties)this).OnPropertyChange(ID_DataBind, null, ref b);
 		}
         void IPerformer.OnLanguageChange()
         {
             bool b = false;
-            ((IProperties)this).OnPropertyChange((int)ID_Filename, null, ref b);
+            ((IProperties)this).OnPropertyChange(ID_Filename, null, ref b);
         }
         #region runtime data
         void IPerformer.setRunData(string dataName, object oValue)
@@ -686,7 +686,7 @@ namespace EPFlash
             }
             ((IProperties)this).OnPropertyChange(ID_Visible, null, ref b);
             ((IProperties)this).OnPropertyChange(ID_Enabled, null, ref b);
-            ((IProperties)this).OnPropertyChange((int)ID_Filename, null, ref b);
+            ((IProperties)this).OnPropertyChange(ID_Filename, null, ref b);
 			((IProperties)this).OnPropertyChange(ID_DataBind, null, ref b);
             this.axShockwaveFlash1.Left=0;
             this.axShockwaveFlash1.Top=0;
@@ -869,13 +869,13 @@ namespace EPFlash
             propDescs[ID_Filename]=new clsPropFileDesc(ID_Filename, false, "");
             propDescs[ID_Left]=new clsPropertyDesc(ID_Left, true, 0);
             propDescs[ID_Top]=new clsPropertyDesc(ID_Top, true, 0);
-            propDescs[ID_Width]=new clsPropertyDesc(ID_Width, true, IDE_MouseIn);
-            propDescs[ID_Height]=new clsPropertyDesc(ID_Height, true, IDE_MouseIn);
+            propDescs[ID_Width]=new clsPropertyDesc(ID_Width, true, 100);
+            propDescs[ID_Height]=new clsPropertyDesc(ID_Height, true, 100);
             propDescs[ID_Enabled]=new clsPropBoolDesc(ID_Enabled, true, true);
             propDescs[ID_Visible]=new clsPropBoolDesc(ID_Visible, true, true);
             propDescs[ID_TabOrder]=new clsPropertyDesc(ID_TabOrder, true, 0);
             propDescs[ID_AlignMode]=new clsPropertyDesc(ID_AlignMode, false, 0);
-            propDescs[ID_BGColor]=new clsEPcolorDesc(ID_BGColor, false, (int)-1);
+            propDescs[ID_BGColor]=new clsEPcolorDesc(ID_BGColor, false, -1);
             propDescs[ID_Loop]=new clsPropBoolDesc(ID_Loop, false, true);
             propDescs[ID_ScaleMode]=new clsPropertyDesc(ID_ScaleMode, false, 0);
             propDescs[ID_PlayPercent]=new clsPropertyDesc(ID_PlayPercent, false, 0);
@@ -911,7 +911,7 @@ namespace EPFlash
         {
             get
             {
-                return (int)PropertyCount;
+                return PropertyCount;
             }
         }
         string IProperties.GetPropertyName(int index)
@@ -1229,16 +1229,16 @@ namespace EPFlash
         private static void InitUIRes()
         {
             // ============= type names ============
-            objUIType = new clsUIMessages((ushort)2, CatID, TYPENAME, (ushort)0, TYPENAME);
-            objUIType.SetDefault((ushort)0, TYPENAME);
-            objUIType.SetDefault((ushort)1, sDesc);
+            objUIType = new clsUIMessages((ushort)2, CatID, TYPENAME, 0, TYPENAME);
+            objUIType.SetDefault(0, TYPENAME);
+            objUIType.SetDefault(1, sDesc);
             // ============= properties ============
             objUIProperty =
                 new clsUIMessages(
-                    (ushort)PropertyCount, CatID, TYPENAME, (ushort)100, "Properties");
+                    (ushort)PropertyCount, CatID, TYPENAME, 100, "Properties");
             objUIPropertyDesc =
                 new clsUIMessages(
-                    (ushort)PropertyCount, CatID, TYPENAME, (ushort)300, "Property descriptions");
+                    (ushort)PropertyCount, CatID, TYPENAME, 300, "Property descriptions");
             for (ushort i = 0; i < PropertyCount; i++)
             {
                 objUIProperty.SetDefault(i, PROPNames[i]);
@@ -1247,9 +1247,9 @@ namespace EPFlash
 
             //================ events
             objUIEvent=new clsUIMessages((ushort)eventCount, CatID, TYPENAME,
-                (ushort)600, "Events");
+                600, "Events");
             objUIEventDesc=new clsUIMessages((ushort)eventCount, CatID, TYPENAME,
-                 (ushort)800, "Event descriptions");
+                 800, "Event descriptions");
             for (ushort i=0; i<eventCount; i++)
             {
                 objUIEvent.SetDefault(i, EventNames[i]);
@@ -1258,10 +1258,10 @@ namespace EPFlash
             //================ methods
             objUIMethod =
                 new clsUIMessages(
-                    (ushort)MethodCount, CatID, TYPENAME, (ushort)1000, "Method");
+                    (ushort)MethodCount, CatID, TYPENAME, 1000, "Method");
             objUIMethodDesc =
                 new clsUIMessages(
-                    (ushort)MethodCount, CatID, TYPENAME, (ushort)1200, "Method descriptions");
+                    (ushort)MethodCount, CatID, TYPENAME, 1200, "Method descriptions");
             for (ushort i = 0; i < MethodCount; i++)
             {
                 objUIMethod.SetDefault(i, objMethods[i].MethodName);
