@@ -23,7 +23,7 @@ namespace EPLogic
 		/// This is sized for the four static properties at first. ParameterCount then grows it to
 		/// four plus the number of formula variables.
 		/// </summary>
-		private clsPropertyDesc[] propDescs = new clsPropertyDesc[(int)ID_Result+1];
+		private clsPropertyDesc[] propDescs = new clsPropertyDesc[ID_Result+1];
 
 		// IDs for Methods and Events
 		private const int IDM_SetFormula= 0;
@@ -334,8 +334,8 @@ namespace EPLogic
 				objMethods[index].getParameterType(i).SetOwner(this);
 			}
 			// get internationalized informations
-			objMethods[index].SetDescription(clsAppGlobals.objUIText.GetText(objUIMethod,(ushort)index),
-				clsAppGlobals.objUIText.GetText(objUIMethodDesc,(ushort)index));
+			objMethods[index].SetDescription(clsAppGlobals.objUIText.GetText(objUIMethod,index),
+				clsAppGlobals.objUIText.GetText(objUIMethodDesc,index));
 			// The variable-name picker is pointed at this instance's runtime data table each time.
 			// The method objects are static and shared, so the last caller's table wins.
 			if(index == IDM_SetRunData)
@@ -469,7 +469,7 @@ namespace EPLogic
 			{
 				// this function must return a name of performer type that uniquely identify this performer type
 				// if you provide UIText() object in your performer's constructor, you don't need to write this function
-				return clsAppGlobals.objUIText.GetText(objUIType,(ushort)0);
+				return clsAppGlobals.objUIText.GetText(objUIType,0);
 			}
 			set
 			{
@@ -483,7 +483,7 @@ namespace EPLogic
 			{
 				// this function must return a category name for the performer type 
 				// if you provide UIText() object in your performer's constructor, you don't need to write this function
-				return clsAppGlobals.objUIText.GetText(ep.objCtrlTypes,(ushort)6);
+				return clsAppGlobals.objUIText.GetText(ep.objCtrlTypes,6);
 			}
 		}
 
@@ -501,7 +501,7 @@ namespace EPLogic
 			{
 				// this function must return a description for the performer type 
 				// if you provide UIText() object in your performer's constructor, you don't need to write this function
-				return clsAppGlobals.objUIText.GetText(objUIType,(ushort)1);
+				return clsAppGlobals.objUIText.GetText(objUIType,1);
 			}
 			set
 			{
@@ -571,7 +571,7 @@ namespace EPLogic
 		}
 		private void initPropertyTypes()
 		{
-			propDescs[ID_Name] = new clsPropertyDesc(0,false,"");
+			propDescs[ID_Name] = new clsPropertyDesc(ID_Name,false,"");
 			propDescs[ID_Name].bRuntimeReadOnly = true; // to disallow property change from script
 			propDescs[ID_Name].nAttributes = (int)ATT.NONAME;
 			propDescs[ID_Formula] = new PropLogicExpDesc(ID_Formula,false,"");
@@ -595,7 +595,7 @@ namespace EPLogic
 			if(index < 0)
 				return "";
 			if(index < ID_StaticCount)
-				return clsAppGlobals.objUIText.GetText(objUIProperty,(ushort)index);
+				return clsAppGlobals.objUIText.GetText(objUIProperty,index);
 			else
 			{
 				int ivx = index-ID_StaticCount;
@@ -616,7 +616,7 @@ namespace EPLogic
 			if(index < 0)
 				return "";
 			if(index < ID_StaticCount)
-				return clsAppGlobals.objUIText.GetText(objUIPropertyDesc,(ushort)index);
+				return clsAppGlobals.objUIText.GetText(objUIPropertyDesc,index);
 			else
 			{
 				int ivx = index-ID_StaticCount;
@@ -716,7 +716,7 @@ namespace EPLogic
 			if(bChanged)
 			{
 				bool bReload = false;
-				((IProperties)this).OnPropertyChange(index,(object)oValue,ref bReload);
+				((IProperties)this).OnPropertyChange(index,oValue,ref bReload);
 			}
 		}
 
@@ -777,10 +777,10 @@ namespace EPLogic
 		static void InitUIRes()
 		{
 			objUIType = new clsUIMessages((ushort)2,CatID,TYPENAME,(ushort)0,TYPENAME);
-			objUIType.SetDefault((ushort)0,TYPENAME);
-			objUIType.SetDefault((ushort)1,sDesc);
-			objUIProperty= new clsUIMessages((ushort)4,CatID,TYPENAME,(ushort)100,"Properties");
-			objUIPropertyDesc= new clsUIMessages((ushort)4,CatID,TYPENAME,(ushort)300,"Property descriptions");
+			objUIType.SetDefault(0,TYPENAME);
+			objUIType.SetDefault(1,sDesc);
+			objUIProperty= new clsUIMessages((ushort)ID_StaticCount,CatID,TYPENAME,(ushort)100,"Properties");
+			objUIPropertyDesc= new clsUIMessages((ushort)ID_StaticCount,CatID,TYPENAME,(ushort)300,"Property descriptions");
 			// Default texts for the properties are numbered by ID, in a range that starts at 100;
 			// descriptions use a range starting at 300.
 			for(ushort i=0;i<ID_Result+1;i++)
@@ -788,8 +788,8 @@ namespace EPLogic
 				objUIProperty.SetDefault(i,PROPNames[i]);
 				objUIPropertyDesc.SetDefault(i,PROPDescs[i]);
 			}
-			objUIMethod = new clsUIMessages((ushort)4,CatID,TYPENAME,(ushort)1000,"Method");
-			objUIMethodDesc= new clsUIMessages((ushort)4,CatID,TYPENAME,(ushort)1200,"Method descriptions");
+			objUIMethod = new clsUIMessages((ushort)MethodCount,CatID,TYPENAME,(ushort)1000,"Method");
+			objUIMethodDesc= new clsUIMessages((ushort)MethodCount,CatID,TYPENAME,(ushort)1200,"Method descriptions");
 			// Method texts use a range starting at 1000, and method descriptions a range starting
 			// at 1200. Each default is taken from the static method table, so initMethodEventNames
 			// must run before this.

@@ -282,7 +282,7 @@ namespace EPLogic
             info.AddValue("nOr", count);
             for (int i = 0; i < count; i++)
             {
-                info.AddValue("or" + i.ToString(), (object)ExpORs[i], typeof(LogicItem));
+                info.AddValue("or" + i.ToString(), ExpORs[i], typeof(LogicItem));
             }
         }
         protected LogicExp(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)

@@ -163,7 +163,7 @@ namespace EPLogic
             info.AddValue("c", count);
             for (int i = 0; i < count; i++)
             {
-                info.AddValue("v" + i.ToString(), (object)this.Variables[i], typeof(LogicVariable));
+                info.AddValue("v" + i.ToString(), this.Variables[i], typeof(LogicVariable));
             }
         }
         protected LogicExpBase(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)

@@ -347,12 +347,12 @@ namespace EPLogic
                 op2 = new LogicVariable();
                 op2.Parent = this;
             }
-            info.AddValue("op1", (object)op1, typeof(LogicVariable));
+            info.AddValue("op1", op1, typeof(LogicVariable));
             // The operator is stored as its integer value, so the enum's numeric values are part
             // of saved data.
             int n = (int)op;
             info.AddValue("op", n);
-            info.AddValue("op2", (object)op2, typeof(LogicVariable));
+            info.AddValue("op2", op2, typeof(LogicVariable));
         }
         protected LogicExpItem(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
         {

@@ -639,7 +639,7 @@ namespace EPLogic
             info.AddValue("count", count);
             for (int i = 0; i < count; i++)
             {
-                info.AddValue("and" + i.ToString(), (object)ExpANDs[i], typeof(LogicExpBase));
+                info.AddValue("and" + i.ToString(), ExpANDs[i], typeof(LogicExpBase));
             }
         }
         protected LogicItem(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
