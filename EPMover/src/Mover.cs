@@ -512,7 +512,7 @@ namespace EPMover
         /// Sized from the static eventCount when the instance is created, so eventCount must be set
         /// before any Mover is constructed.
         /// </summary>
-        IEvent[] EPevents = new IEvent[(int)eventCount];
+        IEvent[] EPevents = new IEvent[eventCount];
 
         clsEPEvent eHitObject = new clsEPEvent(IDE_HitObject);
         clsEPEvent eHitLeft = new clsEPEvent(IDE_HitLeft);
@@ -1683,15 +1683,15 @@ namespace EPMover
 
             // SetProp takes two parameters: a property of this same performer, chosen from a list,
             // and the value to assign.
-            objMethods[0] = new clsMethodSetProp("Set property", "Change the property of this object", IDM_SetProp, 2);
-            objMethods[0].setParamDesc(0, "Property", "The property to change");
+            objMethods[IDM_SetProp] = new clsMethodSetProp("Set property", "Change the property of this object", IDM_SetProp, 2);
+            objMethods[IDM_SetProp].setParamDesc(0, "Property", "The property to change");
             clsPropPerformerPropDesc propDesc0 = new clsPropPerformerPropDesc();
             propDesc0.bRestrictToOwner = true;
             propDesc0.nAttributes = (short)PropertyAttribute.openValue;
             propDesc0.bAllowInPlaceEdit = false;
-            objMethods[0].setParameterType(0, propDesc0);
-            objMethods[0].setParamDesc(1, "Value", "The value to set the property to");
-            objMethods[0].setParameterType(1, new clsPropertyDesc());
+            objMethods[IDM_SetProp].setParameterType(0, propDesc0);
+            objMethods[IDM_SetProp].setParamDesc(1, "Value", "The value to set the property to");
+            objMethods[IDM_SetProp].setParameterType(1, new clsPropertyDesc());
 
             objMethods[IDM_Start] = new clsMethod("Start", "Start moving the performer.", IDM_Start, 0);
             objMethods[IDM_Stop] = new clsMethod("Stop", "Stop moving the performer.", IDM_Stop, 0);
@@ -1844,7 +1844,7 @@ namespace EPMover
                 {
                     objMethods[index].getParameterType(i).SetOwner(this);
                 }
-                objMethods[index].SetDescription(clsAppGlobals.objUIText.GetText(objUIMethod, (ushort)index), clsAppGlobals.objUIText.GetText(objUIMethodDesc, (ushort)index));
+                objMethods[index].SetDescription(clsAppGlobals.objUIText.GetText(objUIMethod, index), clsAppGlobals.objUIText.GetText(objUIMethodDesc, index));
                 return objMethods[index];
             }
             return null;
@@ -1868,7 +1868,7 @@ namespace EPMover
                 {
                     // Applies the value only when parameter 0 is a performer-property reference.
                     // AdditionalID selects the key for multi-valued properties.
-                    case 0: // ' Performer.SetProp(Prop, Value)
+                    case IDM_SetProp: // ' Performer.SetProp(Prop, Value)
                         {
                             clsPropPerformerProp prop = (objAction.methodParams[0] as clsPropPerformerProp);
                             clsPerformerProp prf = (objAction.methodParams[0].getValue() as clsPerformerProp);
@@ -1903,7 +1903,7 @@ namespace EPMover
                                     {
                                         if (clsAppGlobals.OnLoadEventHandler != null)
                                         {
-                                            clsTask task = (clsAppGlobals.OnLoadEventHandler(!adds.bIsTask, adds.ActionID)) as clsTask;
+                                            clsTask task = clsAppGlobals.OnLoadEventHandler(!adds.bIsTask, adds.ActionID);
                                             target.getBaseEvent().setTask(task);
                                         }
                                     }
@@ -1947,7 +1947,7 @@ namespace EPMover
             int index = EventIDtoIndex(eventID);
             if (index >= 0 && index < EventNames.Length)
             {
-                return clsAppGlobals.objUIText.GetText(objUIEvent, (ushort)index);
+                return clsAppGlobals.objUIText.GetText(objUIEvent, index);
             }
             return "";
         }
@@ -1957,7 +1957,7 @@ namespace EPMover
             int index = EventIDtoIndex(eventID);
             if (index >= 0 && index < EventDescs.Length)
             {
-                return clsAppGlobals.objUIText.GetText(objUIEventDesc, (ushort)index);
+                return clsAppGlobals.objUIText.GetText(objUIEventDesc, index);
             }
             return null;
         }
@@ -1970,7 +1970,7 @@ namespace EPMover
         {
             get
             {
-                return clsAppGlobals.objUIText.GetText(objUIType, (ushort)0);
+                return clsAppGlobals.objUIText.GetText(objUIType, 0);
             }
             set
             {
@@ -2025,14 +2025,14 @@ namespace EPMover
             get
             {
                 // Index 0 is ID_Name.
-                Object objName = propDescs[0].objProperty.getCoreValue();
+                Object objName = propDescs[ID_Name].objProperty.getCoreValue();
                 if (objName == null)
                     return "";
                 return objName.ToString();
             }
             set
             {
-                propDescs[0].objProperty.setProperty(value);
+                propDescs[ID_Name].objProperty.setProperty(value);
                 // Renaming marks the instance as changed, but only in design mode, per Changed.
                 Changed = true;
             }
@@ -2055,44 +2055,44 @@ namespace EPMover
         /// </summary>
         private static void initPropertyNames()
         {
-            PROPNames[0] = "Name";
-            PROPDescs[0] = "The name";
+            PROPNames[ID_Name] = "Name";
+            PROPDescs[ID_Name] = "The name";
 
-            PROPNames[1] = "Performer";
-            PROPDescs[1] = "The performer to be moved.";
+            PROPNames[ID_Performer] = "Performer";
+            PROPDescs[ID_Performer] = "The performer to be moved.";
 
-            PROPNames[2] = "Direction";
-            PROPDescs[2] = "The direction to move the performer. It is an angle from the center of the performer, counterclockwise in degrees.";
+            PROPNames[ID_Direction] = "Direction";
+            PROPDescs[ID_Direction] = "The direction to move the performer. It is an angle from the center of the performer, counterclockwise in degrees.";
 
-            PROPNames[3] = "Speed";
-            PROPDescs[3] = "The speed to move the performer, in pixels per second.";
+            PROPNames[ID_Speed] = "Speed";
+            PROPDescs[ID_Speed] = "The speed to move the performer, in pixels per second.";
 
-            PROPNames[4] = "RefreshRate";
-            PROPDescs[4] = "It indicates the time interval for the performer to be moved, in milliseconds.";
+            PROPNames[ID_RefreshRate] = "RefreshRate";
+            PROPDescs[ID_RefreshRate] = "It indicates the time interval for the performer to be moved, in milliseconds.";
 
-            PROPNames[5] = "AutoStart";
-            PROPDescs[5] = "If this property is True, it will start moving the performer when the page is loaded and you do not need to use Start method.";
+            PROPNames[ID_AutoStart] = "AutoStart";
+            PROPDescs[ID_AutoStart] = "If this property is True, it will start moving the performer when the page is loaded and you do not need to use Start method.";
 
-            PROPNames[6] = "HitLeftAction";
-            PROPDescs[6] = "This value indicates how to change the movement when the performer hits left edge of the page/screen.";
+            PROPNames[ID_HitAct_Left] = "HitLeftAction";
+            PROPDescs[ID_HitAct_Left] = "This value indicates how to change the movement when the performer hits left edge of the page/screen.";
 
-            PROPNames[7] = "HitTopAction";
-            PROPDescs[7] = "This value indicates how to change the movement when the performer hits top edge of the page/screen.";
+            PROPNames[ID_HitAct_Top] = "HitTopAction";
+            PROPDescs[ID_HitAct_Top] = "This value indicates how to change the movement when the performer hits top edge of the page/screen.";
 
-            PROPNames[8] = "HitRightAction";
-            PROPDescs[8] = "This value indicates how to change the movement when the performer hits right edge of the page/screen.";
+            PROPNames[ID_HitAct_Right] = "HitRightAction";
+            PROPDescs[ID_HitAct_Right] = "This value indicates how to change the movement when the performer hits right edge of the page/screen.";
 
-            PROPNames[9] = "HitBottomAction";
-            PROPDescs[9] = "This value indicates how to change the movement when the performer hits bottom edge of the page/screen.";
+            PROPNames[ID_HitAct_Bottom] = "HitBottomAction";
+            PROPDescs[ID_HitAct_Bottom] = "This value indicates how to change the movement when the performer hits bottom edge of the page/screen.";
 
-            PROPNames[10] = "HitPerformerAction";
-            PROPDescs[10] = "This value indicates how to change the movement when the performer hits another performer.";
+            PROPNames[ID_HitAct_Obj] = "HitPerformerAction";
+            PROPDescs[ID_HitAct_Obj] = "This value indicates how to change the movement when the performer hits another performer.";
 
-            PROPNames[11] = "Stopped";
-            PROPDescs[11] = "If this property is True, the moving has stopped; if this property is False, the moving is going on.";
+            PROPNames[ID_Stopped] = "Stopped";
+            PROPDescs[ID_Stopped] = "If this property is True, the moving has stopped; if this property is False, the moving is going on.";
 
-            PROPNames[12] = "ObjectHit";
-            PROPDescs[12] = "When HitObject event occurs this property indicates the object the performer hits.";
+            PROPNames[ID_HitObject] = "ObjectHit";
+            PROPDescs[ID_HitObject] = "When HitObject event occurs this property indicates the object the performer hits.";
         }
 
 
@@ -2144,7 +2144,7 @@ namespace EPMover
         {
             if (index >= 0 && index < PROPNames.Length)
             {
-                return clsAppGlobals.objUIText.GetText(objUIProperty, (ushort)index);
+                return clsAppGlobals.objUIText.GetText(objUIProperty, index);
             }
             return "";
         }
@@ -2153,7 +2153,7 @@ namespace EPMover
         {
             if (index >= 0 && index < PROPDescs.Length)
             {
-                return clsAppGlobals.objUIText.GetText(objUIPropertyDesc, (ushort)index);
+                return clsAppGlobals.objUIText.GetText(objUIPropertyDesc, index);
             }
             return "";
         }
@@ -2384,11 +2384,11 @@ namespace EPMover
         private static void InitUIRes()
         {
             objUIType = new clsUIMessages(2, CatID, TYPENAME, (ushort)0, TYPENAME);
-            objUIType.SetDefault((ushort)0, TYPENAME);
-            objUIType.SetDefault((ushort)1, sDesc);
+            objUIType.SetDefault(0, TYPENAME);
+            objUIType.SetDefault(1, sDesc);
 
-            objUIProperty = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, IDE_HitObject, "Properties");
-            objUIPropertyDesc = new clsUIMessages((ushort)PropertyCount, 52, TYPENAME, 300, "Property descriptions");
+            objUIProperty = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 100, "Properties");
+            objUIPropertyDesc = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 300, "Property descriptions");
 
             for (ushort i = 0; i < PropertyCount; i++)
             {
@@ -2407,7 +2407,7 @@ namespace EPMover
 
 
             objUIMethod = new clsUIMessages(MethodCount, CatID, TYPENAME, 1000, "Method");
-            objUIMethodDesc = new clsUIMessages(MethodCount, 52, TYPENAME, 1200, "Method descriptions");
+            objUIMethodDesc = new clsUIMessages(MethodCount, CatID, TYPENAME, 1200, "Method descriptions");
 
             for (ushort i = 0; i < MethodCount; i++)
             {
