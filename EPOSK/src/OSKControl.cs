@@ -119,7 +119,7 @@ namespace EPOSK
 		public const int IDE_OnShow = 102;
 		public const int IDE_OnHide = 103;
 
-		private clsPropertyDesc[] propDescs = new clsPropertyDesc[5];		
+		private clsPropertyDesc[] propDescs = new clsPropertyDesc[PropertyCount];		
 			
 		private const int IDM_SetProp = 0;
 		private const int IDM_Show = 1;
@@ -342,7 +342,7 @@ namespace EPOSK
 		public void setDefault()
 		{
 			string sName = InstanceName;
-			this.propDescs[0].objProperty.setProperty(sName);
+			this.propDescs[ID_Name].objProperty.setProperty(sName);
 			
 			
 		}
@@ -380,7 +380,7 @@ namespace EPOSK
 
 		public int getMethodCount()
 		{
-			return 6;
+			return MethodCount;
 		}
 		private void loadOSK()
 		{
@@ -460,8 +460,8 @@ namespace EPOSK
 							osk.Size = new Size(r.right-r.left-5, r.bottom-r.top-20);
 						}
 
-						int nLeft = clsProperty.ToInt(this.propDescs[1].objProperty.getCoreValue());
-						int nTop = clsProperty.ToInt(this.propDescs[2].objProperty.getCoreValue());
+						int nLeft = clsProperty.ToInt(this.propDescs[ID_Left].objProperty.getCoreValue());
+						int nTop = clsProperty.ToInt(this.propDescs[ID_Top].objProperty.getCoreValue());
 						// The stored Left and Top replace the computed position only when both are
 						// non-negative and the form fits on the primary screen. The default of -1
 						// keeps the computed position. With a 1024-wide screen and a 595-wide
@@ -587,7 +587,7 @@ namespace EPOSK
 
 		public string StaticTypeName
 		{
-			get { return clsAppGlobals.objUIText.GetText(objUIType,(ushort)0); }
+			get { return clsAppGlobals.objUIText.GetText(objUIType,0); }
 			set { TYPENAME = value;}
 		}
 
@@ -602,7 +602,7 @@ namespace EPOSK
 
 		public string StaticDescription
 		{
-			get { return clsAppGlobals.objUIText.GetText(objUIType,(ushort)1); }
+			get { return clsAppGlobals.objUIText.GetText(objUIType,1); }
 			set { sDesc = value; }
 		}
 
@@ -610,7 +610,7 @@ namespace EPOSK
 		{
 			get
 			{
-				object v = this.propDescs[0].objProperty.getCoreValue();
+				object v = this.propDescs[ID_Name].objProperty.getCoreValue();
 				if(v == null)
 					return "";
 				else
@@ -618,7 +618,7 @@ namespace EPOSK
 			}
 			set
 			{
-				this.propDescs[0].objProperty.setProperty(value);
+				this.propDescs[ID_Name].objProperty.setProperty(value);
 				((IProperties)this).Changed = true;
 			}
 
@@ -650,13 +650,13 @@ namespace EPOSK
 		private void initPropertyTypes()
 		{
 			// Name defaults to "OSK" and cannot be changed at run time.
-			propDescs[ID_Name] = new clsPropertyDesc(ID_Name, false, (object)"OSK");
+			propDescs[ID_Name] = new clsPropertyDesc(ID_Name, false, "OSK");
 			propDescs[ID_Name].bRuntimeReadOnly = true;
 			propDescs[ID_Name].nAttributes = (int)EnumPropertyAttributes.notForProgramming;
-			propDescs[ID_Left] = new clsPropertyDesc(ID_Left, true, (object)-1);
-			propDescs[ID_Top] = new clsPropertyDesc(ID_Top, true, (object)-1);
-			propDescs[ID_Visible] = new clsPropBoolDesc(ID_Visible, true, (object)true);
-			propDescs[ID_Enabled] = new clsPropBoolDesc(ID_Enabled, true, (object)true);
+			propDescs[ID_Left] = new clsPropertyDesc(ID_Left, true, -1);
+			propDescs[ID_Top] = new clsPropertyDesc(ID_Top, true, -1);
+			propDescs[ID_Visible] = new clsPropBoolDesc(ID_Visible, true, true);
+			propDescs[ID_Enabled] = new clsPropBoolDesc(ID_Enabled, true, true);
 			clsProperty.AssignOwner(this);
 		}
 		public clsPropertyDesc this[int index]
@@ -873,31 +873,31 @@ namespace EPOSK
 
 		private static void InitUIRes()
 		{
-			objUIType = new clsUIMessages((ushort)2, (ushort)CatID, TYPENAME, 0, TYPENAME);
-			objUIType.SetDefault((ushort)0, TYPENAME);
-			objUIType.SetDefault((ushort)1, sDesc);
+			objUIType = new clsUIMessages((ushort)2, CatID, TYPENAME, 0, TYPENAME);
+			objUIType.SetDefault(0, TYPENAME);
+			objUIType.SetDefault(1, sDesc);
 
 			// Each message group gets its own ID base (100, 300, 600, 800, 1000, 1200), so groups
 			// of up to 200 entries do not overlap. The static name arrays must be filled before
 			// this runs.
-			objUIProperty = new clsUIMessages((ushort)PropertyCount, (ushort)CatID, TYPENAME, 100, "Properties");
-			objUIPropertyDesc = new clsUIMessages((ushort)PropertyCount, (ushort)CatID, TYPENAME, 300, "Property descriptions");
+			objUIProperty = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 100, "Properties");
+			objUIPropertyDesc = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 300, "Property descriptions");
 			for (ushort i = 0; i < PropertyCount; i++)
 			{
 				objUIProperty.SetDefault(i, PROPNames[i]);
 				objUIPropertyDesc.SetDefault(i, PROPDescs[i]);
 			}
 			
-			objUIEvent = new clsUIMessages((ushort)eventCount, (ushort)CatID, TYPENAME, 600, "Events");
-			objUIEventDesc = new clsUIMessages((ushort)eventCount, (ushort)CatID, TYPENAME, 800, "Event descriptions");
+			objUIEvent = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, 600, "Events");
+			objUIEventDesc = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, 800, "Event descriptions");
 			for (ushort i = 0; i < eventCount; i++)
 			{
 				objUIEvent.SetDefault(i, EventNames[i]);
 				objUIEventDesc.SetDefault(i, EventDescs[i]);
 			}
 			
-			objUIMethod = new clsUIMessages((ushort)MethodCount, (ushort)CatID, TYPENAME, 1000, "Method");
-			objUIMethodDesc = new clsUIMessages((ushort)MethodCount, (ushort)CatID, TYPENAME, 1200, "Method descriptions");
+			objUIMethod = new clsUIMessages((ushort)MethodCount, CatID, TYPENAME, 1000, "Method");
+			objUIMethodDesc = new clsUIMessages((ushort)MethodCount, CatID, TYPENAME, 1200, "Method descriptions");
 			for (ushort i = 0; i < MethodCount; i++)
 			{
 				objUIMethod.SetDefault(i, objMethods[i].MethodName);
