@@ -142,25 +142,25 @@ namespace EPPhone
 		}
 		static void InitUIRes()
 		{
-			objUIType = new clsUIMessages((ushort)2, CatID, TYPENAME, (ushort)0, TYPENAME);
-			objUIType.SetDefault((ushort)0, TYPENAME);
-			objUIType.SetDefault((ushort)1, sDesc);
-			objUIProperty = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, (ushort)100, "Properties");
-			objUIPropertyDesc = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, (ushort)300, "Property descriptions");
+			objUIType = new clsUIMessages((ushort)2, CatID, TYPENAME, 0, TYPENAME);
+			objUIType.SetDefault(0, TYPENAME);
+			objUIType.SetDefault(1, sDesc);
+			objUIProperty = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 100, "Properties");
+			objUIPropertyDesc = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 300, "Property descriptions");
 			for (ushort i = 0; i < PropertyCount; i++)
 			{
 				objUIProperty.SetDefault(i, PROPNames[i]);
 				objUIPropertyDesc.SetDefault(i, PROPDescs[i]);
 			}
-			objUIEvent = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, (ushort)600, "Events");
-			objUIEventDesc = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, (ushort)800, "Event descriptions");
+			objUIEvent = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, 600, "Events");
+			objUIEventDesc = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, 800, "Event descriptions");
 			for (ushort i = 0; i < eventCount; i++)
 			{
 				objUIEvent.SetDefault(i, EventNames[i]);
 				objUIEventDesc.SetDefault(i, EventDescs[i]);
 			}
-			objUIMethod = new clsUIMessages((ushort)MethodCount, CatID, TYPENAME, (ushort)1000, "Method");
-			objUIMethodDesc = new clsUIMessages((ushort)MethodCount, CatID, TYPENAME, (ushort)1200, "Method descriptions");
+			objUIMethod = new clsUIMessages((ushort)MethodCount, CatID, TYPENAME, 1000, "Method");
+			objUIMethodDesc = new clsUIMessages((ushort)MethodCount, CatID, TYPENAME, 1200, "Method descriptions");
 			for (ushort i = 0; i < MethodCount; i++)
 			{
 				objUIMethod.SetDefault(i, objMethods[i].MethodName);
@@ -238,10 +238,10 @@ namespace EPPhone
 			// Copies the instance name into property 0 (ID_Name) and raises the change notice for
 			// it.
 			string name = ((Iepid)this).InstanceName;
-			propDescs[0].objProperty.setProperty(name);
+			propDescs[ID_Name].objProperty.setProperty(name);
 			bool retValue = false;
 
-			((IProperties)this).OnPropertyChange(0, propDescs[0].objProperty.getCoreValue(), ref retValue);
+			((IProperties)this).OnPropertyChange(ID_Name, propDescs[ID_Name].objProperty.getCoreValue(), ref retValue);
 		}
 		void IPerformer.OnModeChange(bool bRun)
 		{
@@ -400,7 +400,7 @@ namespace EPPhone
 			// current settings.
 			objRS232.Close();
 			objRS232.WorkingMode = Rs232C.Mode.NonOverlapped;
-			objRS232.Open((short)settings.port,settings.rate,
+			objRS232.Open(settings.port,settings.rate,
 				settings.databits, settings.parity, settings.stopbits,512);
 
 			if (objRS232.IsOpen)
