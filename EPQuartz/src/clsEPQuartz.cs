@@ -58,7 +58,7 @@ namespace EPQuartz {
     /// Sized from the static eventCount when the instance is built. Init writes slots 0 and 1, so
     /// eventCount must be at least 2.
     /// </summary>
-    private CyvoLix.IEvent[] EPevents = new CyvoLix.IEvent[(int) eventCount];
+    private CyvoLix.IEvent[] EPevents = new CyvoLix.IEvent[eventCount];
     private static CyvoLix.clsUIMessages objUIType;
     private static CyvoLix.clsUIMessages objUIProperty;
     private static CyvoLix.clsUIMessages objUIPropertyDesc;
@@ -70,16 +70,16 @@ namespace EPQuartz {
     private System.Drawing.Image instImg = null;
     private int nID = 0;
     /// <summary>
-    /// Holds one descriptor per property ID; the length 13 equals PropertyCount, and each slot
+    /// Holds one descriptor per property ID, and each slot
     /// index equals its ID_ constant.
     /// </summary>
-    private CyvoLix.clsPropertyDesc[] propDescs = new CyvoLix.clsPropertyDesc[13];
+    private CyvoLix.clsPropertyDesc[] propDescs = new CyvoLix.clsPropertyDesc[PropertyCount];
     /// <summary>
-    /// 200 and 0xc9 (201) equal IDE_Finish and IDE_Error. EventIDtoIndex subtracts 200, which gives
+    /// EventIDtoIndex subtracts IDE_Finish, which gives
     /// Finish 0 and Error 1, the same order Init uses for EPevents.
     /// </summary>
-    private CyvoLix.clsEPEvent eFinish = new CyvoLix.clsEPEvent(200);
-    private CyvoLix.clsEPEvent eError = new CyvoLix.clsEPEvent(0xc9);
+    private CyvoLix.clsEPEvent eFinish = new CyvoLix.clsEPEvent(IDE_Finish);
+    private CyvoLix.clsEPEvent eError = new CyvoLix.clsEPEvent(IDE_Error);
     private static string[] PROPNames;
     private static string[] PROPDescs;
     private static clsMethod[] objMethods;
@@ -96,37 +96,37 @@ namespace EPQuartz {
       eventCount = 2;
       EventNames = new string[] { "Finish", "Error" };
       EventDescs = new string[] { "Finished playing.", "An error occurred; its parameter is the error message." };
-      objMethods = new clsMethod[11];
-      objMethods[0] = new clsMethodSetProp("Set property", "Change the property of this object", 0, 2);
-      objMethods[0].setParamDesc(0, "Property", "The property to change");
+      objMethods = new clsMethod[MethodCount];
+      objMethods[IDM_SetProp] = new clsMethodSetProp("Set property", "Change the property of this object", IDM_SetProp, 2);
+      objMethods[IDM_SetProp].setParamDesc(0, "Property", "The property to change");
       clsPropPerformerPropDesc pp = new clsPropPerformerPropDesc();
       pp.bRestrictToOwner = true;
       pp.nAttributes = 2;
       pp.bAllowInPlaceEdit = false;
-      objMethods[0].setParameterType(0, pp);
-      objMethods[0].setParamDesc(1, "Value", "The value to set the property to");
-      objMethods[0].setParameterType(1, new clsPropertyDesc());
-      objMethods[1] = new clsMethod("Open", "Open a media file.", 1, 1);
-      objMethods[1].setParamDesc(0, "FileName", "The media file to open.");
-      objMethods[1].setParameterType(0, new clsPropFileDesc(0, false, ""));
-      objMethods[2] = new clsMethod("Play", "Start playing.", 2, 0);
-      objMethods[3] = new clsMethod("Stop", "Stop playing and go back to the beginning.", 3, 0);
-      objMethods[4] = new clsMethod("Next", "Move forward a tenth of the length.", 4, 0);
-      objMethods[5] = new clsMethod("Back", "Move back a tenth of the length.", 5, 0);
-      objMethods[6] = new clsMethod("Pause", "Pause playing.", 6, 0);
-      objMethods[7] = new clsMethod("Begin", "Go to the beginning.", 7, 0);
-      objMethods[8] = new clsMethod("End", "Go to the end.", 8, 0);
-      objMethods[9] = new clsMethod("AssignActions", "Assign actions to an event.", 9, 2);
-      objMethods[9].setParamDesc(0, "Event", "The event to assign the actions to.");
+      objMethods[IDM_SetProp].setParameterType(0, pp);
+      objMethods[IDM_SetProp].setParamDesc(1, "Value", "The value to set the property to");
+      objMethods[IDM_SetProp].setParameterType(1, new clsPropertyDesc());
+      objMethods[IDM_Open] = new clsMethod("Open", "Open a media file.", IDM_Open, 1);
+      objMethods[IDM_Open].setParamDesc(0, "FileName", "The media file to open.");
+      objMethods[IDM_Open].setParameterType(0, new clsPropFileDesc(0, false, ""));
+      objMethods[IDM_Play] = new clsMethod("Play", "Start playing.", IDM_Play, 0);
+      objMethods[IDM_Stop] = new clsMethod("Stop", "Stop playing and go back to the beginning.", IDM_Stop, 0);
+      objMethods[IDM_Next] = new clsMethod("Next", "Move forward a tenth of the length.", IDM_Next, 0);
+      objMethods[IDM_Back] = new clsMethod("Back", "Move back a tenth of the length.", IDM_Back, 0);
+      objMethods[IDM_Pause] = new clsMethod("Pause", "Pause playing.", IDM_Pause, 0);
+      objMethods[IDM_Begin] = new clsMethod("Begin", "Go to the beginning.", IDM_Begin, 0);
+      objMethods[IDM_End] = new clsMethod("End", "Go to the end.", IDM_End, 0);
+      objMethods[IDM_AssignActs] = new clsMethod("AssignActions", "Assign actions to an event.", IDM_AssignActs, 2);
+      objMethods[IDM_AssignActs].setParamDesc(0, "Event", "The event to assign the actions to.");
       clsEventID id = new clsEventID();
       id.EventID = IDE_Finish;
       id.EventOwner = new clsPerformer();
       clsPropEventDesc peid = new clsPropEventDesc(0, false, id);
       peid.bWritableEvent = false;
-      objMethods[9].setParameterType(0, peid);
-      objMethods[9].setParamDesc(1, "Actions", "The action(s) to be assigned to the event.");
-      objMethods[9].setParameterType(1, new clsPropActionsDesc(1, false, null));
-      objMethods[10] = new clsMethod("Refresh", "Refresh file name from database.", 10, 0);
+      objMethods[IDM_AssignActs].setParameterType(0, peid);
+      objMethods[IDM_AssignActs].setParamDesc(1, "Actions", "The action(s) to be assigned to the event.");
+      objMethods[IDM_AssignActs].setParameterType(1, new clsPropActionsDesc(1, false, null));
+      objMethods[IDM_Refresh] = new clsMethod("Refresh", "Refresh file name from database.", IDM_Refresh, 0);
       objUIType = new clsUIMessages(2, CatID, TYPENAME, 0, TYPENAME);
       objUIType.SetDefault(0, TYPENAME);
       objUIType.SetDefault(1, sDesc);
@@ -162,26 +162,26 @@ namespace EPQuartz {
     {
       // Each descriptor is built with its own ID and stored in the slot of the same number. Name
       // cannot be changed at run time.
-      this.propDescs[0] = new CyvoLix.clsPropertyDesc(0, false, "");
-      this.propDescs[0].bRuntimeReadOnly = true;
-      this.propDescs[0].nAttributes = 1;
-      this.propDescs[1] = new CyvoLix.clsPropFileDesc(1, false, "");
-      CyvoLix.clsPropPerformerDesc desc1 = new CyvoLix.clsPropPerformerDesc(2, false, "");
+      this.propDescs[ID_Name] = new CyvoLix.clsPropertyDesc(ID_Name, false, "");
+      this.propDescs[ID_Name].bRuntimeReadOnly = true;
+      this.propDescs[ID_Name].nAttributes = 1;
+      this.propDescs[ID_Filename] = new CyvoLix.clsPropFileDesc(ID_Filename, false, "");
+      CyvoLix.clsPropPerformerDesc desc1 = new CyvoLix.clsPropPerformerDesc(ID_VideoWin, false, "");
       desc1.tpPerformer = typeof(System.Windows.Forms.Control);
-      this.propDescs[2] = desc1;
-      this.propDescs[3] = new CyvoLix.clsPropTextAlignDesc(3, false, System.Drawing.ContentAlignment.MiddleCenter);
-      this.propDescs[4] = new CyvoLix.clsPropPointDesc(4, false, null);
-      this.propDescs[5] = new CyvoLix.clsPropBoolDesc(5, false, false);
-      this.propDescs[6] = new CyvoLix.clsPropSizeDesc(6, false, new System.Drawing.Size(100, 100));
-      this.propDescs[7] = new CyvoLix.clsPropBoolDesc(7, false, false);
+      this.propDescs[ID_VideoWin] = desc1;
+      this.propDescs[ID_Allign] = new CyvoLix.clsPropTextAlignDesc(ID_Allign, false, System.Drawing.ContentAlignment.MiddleCenter);
+      this.propDescs[ID_ManualPos] = new CyvoLix.clsPropPointDesc(ID_ManualPos, false, null);
+      this.propDescs[ID_UseManPos] = new CyvoLix.clsPropBoolDesc(ID_UseManPos, false, false);
+      this.propDescs[ID_ManualSize] = new CyvoLix.clsPropSizeDesc(ID_ManualSize, false, new System.Drawing.Size(100, 100));
+      this.propDescs[ID_UseManSize] = new CyvoLix.clsPropBoolDesc(ID_UseManSize, false, false);
       // Duration is read-only in both modes. The indexer fills it in on each read.
-      this.propDescs[8] = new CyvoLix.clsPropertyDesc(8, false, 0.0);
-      this.propDescs[8].bRuntimeReadOnly = true;
-      this.propDescs[8].bReadOnly = true;
-      this.propDescs[9] = new CyvoLix.clsPropertyDesc(9, false, 0.0);
-      this.propDescs[10] = new CyvoLix.clsPropBoolDesc(10, false, false);
-      this.propDescs[11] = new CyvoLix.clsPropBoolDesc(11, false, false);
-      this.propDescs[12] = new CyvoLix.PropDataBindDesc(12, false, null);
+      this.propDescs[ID_Duration] = new CyvoLix.clsPropertyDesc(ID_Duration, false, 0.0);
+      this.propDescs[ID_Duration].bRuntimeReadOnly = true;
+      this.propDescs[ID_Duration].bReadOnly = true;
+      this.propDescs[ID_CurPos] = new CyvoLix.clsPropertyDesc(ID_CurPos, false, 0.0);
+      this.propDescs[ID_AutoPlay] = new CyvoLix.clsPropBoolDesc(ID_AutoPlay, false, false);
+      this.propDescs[ID_Loop] = new CyvoLix.clsPropBoolDesc(ID_Loop, false, false);
+      this.propDescs[ID_DataBind] = new CyvoLix.PropDataBindDesc(ID_DataBind, false, null);
       // Runs only after all 13 descriptors exist.
       CyvoLix.clsProperty.AssignOwner(this);
       this.EPevents[0] = this.eFinish;
@@ -203,23 +203,22 @@ namespace EPQuartz {
       {
         info.AddValue("VER", (short)1);
         info.AddValue("ID", this.nID);
-        string str = this.propDescs[0].objProperty.getCoreValue() as string;
+        string str = this.propDescs[ID_Name].objProperty.getCoreValue() as string;
         if (str == null)
         {
           str = "";
         }
         info.AddValue("Name", str);
-        info.AddValue("f", this.propDescs[1].objProperty, typeof(CyvoLix.clsPropFile));
-        info.AddValue("vw", this.propDescs[2].objProperty, typeof(CyvoLix.clsPropPerformer));
-        info.AddValue("va", this.propDescs[3].objProperty, typeof(CyvoLix.clsPropTextAlign));
-        info.AddValue("vp", this.propDescs[4].objProperty, typeof(CyvoLix.clsPropPoint));
-        info.AddValue("mp", CyvoLix.clsProperty.ToBool(this.propDescs[5].objProperty.getCoreValue()));
-        info.AddValue("vs", this.propDescs[6].objProperty, typeof(CyvoLix.clsPropSize));
-        info.AddValue("ms", CyvoLix.clsProperty.ToBool(this.propDescs[7].objProperty.getCoreValue()));
-        info.AddValue("ap", CyvoLix.clsProperty.ToBool(this.propDescs[10].objProperty.getCoreValue()));
-        info.AddValue("lp", CyvoLix.clsProperty.ToBool(this.propDescs[11].objProperty.getCoreValue()));
-        CyvoLix.DataBind obj = CyvoLix.PropDataBind.ToDataBind(this.propDescs[12].objProperty.getCoreValue());
-        info.AddValue("db", obj, typeof(CyvoLix.DataBind));
+        info.AddValue("f", this.propDescs[ID_Filename].objProperty, typeof(CyvoLix.clsPropFile));
+        info.AddValue("vw", this.propDescs[ID_VideoWin].objProperty, typeof(CyvoLix.clsPropPerformer));
+        info.AddValue("va", this.propDescs[ID_Allign].objProperty, typeof(CyvoLix.clsPropTextAlign));
+        info.AddValue("vp", this.propDescs[ID_ManualPos].objProperty, typeof(CyvoLix.clsPropPoint));
+        info.AddValue("mp", CyvoLix.clsProperty.ToBool(this.propDescs[ID_UseManPos].objProperty.getCoreValue()));
+        info.AddValue("vs", this.propDescs[ID_ManualSize].objProperty, typeof(CyvoLix.clsPropSize));
+        info.AddValue("ms", CyvoLix.clsProperty.ToBool(this.propDescs[ID_UseManSize].objProperty.getCoreValue()));
+        info.AddValue("ap", CyvoLix.clsProperty.ToBool(this.propDescs[ID_AutoPlay].objProperty.getCoreValue()));
+        info.AddValue("lp", CyvoLix.clsProperty.ToBool(this.propDescs[ID_Loop].objProperty.getCoreValue()));
+        info.AddValue("db", CyvoLix.PropDataBind.ToDataBind(this.propDescs[ID_DataBind].objProperty.getCoreValue()), typeof(CyvoLix.DataBind));
       }
       catch (Exception ex)
       {
@@ -238,16 +237,16 @@ namespace EPQuartz {
         {
           this.nID = info.GetInt32("ID");
           ((Iepid) this).InstanceName = info.GetString("Name");
-          this.propDescs[1].objProperty = (CyvoLix.clsPropFile) info.GetValue("f", typeof(CyvoLix.clsPropFile));
-          this.propDescs[2].objProperty = (CyvoLix.clsPropPerformer) info.GetValue("vw", typeof(CyvoLix.clsPropPerformer));
-          this.propDescs[3].objProperty = (CyvoLix.clsPropTextAlign) info.GetValue("va", typeof(CyvoLix.clsPropTextAlign));
-          this.propDescs[4].objProperty = (CyvoLix.clsPropPoint) info.GetValue("vp", typeof(CyvoLix.clsPropPoint));
-          this.propDescs[5].objProperty.setProperty(info.GetBoolean("mp"));
-          this.propDescs[6].objProperty = (CyvoLix.clsPropSize) info.GetValue("vs", typeof(CyvoLix.clsPropSize));
-          this.propDescs[7].objProperty.setProperty(info.GetBoolean("ms"));
-          this.propDescs[10].objProperty.setProperty(info.GetBoolean("ap"));
-          this.propDescs[11].objProperty.setProperty(info.GetBoolean("lp"));
-          this.propDescs[12].objProperty.setProperty(info.GetValue("db", typeof(CyvoLix.DataBind)));
+          this.propDescs[ID_Filename].objProperty = (CyvoLix.clsPropFile) info.GetValue("f", typeof(CyvoLix.clsPropFile));
+          this.propDescs[ID_VideoWin].objProperty = (CyvoLix.clsPropPerformer) info.GetValue("vw", typeof(CyvoLix.clsPropPerformer));
+          this.propDescs[ID_Allign].objProperty = (CyvoLix.clsPropTextAlign) info.GetValue("va", typeof(CyvoLix.clsPropTextAlign));
+          this.propDescs[ID_ManualPos].objProperty = (CyvoLix.clsPropPoint) info.GetValue("vp", typeof(CyvoLix.clsPropPoint));
+          this.propDescs[ID_UseManPos].objProperty.setProperty(info.GetBoolean("mp"));
+          this.propDescs[ID_ManualSize].objProperty = (CyvoLix.clsPropSize) info.GetValue("vs", typeof(CyvoLix.clsPropSize));
+          this.propDescs[ID_UseManSize].objProperty.setProperty(info.GetBoolean("ms"));
+          this.propDescs[ID_AutoPlay].objProperty.setProperty(info.GetBoolean("ap"));
+          this.propDescs[ID_Loop].objProperty.setProperty(info.GetBoolean("lp"));
+          this.propDescs[ID_DataBind].objProperty.setProperty(info.GetValue("db", typeof(CyvoLix.DataBind)));
         }
       }
       catch (Exception ex)
@@ -261,7 +260,7 @@ namespace EPQuartz {
 
     short CyvoLix.IPerformer.Version
     {
-      get { return (1); }
+      get { return VERSION; }
     }
 
     int CyvoLix.IPerformer.ParentID
@@ -283,7 +282,7 @@ namespace EPQuartz {
     void CyvoLix.IPerformer.OnRebindData()
     {
       bool bReload = false;
-      ((IProperties) this).OnPropertyChange(12, null, ref bReload);
+      ((IProperties) this).OnPropertyChange(ID_DataBind, null, ref bReload);
     }
 
     /// <summary>
@@ -293,13 +292,13 @@ namespace EPQuartz {
     void CyvoLix.IPerformer.OnLanguageChange()
     {
       bool bReload = false;
-      ((IProperties) this).OnPropertyChange(1, null, ref bReload);
+      ((IProperties) this).OnPropertyChange(ID_Filename, null, ref bReload);
     }
 
     void CyvoLix.IPerformer.setDefault()
     {
       string instName = ((Iepid) this).InstanceName;
-      this.propDescs[0].objProperty.setProperty(instName);
+      this.propDescs[ID_Name].objProperty.setProperty(instName);
     }
 
     /// <summary>
@@ -311,7 +310,7 @@ namespace EPQuartz {
       this.Stop();
       if (bRun)
       {
-        this.bAutorun = CyvoLix.clsProperty.ToBool(this.propDescs[10].objProperty.getCoreValue());
+        this.bAutorun = CyvoLix.clsProperty.ToBool(this.propDescs[ID_AutoPlay].objProperty.getCoreValue());
       }
       else
       {
@@ -340,12 +339,12 @@ namespace EPQuartz {
       // Properties 2..12 are applied first, then the mode (which sets autorun), and the file name
       // last. Open therefore sees the window, placement, loop and autorun values already in place.
       // Name (0) needs no replay.
-      for (int i = 2; i < 13; i++)
+      for (int i = ID_VideoWin; i < PropertyCount; i++)
       {
         ((IProperties) this).OnPropertyChange(i, this.propDescs[i].objProperty.getCoreValue(), ref bReload);
       }
       ((IPerformer) this).OnModeChange(clsAppGlobals.RunMode);
-      ((IProperties) this).OnPropertyChange(1, this.propDescs[1].objProperty.getCoreValue(), ref bReload);
+      ((IProperties) this).OnPropertyChange(ID_Filename, this.propDescs[ID_Filename].objProperty.getCoreValue(), ref bReload);
     }
 
     void CyvoLix.IPerformer.OnClosing()
@@ -373,12 +372,12 @@ namespace EPQuartz {
 
     int CyvoLix.IPerformer.getMethodCount()
     {
-      return 11;
+      return MethodCount;
     }
 
     clsMethod IPerformer.getMethod(int index)
     {
-      if ((index < 0) || (index >= 11))
+      if ((index < 0) || (index >= MethodCount))
       {
         return null;
       }
@@ -406,10 +405,9 @@ namespace EPQuartz {
     DialogResult CyvoLix.IPerformer.SetActionParameters(clsMethod Method, clsAction objAct)
     {
       OpenFileDialog state;
-      int methodID = objAct.nMethodID;
       // Only Open (1) has a parameter dialog. Every other method, and a cancelled dialog, returns
       // Retry.
-      if (methodID == 1)
+      if (objAct.nMethodID == IDM_Open)
       {
         state = new OpenFileDialog {
           Filter = "Video|*.avi|Audio|*.wav;*.mid",
@@ -431,7 +429,7 @@ namespace EPQuartz {
       {
         switch (objAction.nMethodID)
         {
-          case 0:
+          case IDM_SetProp:
           {
             // SetProp: parameter 0 names the target property and parameter 1 holds the new value.
             clsPropPerformerProp prop = objAction.methodParams[0] as clsPropPerformerProp;
@@ -442,7 +440,7 @@ namespace EPQuartz {
             }
             break;
           }
-          case 1:
+          case IDM_Open:
           {
             string filePath = objAction.methodParams[0].getCoreValue() as string;
             // A null or empty path is ignored. Otherwise the stored path goes through GetFilePath
@@ -454,35 +452,35 @@ namespace EPQuartz {
             }
             break;
           }
-          case 2:
+          case IDM_Play:
             this.Play();
             break;
 
-          case 3:
+          case IDM_Stop:
             this.Stop();
             break;
 
-          case 4:
+          case IDM_Next:
             this.Next();
             break;
 
-          case 5:
+          case IDM_Back:
             this.Back();
             break;
 
-          case 6:
+          case IDM_Pause:
             this.Pause();
             break;
 
-          case 7:
+          case IDM_Begin:
             this.ToBeginPos();
             break;
 
-          case 8:
+          case IDM_End:
             this.ToEndPos();
             break;
 
-          case 9:
+          case IDM_AssignActs:
           {
             clsEventID cid = objAction.methodParams[0].getCoreValue() as clsEventID;
             if (cid != null)
@@ -502,7 +500,7 @@ namespace EPQuartz {
             }
             break;
           }
-          case 10:
+          case IDM_Refresh:
             ((IPerformer) this).OnRebindData();
             break;
         }
@@ -531,13 +529,12 @@ namespace EPQuartz {
     {
       // Turns 200 into 0 and 201 into 1. Any other ID gives an out-of-range index, which the
       // callers reject.
-      return (eventID - 200);
+      return (eventID - IDE_Finish);
     }
 
     IEvent IPerformer.getEventByID(int eventID)
     {
-      int index = this.EventIDtoIndex(eventID);
-      return ((IPerformer) this).getEventByIndex(index);
+      return ((IPerformer) this).getEventByIndex(this.EventIDtoIndex(eventID));
     }
 
     string CyvoLix.IPerformer.getEventNameByID(int ID)
@@ -565,7 +562,7 @@ namespace EPQuartz {
 
     int CyvoLix.IProperties.Count
     {
-      get { return (13); }
+      get { return PropertyCount; }
     }
 
     string CyvoLix.IProperties.GetPropertyName(int index)
@@ -607,7 +604,7 @@ namespace EPQuartz {
           // mode both are set to 0.
           switch (index)
           {
-            case 8:
+            case ID_Duration:
               if (clsAppGlobals.RunMode)
               {
                 desc.objProperty.setProperty(this.Duration());
@@ -616,7 +613,7 @@ namespace EPQuartz {
               desc.objProperty.setProperty(0);
               return desc;
 
-            case 9:
+            case ID_CurPos:
               if (clsAppGlobals.RunMode)
               {
                 desc.objProperty.setProperty(this.CurrentPosition());
@@ -632,7 +629,7 @@ namespace EPQuartz {
 
     void CyvoLix.IProperties.OnPropertyChange(int index, object rawData, ref bool bReload)
     {
-      if ((index >= 0) && (index < 13))
+      if ((index >= 0) && (index < PropertyCount))
       {
         try
         {
@@ -644,7 +641,7 @@ namespace EPQuartz {
           {
             switch (index)
             {
-              case 1:
+              case ID_Filename:
               {
                 string str = coreValue.ToString();
                 // In design mode the path is only stored; the file opens only in run mode.
@@ -654,15 +651,13 @@ namespace EPQuartz {
                 }
                 break;
               }
-              case 2:
+              case ID_VideoWin:
               {
                 // Anything that is not a clsPerformer detaches the player from its window.
                 clsPerformer performer = coreValue as clsPerformer;
                 if (performer != null)
                 {
-                  IPerformer owner = performer.Owner;
-                  Control objAssign = owner as Control;
-                  this.SetOwner(objAssign);
+                  this.SetOwner(performer.Owner as Control);
                 }
                 else
                 {
@@ -670,37 +665,37 @@ namespace EPQuartz {
                 }
                 break;
               }
-              case 3:
+              case ID_Allign:
                 this.allign = clsPropTextAlign.ToContentAlignment(coreValue);
                 break;
 
-              case 4:
+              case ID_ManualPos:
                 this.pt = (Point) coreValue;
                 break;
 
-              case 5:
+              case ID_UseManPos:
                 this.bUseManualPoint = clsProperty.ToBool(coreValue);
                 break;
 
-              case 6:
+              case ID_ManualSize:
                 this.sz = (Size) coreValue;
                 break;
 
-              case 7:
+              case ID_UseManSize:
                 this.bUseManualSize = clsProperty.ToBool(coreValue);
                 break;
 
-              case 10:
+              case ID_AutoPlay:
                 this.bAutorun = clsProperty.ToBool(coreValue);
                 break;
 
-              case 11:
+              case ID_Loop:
                 this.bLoop = clsProperty.ToBool(coreValue);
                 break;
 
-              case 12:
+              case ID_DataBind:
               {
-                DataBind bind = this.propDescs[12].objProperty.getCoreValue() as DataBind;
+                DataBind bind = this.propDescs[ID_DataBind].objProperty.getCoreValue() as DataBind;
                 if (bind != null)
                 {
                   // The row-change callback is registered again on every rebind.
@@ -813,11 +808,11 @@ namespace EPQuartz {
     {
       get
       {
-        return (this.propDescs[0].objProperty.getCoreValue() as string);
+        return (this.propDescs[ID_Name].objProperty.getCoreValue() as string);
       }
       set
       {
-        this.propDescs[0].objProperty.setTypeAndValue(value);
+        this.propDescs[ID_Name].objProperty.setTypeAndValue(value);
       }
     }
 
@@ -848,7 +843,7 @@ namespace EPQuartz {
 
     private void saveToDatabase()
     {
-      DataBind bind = (DataBind)this.propDescs[12].objProperty.getCoreValue();
+      DataBind bind = (DataBind)this.propDescs[ID_DataBind].objProperty.getCoreValue();
       // Writes the current file name into the bound field, but only when a binding exists and
       // nDataFieldIndex is not negative.
       if ((bind != null) && (this.nDataFieldIndex >= 0))
@@ -856,8 +851,7 @@ namespace EPQuartz {
         EPTable table1 = bind.Table;
         if (table1 != null)
         {
-          string key = this.propDescs[1].objProperty.getCoreValue().ToString();
-          table1.SaveField(this.nDataFieldIndex, key);
+          table1.SaveField(this.nDataFieldIndex, this.propDescs[ID_Filename].objProperty.getCoreValue().ToString());
         }
       }
     }
@@ -872,7 +866,7 @@ namespace EPQuartz {
       catch
       {
       }
-      DataBind coreValue = this.propDescs[12].objProperty.getCoreValue() as DataBind;
+      DataBind coreValue = this.propDescs[ID_DataBind].objProperty.getCoreValue() as DataBind;
       if (((coreValue != null) && (row != null)) && (row.ItemArray != null))
       {
         string boundField = coreValue.BoundField;
@@ -893,7 +887,7 @@ namespace EPQuartz {
                   this.Open(filePath);
                   this.Play();
                 }
-                this.propDescs[1].objProperty.setProperty(filePath);
+                this.propDescs[ID_Filename].objProperty.setProperty(filePath);
               }
               catch
               {
