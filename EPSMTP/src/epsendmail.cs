@@ -550,7 +550,7 @@ namespace EPSMTP
         /// </summary>
         public string StaticTypeName
         {
-            get { return clsAppGlobals.objUIText.GetText(objUIType, (ushort)0); }
+            get { return clsAppGlobals.objUIText.GetText(objUIType, 0); }
             set { TYPENAME = value; }
         }
 
@@ -567,7 +567,7 @@ namespace EPSMTP
 
         public string StaticDescription
         {
-            get { return clsAppGlobals.objUIText.GetText(objUIType, (ushort)1); }
+            get { return clsAppGlobals.objUIText.GetText(objUIType, 1); }
             set { sDesc = value; }
         }
 
@@ -584,17 +584,17 @@ namespace EPSMTP
 
         public string InstanceName
         {
-            // Index 0 is ID_Name. A null value reads as an empty string.
+            // A null value reads as an empty string.
             get
             {
-                object oName = propDescs[0].objProperty.getCoreValue();
+                object oName = propDescs[ID_Name].objProperty.getCoreValue();
                 if (oName == null)
                     return "";
                 return oName.ToString();
             }
             set
             {
-                propDescs[0].objProperty.setProperty(value);
+                propDescs[ID_Name].objProperty.setProperty(value);
                 ((IProperties)this).Changed = true;
             }
         }
