@@ -312,20 +312,20 @@ namespace EPScanner
             EventDescs[3] = "Signals that the TWAIN user interface is about to come down.";
 			// Methods
 			// SetProperty
-			objMethods[0] = new clsMethodSetProp("Set property", "Change the property of this object",
+			objMethods[IDM_SetProp] = new clsMethodSetProp("Set property", "Change the property of this object",
 				IDM_SetProp, 2);
-			objMethods[0].setParamDesc(0, "Property", "The property to change");
+			objMethods[IDM_SetProp].setParamDesc(0, "Property", "The property to change");
 			clsPropPerformerPropDesc propID = new clsPropPerformerPropDesc();
 			propID.bRestrictToOwner = true;
 			propID.nAttributes = 2;
 			propID.bAllowInPlaceEdit = false;
-			objMethods[0].setParameterType(0, propID);
-			objMethods[0].setParamDesc(1, "Value", "The value to set the property to");
-			objMethods[0].setParameterType(1, new clsPropertyDesc());
+			objMethods[IDM_SetProp].setParameterType(0, propID);
+			objMethods[IDM_SetProp].setParamDesc(1, "Value", "The value to set the property to");
+			objMethods[IDM_SetProp].setParameterType(1, new clsPropertyDesc());
 
 			// AssignActions
-			objMethods[1] = new clsMethod("AssignActions", "Assign actions to an event.", IDM_AssignActs, 2);
-			objMethods[1].setParamDesc(0, "Event", "The event to assign the actions to.");
+			objMethods[IDM_AssignActs] = new clsMethod("AssignActions", "Assign actions to an event.", IDM_AssignActs, 2);
+			objMethods[IDM_AssignActs].setParamDesc(0, "Event", "The event to assign the actions to.");
 			CyvoLix.clsEventID theID = new CyvoLix.clsEventID();
 			CyvoLix.clsPerformer p = new CyvoLix.clsPerformer();
 			p.ControlID = 0; p.PageID = 0;
@@ -333,22 +333,22 @@ namespace EPScanner
 			theID.EventOwner = p;
 			CyvoLix.clsPropEventDesc ID = new CyvoLix.clsPropEventDesc(0, false, theID);
 			ID.bWritableEvent = false;
-			objMethods[1].setParameterType(0, ID);
-			objMethods[1].setParamDesc(1, "Actions", "The action(s) to be assigned to the event.");
-			objMethods[1].setParameterType(1, new CyvoLix.clsPropActionsDesc(1, false, null));
+			objMethods[IDM_AssignActs].setParameterType(0, ID);
+			objMethods[IDM_AssignActs].setParamDesc(1, "Actions", "The action(s) to be assigned to the event.");
+			objMethods[IDM_AssignActs].setParameterType(1, new CyvoLix.clsPropActionsDesc(1, false, null));
 
 			// Method
-			objMethods[2] = new clsMethod("ScanNew", "Displays the Scan New dialog box from which the user can change options and before scanning. ",  IDM_NewScan, 0);
+			objMethods[IDM_NewScan] = new clsMethod("ScanNew", "Displays the Scan New dialog box from which the user can change options and before scanning. ",  IDM_NewScan, 0);
 			// Method
-			objMethods[3] = new clsMethod("ScanPage", "Displays the Scan Page dialog box from which you can change options before scanning.", IDM_PageScan, 0);
+			objMethods[IDM_PageScan] = new clsMethod("ScanPage", "Displays the Scan Page dialog box from which you can change options before scanning.", IDM_PageScan, 0);
 			// Method
-			objMethods[4] = new clsMethod("SelectScanner", "Displays a dialog box that shows the installed TWAIN scanners. The user selects a scanner from this list.", IDM_SelScanner,0);
+			objMethods[IDM_SelScanner] = new clsMethod("SelectScanner", "Displays a dialog box that shows the installed TWAIN scanners. The user selects a scanner from this list.", IDM_SelScanner,0);
 			// Method
-			objMethods[5] = new clsMethod("StartScan", "Starts the scanning process.", IDM_StartScan,0);
+			objMethods[IDM_StartScan] = new clsMethod("StartScan", "Starts the scanning process.", IDM_StartScan,0);
 			// Method
-			objMethods[6] = new clsMethod("CancelScan", "Stops a scanning operation in progress.", IDM_CancelScan,0);
+			objMethods[IDM_CancelScan] = new clsMethod("CancelScan", "Stops a scanning operation in progress.", IDM_CancelScan,0);
 			// IDM_SetAttr
-			objMethods[7] = new clsMethod("SetAttributes", "Show a dialog for the user to set scanner attributes.", IDM_SetAttr,0);
+			objMethods[IDM_SetAttr] = new clsMethod("SetAttributes", "Show a dialog for the user to set scanner attributes.", IDM_SetAttr,0);
 		}
 		#endregion
 
@@ -409,7 +409,7 @@ namespace EPScanner
 		public void setDefault()
 		{
 			string s = this.InstanceName;
-			propDescs[0].objProperty.setProperty(s);
+			propDescs[ID_Name].objProperty.setProperty(s);
 		}
 		public void OnDeserialize()
 		{
@@ -579,7 +579,7 @@ namespace EPScanner
 		{
 			int i = EventIDtoIndex(eventID);
 			if (i >= 0)
-				return (CyvoLix.IEvent)getEventByIndex(i);
+				return getEventByIndex(i);
 
 			switch (eventID)
 			{
@@ -616,12 +616,12 @@ namespace EPScanner
 		/// ======== IObject ========
 		public string StaticTypeName
 		{
-			get	{ return clsAppGlobals.objUIText.GetText( objUIType, (ushort)0); } 
+			get	{ return clsAppGlobals.objUIText.GetText( objUIType, 0); } 
 			set	{ TYPENAME = value; }
 		}
 		public string StaticCategory
 		{
-			get	{ return clsAppGlobals.objUIText.GetText(ep.objCtrlTypes, (ushort)2); }
+			get	{ return clsAppGlobals.objUIText.GetText(ep.objCtrlTypes, 2); }
 		}
 		public string StaticParentCategory
 		{
@@ -629,7 +629,7 @@ namespace EPScanner
 		}
 		public string StaticDescription
 		{
-			get	{ return clsAppGlobals.objUIText.GetText( objUIType, (ushort)1); } 
+			get	{ return clsAppGlobals.objUIText.GetText( objUIType, 1); } 
 			set	{ sDesc = value; }
 		}
 		public Image ImageIcon
@@ -648,9 +648,9 @@ namespace EPScanner
 		}
 		public string InstanceName
 		{	// The instance name 
-			get { object oVal = propDescs[0].objProperty.getCoreValue();
+			get { object oVal = propDescs[ID_Name].objProperty.getCoreValue();
 				  return oVal == null ? "" : oVal.ToString(); }
-			set { propDescs[0].objProperty.setProperty(value); Changed = true; }
+			set { propDescs[ID_Name].objProperty.setProperty(value); Changed = true; }
 		}
 		public int ID
 		{	// The unique ID
@@ -661,8 +661,8 @@ namespace EPScanner
 		#region initPropertyNames
 		private static void initPropertyNames()
 		{
-			PROPNames[0] = "Name";
-			PROPDescs[0] = "The name";
+			PROPNames[ID_Name] = "Name";
+			PROPDescs[ID_Name] = "The name";
 			PROPNames[ID_Left] = "Left";
 			PROPDescs[ID_Left] = "Left side position";
 			PROPNames[ID_Top] = "Top";
@@ -712,49 +712,48 @@ namespace EPScanner
 
 		private void initPropertyTypes()
 		{
-			propDescs[0] = new CyvoLix.clsPropertyDesc(0, false, (object)"");
-			propDescs[0].bRuntimeReadOnly = true;			// Name is readonly 
-			propDescs[0].nAttributes = 1;
-			propDescs[ID_Left] = new CyvoLix.clsPropertyDesc(ID_Left, true, (object)0 );
-			propDescs[ID_Top] = new CyvoLix.clsPropertyDesc(ID_Top, true, (object)0);
-			// IDE_PageDone (100) is used here as the default value for Width and Height, not as an
-			// event ID. OnResize holds the control at 32 by 32, and the indexer overwrites this
-			// value with the real size on every read.
-			propDescs[ID_Width] = new CyvoLix.clsPropertyDesc(ID_Width, true, (object)IDE_PageDone);
+			propDescs[ID_Name] = new CyvoLix.clsPropertyDesc(ID_Name, false, "");
+			propDescs[ID_Name].bRuntimeReadOnly = true;			// Name is readonly 
+			propDescs[ID_Name].nAttributes = 1;
+			propDescs[ID_Left] = new CyvoLix.clsPropertyDesc(ID_Left, true, 0 );
+			propDescs[ID_Top] = new CyvoLix.clsPropertyDesc(ID_Top, true, 0);
+			// OnResize holds the control at 32 by 32, and the indexer overwrites this default with
+			// the real size on every read.
+			propDescs[ID_Width] = new CyvoLix.clsPropertyDesc(ID_Width, true, 100);
 			propDescs[ID_Width].bReadOnly = true;
 			propDescs[ID_Width].bRuntimeReadOnly = true;
-			propDescs[ID_Height] = new CyvoLix.clsPropertyDesc(ID_Height, true, (object)IDE_PageDone);
+			propDescs[ID_Height] = new CyvoLix.clsPropertyDesc(ID_Height, true, 100);
 			propDescs[ID_Height].bReadOnly = true;
 			propDescs[ID_Height].bRuntimeReadOnly = true;
-			propDescs[ID_Visible] = new CyvoLix.clsPropBoolDesc(ID_Visible, true, (object)true);
+			propDescs[ID_Visible] = new CyvoLix.clsPropBoolDesc(ID_Visible, true, true);
 			propDescs[ID_Visible].bReadOnly = true;			// Visible is readonly 
 			propDescs[ID_Visible].bRuntimeReadOnly = true;	// Visible is readonly runtime
-			propDescs[ID_Enabled] = new CyvoLix.clsPropBoolDesc(ID_Enabled, true, (object)true);
+			propDescs[ID_Enabled] = new CyvoLix.clsPropBoolDesc(ID_Enabled, true, true);
 
-			propDescs[ID_Available] = new CyvoLix.clsPropBoolDesc(ID_Available, false, (object)false);
+			propDescs[ID_Available] = new CyvoLix.clsPropBoolDesc(ID_Available, false, false);
 			propDescs[ID_Available].bReadOnly = true;
 			propDescs[ID_Available].bRuntimeReadOnly = true;
 
-			propDescs[ID_CompType] = new PropCompTypeDesc(ID_CompType, false, (object)0);
-			propDescs[ID_FileType] = new PropFileTypeDesc(ID_FileType, false, (object)0);
-			propDescs[ID_FileName] = new CyvoLix.clsPropertyDesc(ID_FileName, false, (object)"");
+			propDescs[ID_CompType] = new PropCompTypeDesc(ID_CompType, false, 0);
+			propDescs[ID_FileType] = new PropFileTypeDesc(ID_FileType, false, 0);
+			propDescs[ID_FileName] = new CyvoLix.clsPropertyDesc(ID_FileName, false, "");
 
 			CyvoLix.clsPropPerformerDesc ob = new CyvoLix.clsPropPerformerDesc(ID_Display, false, null);
 			ob.tpPerformer = typeof(TalveNex.ImageBox);
 			propDescs[ID_Display] = ob;
-			propDescs[ID_MultiPage] = new CyvoLix.clsPropBoolDesc(ID_MultiPage, false, (object)false);
-			propDescs[ID_PageCount] = new CyvoLix.clsPropertyDesc(ID_PageCount, false, (object)(short)0);
-			propDescs[ID_PageNumber] = new CyvoLix.clsPropertyDesc(ID_PageNumber, false, (object)(short)1);
-			propDescs[ID_PageOption] = new PropPageOptionDesc(ID_PageOption, false, (object)0);
-			propDescs[ID_ScanTo] = new PropScanDestDesc(ID_ScanTo, false, (object)0);
-			propDescs[ID_Scroll] = new CyvoLix.clsPropBoolDesc(ID_Scroll, false, (object)false);
-			propDescs[ID_SetupScan] = new CyvoLix.clsPropBoolDesc(ID_SetupScan, false, (object)false);
-			propDescs[ID_Status] = new CyvoLix.clsPropertyDesc(ID_Status, false, (object)(Int32)0);
+			propDescs[ID_MultiPage] = new CyvoLix.clsPropBoolDesc(ID_MultiPage, false, false);
+			propDescs[ID_PageCount] = new CyvoLix.clsPropertyDesc(ID_PageCount, false, (short)0);
+			propDescs[ID_PageNumber] = new CyvoLix.clsPropertyDesc(ID_PageNumber, false, (short)1);
+			propDescs[ID_PageOption] = new PropPageOptionDesc(ID_PageOption, false, 0);
+			propDescs[ID_ScanTo] = new PropScanDestDesc(ID_ScanTo, false, 0);
+			propDescs[ID_Scroll] = new CyvoLix.clsPropBoolDesc(ID_Scroll, false, false);
+			propDescs[ID_SetupScan] = new CyvoLix.clsPropBoolDesc(ID_SetupScan, false, false);
+			propDescs[ID_Status] = new CyvoLix.clsPropertyDesc(ID_Status, false, 0);
 			propDescs[ID_Status].bReadOnly = true;
 
-			propDescs[ID_CanCancel] = new CyvoLix.clsPropBoolDesc(ID_CanCancel, false, (object)true);
-			propDescs[ID_Zoom] = new CyvoLix.clsPropertyDesc(ID_Zoom, false, (object)100.0);
-			propDescs[ID_Override] = new CyvoLix.clsPropBoolDesc(ID_Override, false, (object)true);
+			propDescs[ID_CanCancel] = new CyvoLix.clsPropBoolDesc(ID_CanCancel, false, true);
+			propDescs[ID_Zoom] = new CyvoLix.clsPropertyDesc(ID_Zoom, false, 100.0);
+			propDescs[ID_Override] = new CyvoLix.clsPropBoolDesc(ID_Override, false, true);
 
 			CyvoLix.clsProperty.AssignOwner(this);
 		}
@@ -992,32 +991,32 @@ namespace EPScanner
 		{
 			// TYPENAME, sDesc, PROPNames, EventNames and objMethods must already be filled before
 			// this runs; a null array here throws.
-			objUIType = new CyvoLix.clsUIMessages((ushort)2, (ushort)CatID, TYPENAME, (ushort)0, TYPENAME);
-			objUIType.SetDefault( (ushort)0, TYPENAME);
-			objUIType.SetDefault( (ushort)1, sDesc);
+			objUIType = new CyvoLix.clsUIMessages((ushort)2, CatID, TYPENAME, 0, TYPENAME);
+			objUIType.SetDefault( 0, TYPENAME);
+			objUIType.SetDefault( 1, sDesc);
 
-			// The starting resource number for property names is IDE_PageDone (100). Property
+			// The starting resource number for property names is 100. Property
 			// descriptions start at 300, event names at 600, event descriptions at 800, method
 			// names at 1000 and method descriptions at 1200. Each block must stay below the next,
 			// so at most 200 properties fit before they collide with the descriptions.
-			objUIProperty = new CyvoLix.clsUIMessages(PropertyCount, (ushort)CatID, TYPENAME, (ushort)IDE_PageDone, "Properties");
-			objUIPropertyDesc = new CyvoLix.clsUIMessages(PropertyCount, (ushort)CatID, TYPENAME, (ushort)300, "Property descriptions");
+			objUIProperty = new CyvoLix.clsUIMessages(PropertyCount, CatID, TYPENAME, 100, "Properties");
+			objUIPropertyDesc = new CyvoLix.clsUIMessages(PropertyCount, CatID, TYPENAME, 300, "Property descriptions");
 			for (ushort i=0; i<PropertyCount; i++)					 
 			{
 				objUIProperty.SetDefault( i, PROPNames[i]);				 
 				objUIPropertyDesc.SetDefault( i, PROPDescs[i]);				 
 			}
 			// Events
-			objUIEvent = new CyvoLix.clsUIMessages((ushort)eventCount, (ushort)CatID, TYPENAME, (ushort)600, "Events");
-			objUIEventDesc = new CyvoLix.clsUIMessages((ushort)eventCount, (ushort)CatID, TYPENAME, (ushort)800, "Event descriptions");
+			objUIEvent = new CyvoLix.clsUIMessages((ushort)eventCount, CatID, TYPENAME, 600, "Events");
+			objUIEventDesc = new CyvoLix.clsUIMessages((ushort)eventCount, CatID, TYPENAME, 800, "Event descriptions");
 			for (ushort i=0; i<eventCount; i++)					 
 			{
 				objUIEvent.SetDefault( i, EventNames[i]);				 
 				objUIEventDesc.SetDefault( i, EventDescs[i]);				 
 			}
 			// Methods
-			objUIMethod = new CyvoLix.clsUIMessages((ushort)MethodCount, (ushort)CatID, TYPENAME, (ushort)1000, "Method");
-			objUIMethodDesc = new CyvoLix.clsUIMessages((ushort)MethodCount, (ushort)CatID, TYPENAME, (ushort)1200, "Method descriptions");
+			objUIMethod = new CyvoLix.clsUIMessages((ushort)MethodCount, CatID, TYPENAME, 1000, "Method");
+			objUIMethodDesc = new CyvoLix.clsUIMessages((ushort)MethodCount, CatID, TYPENAME, 1200, "Method descriptions");
 			for (ushort i=0; i<MethodCount; i++)					 
 			{
 				objUIMethod.SetDefault( i, objMethods[i].MethodName);				 
