@@ -87,9 +87,7 @@ namespace EPStandardControls
 		private	const short VERSION = 1;
 
 		/// <summary>
-		/// Property IDs double as indexes into propDescs, PROPNames and PROPDescs. Some code uses
-		/// the raw numbers: 21 is WorkFile, 23 is Succeed, 27 is SelectedFile, 28 is SelectedFolder
-		/// and 29 is DoubleClickAct. Renumbering must update those literals too.
+		/// Property IDs double as indexes into propDescs, PROPNames and PROPDescs.
 		/// </summary>
 		private	const short ID_Name = 0;
 		private	const short ID_Left = 1;
@@ -198,7 +196,7 @@ namespace EPStandardControls
 			{
 				// Sets WorkFile before the transfer so Downloaded handlers can read which file it
 				// was.
-				propDescs[21].objProperty.setProperty( sFile );
+				propDescs[ID_WorkFile].objProperty.setProperty( sFile );
 				string sLocalDir = clsProperty.ToString( propDescs[ID_LocalDir].objProperty.getCoreValue() );
 				// Strips one trailing backslash: "dir\" becomes "dir". Only one is removed.
 				if( sLocalDir.Length > 0 && sLocalDir[sLocalDir.Length-1] == '\\' )
@@ -213,7 +211,7 @@ namespace EPStandardControls
 				}
 				// Succeed is written before Downloaded fires, so handlers see the result. The
 				// event fires whether or not the download worked.
-				propDescs[23].objProperty.setProperty( o );
+				propDescs[ID_Succeed].objProperty.setProperty( o );
 				eDownloaded.epHandler( this, new EventArgs() );
 			}
 		}
@@ -240,7 +238,7 @@ namespace EPStandardControls
 				{
 					reloadFiles();
 				}
-				propDescs[23].objProperty.setProperty( o );
+				propDescs[ID_Succeed].objProperty.setProperty( o );
 				if( !o )
 				{
 					propDescs[ID_LastError].objProperty.setProperty( objFTP.LastErrorMsg );
@@ -335,8 +333,8 @@ namespace EPStandardControls
 			base.OnSelectedIndexChanged (e);
 			// Both selection properties are cleared first, so an empty selection leaves them blank
 			// without firing any event.
-			propDescs[27].objProperty.setProperty( "" );
-			propDescs[28].objProperty.setProperty( "" );
+			propDescs[ID_SelFile].objProperty.setProperty( "" );
+			propDescs[ID_SelFolder].objProperty.setProperty( "" );
 			if( SelectedItems != null )
 			{
 				if( SelectedItems.Count > 0 )
@@ -346,16 +344,16 @@ namespace EPStandardControls
 					// SelectedFolder to "..".
 					if( SelectedItems[SelectedItems.Count - 1].ImageIndex == 0 || SelectedItems[SelectedItems.Count - 1].ImageIndex == 2 )
 					{
-						propDescs[28].objProperty.setProperty( SelectedItems[SelectedItems.Count - 1].SubItems[1].Text );
-						propDescs[27].objProperty.setProperty( "" );
+						propDescs[ID_SelFolder].objProperty.setProperty( SelectedItems[SelectedItems.Count - 1].SubItems[1].Text );
+						propDescs[ID_SelFile].objProperty.setProperty( "" );
 						// The specific SelectFolder or SelectFile event fires before the general
 						// SelectChange, as the event descriptions state.
 						eSelFolder.epHandler( this, e );
 					}
 					else
 					{
-						propDescs[28].objProperty.setProperty( "" );
-						propDescs[27].objProperty.setProperty( SelectedItems[SelectedItems.Count - 1].SubItems[1].Text );
+						propDescs[ID_SelFolder].objProperty.setProperty( "" );
+						propDescs[ID_SelFile].objProperty.setProperty( SelectedItems[SelectedItems.Count - 1].SubItems[1].Text );
 						eSelFile.epHandler( this, e );
 					}
 					eSelChange.epHandler( this, e );
@@ -366,7 +364,7 @@ namespace EPStandardControls
 		{
 			base.OnDoubleClick (e);
 			// Acts only when DoubleClickAct is true and a session is open.
-			if( clsProperty.ToBool( propDescs[29].objProperty.getCoreValue() ) && objFTP.Connected )
+			if( clsProperty.ToBool( propDescs[ID_DblAct].objProperty.getCoreValue() ) && objFTP.Connected )
 			{
 				if( SelectedItems.Count > 0 )
 				{
@@ -587,7 +585,7 @@ namespace EPStandardControls
 		{
 			get
 			{
-				return clsAppGlobals.objUIText.GetText( ep.objCtrlTypes, (ushort)1 );
+				return clsAppGlobals.objUIText.GetText( ep.objCtrlTypes, 1 );
 			}
 		}
 
@@ -595,7 +593,7 @@ namespace EPStandardControls
 		{
 			get
 			{
-				return clsAppGlobals.objUIText.GetText( objUIType, (ushort)0 );
+				return clsAppGlobals.objUIText.GetText( objUIType, 0 );
 			}
 			set
 			{
@@ -625,7 +623,7 @@ namespace EPStandardControls
 		{
 			get
 			{
-				return clsAppGlobals.objUIText.GetText( objUIType, (ushort)1 );
+				return clsAppGlobals.objUIText.GetText( objUIType, 1 );
 			}
 			set
 			{
@@ -657,9 +655,9 @@ namespace EPStandardControls
 		/// </summary>
 		private static void InitUIRes()
 		{
-			objUIType = new clsUIMessages( (ushort)2, CatID, TYPENAME, (ushort)0, TYPENAME );
+			objUIType = new clsUIMessages( (ushort)2, CatID, TYPENAME, 0, TYPENAME );
 			//
-			objUIType.SetDefault( (ushort)0, TYPENAME );
+			objUIType.SetDefault( 0, TYPENAME );
 			objUIType.SetDefault( 1, sDesc );
 			//
 			objUIProperty = new clsUIMessages( (ushort)PropertyCount , CatID, TYPENAME, 100, "Properties" );
@@ -806,19 +804,19 @@ namespace EPStandardControls
 			
 			//
 			//
-			objMethods[0] = new clsMethodSetProp("Set property", "Change the property of this object", 0, 2);
-			objMethods[0].setParamDesc(0, "Property", "The property to change" );
+			objMethods[IDM_SetProp] = new clsMethodSetProp("Set property", "Change the property of this object", IDM_SetProp, 2);
+			objMethods[IDM_SetProp].setParamDesc(0, "Property", "The property to change" );
 			clsPropPerformerPropDesc PPPDesc = new clsPropPerformerPropDesc();
 			PPPDesc.bRestrictToOwner = true;
 			PPPDesc.nAttributes = 2;
 			PPPDesc.bAllowInPlaceEdit = false;
-			objMethods[0].setParameterType( 0, PPPDesc );
-			objMethods[0].setParamDesc( 1, "Value", "The value to set the property to" );
-			objMethods[0].setParameterType( 1, new clsPropertyDesc() );
+			objMethods[IDM_SetProp].setParameterType( 0, PPPDesc );
+			objMethods[IDM_SetProp].setParamDesc( 1, "Value", "The value to set the property to" );
+			objMethods[IDM_SetProp].setParameterType( 1, new clsPropertyDesc() );
 			//
-			objMethods[1] = new clsMethod("AssignActions", 
-				"Assign actions to an event.", 1, 2 );
-			objMethods[1].setParamDesc( 0, 
+			objMethods[IDM_AssignActs] = new clsMethod("AssignActions", 
+				"Assign actions to an event.", IDM_AssignActs, 2 );
+			objMethods[IDM_AssignActs].setParamDesc( 0, 
 				"Event", 
 				"The event to assign the actions to." );
 			clsEventID evtID = new clsEventID();
@@ -831,96 +829,96 @@ namespace EPStandardControls
 			evtID.EventOwner = tmpPerf;
 			clsPropEventDesc PED = new clsPropEventDesc( 0, false, evtID );
 			PED.bWritableEvent = false;
-			objMethods[1].setParameterType( 0, PED );
-			objMethods[1].setParamDesc( 1, "Actions", "The action(s) to be assigned to the event." );
-			objMethods[1].setParameterType( 1, new clsPropActionsDesc(1, false, null));
+			objMethods[IDM_AssignActs].setParameterType( 0, PED );
+			objMethods[IDM_AssignActs].setParamDesc( 1, "Actions", "The action(s) to be assigned to the event." );
+			objMethods[IDM_AssignActs].setParameterType( 1, new clsPropActionsDesc(1, false, null));
 			//
 			
-			objMethods[2] = new clsMethod("Connect", 
-				"Connect to the FTP server.", 2, 0 );
+			objMethods[IDM_Connect] = new clsMethod("Connect", 
+				"Connect to the FTP server.", IDM_Connect, 0 );
 
-			objMethods[3] = new clsMethod("Disconnect", 
-				"Disconnect from the FTP server.", 3, 0 );
+			objMethods[IDM_Disconnect] = new clsMethod("Disconnect", 
+				"Disconnect from the FTP server.", IDM_Disconnect, 0 );
 
-			objMethods[4] = new clsMethod("ChangeFolder", 
-				"Change to another folder on the FTP server.", 4, 1 );
-			objMethods[4].setParamDesc( 0, "Folder", "The folder to change to." );
-			objMethods[4].setParameterType( 0, new clsPropertyDesc(0, false, "") );
+			objMethods[IDM_ChangDir] = new clsMethod("ChangeFolder", 
+				"Change to another folder on the FTP server.", IDM_ChangDir, 1 );
+			objMethods[IDM_ChangDir].setParamDesc( 0, "Folder", "The folder to change to." );
+			objMethods[IDM_ChangDir].setParameterType( 0, new clsPropertyDesc(0, false, "") );
 
-			objMethods[5] = new clsMethod("Download", 
-				"Start download the specified file from the FTP server.", 5, 1 );
-			objMethods[5].setParamDesc( 0, "Filename", "The name of the file to download." );
-			objMethods[5].setParameterType( 0, new clsPropertyDesc(0, false, "") );
+			objMethods[IDM_Download] = new clsMethod("Download", 
+				"Start download the specified file from the FTP server.", IDM_Download, 1 );
+			objMethods[IDM_Download].setParamDesc( 0, "Filename", "The name of the file to download." );
+			objMethods[IDM_Download].setParameterType( 0, new clsPropertyDesc(0, false, "") );
 
-			objMethods[6] = new clsMethod("DownloadAll", 
-				"Start download all files from the FTP server.", 6, 0 );
+			objMethods[IDM_DownloadAll] = new clsMethod("DownloadAll", 
+				"Start download all files from the FTP server.", IDM_DownloadAll, 0 );
 
-			objMethods[7] = new clsMethod("Upload", 
-				"Upload a file to the FTP server.", 7, 1 );
-			objMethods[7].setParamDesc( 0, "Filename", "The name and path of the file to upload." );
-			objMethods[7].setParameterType( 0, new clsPropertyDesc(0, false, "") );
+			objMethods[IDM_Upload] = new clsMethod("Upload", 
+				"Upload a file to the FTP server.", IDM_Upload, 1 );
+			objMethods[IDM_Upload].setParamDesc( 0, "Filename", "The name and path of the file to upload." );
+			objMethods[IDM_Upload].setParameterType( 0, new clsPropertyDesc(0, false, "") );
 
-			objMethods[8] = new clsMethod("UploadAll", 
-				"Upload all files in a local folder to the FTP server.", 8, 2 );
-			objMethods[8].setParamDesc( 0, "Folder", "The name of the folder all files to upload." );
-			objMethods[8].setParameterType( 0, new clsPropertyDesc(0, false, "") );
-			objMethods[8].setParamDesc( 1, "Filter", "The file filter. If it is empty, all files will be uploaded." );
-			objMethods[8].setParameterType( 1, new clsPropertyDesc(0, false, "") );
+			objMethods[IDM_UploadAll] = new clsMethod("UploadAll", 
+				"Upload all files in a local folder to the FTP server.", IDM_UploadAll, 2 );
+			objMethods[IDM_UploadAll].setParamDesc( 0, "Folder", "The name of the folder all files to upload." );
+			objMethods[IDM_UploadAll].setParameterType( 0, new clsPropertyDesc(0, false, "") );
+			objMethods[IDM_UploadAll].setParamDesc( 1, "Filter", "The file filter. If it is empty, all files will be uploaded." );
+			objMethods[IDM_UploadAll].setParameterType( 1, new clsPropertyDesc(0, false, "") );
 
-			objMethods[9] = new clsMethod("Delete", 
-				"Delete the file from the FTP server.", 9, 1 );
-			objMethods[9].setParamDesc( 0, "Filename", "The name of the file to be deleted from the FTP server." );
-			objMethods[9].setParameterType( 0, new clsPropertyDesc(0, false, "") );
+			objMethods[IDM_Delete] = new clsMethod("Delete", 
+				"Delete the file from the FTP server.", IDM_Delete, 1 );
+			objMethods[IDM_Delete].setParamDesc( 0, "Filename", "The name of the file to be deleted from the FTP server." );
+			objMethods[IDM_Delete].setParameterType( 0, new clsPropertyDesc(0, false, "") );
 
-			objMethods[10] = new clsMethod("Cancel", 
-				"Cancel all download/upload operations.", 10, 0 );
+			objMethods[IDM_Cancel] = new clsMethod("Cancel", 
+				"Cancel all download/upload operations.", IDM_Cancel, 0 );
 
-			objMethods[11] = new clsMethod("Refresh", 
-				"Reload file list from the FTP server.", 11, 0 );
+			objMethods[IDM_Refresh] = new clsMethod("Refresh", 
+				"Reload file list from the FTP server.", IDM_Refresh, 0 );
 
-			objMethods[12] = new clsMethod("SelectedFiles", 
-				"Get all the selected file names into an Array performer.", 12, 1 );
-			objMethods[12].setParamDesc( 0, "Array", "The Array performer to hold the selected file names." );
+			objMethods[IDM_SeledFiles] = new clsMethod("SelectedFiles", 
+				"Get all the selected file names into an Array performer.", IDM_SeledFiles, 1 );
+			objMethods[IDM_SeledFiles].setParamDesc( 0, "Array", "The Array performer to hold the selected file names." );
 			clsPropPerformerDesc PPD = new clsPropPerformerDesc( 0, false, null );
 			PPD.tpPerformer = typeof( IEPArray );
-			objMethods[12].setParameterType( 0, PPD );
+			objMethods[IDM_SeledFiles].setParameterType( 0, PPD );
 
-			objMethods[13] = new clsMethod("SelectedFolders", 
-				"Get all the selected sub-folder names into an Array performer.", 13, 1 );
-			objMethods[13].setParamDesc( 0, "Array", "The Array performer to hold the selected sub-folder names." );
+			objMethods[IDM_SeledDirs] = new clsMethod("SelectedFolders", 
+				"Get all the selected sub-folder names into an Array performer.", IDM_SeledDirs, 1 );
+			objMethods[IDM_SeledDirs].setParamDesc( 0, "Array", "The Array performer to hold the selected sub-folder names." );
 			PPD = new clsPropPerformerDesc( 0, false, null );
 			PPD.tpPerformer = typeof( IEPArray );
-			objMethods[13].setParameterType( 0, PPD );
+			objMethods[IDM_SeledDirs].setParameterType( 0, PPD );
 
-			objMethods[14] = new clsMethod("AllFiles", 
-				"Get all the file names into an Array performer.", 14, 1 );
-			objMethods[14].setParamDesc( 0, "Array", "The Array performer to hold all the file names." );
+			objMethods[IDM_AllFiles] = new clsMethod("AllFiles", 
+				"Get all the file names into an Array performer.", IDM_AllFiles, 1 );
+			objMethods[IDM_AllFiles].setParamDesc( 0, "Array", "The Array performer to hold all the file names." );
 			PPD = new clsPropPerformerDesc( 0, false, null );
 			PPD.tpPerformer = typeof( IEPArray );
-			objMethods[14].setParameterType( 0, PPD );
+			objMethods[IDM_AllFiles].setParameterType( 0, PPD );
 
-			objMethods[15] = new clsMethod("AllFolders", 
-				"Get all the sub-folder names into an Array performer.", 15, 1 );
-			objMethods[15].setParamDesc( 0, "Array", "The Array performer to hold all the sub-folder names." );
+			objMethods[IDM_AllDirs] = new clsMethod("AllFolders", 
+				"Get all the sub-folder names into an Array performer.", IDM_AllDirs, 1 );
+			objMethods[IDM_AllDirs].setParamDesc( 0, "Array", "The Array performer to hold all the sub-folder names." );
 			PPD = new clsPropPerformerDesc( 0, false, null );
 			PPD.tpPerformer = typeof( IEPArray );
-			objMethods[15].setParameterType( 0, PPD );
+			objMethods[IDM_AllDirs].setParameterType( 0, PPD );
 
-			objMethods[16] = new clsMethod("Go up", 
-				"Go to the parent folder.", 16, 0 );
+			objMethods[IDM_GoUp] = new clsMethod("Go up", 
+				"Go to the parent folder.", IDM_GoUp, 0 );
 
-			objMethods[17] = new clsMethod("CreateFolder", 
-				"Create a folder on the FTP server.", 17, 1 );
-			objMethods[17].setParamDesc(0, "Folder", "The folder to create." );
-			objMethods[17].setParameterType(0, new clsPropertyDesc( 0, false, "") );
+			objMethods[IDM_CreateDir] = new clsMethod("CreateFolder", 
+				"Create a folder on the FTP server.", IDM_CreateDir, 1 );
+			objMethods[IDM_CreateDir].setParamDesc(0, "Folder", "The folder to create." );
+			objMethods[IDM_CreateDir].setParameterType(0, new clsPropertyDesc( 0, false, "") );
 
-			objMethods[18] = new clsMethod("RemoveFolder", 
-				"Remove a folder from the FTP server.", 18, 1 );
-			objMethods[18].setParamDesc(0, "Folder", "The folder to be removed." );
-			objMethods[18].setParameterType(0, new clsPropertyDesc( 0, false, "") );
+			objMethods[IDM_DelDir] = new clsMethod("RemoveFolder", 
+				"Remove a folder from the FTP server.", IDM_DelDir, 1 );
+			objMethods[IDM_DelDir].setParamDesc(0, "Folder", "The folder to be removed." );
+			objMethods[IDM_DelDir].setParameterType(0, new clsPropertyDesc( 0, false, "") );
 
-			objMethods[19] = new clsMethod("BringToFront", 
-				"Bring this control to the front of all other controls.", 19, 0 );
+			objMethods[IDM_BringUp] = new clsMethod("BringToFront", 
+				"Bring this control to the front of all other controls.", IDM_BringUp, 0 );
 
 		}
 
@@ -1256,7 +1254,7 @@ namespace EPStandardControls
 			{
 				switch( objAction.nMethodID )
 				{
-					case 0: //SetProp
+					case IDM_SetProp: //SetProp
 					{
 						clsPropPerformerProp PP = objAction.methodParams[0] 
 							as clsPropPerformerProp;
@@ -1269,7 +1267,7 @@ namespace EPStandardControls
 						}
 					}
 						break;
-					case 1: //AssignActions
+					case IDM_AssignActs: //AssignActions
 					{
 						clsEventID EvtID = objAction.methodParams[0].getCoreValue() 
 							as clsEventID;
@@ -1289,7 +1287,7 @@ namespace EPStandardControls
 						}
 					}
 						break;
-					case 2: //Connect
+					case IDM_Connect: //Connect
 						// Connecting while already connected does nothing, so Connected and the
 						// list stay as they are.
 						if( !this.objFTP.Connected )
@@ -1346,7 +1344,7 @@ namespace EPStandardControls
 							}
 						}
 						break;
-					case 3: //Disconnect
+					case IDM_Disconnect: //Disconnect
 						if( this.objFTP.Connected )
 						{
 							objFTP.Disconnect();
@@ -1359,7 +1357,7 @@ namespace EPStandardControls
 							}
 						}
 						break;
-					case 4: //Change folder
+					case IDM_ChangDir: //Change folder
 						if( this.objFTP.Connected )
 						{
 							Form frm = this.FindForm();
@@ -1397,7 +1395,7 @@ namespace EPStandardControls
 							}
 						}
 						break;
-					case 5: //Download
+					case IDM_Download: //Download
 						if( this.objFTP.Connected )
 						{
 							Form frm = this.FindForm();
@@ -1435,7 +1433,7 @@ namespace EPStandardControls
 							}
 						}
 						break;
-					case 6: //Download all files
+					case IDM_DownloadAll: //Download all files
 						// Works from the cached names of the last listing, not a fresh one.
 						// Nothing happens if no listing has succeeded yet.
 						if( sFiles != null && this.objFTP.Connected )
@@ -1460,10 +1458,10 @@ namespace EPStandardControls
 							//Set bCancel to false. All download operations are allowed.
 							bCancel = false;
 							//Default Succeed value is true
-							propDescs[23].objProperty.setProperty( true );
+							propDescs[ID_Succeed].objProperty.setProperty( true );
 							for( int i = 0; i < sFiles.Length; i++ )
 							{
-								propDescs[21].objProperty.setProperty( sFiles[i] );
+								propDescs[ID_WorkFile].objProperty.setProperty( sFiles[i] );
 								bool o = objFTP.DownloadFile( sDir, sFiles[i] );
 								if( o )
 								{
@@ -1473,7 +1471,7 @@ namespace EPStandardControls
 								{
 									propDescs[ID_LastError].objProperty.setProperty( "Cannot download file from the FTP server. "
 																				+ objFTP.LastErrorMsg );
-									propDescs[23].objProperty.setProperty( false );
+									propDescs[ID_Succeed].objProperty.setProperty( false );
 								}
 								// Pumps messages so a Cancel action can run mid-batch. The flag is
 								// checked only after the current file finishes.
@@ -1509,7 +1507,7 @@ namespace EPStandardControls
 							}
 						}
 						break;
-					case 7: //Upload file.
+					case IDM_Upload: //Upload file.
 						if( this.objFTP.Connected )
 						{
 							string sFile = clsProperty.ToString( objAction.methodParams[0].getCoreValue() );
@@ -1524,11 +1522,11 @@ namespace EPStandardControls
 								}
 								this.Cursor = Cursors.WaitCursor;
 								//
-								propDescs[21].objProperty.setProperty( sFile );
+								propDescs[ID_WorkFile].objProperty.setProperty( sFile );
 								// The local path goes as given. The upload target is left to
 								// putFile.
 								bool o = objFTP.putFile( sFile );
-								propDescs[23].objProperty.setProperty( o );
+								propDescs[ID_Succeed].objProperty.setProperty( o );
 								if( !o )
 								{
 									propDescs[ID_LastError].objProperty.setProperty( "Cannot upload the file to the FTP server. "
@@ -1561,7 +1559,7 @@ namespace EPStandardControls
 							}
 						}
 						break;
-					case 8: //Upload all files in a folder.
+					case IDM_UploadAll: //Upload all files in a folder.
 						if( this.objFTP.Connected )
 						{
 							string sDir = clsProperty.ToString( objAction.methodParams[0].getCoreValue() );
@@ -1603,11 +1601,11 @@ namespace EPStandardControls
 											//Set bCancel to false. All upload operations are allowed.
 											bCancel = false;
 											//Default Succeed value is true
-											propDescs[23].objProperty.setProperty( true );
+											propDescs[ID_Succeed].objProperty.setProperty( true );
 											//
 											for( int i = 0; i < sLocalFiles.Length; i++ )
 											{
-												propDescs[21].objProperty.setProperty( sLocalFiles[i] );
+												propDescs[ID_WorkFile].objProperty.setProperty( sLocalFiles[i] );
 												bool o = objFTP.putFile( sLocalFiles[i] );
 												if( o )
 												{
@@ -1618,7 +1616,7 @@ namespace EPStandardControls
 													propDescs[ID_LastError].objProperty.setProperty( 
 														"Cannot upload file to the FTP server. "
 														+ objFTP.LastErrorMsg );
-													propDescs[23].objProperty.setProperty( false );
+													propDescs[ID_Succeed].objProperty.setProperty( false );
 												}
 												Application.DoEvents();
 												if( bCancel )
@@ -1655,7 +1653,7 @@ namespace EPStandardControls
 							}
 						}
 						break;
-					case 9: //Delete
+					case IDM_Delete: //Delete
 						if( this.objFTP.Connected )
 						{
 							string sFile = clsProperty.ToString( objAction.methodParams[0].getCoreValue() );
@@ -1670,18 +1668,18 @@ namespace EPStandardControls
 								}
 								this.Cursor = Cursors.WaitCursor;
 								//
-								propDescs[21].objProperty.setProperty( sFile );
+								propDescs[ID_WorkFile].objProperty.setProperty( sFile );
 								// Removes a file only. RemoveFolder handles folders. The list is
 								// not reloaded, so a Refresh is needed to see the change.
 								if( objFTP.DeleteFile( sFile ) )
 								{
-									propDescs[23].objProperty.setProperty( true );
+									propDescs[ID_Succeed].objProperty.setProperty( true );
 								}
 								else
 								{
 									propDescs[ID_LastError].objProperty.setProperty( "Cannot delete the file from the FTP server. "
 																				+ objFTP.LastErrorMsg );
-									propDescs[23].objProperty.setProperty( false );
+									propDescs[ID_Succeed].objProperty.setProperty( false );
 								}
 								//
 								object temp = propDescs[ID_Cursor].objProperty.getCoreValue();
@@ -1708,12 +1706,12 @@ namespace EPStandardControls
 							}
 						}
 						break;
-					case 10: //Cancel
+					case IDM_Cancel: //Cancel
 						// Only sets the flag. A running batch sees it after its current file,
 						// because the loop calls DoEvents.
 						bCancel = true;
 						break;
-					case 11: //Refresh
+					case IDM_Refresh: //Refresh
 						{
 							if( this.objFTP.Connected )
 							{
@@ -1752,7 +1750,7 @@ namespace EPStandardControls
 							}
 						}
 						break;
-					case 12: //SelectedFiles
+					case IDM_SeledFiles: //SelectedFiles
 						{
 							clsPerformer performer = objAction.methodParams[0].getCoreValue() as clsPerformer;
 							if( performer != null )
@@ -1777,7 +1775,7 @@ namespace EPStandardControls
 							}
 						}
 						break;
-					case 13: //SelectedFolders
+					case IDM_SeledDirs: //SelectedFolders
 						{
 							clsPerformer performer = objAction.methodParams[0].getCoreValue() as clsPerformer;
 							if( performer != null )
@@ -1802,7 +1800,7 @@ namespace EPStandardControls
 							}
 						}
 						break;
-					case 14: //All Files
+					case IDM_AllFiles: //All Files
 						{
 							clsPerformer performer = objAction.methodParams[0].getCoreValue() as clsPerformer;
 							if( performer != null )
@@ -1817,7 +1815,7 @@ namespace EPStandardControls
 							}
 						}
 						break;
-					case 15: //All Folders
+					case IDM_AllDirs: //All Folders
 						{
 							clsPerformer performer = objAction.methodParams[0].getCoreValue() as clsPerformer;
 							if( performer != null )
@@ -1832,7 +1830,7 @@ namespace EPStandardControls
 						break;
 					// No Connected check here. changeFolder reports a failure through Succeed and
 					// LastError.
-					case 16: //Go up
+					case IDM_GoUp: //Go up
 						{
 							Form frm = this.FindForm();
 							Cursor OldCursor = null;
@@ -1869,7 +1867,7 @@ namespace EPStandardControls
 							}
 							break;
 						}
-					case 17: //Create folder on the FTP
+					case IDM_CreateDir: //Create folder on the FTP
 						if( this.objFTP.Connected )
 						{
 							Form frm = this.FindForm();
@@ -1885,7 +1883,7 @@ namespace EPStandardControls
 							// An empty name is passed to the client as is. The list is not
 							// reloaded afterwards.
 							bool o = objFTP.CreateFolder( sDir );
-							propDescs[23].objProperty.setProperty( o );
+							propDescs[ID_Succeed].objProperty.setProperty( o );
 							if( !o )
 							{
 								propDescs[ID_LastError].objProperty.setProperty( "Cannot create the folder on the FTP server. "
@@ -1916,7 +1914,7 @@ namespace EPStandardControls
 							}
 						}
 						break;
-					case 18: //Remove folder from the FTP
+					case IDM_DelDir: //Remove folder from the FTP
 						if( this.objFTP.Connected )
 						{
 							Form frm = this.FindForm();
@@ -1930,7 +1928,7 @@ namespace EPStandardControls
 							//
 							string sDir = clsProperty.ToString( objAction.methodParams[0].getCoreValue() );
 							bool o = objFTP.RemoveFolder( sDir );
-							propDescs[23].objProperty.setProperty( o );
+							propDescs[ID_Succeed].objProperty.setProperty( o );
 							if( !o )
 							{
 								propDescs[ID_LastError].objProperty.setProperty( "Cannot delete the folder from the FTP server. "
@@ -1960,7 +1958,7 @@ namespace EPStandardControls
 							}
 						}
 						break;
-					case 19: //Bring me up
+					case IDM_BringUp: //Bring me up
 						this.BringToFront();
 						break;
 				}
@@ -2100,7 +2098,7 @@ namespace EPStandardControls
 		/// </summary>
 		private void initPropertyTypes()
 		{
-			this.propDescs[ID_Name] = new clsPropertyDesc( 0, false, "" );
+			this.propDescs[ID_Name] = new clsPropertyDesc( ID_Name, false, "" );
 			this.propDescs[ID_Name].bRuntimeReadOnly = true;
 			this.propDescs[ID_Name].nAttributes = 1;
 
@@ -2192,12 +2190,12 @@ namespace EPStandardControls
 			this.propDescs[ID_AllowDrag] = new clsPropBoolDesc(ID_AllowDrag, false, false);
 			//
 			this.propDescs[ID_DragCursor] = new clsPropFileDesc(ID_DragCursor, false, "");
-			( (clsPropFileDesc)(object)this.propDescs[ID_DragCursor] ).sTitle = "Select drag cursor";
-			( (clsPropFileDesc)(object)this.propDescs[ID_DragCursor] ).sFilter = "Cursor|*.cur";
+			( (clsPropFileDesc)this.propDescs[ID_DragCursor] ).sTitle = "Select drag cursor";
+			( (clsPropFileDesc)this.propDescs[ID_DragCursor] ).sFilter = "Cursor|*.cur";
 			//
 			this.propDescs[ID_NoDropCurs] = new clsPropFileDesc(ID_NoDropCurs, false, "");
-			( (clsPropFileDesc)(object)this.propDescs[ID_NoDropCurs] ).sTitle = "Select no-drop cursor";
-			( (clsPropFileDesc)(object)this.propDescs[ID_NoDropCurs] ).sFilter = "Cursor|*.cur";
+			( (clsPropFileDesc)this.propDescs[ID_NoDropCurs] ).sTitle = "Select no-drop cursor";
+			( (clsPropFileDesc)this.propDescs[ID_NoDropCurs] ).sFilter = "Cursor|*.cur";
 
 			//
 			this.propDescs[ID_ZOrder] = new clsPropertyDesc(ID_ZOrder, false, 0);
