@@ -22,8 +22,7 @@ namespace EPUserFunction
             if (v == null) return new SourceCode();
             try
             {
-                SourceCode sc = (SourceCode)v;
-                return sc;
+                return (SourceCode)v;
             }
             catch
             {
@@ -83,8 +82,7 @@ namespace EPUserFunction
         }
         public override string ToDispString()
         {
-            SourceCode sc = ToSourceCode(oValue);
-            return sc.ToString();
+            return ToSourceCode(oValue).ToString();
         }
     }
 

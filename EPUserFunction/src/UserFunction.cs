@@ -65,7 +65,7 @@ namespace EPUserFunction
         {
             try
             {
-                code = PropCode.ToSourceCode(propDescs[1].objProperty.getCoreValue());
+                code = PropCode.ToSourceCode(propDescs[ID_Code].objProperty.getCoreValue());
                 if (code.Compile())
                 {
                     // The instance is created once, by the first call below that touches it.
@@ -107,7 +107,7 @@ namespace EPUserFunction
                     for (int i = 0; i < pCnt; i++)
                     {
                         // User methods start at index 2, after the two fixed methods.
-                        userFunctions[i] = code.CreateMethod(2, i);
+                        userFunctions[i] = code.CreateMethod(MethodCount, i);
                     }
                 }
                 else
@@ -150,7 +150,7 @@ namespace EPUserFunction
             try
             {
                 ID = Convert.ToInt32(sender);
-                if (ID == 1)
+                if (ID == ID_Code)
                 {
                     Compile();
                 }
@@ -194,7 +194,7 @@ namespace EPUserFunction
         public void setDefault()
         {
             string nm = ((Iepid)this).InstanceName;
-            propDescs[0].objProperty.setProperty(nm);
+            propDescs[ID_Name].objProperty.setProperty(nm);
             bLoaded = true;
         }
         public void OnDeserialize()
@@ -231,8 +231,8 @@ namespace EPUserFunction
         public int getMethodCount()
         {
             // Two fixed methods plus one entry for each compiled user method.
-            if (userFunctions != null) return 2 + userFunctions.Length;
-            return 2;
+            if (userFunctions != null) return MethodCount + userFunctions.Length;
+            return MethodCount;
         }
         public clsMethod getMethod(int index)
         {
@@ -242,14 +242,14 @@ namespace EPUserFunction
                 clsMethod md;
                 // Indexes 0 and 1 are the shared static methods. Their descriptions are refreshed
                 // from the UI text on every call.
-                if (index < 2)
+                if (index < MethodCount)
                 {
                     md = objMethods[index];
                     md.SetDescription(clsAppGlobals.objUIText.GetText(objUIMethod, (ushort)index), clsAppGlobals.objUIText.GetText(objUIMethodDesc, (ushort)index));
                 }
                 else
                 {
-                    md = userFunctions[index - 2];
+                    md = userFunctions[index - MethodCount];
                 }
                 // The same static method objects are shared by all instances, so the owner is
                 // reassigned on each call.
@@ -273,7 +273,7 @@ namespace EPUserFunction
             {
                 switch (objAction.nMethodID)
                 {
-                    case 0: //Set property
+                    case IDM_SetProp: //Set property
                         // Both the parameter descriptor and its value must be performer-property
                         // types. Otherwise the action does nothing.
                         clsPropPerformerProp pp0 = objAction.methodParams[0] as clsPropPerformerProp;
@@ -283,7 +283,7 @@ namespace EPUserFunction
                             ((IProperties)this).setProperty(cpp0.PropertyID, cpp0.AdditionalID, objAction.methodParams[1].getCoreValue(cpp0.AdditionalID));
                         }
                         break;
-                    case 1:    //Assign actions
+                    case IDM_AssignActs:    //Assign actions
                         clsEventID eventID0 = objAction.methodParams[0].getCoreValue() as clsEventID;
                         if (eventID0 != null)
                         {
@@ -308,7 +308,7 @@ namespace EPUserFunction
                         if (userFunctions != null)
                         {
                             // Method IDs of 2 and above map to user method nMethodID - 2.
-                            int i = objAction.nMethodID - 2;
+                            int i = objAction.nMethodID - MethodCount;
                             if (i >= 0 && i < userFunctions.Length)
                             {
                                 // When an action has no parameters, null is passed as the argument
@@ -371,7 +371,7 @@ namespace EPUserFunction
         /*************** static properties **********************/
         public string StaticTypeName
         {
-            get { return clsAppGlobals.objUIText.GetText(objUIType,(ushort)0); }
+            get { return clsAppGlobals.objUIText.GetText(objUIType,0); }
             set { TYPENAME = value;}
         }
         public string StaticCategory
@@ -384,7 +384,7 @@ namespace EPUserFunction
         }
         public string StaticDescription
         {
-            get { return clsAppGlobals.objUIText.GetText(objUIType, (ushort)1); }
+            get { return clsAppGlobals.objUIText.GetText(objUIType, 1); }
             set { sDesc = value; }
         }
         public Image ImageIcon
@@ -401,13 +401,13 @@ namespace EPUserFunction
         {
             get
             {
-                object v = propDescs[0].objProperty.getCoreValue();
+                object v = propDescs[ID_Name].objProperty.getCoreValue();
                 if (v == null) return "";
                 return v.ToString();
             }
             set
             {
-                propDescs[0].objProperty.setProperty(value);
+                propDescs[ID_Name].objProperty.setProperty(value);
                 ((IProperties)this).Changed = true;
             }
         }
@@ -455,12 +455,12 @@ namespace EPUserFunction
         private static void InitUIRes()
         {
             /******************************/
-            objUIType = new clsUIMessages((ushort)2, CatID, TYPENAME, (ushort)0, TYPENAME);
-            objUIType.SetDefault((ushort)0, TYPENAME);
-            objUIType.SetDefault((ushort)1, sDesc);
+            objUIType = new clsUIMessages((ushort)2, CatID, TYPENAME, 0, TYPENAME);
+            objUIType.SetDefault(0, TYPENAME);
+            objUIType.SetDefault(1, sDesc);
             //  Properties
-            objUIProperty = new clsUIMessages((ushort)2, CatID, TYPENAME, 100, "Properties");
-            objUIPropertyDesc = new clsUIMessages((ushort)2, CatID, TYPENAME, 300, "Property descriptions");
+            objUIProperty = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 100, "Properties");
+            objUIPropertyDesc = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 300, "Property descriptions");
             ushort j;
             for (ushort i = 0; i < PropertyCount; i++)
             {
@@ -472,8 +472,8 @@ namespace EPUserFunction
             objUIEvent = new clsUIMessages((ushort)0, CatID, TYPENAME, 600, "Events");
             objUIEventDesc = new clsUIMessages((ushort)0, CatID, TYPENAME, 800, "Event descriptions");
             //  Methods
-            objUIMethod = new clsUIMessages((ushort)2, CatID, TYPENAME, 1000, "Method");
-            objUIMethodDesc = new clsUIMessages((ushort)2, CatID, TYPENAME, 1200, "Method descriptions");
+            objUIMethod = new clsUIMessages((ushort)MethodCount, CatID, TYPENAME, 1000, "Method");
+            objUIMethodDesc = new clsUIMessages((ushort)MethodCount, CatID, TYPENAME, 1200, "Method descriptions");
             for (ushort i = 0; i < MethodCount; i++)
             {
                 objUIMethod.SetDefault(i, objMethods[i].MethodName);
@@ -484,19 +484,19 @@ namespace EPUserFunction
         /*************** private functions **********************/
         private static void initPropertyNames()
         {
-            PROPNames[0] = "Name";
-            PROPDescs[0] = "The name";
-            PROPNames[1] = "Code";
-            PROPDescs[1] = "This property is the code you write.";
+            PROPNames[ID_Name] = "Name";
+            PROPDescs[ID_Name] = "The name";
+            PROPNames[ID_Code] = "Code";
+            PROPDescs[ID_Code] = "This property is the code you write.";
         }
         private static void initMethodEventNames()
         {
             //-----
-            objMethods[0] = new clsMethodSetProp("Set property", "Change the property of this object", 0, PropertyCount);
+            objMethods[0] = new clsMethodSetProp("Set property", "Change the property of this object", IDM_SetProp, 2);
             objMethods[0].setParamDesc(0, "Property", "The property to change");
             clsPropPerformerPropDesc pp0 = new clsPropPerformerPropDesc();
             pp0.bRestrictToOwner = true;
-            pp0.nAttributes = (short)2;
+            pp0.nAttributes = 2;
             pp0.bAllowInPlaceEdit = false;
             objMethods[0].setParameterType(0, pp0 );
 
@@ -504,7 +504,7 @@ namespace EPUserFunction
             objMethods[0].setParameterType(1, new clsPropertyDesc());
 
             //-----
-            objMethods[1] = new clsMethod("AssignActions", "Assign actions to an event.",  1, PropertyCount);
+            objMethods[1] = new clsMethod("AssignActions", "Assign actions to an event.",  IDM_AssignActs, 2);
             objMethods[1].setParamDesc(0, "Event", "The event to assign the actions to.");
             clsEventID ev=new clsEventID();
             clsPerformer pf=new clsPerformer();
@@ -539,7 +539,7 @@ namespace EPUserFunction
         /// Slot 0 is the instance name and slot 1 is the code. Compiled user properties follow at
         /// index 2 and up.
         /// </summary>
-        private clsPropertyDesc[] propDescs = new clsPropertyDesc[2]; //The first on is the name by default.
+        private clsPropertyDesc[] propDescs = new clsPropertyDesc[PropertyCount]; //The first on is the name by default.
         private clsPropertyDesc[] propDescsUser = null;
 
         private string[] PROPNamesUser = new string[0];
@@ -547,10 +547,10 @@ namespace EPUserFunction
 
         private void initPropertyTypes()
         {
-            propDescs[0] = new clsPropertyDesc(0, false, "");
-            propDescs[0].bRuntimeReadOnly = true;
-            propDescs[0].nAttributes = 1;
-            propDescs[1] = new PropCodeDesc(1, false, null);
+            propDescs[ID_Name] = new clsPropertyDesc(ID_Name, false, "");
+            propDescs[ID_Name].bRuntimeReadOnly = true;
+            propDescs[ID_Name].nAttributes = 1;
+            propDescs[ID_Code] = new PropCodeDesc(ID_Code, false, null);
 
             clsProperty.AssignOwner(this);
         }
@@ -645,7 +645,7 @@ namespace EPUserFunction
                 {
                     switch (index)
                     {
-                        case 1:  //code change
+                        case ID_Code:  //code change
                             // Compiling happens only after loading or setDefault. This avoids a
                             // compile while descriptors are still being filled.
                             if (bLoaded)
@@ -659,7 +659,7 @@ namespace EPUserFunction
                             {
                                 // Pushes the edited value to the live instance property with the
                                 // same name.
-                                int i = index - 2;
+                                int i = index - PropertyCount;
                                 if (i >= 0 && i < propDescsUser.Length)
                                 {
                                     object o = propDescsUser[i].objProperty.getCoreValue();
