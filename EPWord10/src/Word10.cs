@@ -38,17 +38,17 @@ namespace EPWord10
 		private bool bMergePrepared = false;
 
 		private const short VERSION = 1;
-		private const int IDM_SetProp = (int) 0;
-		private const int IDM_OpenFile = (int) 1;
-		private const int IDM_SaveFile = (int) 2;
-		private const int IDM_Print = (int) 3;
-		private const int IDM_MergeField = (int)4;
-		private const int IDM_MergeQuote = (int)5;
-		private const int IDM_SetCellPic = (int)6;
-		private const int IDM_SetCellTxt = (int)7;
-		private const int IDM_CopyGrid = (int)8;
-		private const int IDM_ReloadFile = (int)9;
-		private const int IDM_AssignActs = (int)10;
+		private const int IDM_SetProp = 0;
+		private const int IDM_OpenFile = 1;
+		private const int IDM_SaveFile = 2;
+		private const int IDM_Print = 3;
+		private const int IDM_MergeField = 4;
+		private const int IDM_MergeQuote = 5;
+		private const int IDM_SetCellPic = 6;
+		private const int IDM_SetCellTxt = 7;
+		private const int IDM_CopyGrid = 8;
+		private const int IDM_ReloadFile = 9;
+		private const int IDM_AssignActs = 10;
 		private const int MethodCount = 11;
 
 		//	Event handlers
@@ -661,8 +661,8 @@ namespace EPWord10
 			try
 			{
 				bMergePrepared = false;
-				object oFalse = (object) false;
-				object oTrue = (object) true;
+				object oFalse = false;
+				object oTrue = true;
 				object oMissing = Missing.Value;
 
 				if (aDoc != null)
@@ -848,7 +848,7 @@ namespace EPWord10
 		private void closeDoc()
 		{
 			object oMissing = Missing.Value;
-			object oFalse = (object) false;
+			object oFalse = false;
 
 			if (aDoc != null)
 			{
@@ -881,7 +881,7 @@ namespace EPWord10
 				try
 				{
 					object oMissing = Missing.Value;
-					object oFalse = (object)false;
+					object oFalse = false;
 
 					// Quits Word without saving; documents should already be saved by
 					// restoreSettings.
@@ -945,7 +945,7 @@ namespace EPWord10
 
 		public string getEventNameByID(int eventID)
 		{
-			int index = (int)EventIDtoIndex(eventID);
+			int index = EventIDtoIndex(eventID);
 			if (index >= 0 && index < EventNames.Length)
                 return CyvoLix.clsAppGlobals.objUIText.GetText(objUIEvent, (ushort)index);
 
@@ -969,7 +969,7 @@ namespace EPWord10
 
 		public string getEventDescByID(int eventID)
 		{
-			int index = (int)EventIDtoIndex(eventID);
+			int index = EventIDtoIndex(eventID);
 			if (index >= 0 && index < EventDescs.Length)
                 return CyvoLix.clsAppGlobals.objUIText.GetText(objUIEventDesc, (ushort)index);
 
@@ -1011,12 +1011,12 @@ namespace EPWord10
 
 		public int getEventCount()
 		{
-			return (int)eventCount;
+			return eventCount;
 		}
 
 		public CyvoLix.IEvent getEventByID(int eventID)
 		{
-			int index = (int)EventIDtoIndex(eventID);
+			int index = EventIDtoIndex(eventID);
             if (index >= 0 && index < EPevents.Length)
                 return EPevents[index];
 
@@ -1194,7 +1194,7 @@ namespace EPWord10
 		{
 			get
 			{
-                return CyvoLix.clsAppGlobals.objUIText.GetText(CyvoLix.ep.objCtrlTypes, (ushort)7);
+                return CyvoLix.clsAppGlobals.objUIText.GetText(CyvoLix.ep.objCtrlTypes, 7);
 			}
 		}
 
@@ -1202,7 +1202,7 @@ namespace EPWord10
 		{
 			get
 			{
-                return CyvoLix.clsAppGlobals.objUIText.GetText(objUIType, (ushort)0);
+                return CyvoLix.clsAppGlobals.objUIText.GetText(objUIType, 0);
 			}
 			set
 			{
@@ -1228,7 +1228,7 @@ namespace EPWord10
 		{
 			get
 			{
-                return CyvoLix.clsAppGlobals.objUIText.GetText(objUIType, (ushort)1);
+                return CyvoLix.clsAppGlobals.objUIText.GetText(objUIType, 1);
 			}
 			set
 			{
@@ -1737,13 +1737,13 @@ namespace EPWord10
 		{
 			objUIType = new CyvoLix.clsUIMessages((ushort)2,
 				CatID, TYPENAME, 0, TYPENAME);	
-			objUIType.SetDefault((ushort)0, TYPENAME);
-			objUIType.SetDefault((ushort)1, sDesc);
+			objUIType.SetDefault(0, TYPENAME);
+			objUIType.SetDefault(1, sDesc);
 
 			objUIProperty = new CyvoLix.clsUIMessages((ushort)PropertyCount,
-				CatID, TYPENAME, (ushort)100, "Properties");
+				CatID, TYPENAME, 100, "Properties");
 			objUIPropertyDesc = new CyvoLix.clsUIMessages((ushort)PropertyCount,
-				CatID, TYPENAME, (ushort)300, "Property descriptions");
+				CatID, TYPENAME, 300, "Property descriptions");
 			for (ushort i=0; i<PropertyCount; i++)
 			{
 				objUIProperty.SetDefault(i, PROPNames[i]);
@@ -1751,9 +1751,9 @@ namespace EPWord10
 			}
 
 			objUIEvent = new CyvoLix.clsUIMessages((ushort)eventCount, 
-				CatID, TYPENAME, (ushort)600, "Events");
+				CatID, TYPENAME, 600, "Events");
 			objUIEventDesc = new CyvoLix.clsUIMessages((ushort)eventCount,
-				CatID, TYPENAME, (ushort)800, "Event descriptions");
+				CatID, TYPENAME, 800, "Event descriptions");
 			for (ushort i=0; i<eventCount; i++)
 			{
 				objUIEvent.SetDefault(i, EventNames[i]);
@@ -1761,9 +1761,9 @@ namespace EPWord10
 			}
 
 			objUIMethod = new CyvoLix.clsUIMessages ((ushort)MethodCount, 
-				CatID, TYPENAME, (ushort)1000, "Method");
+				CatID, TYPENAME, 1000, "Method");
 			objUIMethodDesc = new CyvoLix.clsUIMessages((ushort)MethodCount,
-				CatID, TYPENAME, (ushort)1200, "Method descriptions");
+				CatID, TYPENAME, 1200, "Method descriptions");
 			// One default text per method, indexed by its IDM_ constant, so MethodCount must match
 			// the number of IDM_ values.
 			for (ushort i=0; i<MethodCount; i++)
