@@ -107,7 +107,7 @@ namespace TalveNex
 		IEPUIDesigner grpOwner = null;
 		bool bLoaded = false;
 		bool bDirty = false;
-		clsPropertyDesc[] propDescs=new clsPropertyDesc[57];
+		clsPropertyDesc[] propDescs=new clsPropertyDesc[PropertyCount];
 		int zorder = 0;
 		#endregion
 
@@ -209,9 +209,9 @@ namespace TalveNex
 			objMethods[10] = new clsMethod("Restore", "Reloads the image from the file and thus removes all changes not saved.", IDM_Restore, 0);
 			objMethods[11] = new clsMethod("CreateBlankImage", "Displays a blank image according to the dimensions specified by ImageWidth and ImageHeight parameters, and use resolutions by ResolutionX and ResolutionY, and use image type specifies by PageType parameter. If currently an image is displayed, it will close the current image first.", IDM_ShowBlank, 5);
 			objMethods[11].setParamDesc(0, "ImageWidth", "The width of the new image.");
-			objMethods[11].setParameterType(0, new clsPropertyDesc(0, false, IDE_Click));
+			objMethods[11].setParameterType(0, new clsPropertyDesc(0, false, 100));
 			objMethods[11].setParamDesc(1, "ImageHeight", "The height of the new image.");
-			objMethods[11].setParameterType(1, new clsPropertyDesc(1, false, IDE_Click));
+			objMethods[11].setParameterType(1, new clsPropertyDesc(1, false, 100));
 			objMethods[11].setParamDesc(2, "ResolutionX", "The horizontal resolution of the image in dots per inch.");
 			objMethods[11].setParameterType(2, new clsPropertyDesc(2, false, 200));
 			objMethods[11].setParamDesc(3, "ResolutionY", "The vertical resolution of the image in dots per inch.");
@@ -459,8 +459,8 @@ namespace TalveNex
 				{
 					objMethods[index].getParameterType(i).SetOwner(this);
 				}
-				objMethods[index].SetDescription(clsAppGlobals.objUIText.GetText(objUIMethod, (ushort)index),
-					clsAppGlobals.objUIText.GetText(objUIMethodDesc, (ushort)index));
+				objMethods[index].SetDescription(clsAppGlobals.objUIText.GetText(objUIMethod, index),
+					clsAppGlobals.objUIText.GetText(objUIMethodDesc, index));
 				return objMethods[index];
 			}
 			return null;
@@ -520,10 +520,10 @@ namespace TalveNex
 					case IDM_Copy:
 						if(axImgEdit1.ImageDisplayed)
 						{
-							// IDM_MoveSelH is 33, the same value as ID_CanSelect, so this slot
+							// ID_CanSelect is 33, the slot that
 							// holds the SelectionMode property. Only Simple and Frame modes copy
 							// anything; NoSelect does nothing.
-							mode = PropImgSelType.ToImgSelType(propDescs[IDM_MoveSelH].objProperty.getCoreValue());
+							mode = PropImgSelType.ToImgSelType(propDescs[ID_CanSelect].objProperty.getCoreValue());
 							if(mode == enumImgSelType.Simple)
 							{
 								if(bHasSelection)
@@ -544,7 +544,7 @@ namespace TalveNex
 								// Index 53 is ID_CropInFrame. True copies only the area inside the
 								// selector frame; false copies the area the frame covers, using
 								// the outer coordinates.
-								if(clsProperty.ToBool(propDescs[53].objProperty.getCoreValue()))
+								if(clsProperty.ToBool(propDescs[ID_CropInFrame].objProperty.getCoreValue()))
 								{
 									axImgEdit1.DrawSelectionRect(imgSelector.SelectLeft, imgSelector.SelectTop, imgSelector.SelectWidth, imgSelector.SelectHeight);
 								}
@@ -560,7 +560,7 @@ namespace TalveNex
 					case IDM_Crop:
 						if(axImgEdit1.ImageDisplayed)
 						{
-							mode = PropImgSelType.ToImgSelType(propDescs[IDM_MoveSelH].objProperty.getCoreValue());
+							mode = PropImgSelType.ToImgSelType(propDescs[ID_CanSelect].objProperty.getCoreValue());
 							if(mode == enumImgSelType.Simple)
 							{
 								if(bHasSelection)
@@ -593,7 +593,7 @@ namespace TalveNex
 								int nY = axImgEdit1.ImageResolutionY;
 								short nPT = axImgEdit1.PageType;
 								axImgEdit1.SelectionRectangle = true;
-								if(clsProperty.ToBool(propDescs[53].objProperty.getCoreValue()))
+								if(clsProperty.ToBool(propDescs[ID_CropInFrame].objProperty.getCoreValue()))
 								{
 									axImgEdit1.DrawSelectionRect(imgSelector.SelectLeft, imgSelector.SelectTop, imgSelector.SelectWidth, imgSelector.SelectHeight);
 								}
@@ -622,7 +622,7 @@ namespace TalveNex
 					case IDM_Cut:
 						if(axImgEdit1.ImageDisplayed)
 						{
-							mode = PropImgSelType.ToImgSelType(propDescs[IDM_MoveSelH].objProperty.getCoreValue());
+							mode = PropImgSelType.ToImgSelType(propDescs[ID_CanSelect].objProperty.getCoreValue());
 							if(mode == enumImgSelType.Simple)
 							{
 								if(bHasSelection)
@@ -636,7 +636,7 @@ namespace TalveNex
 								)
 							{
 								axImgEdit1.SelectionRectangle = true;
-								if(clsProperty.ToBool(propDescs[53].objProperty.getCoreValue()))
+								if(clsProperty.ToBool(propDescs[ID_CropInFrame].objProperty.getCoreValue()))
 								{
 									axImgEdit1.DrawSelectionRect(imgSelector.SelectLeft, imgSelector.SelectTop, imgSelector.SelectWidth, imgSelector.SelectHeight);
 								}
@@ -939,7 +939,7 @@ namespace TalveNex
 				return KeyEvents.GetKeyNameByKeyCode(eventID - emKeyPress.BaseEventID);
 			int nIndex = EventIDtoIndex(eventID);
 			if(nIndex >= 0 && nIndex < EventNames.Length)
-				return clsAppGlobals.objUIText.GetText(objUIEvent,(ushort)nIndex);
+				return clsAppGlobals.objUIText.GetText(objUIEvent,nIndex);
 			return "";
 		}
 		public string getEventDescByID(int eventID)
@@ -948,7 +948,7 @@ namespace TalveNex
 				return KeyEvents.GetKeyDescriptionByKeyCode(eventID - emKeyPress.BaseEventID);
 			int nIndex = EventIDtoIndex(eventID);
 			if(nIndex >= 0 && nIndex < EventDescs.Length)
-				return clsAppGlobals.objUIText.GetText(objUIEventDesc, (ushort)nIndex);
+				return clsAppGlobals.objUIText.GetText(objUIEventDesc, nIndex);
 			return "";
 		}
 		public string StaticTypeName
@@ -966,7 +966,7 @@ namespace TalveNex
 		{
 			get
 			{
-				return clsAppGlobals.objUIText.GetText(ep.objCtrlTypes, (ushort)2);
+				return clsAppGlobals.objUIText.GetText(ep.objCtrlTypes, 2);
 			}
 		}
 
@@ -1151,98 +1151,98 @@ namespace TalveNex
 		}
 		void initPropertyTypes()
 		{
-			propDescs[ID_Name] = new clsPropertyDesc(0, false,"");
+			propDescs[ID_Name] = new clsPropertyDesc(ID_Name, false,"");
 			// The name can be set only in the designer.
 			propDescs[ID_Name].bRuntimeReadOnly = true;
 			propDescs[ID_Name].nAttributes = 1;
 
-			propDescs[ID_Left] = new clsPropertyDesc(1, true,(int)0);
-			propDescs[ID_Top] = new clsPropertyDesc(2, true,(int)0);
-			propDescs[ID_Width] = new clsPropertyDesc(3, true,100);
-			propDescs[ID_Height] = new clsPropertyDesc(4, true,100);
-			propDescs[ID_Visible] = new clsPropBoolDesc(5, true,true);
-			propDescs[ID_Enabled] = new clsPropBoolDesc(6, true,true);
+			propDescs[ID_Left] = new clsPropertyDesc(ID_Left, true,0);
+			propDescs[ID_Top] = new clsPropertyDesc(ID_Top, true,0);
+			propDescs[ID_Width] = new clsPropertyDesc(ID_Width, true,100);
+			propDescs[ID_Height] = new clsPropertyDesc(ID_Height, true,100);
+			propDescs[ID_Visible] = new clsPropBoolDesc(ID_Visible, true,true);
+			propDescs[ID_Enabled] = new clsPropBoolDesc(ID_Enabled, true,true);
 
-			propDescs[ID_AutoRefresh] = new clsPropBoolDesc(7, false,false);
-			propDescs[ID_CanCancelPrint] = new clsPropBoolDesc(8, false,true);
-			propDescs[ID_CancelPrint] = new clsPropBoolDesc(9, false,false);
-			propDescs[ID_ICMEnabled] = new clsPropBoolDesc(10, false,false);
-			propDescs[ID_ScaleAlgori] = new PropScaleAlgDesc(11, false,0);
-			propDescs[ID_FileType] = new PropFileTypeDesc(12, false,0);
+			propDescs[ID_AutoRefresh] = new clsPropBoolDesc(ID_AutoRefresh, false,false);
+			propDescs[ID_CanCancelPrint] = new clsPropBoolDesc(ID_CanCancelPrint, false,true);
+			propDescs[ID_CancelPrint] = new clsPropBoolDesc(ID_CancelPrint, false,false);
+			propDescs[ID_ICMEnabled] = new clsPropBoolDesc(ID_ICMEnabled, false,false);
+			propDescs[ID_ScaleAlgori] = new PropScaleAlgDesc(ID_ScaleAlgori, false,0);
+			propDescs[ID_FileType] = new PropFileTypeDesc(ID_FileType, false,0);
 			propDescs[ID_FileType].bReadOnly = true;
 			propDescs[ID_FileType].bRuntimeReadOnly = true;
-			propDescs[ID_FileName] = new clsPropFileDesc(13, false,"");
-			propDescs[ID_HasImage] = new clsPropBoolDesc(14, false,false);
+			propDescs[ID_FileName] = new clsPropFileDesc(ID_FileName, false,"");
+			propDescs[ID_HasImage] = new clsPropBoolDesc(ID_HasImage, false,false);
 			propDescs[ID_HasImage].bReadOnly = true;
 			propDescs[ID_HasImage].bRuntimeReadOnly = true;
-			propDescs[ID_ImageHeight] = new clsPropertyDesc(15, false,0);
+			propDescs[ID_ImageHeight] = new clsPropertyDesc(ID_ImageHeight, false,0);
 			propDescs[ID_ImageHeight].bReadOnly = true;
 			propDescs[ID_ImageHeight].bRuntimeReadOnly = true;
-			propDescs[ID_ImageWidth] = new clsPropertyDesc(16, false,0);
+			propDescs[ID_ImageWidth] = new clsPropertyDesc(ID_ImageWidth, false,0);
 			propDescs[ID_ImageWidth].bReadOnly = true;
 			propDescs[ID_ImageWidth].bRuntimeReadOnly = true;
-			propDescs[ID_Modified] = new clsPropBoolDesc(17, false,false);
+			propDescs[ID_Modified] = new clsPropBoolDesc(ID_Modified, false,false);
 			propDescs[ID_Modified].bReadOnly = true;
 			propDescs[ID_Modified].bRuntimeReadOnly = true;
-			propDescs[ID_Palette] = new PropPaletteDesc(18, false,0);
-			propDescs[ID_ResolutionX] = new clsPropertyDesc(19, false,200L);
-			propDescs[ID_ResolutionY] = new clsPropertyDesc(20, false,200L);
-			propDescs[ID_ScaleHeight] = new clsPropertyDesc(21, false,0);
+			propDescs[ID_Palette] = new PropPaletteDesc(ID_Palette, false,0);
+			propDescs[ID_ResolutionX] = new clsPropertyDesc(ID_ResolutionX, false,200L);
+			propDescs[ID_ResolutionY] = new clsPropertyDesc(ID_ResolutionY, false,200L);
+			propDescs[ID_ScaleHeight] = new clsPropertyDesc(ID_ScaleHeight, false,0);
 			propDescs[ID_ScaleHeight].bReadOnly = true;
 			propDescs[ID_ScaleHeight].bRuntimeReadOnly = true;
-			propDescs[ID_ScaleWidth] = new clsPropertyDesc(22, false,0);
+			propDescs[ID_ScaleWidth] = new clsPropertyDesc(ID_ScaleWidth, false,0);
 			propDescs[ID_ScaleWidth].bReadOnly = true;
 			propDescs[ID_ScaleWidth].bRuntimeReadOnly = true;
-			propDescs[ID_MouseIcon] = new clsPropFileDesc(23, false,"");
-			propDescs[ID_MousePointer] = new PropMousePointerDesc(24, false,0);
-			propDescs[ID_PageCount] = new clsPropertyDesc(25, false,(short)0);
+			propDescs[ID_MouseIcon] = new clsPropFileDesc(ID_MouseIcon, false,"");
+			propDescs[ID_MousePointer] = new PropMousePointerDesc(ID_MousePointer, false,0);
+			propDescs[ID_PageCount] = new clsPropertyDesc(ID_PageCount, false,(short)0);
 			propDescs[ID_PageCount].bReadOnly = true;
 			propDescs[ID_PageCount].bRuntimeReadOnly = true;
-			propDescs[ID_PageNumber] = new clsPropertyDesc(26, false,(short)1);
-			propDescs[ID_PageType] = new PropPageTypeDesc(27, false,0);
+			propDescs[ID_PageNumber] = new clsPropertyDesc(ID_PageNumber, false,(short)1);
+			propDescs[ID_PageType] = new PropPageTypeDesc(ID_PageType, false,0);
 			propDescs[ID_PageType].bReadOnly = true;
 			propDescs[ID_PageType].bRuntimeReadOnly = true;
-			propDescs[ID_ReadyState] = new PropReadyStateDesc(28, false,0);
+			propDescs[ID_ReadyState] = new PropReadyStateDesc(ID_ReadyState, false,0);
 			propDescs[ID_ReadyState].bReadOnly = true;
 			propDescs[ID_ReadyState].bRuntimeReadOnly = true;
-			propDescs[ID_ScrollBars] = new clsPropBoolDesc(29, false,true);
-			propDescs[ID_ScrollX] = new clsPropertyDesc(30, false,10);
-			propDescs[ID_ScrollY] = new clsPropertyDesc(31, false,10);
-			propDescs[ID_ScrollShortcut] = new clsPropBoolDesc(32, false,true);
-			propDescs[ID_CanSelect] = new PropImgSelTypeDesc(33, false,enumImgSelType.Simple);
-			propDescs[ID_SelRatioX] = new clsPropertyDesc(34, false,0);
-			propDescs[ID_SelRatioY] = new clsPropertyDesc(35, false,0);
-			propDescs[ID_Status] = new clsPropertyDesc(36, false,0);
+			propDescs[ID_ScrollBars] = new clsPropBoolDesc(ID_ScrollBars, false,true);
+			propDescs[ID_ScrollX] = new clsPropertyDesc(ID_ScrollX, false,10);
+			propDescs[ID_ScrollY] = new clsPropertyDesc(ID_ScrollY, false,10);
+			propDescs[ID_ScrollShortcut] = new clsPropBoolDesc(ID_ScrollShortcut, false,true);
+			propDescs[ID_CanSelect] = new PropImgSelTypeDesc(ID_CanSelect, false,enumImgSelType.Simple);
+			propDescs[ID_SelRatioX] = new clsPropertyDesc(ID_SelRatioX, false,0);
+			propDescs[ID_SelRatioY] = new clsPropertyDesc(ID_SelRatioY, false,0);
+			propDescs[ID_Status] = new clsPropertyDesc(ID_Status, false,0);
 			propDescs[ID_Status].bReadOnly = true;
 			propDescs[ID_Status].bRuntimeReadOnly = true;
-			propDescs[ID_UndoLevel] = new clsPropertyDesc(37, false,10);
-			propDescs[ID_Zoom] = new clsPropertyDesc(38, false,100.0);
-			propDescs[ID_SaveAtZoom] = new clsPropBoolDesc(39, false,true);
-			propDescs[ID_SaveAs] = new clsPropMultiLangStringDesc(40, false,"");
-			propDescs[ID_SaveFileType] = new PropFileTypeDesc(41, false,0);
-			propDescs[ID_SavePageType] = new PropPageTypeDesc(42, false,0);
-			propDescs[ID_SaveCompType] = new PropCompTypeDesc(43, false,0);
-			propDescs[ID_SavePageNumber] = new clsPropertyDesc(44, false,1);
-			propDescs[ID_ConvertToType] = new PropPageTypeDesc(45, false,0);
-			propDescs[ID_RotateAngle] = new clsPropertyDesc(46, false,0);
-			propDescs[ID_Error] = new clsPropBoolDesc(47, false,false);
+			propDescs[ID_UndoLevel] = new clsPropertyDesc(ID_UndoLevel, false,10);
+			propDescs[ID_Zoom] = new clsPropertyDesc(ID_Zoom, false,100.0);
+			propDescs[ID_SaveAtZoom] = new clsPropBoolDesc(ID_SaveAtZoom, false,true);
+			propDescs[ID_SaveAs] = new clsPropMultiLangStringDesc(ID_SaveAs, false,"");
+			propDescs[ID_SaveFileType] = new PropFileTypeDesc(ID_SaveFileType, false,0);
+			propDescs[ID_SavePageType] = new PropPageTypeDesc(ID_SavePageType, false,0);
+			propDescs[ID_SaveCompType] = new PropCompTypeDesc(ID_SaveCompType, false,0);
+			propDescs[ID_SavePageNumber] = new clsPropertyDesc(ID_SavePageNumber, false,1);
+			propDescs[ID_ConvertToType] = new PropPageTypeDesc(ID_ConvertToType, false,0);
+			propDescs[ID_RotateAngle] = new clsPropertyDesc(ID_RotateAngle, false,0);
+			propDescs[ID_Error] = new clsPropBoolDesc(ID_Error, false,false);
 			propDescs[ID_Error].bReadOnly = true;
 			propDescs[ID_Error].bRuntimeReadOnly = true;
-			propDescs[ID_ErrorMessage] = new clsPropertyDesc(48, false,"");
+			propDescs[ID_ErrorMessage] = new clsPropertyDesc(ID_ErrorMessage, false,"");
 			propDescs[ID_ErrorMessage].bReadOnly = true;
 			propDescs[ID_ErrorMessage].bRuntimeReadOnly = true;
-			propDescs[ID_PagesPrinted] = new clsPropertyDesc(49, false,0);
+			propDescs[ID_PagesPrinted] = new clsPropertyDesc(ID_PagesPrinted, false,0);
 			propDescs[ID_PagesPrinted].bReadOnly = true;
 			propDescs[ID_PagesPrinted].bRuntimeReadOnly = true;
-			propDescs[ID_PrintPageNum] = new clsPropertyDesc(50, false,1);
+			propDescs[ID_PrintPageNum] = new clsPropertyDesc(ID_PrintPageNum, false,1);
 			propDescs[ID_PrintPageNum].bReadOnly = true;
 			propDescs[ID_PrintPageNum].bRuntimeReadOnly = true;
-			propDescs[ID_SizeMode] = new PropSizeModeDesc(51, false,enumSizeMode.Normal);
-			propDescs[ID_FrameWidth] = new clsPropertyDesc(52, false,3);
-			propDescs[ID_CropInFrame] = new clsPropBoolDesc(53, false,true);
-			propDescs[ID_CompInfo] = new PropCompInfoDesc(54, false,0);
-			propDescs[ID_DataBind] = new PropDataBindDesc(55, false,null);
-			propDescs[ID_ZOrder] = new clsPropertyDesc(56, false,(int)0);
+			propDescs[ID_SizeMode] = new PropSizeModeDesc(ID_SizeMode, false,enumSizeMode.Normal);
+			propDescs[ID_FrameWidth] = new clsPropertyDesc(ID_FrameWidth, false,3);
+			propDescs[ID_CropInFrame] = new clsPropBoolDesc(ID_CropInFrame, false,true);
+			propDescs[ID_CompInfo] = new PropCompInfoDesc(ID_CompInfo, false,0);
+			propDescs[ID_DataBind] = new PropDataBindDesc(ID_DataBind, false,null);
+			propDescs[ID_ZOrder] = new clsPropertyDesc(ID_ZOrder, false,0);
 
 			// All property objects are given this control as owner after every slot is filled.
 			clsProperty.AssignOwner(this);
@@ -1253,14 +1253,14 @@ namespace TalveNex
 			get
 			{
 				// This must equal PropertyCount and the size of propDescs, which are all 57.
-				return 57;
+				return PropertyCount;
 			}
 		}
 		public string GetPropertyName(int index)
 		{
 			if(index >=0 && index < PROPNames.Length)
 			{
-				return clsAppGlobals.objUIText.GetText(objUIProperty,(ushort)index);
+				return clsAppGlobals.objUIText.GetText(objUIProperty,index);
 			}
 			return "";
 		}
@@ -1268,7 +1268,7 @@ namespace TalveNex
 		{
 			if(index >=0 && index < PROPDescs.Length)
 			{
-				return clsAppGlobals.objUIText.GetText(objUIPropertyDesc,(ushort)index);
+				return clsAppGlobals.objUIText.GetText(objUIPropertyDesc,index);
 			}
 			return "";
 		}
@@ -1844,11 +1844,11 @@ namespace TalveNex
 					{
 						if(axImgEdit1.ImageWidth > axImgEdit1.Width)
 						{
-							// 16 matches ScrollBoxSize. When the image is wider than the control
+							// ScrollBoxSize is 16. When the image is wider than the control
 							// in a fitting mode, a horizontal scroll bar takes that height.
 							// Controls 16 pixels or smaller are returned unchanged.
-							if(this.Height > 16)
-								return this.Height - 16;
+							if(this.Height > ScrollBoxSize)
+								return this.Height - ScrollBoxSize;
 							else
 								return this.Height;
 						}
@@ -1877,8 +1877,8 @@ namespace TalveNex
 						{
 							// This is the same rule turned sideways: a taller image means a
 							// vertical scroll bar takes 16 pixels of width.
-							if(this.Width > 16)
-								return this.Width - 16;
+							if(this.Width > ScrollBoxSize)
+								return this.Width - ScrollBoxSize;
 							else
 								return this.Width;
 						}
@@ -1919,12 +1919,12 @@ namespace TalveNex
 			Init();
 			clsPerformerSerializer p = new clsPerformerSerializer(this);
 			p.Load(info, context);
-			// A stream can leave slot 33 (IDM_MoveSelH, the same value as ID_CanSelect) holding a
+			// A stream can leave slot 33 (ID_CanSelect) holding a
 			// property that is not a selection-type property. In that case it is replaced with a
 			// default Simple selection property, so the PropImgSelType conversions in DO read a
 			// valid mode.
-			if(!(propDescs[IDM_MoveSelH].objProperty is PropImgSelType))
-				propDescs[IDM_MoveSelH] = new PropImgSelTypeDesc(IDM_MoveSelH, false, enumImgSelType.Simple);
+			if(!(propDescs[ID_CanSelect].objProperty is PropImgSelType))
+				propDescs[ID_CanSelect] = new PropImgSelTypeDesc(ID_CanSelect, false, enumImgSelType.Simple);
 		}
 
 
@@ -2268,7 +2268,7 @@ namespace TalveNex
 
 			// The message blocks start at 100, 300, 600, 800, 1000 and 1200. 57 properties (100 to
 			// 156), 14 events and 37 methods each fit below the next base.
-			objUIProperty = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, IDE_Click, "Properties");
+			objUIProperty = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 100, "Properties");
 			objUIPropertyDesc = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 300, "Property descriptions");
 			ushort i = 0;    
 			// PROPNames and PROPDescs must already be filled by initPropertyNames; an unset entry

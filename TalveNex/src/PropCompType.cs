@@ -68,7 +68,7 @@ namespace TalveNex
 
         public override object getCoreValue()
         {
-            return (object)oValue;
+            return oValue;
         }
 
 

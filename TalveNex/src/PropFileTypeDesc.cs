@@ -76,8 +76,7 @@ namespace TalveNex
             catch (Exception ex)
             {
                 //avoid exception from enum conversion -- just in case
-                string x = ex.Message;
-                s = x;
+                s = ex.Message;
             }
             return s;
         }

@@ -65,7 +65,7 @@ namespace TalveNex
 
         public override object getCoreValue()
         {
-            return (object)oValue;
+            return oValue;
         }
 
 

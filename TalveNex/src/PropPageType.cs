@@ -64,7 +64,7 @@ namespace TalveNex
 
         public override object getCoreValue()
         {
-            return (object)oValue;
+            return oValue;
         }
 
 

@@ -67,7 +67,7 @@ namespace TalveNex
 
         public override object getCoreValue()
         {
-            return (object)oValue;
+            return oValue;
         }
 
 
