@@ -168,85 +168,85 @@ namespace TelriRio
 			EventDescs[4] = "Key released";
 
 			//----------------------------------------------
-			objMethods[0] = new clsMethod("Move",
+			objMethods[IDM_Move] = new clsMethod("Move",
 				"Move it to a new position.", 
 				IDM_Move, 1);
-			objMethods[0].setParamDesc(0, "Point", "The new location.");
-			objMethods[0].setParameterType(0, new clsPropPointDesc(0, false, new Point(0,0)));
+			objMethods[IDM_Move].setParamDesc(0, "Point", "The new location.");
+			objMethods[IDM_Move].setParameterType(0, new clsPropPointDesc(0, false, new Point(0,0)));
 			//****************************
-			objMethods[1] = new clsMethod("Size",
+			objMethods[IDM_Size] = new clsMethod("Size",
 				"Change size.", 
 				IDM_Size, 1);
-			objMethods[1].setParamDesc(0, "Size", "The new size.");
-			objMethods[1].setParameterType(0, new clsPropSizeDesc(0, false, new Size(100, 100)));
+			objMethods[IDM_Size].setParamDesc(0, "Size", "The new size.");
+			objMethods[IDM_Size].setParameterType(0, new clsPropSizeDesc(0, false, new Size(100, 100)));
 			//*****************************
-			objMethods[2] = new clsMethod("ShowImage",
+			objMethods[IDM_Image] = new clsMethod("ShowImage",
 				"Display image when this performer is not connected to a camera.", 
 				IDM_Image, 1);
-			objMethods[2].setParamDesc(0, "Image", 
+			objMethods[IDM_Image].setParamDesc(0, "Image", 
 				"The image file.");
-			objMethods[2].setParameterType(0, new clsPropFileDesc(0, false, ""));
+			objMethods[IDM_Image].setParameterType(0, new clsPropFileDesc(0, false, ""));
 			//*****************************
-			objMethods[3] = new clsMethodSetProp("Set property",
+			objMethods[IDM_SetProp] = new clsMethodSetProp("Set property",
 				"Change the property of this object",
 				IDM_SetProp, 2);
-			objMethods[3].setParamDesc(0, "Property", "The property to change");
+			objMethods[IDM_SetProp].setParamDesc(0, "Property", "The property to change");
 			clsPropPerformerPropDesc actionProp = new clsPropPerformerPropDesc();
 			actionProp.bRestrictToOwner = true;
 			actionProp.nAttributes = 2;
 			actionProp.bAllowInPlaceEdit = false;
-			objMethods[3].setParameterType(0, actionProp);
-			objMethods[3].setParamDesc(1, "Value", "The value to set the property to");
-			objMethods[3].setParameterType(1, new clsPropertyDesc());
+			objMethods[IDM_SetProp].setParameterType(0, actionProp);
+			objMethods[IDM_SetProp].setParamDesc(1, "Value", "The value to set the property to");
+			objMethods[IDM_SetProp].setParameterType(1, new clsPropertyDesc());
 
 
-			objMethods[4] = new clsMethod("Print",
+			objMethods[IDM_Print] = new clsMethod("Print",
 				"Print the picture.", IDM_Print, 5);
-			objMethods[4].setParamDesc(0, "ScaleMode", 
+			objMethods[IDM_Print].setParamDesc(0, "ScaleMode", 
 				"Specify the scaling of the printing.");
-			objMethods[4].setParameterType(0, new clsPropPrintOptionDesc(0, false, enumPrintOption.Scale));
-			objMethods[4].setParamDesc(1, "XScale", 
+			objMethods[IDM_Print].setParameterType(0, new clsPropPrintOptionDesc(0, false, enumPrintOption.Scale));
+			objMethods[IDM_Print].setParamDesc(1, "XScale", 
 				"If the ScaleMode is Scale, specify the width scaling of the printing.");
-			objMethods[4].setParameterType(1, new clsPropertyDesc(1, false, (double)1));
-			objMethods[4].setParamDesc(2, "YScale", 
+			objMethods[IDM_Print].setParameterType(1, new clsPropertyDesc(1, false, (double)1));
+			objMethods[IDM_Print].setParamDesc(2, "YScale", 
 				"If the ScaleMode is Scale, specify the height scaling of the printing."
 				);
-			objMethods[4].setParameterType(2, new clsPropertyDesc(2, false, (double)1));
-			objMethods[4].setParamDesc(3, "JobName", 
+			objMethods[IDM_Print].setParameterType(2, new clsPropertyDesc(2, false, (double)1));
+			objMethods[IDM_Print].setParamDesc(3, "JobName", 
 				"Print job name. It will appear on the print job list");
-			objMethods[4].setParameterType(3, new clsPropertyDesc(3, false, 
+			objMethods[IDM_Print].setParameterType(3, new clsPropertyDesc(3, false, 
 				"PrintWindow"));
-			objMethods[4].setParamDesc(4, "DefaultPrinter", 
+			objMethods[IDM_Print].setParamDesc(4, "DefaultPrinter", 
 				"True: printing using default printer; False: let user select printer.");
-			objMethods[4].setParameterType(4, new clsPropBoolDesc(4, false, true));
+			objMethods[IDM_Print].setParameterType(4, new clsPropBoolDesc(4, false, true));
 
 			//****************************
-			objMethods[5] = new clsMethod("AssignActions",
+			objMethods[IDM_AssignActs] = new clsMethod("AssignActions",
 				"Assign actions to an event.", IDM_AssignActs, 2);
-			objMethods[5].setParamDesc(0, "Event", "The event to assign the actions to.");
+			objMethods[IDM_AssignActs].setParamDesc(0, "Event", "The event to assign the actions to.");
 			clsEventID eid = new clsEventID();
 			clsPerformer owner = new clsPerformer();
 			owner.ControlID = 0; owner.PageID = 0;
 			eid.EventID = 0; eid.EventOwner = owner;
 			clsPropEventDesc ed = new clsPropEventDesc(0, false, eid);
 			ed.bWritableEvent = false;
-			objMethods[5].setParameterType(0, ed);
-			objMethods[5].setParamDesc(1, "Actions", "The action(s) to be assigned to the event.");
-			objMethods[5].setParameterType(1, 
+			objMethods[IDM_AssignActs].setParameterType(0, ed);
+			objMethods[IDM_AssignActs].setParamDesc(1, "Actions", "The action(s) to be assigned to the event.");
+			objMethods[IDM_AssignActs].setParameterType(1, 
 				new clsPropActionsDesc(1, false, null));
 
 			//****************************
-			objMethods[6] = new clsMethod("CaptureImage",
+			objMethods[IDM_CaptureBMP] = new clsMethod("CaptureImage",
 				"Capture camera image and save it to a bitmap file. The ImageFile property determines the file name to be used.", 
 				IDM_CaptureBMP, 0);
 
-			objMethods[7] = new clsMethod("StartCaptureVideo",
+			objMethods[IDM_StartAVI] = new clsMethod("StartCaptureVideo",
 				"Start capturing video to an AVI file. The VideoFile property determines the file name to be used.",
 				IDM_StartAVI, 0);
-			objMethods[8] = new clsMethod("StopCaptureVideo",
+			objMethods[IDM_StopAVI] = new clsMethod("StopCaptureVideo",
 				"Stop video-capturing. The captured video is saved in a file indicated by VideoFile property.",
 				IDM_StopAVI, 0);
-			objMethods[9] = new clsMethod("SelectVideoDevice",
+			objMethods[IDM_SelectDC] = new clsMethod("SelectVideoDevice",
 				"Select video capturing device.", IDM_SelectDC, 0);
 			objMethods[IDM_AVISource] = new clsMethod("VideoSource",
 				"Adjust video source properties.", IDM_AVISource, 0);
@@ -422,7 +422,7 @@ namespace TelriRio
 				// objMethods is static and shared by every WebCam. Each call re-points owner and
 				// the parameter owners at this instance, so the returned method belongs to the
 				// last instance that asked for it.
-				objMethods[index].owner = (IPerformer)this;
+				objMethods[index].owner = this;
 				for(int i=0; i<objMethods[index].ParamCount; i++) {
 					objMethods[index].getParameterType(i).SetOwner(this);
 				}
@@ -680,7 +680,7 @@ namespace TelriRio
 		/// </summary>
 		public string StaticTypeName 
 		{ 
-			get { return clsAppGlobals.objUIText.GetText(objUIType, (ushort)0); }  
+			get { return clsAppGlobals.objUIText.GetText(objUIType, 0); }  
 			// The getter always returns localized text. The setter only changes TYPENAME, which
 			// feeds the default text in InitUIRes.
 			set {TYPENAME = value;} 
@@ -722,7 +722,7 @@ namespace TelriRio
 		public string InstanceName {		get 
 											{ 
 												// A null Name value reads as an empty string.
-												object o = (object)propDescs[ID_Name].objProperty.getCoreValue();
+												object o = propDescs[ID_Name].objProperty.getCoreValue();
 												if (o == null) return "";
 												return o.ToString();
 											} 
@@ -1061,8 +1061,7 @@ namespace TelriRio
 								}
 								else
 								{
-									PictureBoxSizeMode sz = clsPropSizeMode.ToPictureBoxSizeMode(md); 
-									SizeMode = sz;
+									SizeMode = clsPropSizeMode.ToPictureBoxSizeMode(md); 
 								}
 								Invalidate();
 							}
@@ -1291,26 +1290,26 @@ namespace TelriRio
 			// descriptions at 1200. With 25 properties the property block uses 100..124, and with
 			// 15 methods the method block uses 1000..1014. Any count that grows past 200 would run
 			// into the next block.
-			objUIType = new clsUIMessages((ushort)2, (ushort)CatID, TYPENAME, (ushort)0, TYPENAME);
+			objUIType = new clsUIMessages((ushort)2, CatID, TYPENAME, 0, TYPENAME);
 			objUIType.SetDefault(0, TYPENAME);
 			objUIType.SetDefault(1, sDesc);
-			objUIProperty = new clsUIMessages((ushort)PropertyCount, (ushort)CatID, TYPENAME, (ushort)100, "Properties");
-			objUIPropertyDesc = new clsUIMessages((ushort)PropertyCount, (ushort)CatID, TYPENAME, (ushort)300, "Property descriptions");
+			objUIProperty = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 100, "Properties");
+			objUIPropertyDesc = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 300, "Property descriptions");
 			ushort i;
 			for(i=0; i<PropertyCount; i++)
 			{
 				objUIProperty.SetDefault(i, PROPNames[i]);
 				objUIPropertyDesc.SetDefault(i, PROPDescs[i]);
 			}
-			objUIEvent = new clsUIMessages((ushort)eventCount, (ushort)CatID, TYPENAME, (ushort)600, "Events");
-			objUIEventDesc = new clsUIMessages((ushort)eventCount, (ushort)CatID, TYPENAME, (ushort)800, "Event descriptions");
+			objUIEvent = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, 600, "Events");
+			objUIEventDesc = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, 800, "Event descriptions");
 			for(i=0; i<eventCount; i++)
 			{
 				objUIEvent.SetDefault(i, EventNames[i]);
 				objUIEventDesc.SetDefault(i, EventDescs[i]);
 			}
-			objUIMethod = new clsUIMessages((ushort)MethodCount, (ushort)CatID, TYPENAME, (ushort)1000, "Method");
-			objUIMethodDesc = new clsUIMessages((ushort)MethodCount, (ushort)CatID, TYPENAME, (ushort)1200, "Method descriptions");
+			objUIMethod = new clsUIMessages((ushort)MethodCount, CatID, TYPENAME, 1000, "Method");
+			objUIMethodDesc = new clsUIMessages((ushort)MethodCount, CatID, TYPENAME, 1200, "Method descriptions");
 			for(i=0; i<MethodCount; i++)
 			{
 				objUIMethod.SetDefault(i, objMethods[i].MethodName);

@@ -223,7 +223,7 @@ namespace TelriRio
 
 			dlgWebCam subfrm = new dlgWebCam();
 			// send initial data to the editor
-			subfrm .LoadData( (int)val.DeviceIndex );
+			subfrm .LoadData( val.DeviceIndex );
 
 			if( CyvoLix .clsAppGlobals .ShowModule( subfrm , frmOwner ) == System.Windows .Forms .DialogResult.OK )
 			{
@@ -613,7 +613,7 @@ namespace TelriRio
                     // Provisional settings: previewMode and previewRate are applied at the end and
                     // override these two.
                     SendMessage( hHwnd, WM_CAP_SET_PREVIEWRATE, 66, 0 );
-                    SendMessage ( hHwnd, WM_CAP_SET_PREVIEW, (int)-1, 0 );
+                    SendMessage ( hHwnd, WM_CAP_SET_PREVIEW, -1, 0 );
                     
                     // resize according the parent
                     SetWindowPos( hHwnd , HWND_BOTTOM , 0, 0, width, height, SWP_NOMOVE|SWP_NOZORDER   );
@@ -707,7 +707,7 @@ namespace TelriRio
                 
                 // get driver info
                 resCapGetDriverDescriptionA = capGetDriverDescriptionA(
-                    (short) cnt,
+                    cnt,
                     tmpDevName ,100,
                     tmpDevDesc, 100 );
                 
