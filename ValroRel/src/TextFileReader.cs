@@ -65,20 +65,20 @@ namespace ValroRel
 		const int MethodCount			= 5;
 
 		// Property ID's
-		const short ID_Name				= (short)0;		// Short form of property ID
+		const short ID_Name				= 0;		// Short form of property ID
 		/// <summary>
 		/// Property IDs double as indexes into propDescs, PROPNames and PROPDescs, so they must run
 		/// 0..PropertyCount-1 without gaps.
 		/// </summary>
-		const short ID_Filename			= (short)1;		// Short form of property ID
-		const short ID_Opened			= (short)2;		// Short form of property ID
-		const short ID_EOF				= (short)3;		// Short form of property ID 
-		const short ID_Text				= (short)4;		// Short form of property ID 
-		const short ID_AppendLFCR		= (short)5;		// Short form of property ID 
-		const short ID_Size				= (short)6;		// Short form of property ID 
-		const short ID_Error			= (short)7;		// Short form of property ID 
-		const short ID_ErrMsg			= (short)8;		// Short form of property ID 
-		const short PropertyCount		= (short)9;		// last property count
+		const short ID_Filename			= 1;		// Short form of property ID
+		const short ID_Opened			= 2;		// Short form of property ID
+		const short ID_EOF				= 3;		// Short form of property ID 
+		const short ID_Text				= 4;		// Short form of property ID 
+		const short ID_AppendLFCR		= 5;		// Short form of property ID 
+		const short ID_Size				= 6;		// Short form of property ID 
+		const short ID_Error			= 7;		// Short form of property ID 
+		const short ID_ErrMsg			= 8;		// Short form of property ID 
+		const short PropertyCount		= 9;		// last property count
 
 		const ushort CatID				= 60;
 												
@@ -498,7 +498,7 @@ namespace ValroRel
 				//############## customize from here ###################
 				// return type name here
 
-				return clsAppGlobals.objUIText.GetText(objUIType,(ushort)ID_Name);
+				return clsAppGlobals.objUIText.GetText(objUIType,0);
 				//############## customize to here ###################
 			}
 			set
@@ -514,7 +514,7 @@ namespace ValroRel
 				//############## customize from here ###################
 				// return category name here
 
-				return clsAppGlobals.objUIText.GetText(ep.objCtrlTypes,(ushort)8);
+				return clsAppGlobals.objUIText.GetText(ep.objCtrlTypes,8);
 				//############## customize to here ###################
 			}
 		}
@@ -539,7 +539,7 @@ namespace ValroRel
 			{
 				//############## customize from here ###################
 				// return object description here
-				return clsAppGlobals.objUIText.GetText(objUIType,(ushort)1);
+				return clsAppGlobals.objUIText.GetText(objUIType,1);
 				
 				//############## customize to here ###################
 			}
@@ -860,13 +860,13 @@ namespace ValroRel
 			// 300, events at 600, event descriptions at 800, methods at 1000 and method
 			// descriptions at 1200. With 9 properties the ranges 100..108 and 300..308 do not
 			// overlap.
-			objUIType = new clsUIMessages((ushort)2, CatID, TYPENAME, (ushort)ID_Name, TYPENAME);
-			objUIType.SetDefault((ushort)0, TYPENAME);	// init default string
-			objUIType.SetDefault((ushort)1, sDesc);	// init default string
+			objUIType = new clsUIMessages((ushort)2, CatID, TYPENAME, 0, TYPENAME);
+			objUIType.SetDefault(0, TYPENAME);	// init default string
+			objUIType.SetDefault(1, sDesc);	// init default string
 
-			objUIProperty = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, (ushort)IDE_Open, "Properties");
+			objUIProperty = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 100, "Properties");
 
-			objUIPropertyDesc = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, (ushort)(IDE_Open+200), "Property descriptions");
+			objUIPropertyDesc = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 300, "Property descriptions");
 
 			ushort i = 0;
 			for (; i<PropertyCount; i++)
@@ -875,8 +875,8 @@ namespace ValroRel
 				objUIPropertyDesc.SetDefault(i, PROPDescs[i]);
 			}
 
-			objUIEvent = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, (ushort)600, "Events");
-			objUIEventDesc = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, (ushort)800, "Event descriptions");
+			objUIEvent = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, 600, "Events");
+			objUIEventDesc = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, 800, "Event descriptions");
 
 			i = 0;
 			for (; i<eventCount; i++)
@@ -885,8 +885,8 @@ namespace ValroRel
 				objUIEventDesc.SetDefault(i, EventDescs[i]);
 			}
 
-			objUIMethod = new clsUIMessages((ushort)MethodCount, CatID, TYPENAME, (ushort)1000, "Method");
-			objUIMethodDesc = new clsUIMessages((ushort)MethodCount, CatID, TYPENAME, (ushort)(1000+200), "Method descriptions");
+			objUIMethod = new clsUIMessages((ushort)MethodCount, CatID, TYPENAME, 1000, "Method");
+			objUIMethodDesc = new clsUIMessages((ushort)MethodCount, CatID, TYPENAME, 1200, "Method descriptions");
 
 			i = 0;
 			for (; i<MethodCount; i++)

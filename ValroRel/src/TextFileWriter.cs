@@ -439,9 +439,9 @@ namespace ValroRel
 		{
 			get
 			{
-				// Slot ID_Name (0) of objUIType holds the type name and slot ID_Filename (1) the
+				// Slot 0 of objUIType holds the type name and slot 1 the
 				// description, matching the SetDefault calls in InitUIRes.
-				return clsAppGlobals.objUIText.GetText(objUIType, ID_Name);
+				return clsAppGlobals.objUIText.GetText(objUIType, 0);
 			}
 			set
 			{
@@ -471,8 +471,8 @@ namespace ValroRel
 		{
 			get
 			{
-				// Reads slot 1 of objUIType, which holds the description, not a file name.
-				return clsAppGlobals.objUIText.GetText(objUIType, ID_Filename);
+				// Reads slot 1 of objUIType, which holds the description.
+				return clsAppGlobals.objUIText.GetText(objUIType, 1);
 			}
 			set
 			{
@@ -797,13 +797,13 @@ namespace ValroRel
 		static void InitUIRes()
 		{
 			// Two slots: type name and description.
-			objUIType = new clsUIMessages(2, CatID, TYPENAME, ushort.MinValue, TYPENAME);
-			objUIType.SetDefault(ID_Name, TYPENAME);
-			objUIType.SetDefault(ID_Filename, sDesc);
+			objUIType = new clsUIMessages(2, CatID, TYPENAME, 0, TYPENAME);
+			objUIType.SetDefault(0, TYPENAME);
+			objUIType.SetDefault(1, sDesc);
 
 			// Each catalog gets its own starting number so property, event and method texts do not
 			// collide within CatID.
-			objUIProperty = new clsUIMessages(PropertyCount, CatID, TYPENAME, IDE_Open, "Properties");
+			objUIProperty = new clsUIMessages(PropertyCount, CatID, TYPENAME, 100, "Properties");
 			objUIPropertyDesc = new clsUIMessages(PropertyCount, CatID, TYPENAME, 300, "Property descriptions");
 			for (ushort i=0; i<PropertyCount; i++)
 			{
