@@ -229,9 +229,7 @@ namespace WelriRia
 			StringBuilder Type = new StringBuilder(TYPE);
 
 			NumReader = 0;
-			short Rc = GCRSelectReader(hwnd, Title, Type, ref NumReader, ref Channel);
-
-			return Rc; 
+			return GCRSelectReader(hwnd, Title, Type, ref NumReader, ref Channel);
 		}
 		/* must be overrided, retrieve the number of money related to the card value */
 		public virtual ushort ReadCounter ()
@@ -242,10 +240,10 @@ namespace WelriRia
 			{
 				// Reads 2 bytes from record 5. The card stores the high byte first, so
 				// DataOutBuf[1] and [0] are swapped before the native-order conversion.
-				rc = cardCmd(0x00,(byte)0xB2,0x05,0x08,0x00,0x02);
+				rc = cardCmd(0x00,0xB2,0x05,0x08,0x00,0x02);
 				if ( rc == G_OK )
 				{
-					nCount = BytesToInt((byte)DataOutBuf[1], (byte)DataOutBuf[0]);
+					nCount = BytesToInt(DataOutBuf[1], DataOutBuf[0]);
 				} else {
 					sErrMsg += ". Read count failed: "+rc.ToString();
 				}
@@ -269,7 +267,7 @@ namespace WelriRia
 				short rc;
 				// Lengths above 255 wrap in this byte cast.
 				byte len = (byte)CardCode.Length;
-				rc = cardCmd(0x00,(byte)0xB0,0x00,codeAddr,0x00,len);
+				rc = cardCmd(0x00,0xB0,0x00,codeAddr,0x00,len);
 				if ( rc == G_OK )
 				{
 					for ( int i =0; i< len; i++ )
@@ -290,7 +288,7 @@ namespace WelriRia
 		public virtual string ReadString ( byte addr, byte len )
 		{
 			short rc;
-			rc = cardCmd(0x00,(byte)0xB0,0x00,addr,0x00,len);
+			rc = cardCmd(0x00,0xB0,0x00,addr,0x00,len);
 			if ( rc == G_OK )
 			{
 				int tmp;
@@ -326,7 +324,7 @@ namespace WelriRia
 			UIntToBytes(nCount, ref b2, ref b1);
 			DataInBuf[0] = b1;
 			DataInBuf[1] = b2;
-			rc=cardCmd(0x00,(byte)0xD2,0x05,0x08,0x02,0x00);
+			rc=cardCmd(0x00,0xD2,0x05,0x08,0x02,0x00);
 			return rc;
 		}
 

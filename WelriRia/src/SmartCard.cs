@@ -142,10 +142,10 @@ namespace WelriRia
 		/// Event IDs must stay consecutive from 200 in EPevents order, because EventIDtoIndex
 		/// subtracts IDE_InsertCard.
 		/// </summary>
-		clsEPEvent eInsertCard=new clsEPEvent((ushort)200);
-		clsEPEvent eGotMinValue=new clsEPEvent((ushort)201);
-		clsEPEvent eValueLow=new clsEPEvent((ushort)202);
-		clsEPEvent eValueOut=new clsEPEvent((ushort)203);
+		clsEPEvent eInsertCard=new clsEPEvent(IDE_InsertCard);
+		clsEPEvent eGotMinValue=new clsEPEvent(IDE_GotMinValue);
+		clsEPEvent eValueLow=new clsEPEvent(IDE_ValueLow);
+		clsEPEvent eValueOut=new clsEPEvent(IDE_ValueOut);
 		System.Threading.Timer tm=null;
 		TimerCallback onTimer=null;
 		enmSmartCardState Status=enmSmartCardState.Disabled;
@@ -232,29 +232,29 @@ namespace WelriRia
 			miGotMinValue=new MethodInvoker(_onGotMinValue);
 			miLowValue=new MethodInvoker(_onLowValue);
 			miValueOut=new MethodInvoker(_onValueOut);
-			propDescs[0]=new clsPropertyDesc((int)0,false,(object)"SmartCard"); //SmartCard's name
-			propDescs[0].bRuntimeReadOnly=true;
-			propDescs[0].nAttributes=(int)enumPropertyAttributes.enumNotCopyable; 
-			propDescs[1]=new PropSmartCardTypeDesc(1,false,null);
-			propDescs[2]=new PropCardSettingDesc(2,false,null);
-			propDescs[3]=new clsPropertyDesc(3,false,(object)1L);
-			propDescs[4]=new clsPropertyDesc(4,false,(object)0d);
-			propDescs[5]=new clsPropertyDesc(5,false,(object)0d);
-			propDescs[6]=new clsPropertyDesc(6,false,(object)0d);
-			propDescs[7]=new clsPropertyDesc(7,false,(object)1d);
-			propDescs[8]=new clsPropertyDesc(8,false,(object)0d);
+			propDescs[ID_Name]=new clsPropertyDesc(ID_Name,false,"SmartCard"); //SmartCard's name
+			propDescs[ID_Name].bRuntimeReadOnly=true;
+			propDescs[ID_Name].nAttributes=(int)enumPropertyAttributes.enumNotCopyable; 
+			propDescs[ID_CardType]=new PropSmartCardTypeDesc(ID_CardType,false,null);
+			propDescs[ID_Settings]=new PropCardSettingDesc(ID_Settings,false,null);
+			propDescs[ID_ChkPeriod]=new clsPropertyDesc(ID_ChkPeriod,false,1L);
+			propDescs[ID_TimePrice]=new clsPropertyDesc(ID_TimePrice,false,0d);
+			propDescs[ID_UsePrice]=new clsPropertyDesc(ID_UsePrice,false,0d);
+			propDescs[ID_MinValue]=new clsPropertyDesc(ID_MinValue,false,0d);
+			propDescs[ID_LowValue]=new clsPropertyDesc(ID_LowValue,false,1d);
+			propDescs[ID_CurValue]=new clsPropertyDesc(ID_CurValue,false,0d);
 			// Read-only values are refreshed from the card each time the indexer reads them.
-			propDescs[8].bRuntimeReadOnly=true;
-			propDescs[8].bReadOnly=true;
-			propDescs[9]=new clsPropertyDesc(9,false,(object)0d);
-			propDescs[9].bRuntimeReadOnly=true;
-			propDescs[9].bReadOnly=true;
-			propDescs[ID_CardCode]=new clsPropertyDesc(ID_CardCode,false,(object)"11.12.13.14");
-			propDescs[ID_CodeAddr]=new clsPropertyDesc(ID_CodeAddr,false,(object)5);
-			propDescs[ID_CurrCode]=new clsPropertyDesc(ID_CurrCode,false,(object)"");
+			propDescs[ID_CurValue].bRuntimeReadOnly=true;
+			propDescs[ID_CurValue].bReadOnly=true;
+			propDescs[ID_TotalValue]=new clsPropertyDesc(ID_TotalValue,false,0d);
+			propDescs[ID_TotalValue].bRuntimeReadOnly=true;
+			propDescs[ID_TotalValue].bReadOnly=true;
+			propDescs[ID_CardCode]=new clsPropertyDesc(ID_CardCode,false,"11.12.13.14");
+			propDescs[ID_CodeAddr]=new clsPropertyDesc(ID_CodeAddr,false,5);
+			propDescs[ID_CurrCode]=new clsPropertyDesc(ID_CurrCode,false,"");
 			propDescs[ID_CurrCode].bRuntimeReadOnly=true;
 			propDescs[ID_CurrCode].bReadOnly=true;
-			propDescs[ID_Monitor]=new clsPropBoolDesc(ID_Monitor,false,(object)false);
+			propDescs[ID_Monitor]=new clsPropBoolDesc(ID_Monitor,false,false);
 			clsProperty.AssignOwner (this);
 			EPevents[0]=eInsertCard;
 			EPevents[1]=eGotMinValue;
@@ -310,14 +310,14 @@ namespace WelriRia
 		void IPerformer.setDefault()
 		{
 			string sOriginalName=((Iepid)this).InstanceName;
-			propDescs[0].objProperty.setProperty(sOriginalName);
+			propDescs[ID_Name].objProperty.setProperty(sOriginalName);
 			// The card object comes from the card-setting property (index 2). fRate is recomputed
 			// after its configuration loads and before any money value is converted.
-			card=(GemPlusCard)propDescs[2].objProperty.getCoreValue();
+			card=(GemPlusCard)propDescs[ID_Settings].objProperty.getCoreValue();
 			card.objConfig.loadSmartCard();
 			fRate=card.MaxCardAmount/card.objConfig.dollarRate;
 			bool bReload=false;
-			((IProperties)this).OnPropertyChange(0,propDescs[0].objProperty.getCoreValue(),ref bReload);
+			((IProperties)this).OnPropertyChange(ID_Name,propDescs[ID_Name].objProperty.getCoreValue(),ref bReload);
 		}
 		void IPerformer.OnModeChange(bool bRun)
 		{
@@ -339,7 +339,7 @@ namespace WelriRia
 			{
 				bNoOwner=false;
 			}
-			card=(GemPlusCard)propDescs[2].objProperty.getCoreValue();
+			card=(GemPlusCard)propDescs[ID_Settings].objProperty.getCoreValue();
 			card.objConfig.loadSmartCard();
 			fRate=card.MaxCardAmount/card.objConfig.dollarRate;
 			bool bReload=false;
@@ -645,7 +645,7 @@ namespace WelriRia
 			try{
 				switch (objAction.nMethodID)
 				{
-				case 0://Set Property of EPForm
+				case IDM_SetProp://Set Property of EPForm
 					clsPropPerformerProp p=objAction.methodParams[0] as clsPropPerformerProp;
 					clsPerformerProp pp=objAction.methodParams[0].getValue() as clsPerformerProp;
 					if (pp!=null && p!=null)
@@ -653,25 +653,25 @@ namespace WelriRia
 						((IProperties)this).setProperty(pp.PropertyID,pp.AdditionalID,objAction.methodParams[1].getCoreValue());
 					}
 					break;
-				case 1:
+				case IDM_Start:
 					startCard();
 					break;
-				case 2:
+				case IDM_Pause:
 					Pause();
 					break;
-				case 3:
+				case IDM_Resume:
 					Resume();
 					break;
-				case 4:
+				case IDM_Stop:
 					stopCard();
 					break;
-				case 5:
+				case IDM_Count1:
 					countDown();
 					break;
-				case 6:
+				case IDM_Reset:
 					card.objConfig.ResetValue();
 					break;
-				case 7://assign actions to an event
+				case IDM_AssignActs://assign actions to an event
 					clsEventID evId=objAction.methodParams[0].getCoreValue() as clsEventID;
 					if (evId!=null)
 					{
@@ -809,16 +809,16 @@ namespace WelriRia
 					result=propDescs[index];
 					switch (index)
 					{
-						case 8://current value
+						case ID_CurValue://current value
 							double curValue=CurrentValue/fRate;
 							result.objProperty.setProperty(curValue);
 							break;
-						case 9://total value
+						case ID_TotalValue://total value
 							if (card==null) break;
 							double totalValue=card.objConfig.ValueCollected/fRate;
 							result.objProperty.setProperty(totalValue);
 							break;
-						case 12://current code
+						case ID_CurrCode://current code
 							if (card==null) break;
 							byte addr=clsProperty.ToByte(propDescs[ID_CodeAddr].objProperty.getCoreValue());
 							result.objProperty.setProperty(card.ReadString(addr,4));
@@ -862,11 +862,11 @@ namespace WelriRia
 					{
 						switch (index)
 						{
-							case 2:
+							case ID_Settings:
 								card=(GemPlusCard)objValue;
 								fRate=card.MaxCardAmount/card.objConfig.dollarRate;
 								break;
-							case 3:
+							case ID_ChkPeriod:
 								// Clamped to 1 to 6 seconds. The time price depends on the period,
 								// so it is recomputed here too.
 								chkPeriod=clsProperty.ToLong(objValue);
@@ -879,29 +879,29 @@ namespace WelriRia
 									chkPeriod=6;
 								}
 								period=chkPeriod*1000;
-								setTimePrice(propDescs[4].objProperty.getCoreValue());
+								setTimePrice(propDescs[ID_TimePrice].objProperty.getCoreValue());
 								break;
-							case 4://time price
+							case ID_TimePrice://time price
 								setTimePrice(objValue);
 								break;
-							case 5://use amount
+							case ID_UsePrice://use amount
 								// Converted with the fRate current at this moment; a later change
 								// of card setting does not reconvert indexes 5 to 7.
 								useAmount=(ushort)(fRate*clsProperty.ToDouble(objValue));
 								break;
-							case 6://min value
+							case ID_MinValue://min value
 								minValue=(ushort)(fRate*clsProperty.ToDouble(objValue));
 								break;
-							case 7://lo value
+							case ID_LowValue://lo value
 								lo=(ushort)(fRate*clsProperty.ToDouble(objValue));
 								break;
-							case 10://card code
+							case ID_CardCode://card code
 								setCardCode(clsProperty.ToString (objValue));
 								break;
-							case 11: //codeAddr
+							case ID_CodeAddr: //codeAddr
 								card.codeAddr=clsProperty.ToByte (objValue);
 								break;
-							case 13: //device monitor
+							case ID_Monitor: //device monitor
 								if (clsProperty.ToBool(objValue))
 								{
 									clsAppGlobals.RegisterDeviceMonitor(this);
@@ -945,7 +945,7 @@ namespace WelriRia
 			{
 				return;
 			}
-			if (index>=0 && index<(int)propDescs.Length)
+			if (index>=0 && index<propDescs.Length)
 			{
 				if (propDescs[index].objProperty.setProperty(key,oValue))
 				{
@@ -972,7 +972,7 @@ namespace WelriRia
 		{
 			get
 			{
-				return clsAppGlobals.objUIText.GetText(objUIType,(ushort)0);
+				return clsAppGlobals.objUIText.GetText(objUIType,0);
 			}
 			
 			set
@@ -1004,7 +1004,7 @@ namespace WelriRia
 
 			get
 			{
-				return clsAppGlobals.objUIText.GetText(objUIType,(ushort)1);
+				return clsAppGlobals.objUIText.GetText(objUIType,1);
 			}
 
 			set
@@ -1035,11 +1035,11 @@ namespace WelriRia
 			get
 			{
 				// null when the stored name is not a string.
-				return (propDescs[0].objProperty.getCoreValue() as string); 
+				return (propDescs[ID_Name].objProperty.getCoreValue() as string); 
 			}
 			set
 			{
-				propDescs[0].objProperty.setTypeAndValue(value);
+				propDescs[ID_Name].objProperty.setTypeAndValue(value);
 			}
 		}
 
