@@ -137,7 +137,7 @@ namespace ZalbeVia
                 LinkedListItem li = lstClosedFiles.First;
                 while (null != li)
                 {
-                    this.propDescs[(int)ID_ClosedFile].objProperty.setProperty(li.Value.ToString());
+                    this.propDescs[ID_ClosedFile].objProperty.setProperty(li.Value.ToString());
                     eAfterClose.epHandler(this, new System.EventArgs());
                     // The item is removed before the loop reads First again. Files queued by
                     // handlers while the loop runs are therefore processed in the same pass.
@@ -604,7 +604,7 @@ namespace ZalbeVia
             {
                 if (aDocWorK != null)
                 {
-                    object oFileName = (object)sFile;
+                    object oFileName = sFile;
                     object oMissing = System.Reflection.Missing.Value;
                     aDocWorK.SaveAs(ref oFileName, ref oMissing,
                         ref oMissing, ref oMissing, ref oMissing,
@@ -1263,88 +1263,88 @@ namespace ZalbeVia
             EventNames[11] = "Exit";
             EventDescs[11] = "Occurs when the user closes the Word.";
 
-            objMethods[0] = new clsMethodSetProp("Set property", "Change the property of this object", IDM_SetProp, 2);
-            objMethods[0].setParamDesc(0, "Property", "The property to change");
+            objMethods[IDM_SetProp] = new clsMethodSetProp("Set property", "Change the property of this object", IDM_SetProp, 2);
+            objMethods[IDM_SetProp].setParamDesc(0, "Property", "The property to change");
             clsPropPerformerPropDesc cppd = new clsPropPerformerPropDesc();
             cppd.bRestrictToOwner = true;
             cppd.nAttributes = clsPropertyDesc.ATT_NeedValue;
             cppd.bAllowInPlaceEdit = false;
-            objMethods[0].setParameterType(0, cppd);
-            objMethods[0].setParamDesc(1, "Value", "The value to set the property to");
-            objMethods[0].setParameterType(1, new clsPropertyDesc());
+            objMethods[IDM_SetProp].setParameterType(0, cppd);
+            objMethods[IDM_SetProp].setParamDesc(1, "Value", "The value to set the property to");
+            objMethods[IDM_SetProp].setParameterType(1, new clsPropertyDesc());
 
-            objMethods[1] = new clsMethod("OpenFile", "Open a Word document.", IDM_OpenFile, 1);
-            objMethods[1].setParamDesc(0, "File", "The Word document file.");
+            objMethods[IDM_OpenFile] = new clsMethod("OpenFile", "Open a Word document.", IDM_OpenFile, 1);
+            objMethods[IDM_OpenFile].setParamDesc(0, "File", "The Word document file.");
             clsPropFileDesc cpfd = new clsPropFileDesc(0, false, "");
             cpfd.bForSave = false;
-            objMethods[1].setParameterType(0, cpfd);
-            objMethods[2] = new clsMethod("SaveFile", "Save changes.", IDM_SaveFile, 0);
-            objMethods[3] = new clsMethod("Print", "Print the document.", IDM_Print, 0);
+            objMethods[IDM_OpenFile].setParameterType(0, cpfd);
+            objMethods[IDM_SaveFile] = new clsMethod("SaveFile", "Save changes.", IDM_SaveFile, 0);
+            objMethods[IDM_Print] = new clsMethod("Print", "Print the document.", IDM_Print, 0);
 
-            objMethods[4] = new clsMethod("MergeField", "Merge fields from a Data Table into the Word document.", IDM_MergeField, 1);
-            objMethods[4].setParamDesc(0, "DataTable", "The Data Table to get the fields from.");
+            objMethods[IDM_MergeField] = new clsMethod("MergeField", "Merge fields from a Data Table into the Word document.", IDM_MergeField, 1);
+            objMethods[IDM_MergeField].setParamDesc(0, "DataTable", "The Data Table to get the fields from.");
             clsPropPerformerDesc cpd = new clsPropPerformerDesc(0, false, null);
             cpd.tpPerformer = typeof(CyvoLix.EPTable);
-            objMethods[4].setParameterType(0, cpd);
+            objMethods[IDM_MergeField].setParameterType(0, cpd);
 
-            objMethods[5] = new clsMethod("MergeQuote", "Merge Quote fields from a Data Table into the Word document.", IDM_MergeQuote, 1);
-            objMethods[5].setParamDesc(0, "DataTable", "The Data Table to get the fields from. The first field is the Quote field name, the second field is the quote field value.");
+            objMethods[IDM_MergeQuote] = new clsMethod("MergeQuote", "Merge Quote fields from a Data Table into the Word document.", IDM_MergeQuote, 1);
+            objMethods[IDM_MergeQuote].setParamDesc(0, "DataTable", "The Data Table to get the fields from. The first field is the Quote field name, the second field is the quote field value.");
             cpd = new clsPropPerformerDesc(0, false, null);
             cpd.tpPerformer = typeof(CyvoLix.EPTable);
-            objMethods[5].setParameterType(0, cpd);
+            objMethods[IDM_MergeQuote].setParameterType(0, cpd);
 
-            objMethods[6] = new clsMethod("CellPicture", "Set a picture in a cell of a table.", IDM_SetCellPic, 4);
-            objMethods[6].setParamDesc(0, "File", "The picture file.");
+            objMethods[IDM_SetCellPic] = new clsMethod("CellPicture", "Set a picture in a cell of a table.", IDM_SetCellPic, 4);
+            objMethods[IDM_SetCellPic].setParamDesc(0, "File", "The picture file.");
             cpfd = new clsPropFileDesc(0, false, "");
-            objMethods[6].setParameterType(0, cpfd);
-            objMethods[6].setParamDesc(1, "Table", "The index indicating the table");
-            objMethods[6].setParameterType(1, new clsPropertyDesc(1, false, 1));
-            objMethods[6].setParamDesc(2, "Row", "The row number");
-            objMethods[6].setParameterType(2, new clsPropertyDesc(2, false, 1));
-            objMethods[6].setParamDesc(3, "Column", "The column number");
-            objMethods[6].setParameterType(3, new clsPropertyDesc(1, false, 1));
+            objMethods[IDM_SetCellPic].setParameterType(0, cpfd);
+            objMethods[IDM_SetCellPic].setParamDesc(1, "Table", "The index indicating the table");
+            objMethods[IDM_SetCellPic].setParameterType(1, new clsPropertyDesc(1, false, 1));
+            objMethods[IDM_SetCellPic].setParamDesc(2, "Row", "The row number");
+            objMethods[IDM_SetCellPic].setParameterType(2, new clsPropertyDesc(2, false, 1));
+            objMethods[IDM_SetCellPic].setParamDesc(3, "Column", "The column number");
+            objMethods[IDM_SetCellPic].setParameterType(3, new clsPropertyDesc(1, false, 1));
 
-            objMethods[7] = new clsMethod("CellText", "Set text in a cell of a table.", IDM_SetCellTxt, 4);
-            objMethods[7].setParamDesc(0, "Text", "The text to be set in the cell.");
-            objMethods[7].setParameterType(0, new clsPropMultiLangStringDesc(0, false, ""));
-            objMethods[7].setParamDesc(1, "Table", "The index indicating the table");
-            objMethods[7].setParameterType(1, new clsPropertyDesc(1, false, 1));
-            objMethods[7].setParamDesc(2, "Row", "The row number");
-            objMethods[7].setParameterType(2, new clsPropertyDesc(2, false, 1));
-            objMethods[7].setParamDesc(3, "Column", "The column number");
-            objMethods[7].setParameterType(3, new clsPropertyDesc(1, false, 1));
+            objMethods[IDM_SetCellTxt] = new clsMethod("CellText", "Set text in a cell of a table.", IDM_SetCellTxt, 4);
+            objMethods[IDM_SetCellTxt].setParamDesc(0, "Text", "The text to be set in the cell.");
+            objMethods[IDM_SetCellTxt].setParameterType(0, new clsPropMultiLangStringDesc(0, false, ""));
+            objMethods[IDM_SetCellTxt].setParamDesc(1, "Table", "The index indicating the table");
+            objMethods[IDM_SetCellTxt].setParameterType(1, new clsPropertyDesc(1, false, 1));
+            objMethods[IDM_SetCellTxt].setParamDesc(2, "Row", "The row number");
+            objMethods[IDM_SetCellTxt].setParameterType(2, new clsPropertyDesc(2, false, 1));
+            objMethods[IDM_SetCellTxt].setParamDesc(3, "Column", "The column number");
+            objMethods[IDM_SetCellTxt].setParameterType(3, new clsPropertyDesc(1, false, 1));
 
-            objMethods[8] = new clsMethod("CopyDataGrid", "Copy a data grid to a table.", IDM_CopyGrid, 4);
-            objMethods[8].setParamDesc(0, "DataGrid", "The data grid to be copied to the table.");
+            objMethods[IDM_CopyGrid] = new clsMethod("CopyDataGrid", "Copy a data grid to a table.", IDM_CopyGrid, 4);
+            objMethods[IDM_CopyGrid].setParamDesc(0, "DataGrid", "The data grid to be copied to the table.");
             cpd = new clsPropPerformerDesc(0, false, null);
             cpd.tpPerformer = typeof(System.Windows.Forms.DataGrid);
-            objMethods[8].setParameterType(0, cpd);
-            objMethods[8].setParamDesc(1, "Table", "The index indicating the table");
-            objMethods[8].setParameterType(1, new clsPropertyDesc(1, false, 1));
-            objMethods[8].setParamDesc(2, "Row", "The row number to start copying");
-            objMethods[8].setParameterType(2, new clsPropertyDesc(2, false, 1));
-            objMethods[8].setParamDesc(3, "Column", "The column number to start copying");
-            objMethods[8].setParameterType(3, new clsPropertyDesc(1, false, 1));
+            objMethods[IDM_CopyGrid].setParameterType(0, cpd);
+            objMethods[IDM_CopyGrid].setParamDesc(1, "Table", "The index indicating the table");
+            objMethods[IDM_CopyGrid].setParameterType(1, new clsPropertyDesc(1, false, 1));
+            objMethods[IDM_CopyGrid].setParamDesc(2, "Row", "The row number to start copying");
+            objMethods[IDM_CopyGrid].setParameterType(2, new clsPropertyDesc(2, false, 1));
+            objMethods[IDM_CopyGrid].setParamDesc(3, "Column", "The column number to start copying");
+            objMethods[IDM_CopyGrid].setParameterType(3, new clsPropertyDesc(1, false, 1));
 
-            objMethods[9] = new clsMethod("ReloadFile", "Reload original Word document.", IDM_ReloadFile, 0);
+            objMethods[IDM_ReloadFile] = new clsMethod("ReloadFile", "Reload original Word document.", IDM_ReloadFile, 0);
 
-            objMethods[10] = new clsMethod("AssignActions", "Assign actions to an event.", IDM_AssignActs, 2);
-            objMethods[10].setParamDesc(0, "Event", "The event to assign the actions to.");
+            objMethods[IDM_AssignActs] = new clsMethod("AssignActions", "Assign actions to an event.", IDM_AssignActs, 2);
+            objMethods[IDM_AssignActs].setParamDesc(0, "Event", "The event to assign the actions to.");
             clsEventID evt = new clsEventID();
             clsPerformer pfm = new clsPerformer();
-            pfm.ControlID = (ushort)0;
-            pfm.PageID = (ushort)0;
-            evt.EventID = (int)IDE_Resize;
+            pfm.ControlID = 0;
+            pfm.PageID = 0;
+            evt.EventID = IDE_Resize;
             evt.EventOwner = pfm;
             clsPropEventDesc pd = new clsPropEventDesc(0, false, evt);
             pd.bWritableEvent = false;
-            objMethods[10].setParameterType(0, pd);
-            objMethods[10].setParamDesc(1, "Actions", "The action(s) to be assigned to the event.");
-            objMethods[10].setParameterType(1, new clsPropActionsDesc(1, false, null));
+            objMethods[IDM_AssignActs].setParameterType(0, pd);
+            objMethods[IDM_AssignActs].setParamDesc(1, "Actions", "The action(s) to be assigned to the event.");
+            objMethods[IDM_AssignActs].setParameterType(1, new clsPropActionsDesc(1, false, null));
 
-            objMethods[11] = new clsMethod("BatchExecute", "Execute actions on all open documents. It goes from the first document to the last document, select each document and executes the actions.", IDM_Execute, 1);
-            objMethods[11].setParamDesc(0, "Actions", "The actions to be executed for every document.");
-            objMethods[11].setParameterType(0, new clsPropActionsDesc());
+            objMethods[IDM_Execute] = new clsMethod("BatchExecute", "Execute actions on all open documents. It goes from the first document to the last document, select each document and executes the actions.", IDM_Execute, 1);
+            objMethods[IDM_Execute].setParamDesc(0, "Actions", "The actions to be executed for every document.");
+            objMethods[IDM_Execute].setParameterType(0, new clsPropActionsDesc());
 
             objMethods[IDM_SaveAs] = new clsMethod("SaveAs", "Save the current document to a different file name.", IDM_SaveAs, 1);
             objMethods[IDM_SaveAs].setParamDesc(0, "Filename", "The new file name for the document.");
@@ -1669,12 +1669,10 @@ namespace ZalbeVia
                     printFile();
                     break;
                 case IDM_MergeField:	// Merge Field
-                    clsPerformer f = objAction.methodParams[0].getCoreValue() as clsPerformer;
-                    mergeField(f);
+                    mergeField(objAction.methodParams[0].getCoreValue() as clsPerformer);
                     break;
                 case IDM_MergeQuote:	// Merge Quote Field
-                    clsPerformer f1 = objAction.methodParams[0].getCoreValue() as clsPerformer;
-                    mergeQuoteField(f1);
+                    mergeQuoteField(objAction.methodParams[0].getCoreValue() as clsPerformer);
                     break;
                 case IDM_SetCellPic:	// Copy Cell Picture
                     {
@@ -1834,7 +1832,7 @@ namespace ZalbeVia
         /// </summary>
         public string StaticCategory
         {
-            get { return clsAppGlobals.objUIText.GetText(ep.objCtrlTypes, (ushort)9); }	// System category
+            get { return clsAppGlobals.objUIText.GetText(ep.objCtrlTypes, 9); }	// System category
         }
         /// <summary>
         /// A static variable indicating the Performer type name of this performer. It has to be a static function
@@ -1844,7 +1842,7 @@ namespace ZalbeVia
         /// </summary>
         public string StaticTypeName
         {
-            get { return clsAppGlobals.objUIText.GetText(objUIType, (ushort)0); }
+            get { return clsAppGlobals.objUIText.GetText(objUIType, 0); }
             set { TYPENAME = value; }
         }
         /// <summary>
@@ -1867,7 +1865,7 @@ namespace ZalbeVia
         /// </summary>
         public string StaticDescription
         {
-            get { return clsAppGlobals.objUIText.GetText(objUIType, (ushort)1); }
+            get { return clsAppGlobals.objUIText.GetText(objUIType, 1); }
             set { sDesc = value; }
         }
         /// <summary>
@@ -1940,7 +1938,7 @@ namespace ZalbeVia
         /// </summary>
         private void initPropertyTypes()
         {
-            propDescs[0] = new clsPropertyDesc(0, false, "Word0");
+            propDescs[ID_Name] = new clsPropertyDesc(ID_Name, false, "Word0");
             this.propDescs[ID_Name].nAttributes = clsPropertyDesc.ATT_InformationOnly;
             this.propDescs[ID_Name].bRuntimeReadOnly = true;
             this.propDescs[ID_Left] = new clsPropertyDesc(ID_Left, true, 0);
@@ -2149,8 +2147,7 @@ namespace ZalbeVia
                                 if (clsAppGlobals.RunMode)
                                 {
                                     base.DataBindings.Clear();
-                                    clsPropertyDesc p = propDescs[ID_DataBind];
-                                    DataBind db = p.objProperty.getCoreValue() as DataBind;
+                                    DataBind db = propDescs[ID_DataBind].objProperty.getCoreValue() as DataBind;
                                     if (null != db)
                                     {
                                         db.SetOnRowChange(onRowIndexChange);
@@ -2269,25 +2266,25 @@ namespace ZalbeVia
 
         private static void InitUIRes()
         {
-            objUIType = new clsUIMessages((ushort)2, CatID, TYPENAME, (ushort)0, TYPENAME);
-            objUIType.SetDefault((ushort)0, TYPENAME);
-            objUIType.SetDefault((ushort)1, sDesc);
-            objUIProperty = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, (ushort)100, "Properties");
-            objUIPropertyDesc = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, (ushort)300, "Property descriptions");
+            objUIType = new clsUIMessages((ushort)2, CatID, TYPENAME, 0, TYPENAME);
+            objUIType.SetDefault(0, TYPENAME);
+            objUIType.SetDefault(1, sDesc);
+            objUIProperty = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 100, "Properties");
+            objUIPropertyDesc = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 300, "Property descriptions");
             for (ushort i = 0; i < PropertyCount; i++)
             {
                 objUIProperty.SetDefault(i, PROPNames[i]);
                 objUIPropertyDesc.SetDefault(i, PROPDescs[i]);
             }
-            objUIEvent = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, (ushort)600, "Events");
-            objUIEventDesc = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, (ushort)800, "Event descriptions");
+            objUIEvent = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, 600, "Events");
+            objUIEventDesc = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, 800, "Event descriptions");
             for (ushort i = 0; i < eventCount; i++)
             {
                 objUIEvent.SetDefault(i, EventNames[i]);
                 objUIEventDesc.SetDefault(i, EventDescs[i]);
             }
-            objUIMethod = new clsUIMessages((ushort)MethodCount, CatID, TYPENAME, (ushort)1000, "Method");
-            objUIMethodDesc = new clsUIMessages((ushort)MethodCount, CatID, TYPENAME, (ushort)1200, "Method descriptions");
+            objUIMethod = new clsUIMessages((ushort)MethodCount, CatID, TYPENAME, 1000, "Method");
+            objUIMethodDesc = new clsUIMessages((ushort)MethodCount, CatID, TYPENAME, 1200, "Method descriptions");
             for (ushort i = 0; i < MethodCount; i++)
             {
                 objUIMethod.SetDefault(i, objMethods[i].MethodName);
@@ -2527,8 +2524,7 @@ namespace ZalbeVia
             {
                 bDeserialized = true;
                 bool b = false;
-                int n = Word11.ID_File;
-                OnPropertyChange(n, null, ref b);
+                OnPropertyChange(ID_File, null, ref b);
             }
         }
 
