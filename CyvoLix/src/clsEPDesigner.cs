@@ -883,7 +883,7 @@ namespace CyvoLix
                 {
                     if (de.ctrlDesigners[i].IsContainer())
                     {
-                        if (de.ctrlDesigners != null)
+                        if (de.ctrlDesigners[i].ctrlDesigners != null)
                         {
                             ret = this.OnSelectActiveControl(de.ctrlDesigners[i]);
                             if (ret)
