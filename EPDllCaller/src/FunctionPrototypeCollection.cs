@@ -120,6 +120,7 @@ namespace EPDllCaller
 		{
 			int num = this.Count;
 			info.AddValue( "count", num );
+			info.AddValue( "delegate", IsDelegate );
 			for( int i = 0; i < num; i++ )
 			{
 				info.AddValue( "f" + i.ToString(), this.prototypes[i], typeof( FunctionPrototype ) );
@@ -129,6 +130,7 @@ namespace EPDllCaller
 		protected FunctionPrototypeCollection(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
 		{
 			int num = info.GetInt32( "count" );
+			IsDelegate = info.GetBoolean( "delegate" );
 			// A count of zero leaves prototypes null, which Count reports as 0.
 			if( num > 0 )
 			{
