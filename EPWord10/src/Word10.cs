@@ -1045,7 +1045,7 @@ namespace EPWord10
 					}
 					break;
 				case IDM_OpenFile:
-					sValue = objAction.methodParams[0].getCoreValue().ToString();
+					sValue = objAction.methodParams[0].getCoreValue() as string;
 					if (sValue != null && sValue.Length > 0)
 					{
 						setProperty(ID_File, null, sValue);
