@@ -309,6 +309,7 @@ namespace ValroRel
 				{
 					sr.Close();
 					sr = null;
+					propDescs[ID_Opened].objProperty.setProperty(false);
 				} catch {}
 			}
 		}

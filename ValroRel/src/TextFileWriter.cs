@@ -285,6 +285,7 @@ namespace ValroRel
 				{
 				}
 				sw = null;
+				propDescs[ID_Opened].objProperty.setProperty(false);
 			}
 		}
 
