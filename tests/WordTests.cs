@@ -164,6 +164,12 @@ namespace EP.Tests
 
 			ValroRelTests.Run(w, M_Print);
 			Assert.Equal("No printers are installed.", Status);
+
+			// opening another file drops the unsaved edits of the one open
+			ValroRelTests.Run(w, M_Reload);
+			ValroRelTests.Run(w, M_CellText, "lost", 1, 1, 1);
+			ValroRelTests.Run(w, M_OpenFile, Doc("c.doc", "c"));
+			Assert.Equal(new[] { "To {MERGEFIELD Name}", "| z | y |" }, Lines("a.doc"));
 		}
 
 		[Fact]

@@ -835,15 +835,16 @@ namespace ZalbeVia
 
                 object readOnly = false;
                 object isVisible = true;
+                object saveChanges = false;
                 object oMissing = System.Reflection.Missing.Value;
                 // checkWordObj returning true means Word is already embedded. The variable name
-                // reads the other way. In that case the current main document is closed to make
-                // room for the new one.
+                // reads the other way. In that case the current main document is closed without
+                // saving, as closeDoc does, to make room for the new one.
                 bool bClosed = checkWordObj();
                 if (bClosed && (0 == n) && (null != aDocMain))
                 {
                     // Problem solved by closing the original document.
-                    aDocMain.Close(ref isVisible, ref oMissing, ref oMissing);
+                    aDocMain.Close(ref saveChanges, ref oMissing, ref oMissing);
                     aDocMain = null;
                 }
 
