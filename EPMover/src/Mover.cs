@@ -406,7 +406,7 @@ namespace EPMover
         double bounceAngle1 = 0;
         double bounceAngle2 = 0;
         /// <summary>
-        /// Time-based step. It converts the milliseconds since the last real move into pixels, adds
+        /// Time-based step. It converts the milliseconds since the last call into pixels, adds
         /// them to xSum/ySum, and moves only the whole-pixel part. The larger axis decides whether
         /// a move happens at all. The smaller axis moves only once it has also reached a whole
         /// pixel.
@@ -422,6 +422,7 @@ namespace EPMover
             // The unsigned difference is the time passed also when the count has wrapped around;
             // none when it has not advanced.
             refreshRate = unchecked(tick - LastTick) / 1000.0;
+            LastTick = tick;
             {
                 pixels = refreshRate * speed;
                 // Here dy follows sin and dx follows cos. With screen y downward, direction 90
@@ -440,15 +441,13 @@ namespace EPMover
                 this.dy = 0;
                 if (absGreat(dx, dy))
                 {
-                    // The larger axis is still under one pixel. Nothing moves and LastTick is
-                    // kept, so the next call measures a longer span.
+                    // The larger axis is still under one pixel. Nothing moves, and xSum/ySum
+                    // keep the part for the next call.
                     if (absGreat(1, dx))
                     {
                     }
                     else
                     {
-                        // LastTick advances only when a pixel is actually moved.
-                        LastTick = tick;
                         this.dx = (int)dx;
                         // Only the moved whole pixels come off the accumulator. Example: xSum 2.7
                         // moves 2 and keeps 0.7.
@@ -467,7 +466,6 @@ namespace EPMover
                     }
                     else
                     {
-                        LastTick = tick;
                         this.dy = (int)dy;
                         ySum -= this.dy;
                         if (absGreatEQ(dx, 1))
