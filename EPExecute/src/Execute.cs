@@ -455,6 +455,7 @@ namespace EPExecute
 						string sParam = clsProperty.ToString(propDescs[ID_Param].objProperty.getCoreValue());
 						prc = new System.Diagnostics.Process();
 						prc.StartInfo = new ProcessStartInfo(filename,sParam);
+						bool bStarted = false;
 						try
 						{
 							string sCaption = clsProperty.ToString(propDescs[ID_WinCaption].objProperty.getCoreValue());
@@ -465,6 +466,7 @@ namespace EPExecute
 							hwndMain = IntPtr.Zero;
 							if(prc.Start())
 							{
+								bStarted = true;
 								propDescs[ID_Fail].objProperty.setProperty(false);
 								// A program that exits at once skips priority and window lookup
 								// but still counts as launched.
@@ -486,7 +488,7 @@ namespace EPExecute
 											// WaitForInputIdle blocks the host until the program
 											// is idle. For a program with no message loop it
 											// throws, and the outer catch reports that as an
-											// error.
+											// error, keeping the started process.
 											prc.WaitForInputIdle();
 										}
 									}
@@ -543,7 +545,8 @@ namespace EPExecute
 						{
 							propDescs[ID_Fail].objProperty.setProperty(true);
 							propDescs[ID_Error].objProperty.setProperty("Launching the Executable failed." + err.Message);
-							prc = null;
+							if(!bStarted)
+								prc = null;
 						}
 					}
 					else
