@@ -235,10 +235,10 @@ namespace EPScanner
 			}
 
 			// now prepare the image name.
-			string sDir = System.IO.Path.GetDirectoryName(axImgScan1.Image);
-			// GetDirectoryName returns null for a null Image path, and sDir.Length would then
-			// throw. A bare file name gives an empty string, which skips the creation step.
-			if (sDir.Length > 0 && !System.IO.Directory.Exists(sDir))
+			// An unset or empty Image, a bare file name and a root folder all skip the creation
+			// step.
+			string sDir = String.IsNullOrEmpty(axImgScan1.Image) ? null : System.IO.Path.GetDirectoryName(axImgScan1.Image);
+			if (!String.IsNullOrEmpty(sDir) && !System.IO.Directory.Exists(sDir))
 			{
 				try
 				{
