@@ -818,7 +818,8 @@ namespace TalveNex
 								// SavePageNumber -1 saves all pages; 1 or more saves that page, as
 								// the SavePage description says.
 								int nPageNum = clsProperty.ToInt(propDescs[ID_SavePageNumber].objProperty.getCoreValue());
-								axImgEdit1.SavePage(Filename, nFT, nPT, nCT, missing, zoom, nPageNum);
+								CompInfo tmpCompInfo = PropCompInfo.ToCompInfo(propDescs[ID_CompInfo].objProperty.getCoreValue());
+								axImgEdit1.SavePage(Filename, nFT, nPT, nCT, tmpCompInfo.CompressionInfo, zoom, nPageNum);
 							}
 						}
 						break;
