@@ -1056,12 +1056,17 @@ namespace AXWrapperSupport
 		/// Copies src into val member by member, using val's runtime type to choose the members.
 		/// src is expected to have the same type, because field and property getters are invoked on
 		/// it directly. At leaves, src is cloned when it implements ICloneable, so val does not
-		/// share it.
+		/// share it. A null src makes val null, as at a leaf.
 		/// </summary>
 		public static void CopyValues(object src,ref object val,ref Type[] typesUsed)
 		{
 			if(val==null)
 				return ;
+			if(src==null)
+			{
+				val = null;
+				return;
+			}
 			object v = val;
 			Type tp = val.GetType();
 			if(IsUnsupportedType(tp))
