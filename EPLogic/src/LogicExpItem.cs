@@ -379,11 +379,17 @@ namespace EPLogic
             if (l != null)
             {
                 this.op = l.op;
-                // Both operands are cloned directly, so the source must have both set.
-                this.op1 = (LogicVariable)l.op1.Clone();
-                this.op1.Parent = this;
-                this.op2 = (LogicVariable)l.op2.Clone();
-                this.op2.Parent = this;
+                // A missing operand stays missing in the copy.
+                if (l.op1 != null)
+                {
+                    this.op1 = (LogicVariable)l.op1.Clone();
+                    this.op1.Parent = this;
+                }
+                if (l.op2 != null)
+                {
+                    this.op2 = (LogicVariable)l.op2.Clone();
+                    this.op2.Parent = this;
+                }
             }
         }
     }
