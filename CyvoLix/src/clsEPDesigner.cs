@@ -1313,13 +1313,17 @@ namespace CyvoLix
                             // the even number, so the step can differ from the exact slot.
                             // Example: 100 / 3 = 33.33 becomes 33.
                             int nnNext=Convert.ToInt32(dblSize);
-                            for (i = 0; i < ctrlDesigners.Length; i++)
+                            // The controls are placed in the order of their Left edges, so none
+                            // passes another.
+                            clsControlDesigner[] order = (clsControlDesigner[])ctrlDesigners.Clone();
+                            Array.Sort(Array.ConvertAll(order, d => d == null ? 0 : d.Ctrl.Left), order);
+                            for (i = 0; i < order.Length; i++)
                             {
-                                if (ctrlDesigners[i] != null)
+                                if (order[i] != null)
                                 {
-                                    if (ctrlDesigners[i].Selected)
+                                    if (order[i].Selected)
                                     {
-                                        ctrlDesigners[i].Ctrl.Left = nNext;
+                                        order[i].Ctrl.Left = nNext;
                                         nNext+=nnNext;
                                     }
                                 }
@@ -1370,13 +1374,17 @@ namespace CyvoLix
                         {
                             int nNext = nTop;
                             int nnNext = Convert.ToInt32(dblSize);
-                            for (i = 0; i < ctrlDesigners.Length; i++)
+                            // The controls are placed in the order of their Top edges, so none
+                            // passes another.
+                            clsControlDesigner[] order = (clsControlDesigner[])ctrlDesigners.Clone();
+                            Array.Sort(Array.ConvertAll(order, d => d == null ? 0 : d.Ctrl.Top), order);
+                            for (i = 0; i < order.Length; i++)
                             {
-                                if (ctrlDesigners[i] != null)
+                                if (order[i] != null)
                                 {
-                                    if (ctrlDesigners[i].Selected)
+                                    if (order[i].Selected)
                                     {
-                                        ctrlDesigners[i].Ctrl.Top = nNext;
+                                        order[i].Ctrl.Top = nNext;
                                         nNext += nnNext;
                                     }
                                 }
